@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class LightHouse : MonoBehaviour
+{
+    Vector3 LightCoord;
+
+    void Start()
+    {
+        LightCoord = this.transform.position;
+    }
+
+    bool IAmVisible=true;
+    void Update()
+    {
+        bool test = Mathf.Abs(LightCoord.x - H_camera.CurCamera.transform.position.x) + Mathf.Abs(LightCoord.z - H_camera.CurCamera.transform.position.z) < 55;
+        if (test != IAmVisible)
+        {
+            IAmVisible = test;
+            this.transform.GetChild(0).GetComponent<Renderer>().enabled = IAmVisible;
+			this.gameObject.GetComponent<Renderer>().enabled = IAmVisible;
+        }
+    }
+}

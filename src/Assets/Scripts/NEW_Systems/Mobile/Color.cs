@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Image))]
+public class Mobile_color : BaseMonoBehaviour
+{
+	[SerializeField]
+	private Color color;
+
+	protected void Awake()
+	{
+		base.GetComponent<Image>().color = this.color;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PC_Only : MonoBehaviour
+{
+
+    void Awake()
+    {
+        Destroy(gameObject);
+    }
+}

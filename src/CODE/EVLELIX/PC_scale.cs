@@ -1,0 +1,7 @@
+public class PC_scale : UnityEngine.MonoBehaviour
+{
+    public float ScaleTo;
+    void Awake()
+    {
+    }
+}

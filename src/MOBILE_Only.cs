@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MOBILE_Only : MonoBehaviour
+{
+	void Awake ()
+	{	
+	}
+}
