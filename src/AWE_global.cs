@@ -1,0 +1,32 @@
+namespace AWE_global
+{
+	public enum SlotType
+	{
+		NONE,
+		Officer_Parus,
+		Officer_Abordage,
+		Officer_Canon,
+		Team_Parus,
+		Team_Abordage,
+		Team_Canon,
+		Team_wunded,
+		Parus,
+		Case,
+		Canon,
+		Guns,
+		Canonballs,
+		Zoom,
+		Artefact,
+		SHIP,
+		XP_poin,
+		Flag,
+		Herb,
+		Fraction,
+		Case_color,
+		decor_nose,
+		decor_aura,
+		decor_bort,
+		decor_patch,
+		decor_water
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RectTransformMonoBehaviour : BaseMonoBehaviour
+{
+	public RectTransform RectTransform { get; private set; }
+
+	protected virtual void Awake()
+	{
+		this.RectTransform = base.GetComponent<RectTransform>();
+	}
+}

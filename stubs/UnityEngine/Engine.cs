@@ -1,0 +1,287 @@
+// Stand-in for the Unity engine (UnityEngine): Engine is the stand-in's own class that plays the engine's part
+// for a host or a test (frames, messages, coroutines, input state, folders); Time reads its clock from it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		static long counter;
+		static readonly List<GameObject> objects = new List<GameObject>();
+		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+		internal static readonly List<Object> destroyQueue = new List<Object>();
+		internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
+		internal static bool quiet;
+		internal static float fixedTime;
+		public static readonly List<Exception> errors = new List<Exception>();
+		public static int frameCount;
+
+		internal static void Register(GameObject go)
+		{
+			go.order = counter++;
+			objects.Add(go);
+		}
+
+		internal static List<GameObject> Objects()
+		{
+			objects.RemoveAll(o => o.destroyed);
+			return new List<GameObject>(objects);
+		}
+
+		internal static T Quietly<T>(Func<T> make)
+		{
+			bool was = quiet;
+			quiet = true;
+			try
+			{
+				return make();
+			}
+			finally
+			{
+				quiet = was;
+			}
+		}
+
+		internal static object Send(Component c, string message)
+		{
+			MethodInfo m;
+			string key = c.GetType().FullName + ":" + message;
+			if (!messages.TryGetValue(key, out m))
+			{
+				for (Type t = c.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				messages[key] = m;
+			}
+			if (m == null) return null;
+			try
+			{
+				return m.Invoke(c, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				errors.Add(e.InnerException);
+				Console.Error.WriteLine(e.InnerException);
+				return null;
+			}
+		}
+
+		internal static void Awaken(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null || mb.destroyed) return;
+			if (!behaviours.Contains(mb)) behaviours.Add(mb);
+			if (!mb.awoken)
+			{
+				mb.awoken = true;
+				Send(mb, "Awake");
+			}
+			if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "OnEnable");
+		}
+
+		static void Subtree(GameObject go, List<MonoBehaviour> found)
+		{
+			foreach (Component c in go.components.ToArray())
+				if (c is MonoBehaviour) found.Add((MonoBehaviour)c);
+			foreach (Transform child in go.transform.children.ToArray())
+				if (child.gameObject.activeSelf) Subtree(child.gameObject, found);
+		}
+
+		internal static void Activate(GameObject go)
+		{
+			List<MonoBehaviour> found = new List<MonoBehaviour>();
+			Subtree(go, found);
+			foreach (MonoBehaviour mb in found)
+				if (mb.gameObject.activeInHierarchy) Awaken(mb);
+		}
+
+		internal static void Deactivate(GameObject go)
+		{
+			List<MonoBehaviour> found = new List<MonoBehaviour>();
+			Subtree(go, found);
+			foreach (MonoBehaviour mb in found)
+			{
+				if (mb.awoken && mb.enabled && !mb.destroyed) Send(mb, "OnDisable");
+				StopCoroutines(mb);
+			}
+		}
+
+		internal static void EnabledChanged(Behaviour b, bool value)
+		{
+			MonoBehaviour mb = b as MonoBehaviour;
+			if (mb != null && mb.awoken) Send(mb, value ? "OnEnable" : "OnDisable");
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (obj == null) return;
+			GameObject go = obj as GameObject;
+			if (go != null)
+			{
+				if (go.activeInHierarchy) Deactivate(go);
+				List<MonoBehaviour> found = new List<MonoBehaviour>();
+				Subtree(go, found);
+				foreach (MonoBehaviour mb in found)
+					if (mb.awoken) Send(mb, "OnDestroy");
+				if (go.transform.parent != null) go.transform.SetParentQuiet(null, false);
+				MarkDestroyed(go);
+				return;
+			}
+			Component c = obj as Component;
+			if (c is Transform) return;
+			if (c != null)
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && mb.isActiveAndEnabled) Send(mb, "OnDisable");
+				if (mb != null && mb.awoken) Send(mb, "OnDestroy");
+				c.owner.components.Remove(c);
+			}
+			obj.destroyed = true;
+		}
+
+		static void MarkDestroyed(GameObject go)
+		{
+			go.destroyed = true;
+			foreach (Component c in go.components) c.destroyed = true;
+			foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
+		}
+
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine co = new Coroutine(owner, routine);
+			co.startFrame = frameCount;
+			Step(co);
+			if (!co.done) coroutines.Add(co);
+			return co;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Coroutine co in coroutines)
+				if (co.owner == (object)owner) co.stopped = true;
+		}
+
+		static void Step(Coroutine co)
+		{
+			while (co.stack.Count > 0)
+			{
+				IEnumerator top = co.stack.Peek();
+				if (!top.MoveNext())
+				{
+					co.stack.Pop();
+					continue;
+				}
+				object current = top.Current;
+				if (current is IEnumerator)
+				{
+					co.stack.Push((IEnumerator)current);
+					continue;
+				}
+				if (current is WaitForSeconds) co.wait = ((WaitForSeconds)current).seconds;
+				co.waiting = current as Coroutine;
+				return;
+			}
+			co.done = true;
+		}
+
+		static void RunCoroutines()
+		{
+			foreach (Coroutine co in coroutines.ToArray())
+			{
+				if (co.stopped || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)
+				{
+					co.stopped = true;
+					continue;
+				}
+				if (co.startFrame == frameCount || (co.waiting != null && !co.waiting.done && !co.waiting.stopped)) continue;
+				if (co.wait > 0)
+				{
+					co.wait -= Time.deltaTime;
+					if (co.wait > 0) continue;
+				}
+				Step(co);
+			}
+			coroutines.RemoveAll(co => co.done || co.stopped);
+		}
+
+		static void Call(string message)
+		{
+			behaviours.RemoveAll(b => b.destroyed);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
+		}
+
+		static void RunStarts()
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+			{
+				if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) continue;
+				mb.started = true;
+				IEnumerator routine = Send(mb, "Start") as IEnumerator;
+				if (routine != null) StartCoroutine(mb, routine);
+			}
+		}
+
+		static void FlushDestroyed()
+		{
+			while (destroyQueue.Count > 0)
+			{
+				Object[] queue = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object o in queue) DestroyNow(o);
+			}
+		}
+
+		/// <summary>Runs one frame of the given length in seconds: Start, FixedUpdate, Update, coroutines, LateUpdate, then the objects destroyed in it go.</summary>
+		public static void Frame(float seconds)
+		{
+			frameCount++;
+			Time.unscaledDeltaTime = seconds;
+			Time.deltaTime = seconds * Time.timeScale;
+			Time.time += Time.deltaTime;
+			Time.realtimeSinceStartup += seconds;
+			RunStarts();
+			fixedTime += Time.deltaTime;
+			while (Time.fixedDeltaTime > 0 && fixedTime >= Time.fixedDeltaTime)
+			{
+				fixedTime -= Time.fixedDeltaTime;
+				Call("FixedUpdate");
+			}
+			Call("Update");
+			RunCoroutines();
+			Call("LateUpdate");
+			FlushDestroyed();
+		}
+
+		/// <summary>Destroys every object and clears the clock: a new, empty scene.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in Objects())
+				if (go.transform.parent == null) DestroyNow(go);
+			objects.Clear();
+			behaviours.Clear();
+			coroutines.Clear();
+			destroyQueue.Clear();
+			kept.Clear();
+			errors.Clear();
+			frameCount = 0;
+			fixedTime = 0;
+			Time.time = Time.realtimeSinceStartup = 0;
+			Time.timeScale = 1;
+		}
+	}
+
+	public static class Time
+	{
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float fixedDeltaTime = 0.02f;
+		public static float timeScale = 1;
+	}
+}
