@@ -375,7 +375,7 @@ public class NewGlobalMap : MonoBehaviour
                     }
                     else if (prefLocation[i, j].Length > 1 && prefGO[i, j] == null)
                     {
-                        prefGO[i, j] = Location_Load.singletone.LOAD(prefLocation[i, j], new Vector3(GridToWrldX(i), 0f, GridToWrldY(j)), prefRotate[i, j]);
+                        prefGO[i, j] = Location_Load.singletone.LOAD(prefLocation[i, j], new Vector3(GridToWrldX(i), 0f, GridToWrldY(j)), prefRotate[i, j], false, false);
                     }
                 }
             }
@@ -648,7 +648,7 @@ public class NewGlobalMap : MonoBehaviour
             MapTargetShowed = Show;
             if (Show)
             {
-                NewControlling.singletone.LinkToIt();
+                NewControlling.singletone.LinkToIt(-1);
                 Events.LockFightInOpenWorld = 0;
                 PointOnMap.ClickedTown = false;
                 if (FirstRun == true) AnyMapMovement = true;
@@ -809,7 +809,7 @@ public class NewGlobalMap : MonoBehaviour
                     T_Core.MyShip.ClearPFX_caller();
                     ConfigPanel.CalculateShipParametrs(false, true);
                     ConfigPanel.Singleton.RefreshAvailableSkillPoint();
-                    NewControlling.singletone.SetAmunition(NewControlling.SelectedAmunition_index);
+                    NewControlling.singletone.SetAmunition(NewControlling.SelectedAmunition_index, false);
                     T_Core.MyShip.AUTO_reload_left = ConfigPanel.__ReloadSpeed * 0.85f;
                     T_Core.MyShip.AUTO_reload_right = ConfigPanel.__ReloadSpeed * 0.85f;
                     NewControlling.WIDE = ConfigPanel.__ShootZone_Wide * 0.1f;
@@ -1488,7 +1488,7 @@ public class NewGlobalMap : MonoBehaviour
                                     Angl.Normalize();
                                     float old_AngleZ = ShipPoint.localRotation.eulerAngles.z;
                                     float new_AngleZ = -(H_math.GetAngle2D(0, 0, Angl.x, Angl.z) * 57.29578f) + 90.0f;
-                                    H_math.AngularFlow_GRAD(ref old_AngleZ, new_AngleZ, 2f, 3);
+                                    H_math.AngularFlow_GRAD(ref old_AngleZ, new_AngleZ, 2, 3);
                                     ShipPoint.localRotation = Quaternion.Euler(0, 0, old_AngleZ);
                                     if (Mathf.Abs(Angl.x) + Mathf.Abs(Angl.z) < 0.2f)
                                     {

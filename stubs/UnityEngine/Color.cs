@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Color (floats 0..1) and Color32 (bytes 0..255).
+using System.Globalization;
+
 namespace UnityEngine
 {
 	public struct Color
@@ -78,12 +80,23 @@ namespace UnityEngine
 				return false;
 			}
 			Color c = (Color)other;
-			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+			return r == c.r && g == c.g && b == c.b && a == c.a;
 		}
 
 		public override int GetHashCode()
 		{
 			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+		}
+
+		// Unity's format, "RGBA(1.000, 0.500, 0.000, 1.000)".
+		public override string ToString()
+		{
+			return "RGBA(" + Format(r) + ", " + Format(g) + ", " + Format(b) + ", " + Format(a) + ")";
+		}
+
+		static string Format(float f)
+		{
+			return f.ToString("F3", CultureInfo.InvariantCulture);
 		}
 	}
 

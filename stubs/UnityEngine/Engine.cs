@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Engine is the stand-in's own class that plays the engine's part
-// for a host or a test (frames, messages, coroutines, input state, folders); Time reads its clock from it.
+// for a host or a test (frames, messages, coroutines, input, screen, folders, level loads); Time reads its clock from it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -15,11 +16,105 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
+		internal static readonly Dictionary<Object, float> destroyAt = new Dictionary<Object, float>();
 		internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
 		internal static bool quiet;
 		internal static float fixedTime;
 		public static readonly List<Exception> errors = new List<Exception>();
 		public static int frameCount;
+
+		/// <summary>The folder of Application.persistentDataPath (saves, PlayerPrefs.txt).</summary>
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SailingShips");
+		/// <summary>The folder Resources.Load reads: src/Assets/Resources of the repository the program runs in.</summary>
+		public static string resourcesPath = FindResources();
+		/// <summary>The screen's size in pixels.</summary>
+		public static int screenWidth = 1920, screenHeight = 1080;
+		/// <summary>Where the mouse is, in pixels from the bottom left.</summary>
+		public static Vector3 mousePosition;
+		/// <summary>Set by Application.Quit.</summary>
+		public static bool quit;
+		/// <summary>The addresses Application.OpenURL was asked to open, in turn.</summary>
+		public static readonly List<string> openedURLs = new List<string>();
+		internal static Vector3 lastMousePosition;
+		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
+		internal static readonly List<Touch> touches = new List<Touch>();
+		internal static AsyncOperation levelLoad;
+
+		static string FindResources()
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) return Path.Combine(d.FullName, "src", "Assets", "Resources");
+			return Path.Combine("src", "Assets", "Resources");
+		}
+
+		/// <summary>Presses a key (or mouse button, KeyCode.Mouse0 + n): Input.GetKeyDown sees it in the next frame only, GetKey until it is released.</summary>
+		public static void Press(KeyCode key)
+		{
+			if (keysHeld.Add(key)) keysDown.Add(key);
+		}
+
+		/// <summary>Releases a key: Input.GetKeyUp sees it in the next frame only.</summary>
+		public static void Release(KeyCode key)
+		{
+			if (keysHeld.Remove(key)) keysUp.Add(key);
+		}
+
+		/// <summary>A finger touches the screen: TouchPhase.Began in the next frame, Stationary after.</summary>
+		public static void TouchDown(int fingerId, Vector2 position)
+		{
+			touches.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began });
+		}
+
+		/// <summary>A finger moves: TouchPhase.Moved in the next frame, Stationary after.</summary>
+		public static void TouchMove(int fingerId, Vector2 position)
+		{
+			int i = touches.FindIndex(t => t.fingerId == fingerId);
+			touches[i] = new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Moved };
+		}
+
+		/// <summary>A finger leaves the screen: TouchPhase.Ended in the next frame, then the touch is gone.</summary>
+		public static void TouchUp(int fingerId)
+		{
+			int i = touches.FindIndex(t => t.fingerId == fingerId);
+			Touch touch = touches[i];
+			touch.phase = TouchPhase.Ended;
+			touches[i] = touch;
+		}
+
+		// At a frame's end: presses, releases and touch phases have been seen once.
+		static void EndInputFrame()
+		{
+			keysDown.Clear();
+			keysUp.Clear();
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++)
+			{
+				Touch touch = touches[i];
+				touch.phase = TouchPhase.Stationary;
+				touches[i] = touch;
+			}
+			lastMousePosition = mousePosition;
+		}
+
+		/// <summary>The level Application.LoadLevelAsync asked for and the host has not loaded yet; -1 when none.</summary>
+		public static int requestedLevel
+		{
+			get { return levelLoad == null ? -1 : levelLoad.level; }
+		}
+
+		/// <summary>Unity's part of loading the requested level, for the host that then builds it: every object goes but those kept by DontDestroyOnLoad, and the load is done. Returns the level, -1 when none was asked for.</summary>
+		public static int LoadRequestedLevel()
+		{
+			AsyncOperation load = levelLoad;
+			if (load == null) return -1;
+			levelLoad = null;
+			foreach (GameObject go in Objects())
+				if (go.transform.parent == null && !kept.Contains(go)) DestroyNow(go);
+			load.done = true;
+			return load.level;
+		}
 
 		internal static void Register(GameObject go)
 		{
@@ -228,6 +323,12 @@ namespace UnityEngine
 
 		static void FlushDestroyed()
 		{
+			foreach (KeyValuePair<Object, float> pair in new List<KeyValuePair<Object, float>>(destroyAt))
+			{
+				if (Time.time < pair.Value) continue;
+				destroyAt.Remove(pair.Key);
+				destroyQueue.Add(pair.Key);
+			}
 			while (destroyQueue.Count > 0)
 			{
 				Object[] queue = destroyQueue.ToArray();
@@ -236,7 +337,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs one frame of the given length in seconds: Start, FixedUpdate, Update, coroutines, LateUpdate, then the objects destroyed in it go.</summary>
+		/// <summary>Runs one frame of the given length in seconds: Start, FixedUpdate with the rigidbodies' step, Update, coroutines, LateUpdate, then the objects destroyed in it go and the input of the frame is spent.</summary>
 		public static void Frame(float seconds)
 		{
 			frameCount++;
@@ -250,14 +351,16 @@ namespace UnityEngine
 			{
 				fixedTime -= Time.fixedDeltaTime;
 				Call("FixedUpdate");
+				Rigidbody.Simulate(Time.fixedDeltaTime);
 			}
 			Call("Update");
 			RunCoroutines();
 			Call("LateUpdate");
 			FlushDestroyed();
+			EndInputFrame();
 		}
 
-		/// <summary>Destroys every object and clears the clock: a new, empty scene.</summary>
+		/// <summary>Destroys every object, clears the clock, the input and the requests to the host: a new, empty scene.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in Objects())
@@ -266,8 +369,17 @@ namespace UnityEngine
 			behaviours.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();
+			destroyAt.Clear();
 			kept.Clear();
 			errors.Clear();
+			keysHeld.Clear();
+			keysDown.Clear();
+			keysUp.Clear();
+			touches.Clear();
+			mousePosition = lastMousePosition = Vector3.zero;
+			levelLoad = null;
+			quit = false;
+			openedURLs.Clear();
 			frameCount = 0;
 			fixedTime = 0;
 			Time.time = Time.realtimeSinceStartup = 0;

@@ -242,6 +242,11 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Rect, Ray and Plane.
+// Stand-in for the Unity engine (UnityEngine): Rect, Ray, Plane and Bounds.
 namespace UnityEngine
 {
 	public struct Rect
@@ -14,6 +14,14 @@ namespace UnityEngine
 			m_YMin = y;
 			m_Width = width;
 			m_Height = height;
+		}
+
+		public Rect(Vector2 position, Vector2 size)
+		{
+			m_XMin = position.x;
+			m_YMin = position.y;
+			m_Width = size.x;
+			m_Height = size.y;
 		}
 
 		public Vector2 size
@@ -101,6 +109,27 @@ namespace UnityEngine
 			}
 			enter = ndot / vdot;
 			return enter > 0f;
+		}
+	}
+
+	// A box lined up with the world's axes.
+	public struct Bounds
+	{
+		Vector3 m_Center;
+		Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		// True when the boxes overlap or touch.
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 aMin = m_Center - m_Extents, aMax = m_Center + m_Extents;
+			Vector3 bMin = bounds.m_Center - bounds.m_Extents, bMax = bounds.m_Center + bounds.m_Extents;
+			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
 		}
 	}
 }

@@ -61,6 +61,14 @@ namespace UnityEngine
 			if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
 		}
 
+		// Destroyed at the end of the frame in which t seconds of game time have passed.
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) return;
+			if (t <= 0f) Destroy(obj);
+			else Engine.destroyAt[obj] = Time.time + t;
+		}
+
 		public static void DestroyImmediate(Object obj)
 		{
 			Engine.DestroyNow(obj);
@@ -80,10 +88,15 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
+			return FindAllOfType(type, false);
+		}
+
+		internal static Object[] FindAllOfType(Type type, bool includeInactive)
+		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Engine.Objects())
 			{
-				if (!go.activeInHierarchy) continue;
+				if (!includeInactive && !go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c)) found.Add(c);
@@ -121,7 +134,7 @@ namespace UnityEngine
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
 			{
-				Object copy = (Object)original.MemberwiseClone();
+				Object copy = original.Copy();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -136,6 +149,12 @@ namespace UnityEngine
 			root.transform.localScale = source.transform.localScale;
 			if (root.activeInHierarchy) Engine.Activate(root);
 			return map[original];
+		}
+
+		// A copy of an asset; assets holding arrays or tables copy them too.
+		internal virtual Object Copy()
+		{
+			return (Object)MemberwiseClone();
 		}
 
 		static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)

@@ -151,7 +151,7 @@ namespace UnityEngine
 				return false;
 			}
 			Quaternion q = (Quaternion)other;
-			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+			return x == q.x && y == q.y && z == q.z && w == q.w;
 		}
 
 		public override int GetHashCode()

@@ -158,5 +158,24 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
+
+		// Bottom left, top left, top right, bottom right, around the pivot at the centre (Unity's default).
+		public void GetWorldCorners(Vector3[] fourCornersArray)
+		{
+			Vector2 half = Size() * 0.5f;
+			fourCornersArray[0] = TransformPoint(new Vector3(-half.x, -half.y, 0f));
+			fourCornersArray[1] = TransformPoint(new Vector3(-half.x, half.y, 0f));
+			fourCornersArray[2] = TransformPoint(new Vector3(half.x, half.y, 0f));
+			fourCornersArray[3] = TransformPoint(new Vector3(half.x, -half.y, 0f));
+		}
+
+		// The part of the parent's rect between the anchors, plus sizeDelta; without a RectTransform parent, sizeDelta.
+		Vector2 Size()
+		{
+			RectTransform p = parent as RectTransform;
+			if (p == null) return sizeDelta;
+			Vector2 parentSize = p.Size();
+			return new Vector2(parentSize.x * (anchorMax.x - anchorMin.x) + sizeDelta.x, parentSize.y * (anchorMax.y - anchorMin.y) + sizeDelta.y);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Vector2 and Vector3, with Unity's arithmetic and approximate equality.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -45,6 +46,37 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
+		}
+
+		public static implicit operator Vector2(Vector3 v)
+		{
+			return new Vector2(v.x, v.y);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector2))
+			{
+				return false;
+			}
+			Vector2 v = (Vector2)other;
+			return x == v.x && y == v.y;
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2);
+		}
+
+		// Unity's format, "(1.00, 2.00)".
+		public override string ToString()
+		{
+			return "(" + Format(x) + ", " + Format(y) + ")";
+		}
+
+		internal static string Format(float f)
+		{
+			return f.ToString("F2", CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -150,6 +182,16 @@ namespace UnityEngine
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
+		public static Vector3 Min(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
+		}
+
+		public static Vector3 Max(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y), Math.Max(lhs.z, rhs.z));
+		}
+
 		public static Vector3 operator +(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -202,12 +244,18 @@ namespace UnityEngine
 				return false;
 			}
 			Vector3 v = (Vector3)other;
-			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+			return x == v.x && y == v.y && z == v.z;
 		}
 
 		public override int GetHashCode()
 		{
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+		}
+
+		// Unity's format, "(1.00, 2.00, 3.00)".
+		public override string ToString()
+		{
+			return "(" + Vector2.Format(x) + ", " + Vector2.Format(y) + ", " + Vector2.Format(z) + ")";
 		}
 	}
 }

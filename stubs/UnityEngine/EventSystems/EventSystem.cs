@@ -1,6 +1,22 @@
-// Stand-in for the Unity engine (UnityEngine.EventSystems): the pointer events that UI components take.
+// Stand-in for the Unity engine (UnityEngine.EventSystems): the event system and the pointer events that UI components take.
 namespace UnityEngine.EventSystems
 {
+	public class EventSystem : MonoBehaviour
+	{
+		// The event system last enabled, as in Unity.
+		public static EventSystem current { get; set; }
+
+		void OnEnable()
+		{
+			current = this;
+		}
+
+		void OnDisable()
+		{
+			if (current == this) current = null;
+		}
+	}
+
 	public class PointerEventData
 	{
 	}

@@ -23,6 +23,12 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class RawImage : Graphic
+	{
+		public Texture texture;
 	}
 
 	public class Selectable : MonoBehaviour
@@ -84,5 +90,28 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
+	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+	}
+
+	public class Scrollbar : Selectable
+	{
+		[SerializeField]
+		float m_Value;
+
+		// 0 to 1.
+		public float value
+		{
+			get { return m_Value; }
+			set { m_Value = Mathf.Clamp01(value); }
+		}
+	}
+
+	public class ScrollRect : MonoBehaviour
+	{
+		public float verticalNormalizedPosition;
 	}
 }

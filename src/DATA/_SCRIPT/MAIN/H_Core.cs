@@ -195,7 +195,7 @@ public class H_Core : MonoBehaviour
 		}
 	}
 	
-	public static void GLOBAL_SAVE(bool save_settings, bool save_base, bool save_map, bool save_quests)
+	public static void GLOBAL_SAVE(bool save_settings = true, bool save_base = true, bool save_map = true, bool save_quests = true)
 	{
 		if(save_culldown_1sec>0) { return; }
 		
@@ -414,7 +414,7 @@ public class H_Core : MonoBehaviour
 		
 	}
 	
-	public static void STRICT_LOAD(bool LoadTutor, bool LoadReset)
+	public static void STRICT_LOAD(bool LoadTutor, bool LoadReset = false)
 	{
 		H_Core.H_delegate TMP = delegate() {
 			

@@ -1,5 +1,5 @@
 using UnityEngine;
-using H_Core;
+using static H_Core;
 
 public class Tornado : MonoBehaviour {
     public bool showed = false; 

@@ -619,7 +619,7 @@ public class UI_Hold : MonoBehaviour {
                 SellOneTitle.text = (GetThrowAwayLocalization() + " " + currentAmountValue).ToUpper();
             }
 
-            if (Trum_managment_new.singletone.Storage.GetActive()) {
+            if (Trum_managment_new.singletone.Storage.activeSelf) {
                 SellTenBTN.SetActive(true);
                 SellTenTitle.text = (GetToWarehouseLocalization() + " " + currentAmountValue).ToUpper();
             } else {
@@ -809,7 +809,7 @@ public class UI_Hold : MonoBehaviour {
 
 
                 //Save Data.
-                H_Core.GLOBAL_SAVE(_account: true, _statistics: false, _old_mem: false, _new_mem: false);
+                H_Core.GLOBAL_SAVE(true, false, false, false);
 
                 //Close Tutorial.
                 H_InterfacePresetup.singletone.NewTutorial.SetActive(false);

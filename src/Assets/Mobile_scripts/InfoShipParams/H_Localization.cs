@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+public class H_Localization : MonoBehaviour
+{
+	public static int LANG = 0;
+	
+	// таблица текстов из Resources: ключ, затем текст на каждом языке (через табуляцию)
+	private static Dictionary<string, string[]> Texts;
+	
+	private static void LoadTexts()
+	{
+		Texts = new Dictionary<string, string[]>();
+		TextAsset table = Resources.Load("Localization") as TextAsset;
+		if (table == null) { return; }
+		
+		string[] lines = table.text.Split('\n');
+		for (int i = 0; i < lines.Length; i++) {
+			string[] line = lines[i].TrimEnd('\r').Split('\t');
+			if (line[0].Length > 0) { Texts[line[0]] = line; }
+		}
+	}
+	
+	public static string GetTextLang(string key, string fallback = null)
+	{
+		if (Texts == null) { LoadTexts(); }
+		
+		string[] line;
+		if (Texts.TryGetValue(key, out line) && LANG + 1 < line.Length && line[LANG + 1].Length > 0) {
+			return line[LANG + 1];
+		}
+		
+		if (fallback != null) { return fallback; }
+		return key;
+	}
+	
+	public void SetLang(int lang)
+	{
+		LANG = lang;
+		
+		foreach (H_locaHolder holder in Resources.FindObjectsOfTypeAll(typeof(H_locaHolder))) {
+			Text label = holder.GetComponent<Text>();
+			if (label != null) { label.text = GetTextLang(holder.LocaLink, label.text); }
+		}
+	}
+	
+	public static string AntiBlackword(string text)
+	{
+		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ColossusAttack : MonoBehaviour
+{
+	public static int AttackCount = 0;
+}

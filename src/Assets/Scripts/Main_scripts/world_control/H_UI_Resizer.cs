@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class H_UI_Resizer : MonoBehaviour
+{
+	public static H_UI_Resizer singletone;
+	
+	// в стерео-режиме ввод идёт через камеру первого глаза
+	public static bool DefaultCamAction = true;
+	
+	public Camera CameraUI;
+	public Camera CameraUI_3D;
+	
+	void Awake()
+	{
+		singletone = this;
+	}
+	
+	public void CallFixedUpdate()
+	{
+		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+	}
+}

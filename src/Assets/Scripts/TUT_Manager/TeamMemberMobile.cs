@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TeamMemberMobile : MonoBehaviour
+{
+    public bool CanUpgrade;
+    public Transform ActionButton;
+}

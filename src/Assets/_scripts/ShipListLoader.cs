@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShipListLoader : MonoBehaviour
+{
+	public static ShipListLoader SingletoneEnemy;
+
+	void Awake()
+	{
+		SingletoneEnemy = this;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class H_UI_button : MonoBehaviour
+{
+    public H_Core.H_delegate DelegateAction;
+}

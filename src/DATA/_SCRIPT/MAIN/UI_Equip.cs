@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UI_Equip : MonoBehaviour
+{
+	public static bool isNewEquip = true;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FortDetector : MonoBehaviour
+{
+    public float timer;
+    public int Fraction;
+}

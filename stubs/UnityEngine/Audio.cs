@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Audio): audio sources, clips and the listener, holding their state; nothing is heard.
+namespace UnityEngine
+{
+	public class AudioSource : Behaviour
+	{
+		public float volume = 1f;
+		bool playing;
+
+		public bool isPlaying
+		{
+			get { return playing; }
+		}
+
+		public void Play()
+		{
+			playing = true;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		public void Pause()
+		{
+			playing = false;
+		}
+	}
+
+	public class AudioClip : Object
+	{
+	}
+
+	public class AudioListener : Behaviour
+	{
+	}
+}
+
+// The scripts name this namespace (using UnityEngine.Audio) without using its mixer.
+namespace UnityEngine.Audio
+{
+	public class AudioMixer : Object
+	{
+	}
+}

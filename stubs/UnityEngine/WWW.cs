@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine (UnityEngine): WWW, which reads file:// addresses and fails for any other (no network).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		readonly byte[] bytes = new byte[0];
+		readonly string errorValue;
+		readonly string url;
+
+		// Done at once: the file is read here.
+		public WWW(string url)
+		{
+			this.url = url;
+			if (!url.StartsWith("file://"))
+			{
+				errorValue = "Cannot connect to destination host";
+				return;
+			}
+			string path = url.Substring("file://".Length).Replace('\\', Path.DirectorySeparatorChar);
+			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
+			else errorValue = "Couldn't open file " + path;
+		}
+
+		public bool isDone
+		{
+			get { return true; }
+		}
+
+		public string error
+		{
+			get { return errorValue; }
+		}
+
+		public string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(bytes); }
+		}
+
+		// A blank texture of the image's size; Unity's 8 by 8 stand-in picture when there is no image.
+		public Texture2D texture
+		{
+			get { return Texture2D.FromImage(Path.GetFileNameWithoutExtension(url), bytes); }
+		}
+
+		public static string EscapeURL(string s)
+		{
+			return Uri.EscapeDataString(s).Replace("%20", "+");
+		}
+	}
+}
