@@ -5,6 +5,9 @@ public static class EventSystemExtensions
 {
     public static bool IsPointerOverGameObjectCP(this EventSystem eventSystem)
     {
-        throw new System.NotImplementedException("Sailing, the camera and touch input");
+        if (eventSystem.IsPointerOverGameObject(-1)) return true;
+        foreach (Touch touch in Input.touches)
+            if (eventSystem.IsPointerOverGameObject(touch.fingerId)) return true;
+        return false;
     }
 }

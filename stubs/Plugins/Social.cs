@@ -1,5 +1,5 @@
 // Stand-in for Unity's Social API (UnityEngine.Social and UnityEngine.SocialPlatforms): there is no game service
-// on this machine, so the local user is never signed in (Authenticate answers false) and ShowAchievementsUI shows nothing.
+// on this machine, so the local user is never signed in (Authenticate answers false), ShowAchievementsUI shows nothing and ReportProgress fails.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -45,6 +45,12 @@ namespace UnityEngine
 
 		public static void ShowAchievementsUI()
 		{
+		}
+
+		// Progress reaches no game service: the callback hears that it failed.
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			callback(false);
 		}
 	}
 }

@@ -3,7 +3,10 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
+		public AudioClip clip;
 		public float volume = 1f;
+		public float minDistance = 1f;
+		public float maxDistance = 500f;
 		bool playing;
 
 		public bool isPlaying
@@ -29,6 +32,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		// seconds; the host's blank clips last none
+		public float length;
 	}
 
 	public class AudioListener : Behaviour

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 
@@ -159,10 +160,16 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				errors.Add(e.InnerException);
-				Console.Error.WriteLine(e.InnerException);
+				Report(e.InnerException);
 				return null;
 			}
+		}
+
+		// As Unity's console: an exception in a script is logged, and the frame goes on.
+		static void Report(Exception e)
+		{
+			errors.Add(e);
+			Console.Error.WriteLine(e);
 		}
 
 		internal static void Awaken(Component c)
@@ -265,7 +272,17 @@ namespace UnityEngine
 			while (co.stack.Count > 0)
 			{
 				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Report(e);
+					break;
+				}
+				if (!more)
 				{
 					co.stack.Pop();
 					continue;
@@ -303,16 +320,24 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done || co.stopped);
 		}
 
+		/// <summary>The project's script execution order: scripts of a lower number are called first, those not named at 0.</summary>
+		public static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+
+		static MonoBehaviour[] Ordered()
+		{
+			return behaviours.OrderBy(b => executionOrder.TryGetValue(b.GetType(), out int order) ? order : 0).ToArray();
+		}
+
 		static void Call(string message)
 		{
 			behaviours.RemoveAll(b => b.destroyed);
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in Ordered())
 				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
 		}
 
 		static void RunStarts()
 		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in Ordered())
 			{
 				if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) continue;
 				mb.started = true;

@@ -239,7 +239,7 @@ namespace UnityEngine
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
 			{
-				copy = Activator.CreateInstance(value.GetType(), true);
+				copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
 				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
 					object v;

@@ -66,6 +66,11 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
+		// a material made in the editor: blank
+		Material()
+		{
+		}
+
 		public Material(Material source)
 		{
 			name = source.name + " (Instance)";

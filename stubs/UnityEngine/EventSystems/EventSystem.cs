@@ -6,6 +6,12 @@ namespace UnityEngine.EventSystems
 		// The event system last enabled, as in Unity.
 		public static EventSystem current { get; set; }
 
+		// The stand-in lays out no UI, so no pointer is ever over a UI object: taps reach the game.
+		public bool IsPointerOverGameObject(int pointerId)
+		{
+			return false;
+		}
+
 		void OnEnable()
 		{
 			current = this;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 public class H_Localization : MonoBehaviour
 {
@@ -45,8 +46,12 @@ public class H_Localization : MonoBehaviour
 		}
 	}
 	
+	// бранные слова языка (ключ "blackwords", через запятую) заменяются звёздочками
 	public static string AntiBlackword(string text)
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		foreach (string word in GetTextLang("blackwords", string.Empty).Split(',')) {
+			if (word.Length > 0) { text = Regex.Replace(text, Regex.Escape(word), new string('*', word.Length), RegexOptions.IgnoreCase); }
+		}
+		return text;
 	}
 }

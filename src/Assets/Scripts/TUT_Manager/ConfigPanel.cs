@@ -9,7 +9,7 @@ public class ConfigPanel : MonoBehaviour
     public static int_z Piastr;
     public static int_z Deposite;
 
-    // ячейки всех предметов: товар (<0 - пусто), количество, где (0 - трюм, иначе SaveIndex склада)
+    // ячейки всех предметов: товар, количество (<=0 - пустая ячейка), где (0 - трюм, -1 - надето на корабль, иначе SaveIndex склада)
     public static int_z[] Unvrs_item_Towar = new int_z[500];
     public static int_z[] Unvrs_item_Count = new int_z[500];
     public static int_z[] Unvrs_item_Where = new int_z[500];
@@ -70,6 +70,8 @@ public class ConfigPanel : MonoBehaviour
 
     public Text GoldOutput;
     public Text PiastrOutput;
+    public Text XpPointsOutput;
+    public Text SkillPointsOutput;
     public Text OffersOutput;
     public Text AvailableQwestsCounter;
     public Text ___info_Tov_Gruzopod;
@@ -87,16 +89,135 @@ public class ConfigPanel : MonoBehaviour
     {
         Singleton = this;
         AllSlots_eqindx = new int_z[AllSlots_New.Length];
+        for (int i = 0; i < AllSlots_eqindx.Length; i++)
+        {
+            AllSlots_eqindx[i] = new int_z(-1, string.Empty);
+        }
     }
 
+    static Tovar GetTovar(int SysIndex)
+    {
+        return Singleton.TowarsList.GetChild(SysIndex).GetComponent<Tovar>();
+    }
+
+    // ячейка-перк: ссылается сама на себя
+    static bool IsPerkSlot(Slot_New Slot)
+    {
+        return Slot.MyPerkLink_1 == Slot.Auto_InedxNumber || Slot.MyPerkLink_2 == Slot.Auto_InedxNumber;
+    }
+
+    // предмет в ячейке снаряжения, null - пусто
+    static Tovar GetEquiped(int Slot)
+    {
+        if (Slot < 0 || Slot >= Singleton.AllSlots_eqindx.Length) return null;
+        int index = Singleton.AllSlots_eqindx[Slot].Get();
+        if (index < 0 || Unvrs_item_Towar[index].Get() < 0) return null;
+        return GetTovar(Unvrs_item_Towar[index].Get());
+    }
+
+    static int FreeItemSlot()
+    {
+        for (int i = 0; i < Unvrs_item_Count.Length; i++)
+        {
+            if (Unvrs_item_Count[i].Get() <= 0)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    // Where: 0 - трюм, иначе SaveIndex склада; надетые на корабль предметы лежат в своей ячейке с Where -1.
+    // Insurence: предмет сразу ставится в пустую ячейку снаряжения своего типа (новая игра, офицеры).
     public static bool AddTovarUNIVERSAL(int SysIndex, int Count, int Where = 0, bool Insurence = false, bool CheckMass = false)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Tovar T = GetTovar(SysIndex);
+
+        if (CheckMass && Where == 0)
+        {
+            RecalcMass();
+            if (__Mass + T._Mass * Count > __TrumExtension * 100)
+            {
+                return false;
+            }
+        }
+
+        if (Insurence && Where == 0)
+        {
+            bool equiped = false;
+            for (int s = 0; s < Singleton.AllSlots_New.Length && Count > 0; s++)
+            {
+                Slot_New slot = Singleton.AllSlots_New[s];
+                if (slot.EquipType == T._Type && !IsPerkSlot(slot) && Singleton.AllSlots_eqindx[s].Get() < 0)
+                {
+                    int free = FreeItemSlot();
+                    if (free < 0) return false;
+                    Unvrs_item_Towar[free].Set(SysIndex);
+                    Unvrs_item_Count[free].Set(1);
+                    Unvrs_item_Where[free].Set(-1);
+                    Singleton.AllSlots_eqindx[s].Set(free);
+                    Count--;
+                    equiped = true;
+                }
+            }
+            if (equiped)
+            {
+                CalculateShipParametrs(true, false);
+            }
+            if (Count <= 0)
+            {
+                RecalcMass();
+                return true;
+            }
+        }
+
+        int found = -1;
+        for (int i = 0; i < Unvrs_item_Count.Length; i++)
+        {
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Towar[i].Get() == SysIndex && Unvrs_item_Where[i].Get() == Where)
+            {
+                found = i;
+                break;
+            }
+        }
+
+        if (found >= 0)
+        {
+            Unvrs_item_Count[found].Set(Unvrs_item_Count[found].Get() + Count);
+        }
+        else
+        {
+            found = FreeItemSlot();
+            if (found < 0) return false;
+            Unvrs_item_Towar[found].Set(SysIndex);
+            Unvrs_item_Count[found].Set(Count);
+            Unvrs_item_Where[found].Set(Where);
+        }
+
+        if (Where == 0) RecalcMass();
+        return true;
     }
 
     public static void DecTowarUNIVERSAL(int SysIndex, int Count, int Where = 0)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        for (int i = 0; i < Unvrs_item_Count.Length && Count > 0; i++)
+        {
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Towar[i].Get() == SysIndex && Unvrs_item_Where[i].Get() == Where)
+            {
+                int take = Count < Unvrs_item_Count[i].Get() ? Count : Unvrs_item_Count[i].Get();
+                Unvrs_item_Count[i].Set(Unvrs_item_Count[i].Get() - take);
+                Count -= take;
+                if (Unvrs_item_Count[i].Get() <= 0)
+                {
+                    // пустая ячейка
+                    Unvrs_item_Towar[i].Set(-1);
+                    Unvrs_item_Count[i].Set(0);
+                    Unvrs_item_Where[i].Set(0);
+                }
+            }
+        }
+
+        if (Where == 0) RecalcMass();
     }
 
     public static int GetTowarCountUNIVERSAL(int SysIndex, int Where = 0)
@@ -104,7 +225,7 @@ public class ConfigPanel : MonoBehaviour
         int count = 0;
         for (int i = 0; i < Unvrs_item_Count.Length; i++)
         {
-            if (Unvrs_item_Towar[i].Get() == SysIndex && Unvrs_item_Where[i].Get() == Where)
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Towar[i].Get() == SysIndex && Unvrs_item_Where[i].Get() == Where)
             {
                 count += Unvrs_item_Count[i].Get();
             }
@@ -118,7 +239,7 @@ public class ConfigPanel : MonoBehaviour
         for (int i = 0; i < Unvrs_item_Count.Length; i++)
         {
             if (Unvrs_item_Towar[i].Get() >= 0 && Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Where[i].Get() == Where
-                && Singleton.TowarsList.GetChild(Unvrs_item_Towar[i].Get()).GetComponent<Tovar>()._Type == Type)
+                && GetTovar(Unvrs_item_Towar[i].Get())._Type == Type)
             {
                 count += Unvrs_item_Count[i].Get();
             }
@@ -128,57 +249,245 @@ public class ConfigPanel : MonoBehaviour
 
     public static Sprite GetIconTovar(Tovar T)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        return T.spriteIcon;
     }
 
-    public static void SetIconTovar(Tovar T, Image Output, bool Flag_1)
+    // RotateFlag: иконки флагов и фракций повёрнуты
+    public static void SetIconTovar(Tovar T, Image Output, bool RotateFlag)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Output.sprite = GetIconTovar(T);
+        if (RotateFlag)
+        {
+            Output.transform.localRotation = T.NeedRotateIcon ? Quaternion.Euler(0, 0, 90) : Quaternion.identity;
+        }
     }
 
     public static void ChangeGold(int Value)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Gold.Set(Gold.Get() + Value);
+        Singleton.GoldOutput.text = Gold.Get().ToString();
     }
 
     public static void ChangePiastr(int Value, bool Notify)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Piastr.Set(Piastr.Get() + Value);
+        Singleton.RefreshPiastrMobile();
+
+        if (Notify && Value > 0)
+        {
+            H_Notify.AddNotify(H_Notify.singletone.Piastr_Icon, 5, false, "+" + Value.ToString() + " ", false, false, true);
+        }
+        else if (Notify && Value < 0)
+        {
+            H_Notify.AddNotify(H_Notify.singletone.Piastr_Icon, 5, false, Value.ToString() + " ", false, true, false);
+        }
     }
 
     public static bool GoldEnought(int Price, bool Message)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        if (Gold.Get() >= Price)
+        {
+            return true;
+        }
+        if (Message)
+        {
+            H_Message.ShowMessage("not_enough_gold", "ok", null);
+        }
+        return false;
     }
 
+    // опыт - предметы XP_pointTowar в трюме
     public static void ChangeXpPoints(int Value, bool Notify)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        if (Value > 0)
+        {
+            AddTovarUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, Value, 0);
+        }
+        else if (Value < 0)
+        {
+            DecTowarUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, -Value, 0);
+        }
+        Singleton.RefreshXpPointsMobile();
+
+        if (Notify && Value > 0)
+        {
+            H_Notify.AddNotify(GetIconTovar(TowarListLoad.XP_pointTowar), 5, false, "+" + Value.ToString() + " ", false, false, true);
+        }
+        else if (Notify && Value < 0)
+        {
+            H_Notify.AddNotify(GetIconTovar(TowarListLoad.XP_pointTowar), 5, false, Value.ToString() + " ", false, true, false);
+        }
     }
 
+    // __Mass в сотых долях (Tovar._Mass = вес * 100), __TrumExtension - в целых
     public static void RecalcMass()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        __Mass = 0;
+        for (int i = 0; i < Unvrs_item_Count.Length; i++)
+        {
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Where[i].Get() == 0 && Unvrs_item_Towar[i].Get() >= 0)
+            {
+                __Mass += GetTovar(Unvrs_item_Towar[i].Get())._Mass * Unvrs_item_Count[i].Get();
+            }
+        }
+
+        GRUZOPODJOMmul = __Mass > __TrumExtension * 100 ? 0f : 1f;
+        Singleton.___info_Tov_Gruzopod.text = System.Math.Ceiling(__Mass * 0.01f) + " / " + __TrumExtension;
     }
 
-    public static void CalculateShipParametrs(bool Flag_1, bool Flag_2)
+    // ToMyShip: прочность, броня и артефакты переходят на T_Core.MyShip; WithMass: пересчёт загрузки трюма
+    public static void CalculateShipParametrs(bool ToMyShip, bool WithMass)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        __TrumExtension = 0;
+        __Speed = Skills.SailSpeed.Get();
+        __Maneur = Skills.SailManeur.Get();
+        __ReloadSpeed = 0;
+        __Rotate_limit = 0;
+        __Rotate_speed = 0;
+        __ShootZone_Wide = 0;
+        __ShootZone_Precis = Skills.ShootPrec.Get() * 5;
+        __ShootZone_PrecisTime = 0;
+        __distance_addon = Skills.ShootDstn.Get();
+        __TeamMAX = 0;
+        __LootSearching = 0;
+        __RepairCase = 0;
+        __RepairPars = 0;
+        __ScanSpeed = 0;
+        __ArtefMagicMax = Skills.ArtefEnerg.Get() * 10;
+        char[] scan = "000000".ToCharArray();
+
+        int caseHP = 0;
+        int parusHP = 0;
+        int teamHP = 0;
+        int defCase = 0;
+        int defParus = 0;
+        int defTeam = 0;
+        int reqParus = 0;
+        int reqCase = 0;
+        int xpParus = 0;
+        int xpCase = 0;
+
+        for (int s = 0; s < Singleton.AllSlots_New.Length; s++)
+        {
+            Tovar T = GetEquiped(s);
+            if (T == null) continue;
+
+            __TrumExtension += T._TrumExtension;
+            __Speed += T._Speed;
+            __Maneur += T._Maneur;
+            __ReloadSpeed += T._ReloadSpeed;
+            __Rotate_limit += T._Rotate_limit;
+            __Rotate_speed += T._Rotate_speed;
+            __ShootZone_Wide += T._ShootZone_Wide;
+            __ShootZone_Precis += T._Precision;
+            __ShootZone_PrecisTime += T._ShootZone_PrecisTime;
+            __distance_addon += T._distance;
+            __TeamMAX += T._TeamMAX;
+            __LootSearching += T._LootSearching;
+            __RepairCase += T._RepairCase;
+            __RepairPars += T._RepairPars;
+            __ScanSpeed += T._ScanSpeed;
+            __ArtefMagicMax += T._ArtefMagicMax;
+
+            if (T._ScanPARAMS != null)
+            {
+                for (int c = 0; c < scan.Length && c < T._ScanPARAMS.Length; c++)
+                {
+                    if (T._ScanPARAMS[c] == '1') scan[c] = '1';
+                }
+            }
+
+            caseHP += T._CaseHP;
+            parusHP += T._ParuHP;
+            teamHP += T._TeamHP;
+            defCase += T._Def_case;
+            defParus += T._Def_pars;
+            defTeam += T._Def_team;
+            reqParus += T._ReqEffect_pars;
+            reqCase += T._ReqEffect_case;
+
+            if (T._Type == AWE_global.SlotType.Officer_Parus) xpParus += T._TeamXP;
+            if (T._Type == AWE_global.SlotType.Officer_Canon) xpCase += T._TeamXP;
+            if (T._Type == AWE_global.SlotType.Flag) FlagIndex = T._UnvrsalSysIndex;
+            if (T._Type == AWE_global.SlotType.Fraction) FracIndex = T._UnvrsalSysIndex;
+        }
+        __ScanPARAMS = new string(scan);
+
+        // команда в трюме: опыт парусной и орудийной команды против требуемой эффективности
+        for (int i = 0; i < Unvrs_item_Count.Length; i++)
+        {
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Where[i].Get() == 0 && Unvrs_item_Towar[i].Get() >= 0)
+            {
+                Tovar T = GetTovar(Unvrs_item_Towar[i].Get());
+                int cnt = Unvrs_item_Count[i].Get();
+                if (T._Type == AWE_global.SlotType.Team_Parus) xpParus += T._TeamXP * cnt;
+                if (T._Type == AWE_global.SlotType.Team_Canon) xpCase += T._TeamXP * cnt;
+                if (T._Type == AWE_global.SlotType.Team_Parus || T._Type == AWE_global.SlotType.Team_Canon || T._Type == AWE_global.SlotType.Team_Abordage)
+                {
+                    teamHP += T._TeamHP * cnt;
+                }
+            }
+        }
+        Efective_Parus = reqParus > 0 ? Mathf.Clamp((float)xpParus / reqParus, 0f, 1f) : 1f;
+        Efective_Case = reqCase > 0 ? Mathf.Clamp((float)xpCase / reqCase, 0f, 1f) : 1f;
+
+        // артефакты и их перки
+        Tovar[] artefacts = new Tovar[Artef_perk_EnCost.Length];
+        int artefSlots = 0;
+        ActiveArtefacts = -1;
+        for (int s = 0; s < Singleton.AllSlots_New.Length && artefSlots < artefacts.Length; s++)
+        {
+            Slot_New slot = Singleton.AllSlots_New[s];
+            if (slot.EquipType != AWE_global.SlotType.Artefact || IsPerkSlot(slot)) continue;
+
+            artefacts[artefSlots] = GetEquiped(s);
+            Artef_perk_EnCost[artefSlots] = 0;
+            Artef_perk_Power[artefSlots] = Skills.ArtefPower.Get();
+            Artef_perk_Culldown[artefSlots] = 0;
+            Tovar[] perks = { GetEquiped(slot.MyPerkLink_1), GetEquiped(slot.MyPerkLink_2) };
+            foreach (Tovar P in perks)
+            {
+                if (P == null) continue;
+                Artef_perk_EnCost[artefSlots] += P._ArtefEnergyCost;
+                Artef_perk_Power[artefSlots] += P._ArtefMagicPow;
+                Artef_perk_Culldown[artefSlots] += P._ArtefCulldown;
+            }
+            if (artefacts[artefSlots] != null) ActiveArtefacts = artefSlots;
+            artefSlots++;
+        }
+
+        if (ToMyShip && T_Core.MyShip != null)
+        {
+            Ship S = T_Core.MyShip;
+            S.Max_HP_case.Set(caseHP);
+            S.Max_HP_parus.Set(parusHP);
+            S.Max_HP_team.Set(teamHP);
+            if (S.case_HP.Get() > caseHP) S.case_HP.Set(caseHP);
+            if (S.parus_HP.Get() > parusHP) S.parus_HP.Set(parusHP);
+            if (S.team_HP.Get() > teamHP) S.team_HP.Set(teamHP);
+            S.DefenceCase = defCase;
+            S.DefenceParus = defParus;
+            S.DefenceTeam = defTeam;
+            S.ArtefactsLimit = artefSlots;
+            S.ArtefactTovar = artefacts;
+        }
+
+        if (WithMass) RecalcMass();
     }
 
     public void RefreshPiastrMobile()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        PiastrOutput.text = Piastr.Get().ToString();
     }
 
     public void RefreshXpPointsMobile()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        XpPointsOutput.text = GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0).ToString();
     }
 
     public void RefreshAvailableSkillPoint()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        SkillPointsOutput.text = GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex, 0).ToString();
     }
 
     public void Show_TRUMED_TOWAR(int Category)

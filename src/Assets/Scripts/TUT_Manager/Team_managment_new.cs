@@ -24,6 +24,16 @@ public class Team_managment_new : MonoBehaviour
 
     public void Refresh()
     {
-        throw new System.NotImplementedException("The tutorial");
+        cnt_summ = ConfigTeamMobile.singleton.TotalCount;
+        ShowTeam(team_paru, AWE_global.SlotType.Team_Parus);
+        ShowTeam(team_case, AWE_global.SlotType.Team_Canon);
+        ShowTeam(team_abor, AWE_global.SlotType.Team_Abordage);
+    }
+
+    void ShowTeam(Image[] team, AWE_global.SlotType type)
+    {
+        int count = ConfigPanel.GetTowarCountTypeUNIVERSAL(type, 0);
+        for (int i = 0; i < team.Length; i++)
+            team[i].gameObject.SetActive(i < count);
     }
 }

@@ -1,13 +1,35 @@
 using UnityEngine;
 
 public class H_Sound_Music : MonoBehaviour {
-	public static void PlayClipAt(AudioClip clip, Vector3 position, float volume = 1f, float minDistance = 1f, float maxDistance = 500f)
+	public static H_Sound_Music singletone;
+	public AudioClip[] Tracks;
+
+	void Awake()
 	{
-		throw new System.NotImplementedException("Sailing, the camera and touch input");
+		singletone = this;
 	}
 
+	public static void PlayClipAt(AudioClip clip, Vector3 position, float volume = 1f, float minDistance = 1f, float maxDistance = 500f)
+	{
+		GameObject sound = new GameObject("One shot audio");
+		sound.transform.position = position;
+		AudioSource source = sound.AddComponent<AudioSource>();
+		source.clip = clip;
+		source.volume = volume * H_Settings.VolumeSnd;
+		source.minDistance = minDistance;
+		source.maxDistance = maxDistance;
+		source.Play();
+		Destroy(sound, clip.length);
+	}
+
+	// -1 - тишина
 	public static void playTrack(int track)
 	{
-		throw new System.NotImplementedException("Sailing, the camera and touch input");
+		AudioSource music = singletone.GetComponent<AudioSource>();
+		music.Stop();
+		if (track < 0) return;
+		music.clip = singletone.Tracks[track];
+		music.volume = H_Settings.VolumeMus;
+		music.Play();
 	}
 }

@@ -13,6 +13,6 @@ public class H_Achieves : MonoBehaviour
 	
 	public static void UnlockAchieve(int index, bool full = false)
 	{
-		throw new System.NotImplementedException("Saving, loading and the new game");
+		Social.ReportProgress("achievement_" + index, 100.0, (bool success) => { Debug.Log("achievement " + index + " reported: " + success); });
 	}
 }

@@ -76,12 +76,13 @@ public class H_Settings : MonoBehaviour
 	
 	public void SetGlobalVolumeGame()
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		VolumeSnd = Snd.value;
 	}
 	
 	public void SetGlobalVolumeMusic()
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		VolumeMus = Mus.value;
+		H_Sound_Music.singletone.GetComponent<AudioSource>().volume = VolumeMus;
 	}
 	
 	public void CloseSettings()

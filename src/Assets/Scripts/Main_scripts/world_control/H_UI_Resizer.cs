@@ -17,6 +17,7 @@ public class H_UI_Resizer : MonoBehaviour
 	
 	public void CallFixedUpdate()
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		transform.position = Vector3.zero;
+		transform.localScale = Vector3.one * (1 + H_Settings.singletone.UIsize.value * 0.1f);
 	}
 }
