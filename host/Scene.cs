@@ -76,6 +76,16 @@ namespace Host
 		static readonly Dictionary<string, Func<object>> content = new Dictionary<string, Func<object>>
 		{
 			["NewGlobalMap.MapHider"] = () => Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider)),
+			["H_Menu.UserMainUI"] = () => Placeholder("UserMainUI", true).AddComponent<CanvasGroup>().gameObject,
+			["Settings_mobile.Language"] = () => Choices("Language", "English", "Deutsch", "Українська", "Русский"),
+			["Settings_mobile.WaterQ"] = () => Choices("WaterQ", "low", "mid", "high"),
+			["Settings_mobile.Difficulty"] = () => Choices("Difficulty", "low", "mid", "high"),
+			["Settings_mobile.googlePlayButton"] = () => Part<GPGSButton>("googlePlayButton").gameObject,
+			["NEW_UI_aditional.UI_RateMeDialog"] = () => Window<RateMeDialog>("UI_RateMeDialog"),
+			["RateMeDialog.starsGroup"] = () => Stars(),
+			["NEW_UI_aditional.PopupInfoViewMobilePrefab"] = () => Whole<PopupInfoViewMobile>(Prefab("PopupInfoView")),
+			["H_Message.MsgPopupPrefab"] = () => Whole<H_UI_popup_text>(Prefab("MsgPopup", typeof(Text))),
+			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
 			["ConfigPanel.TowarsList"] = () => instances[typeof(TowarListLoad)].transform,
 			["ConfigPanel.AllSlots_New"] = () => Slots(),
@@ -171,6 +181,7 @@ namespace Host
 								if ((Object)items.GetValue(i) == null) items.SetValue(Make(item, f.Name + i), i);
 					}
 					else if (type == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+					else if (typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(type) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(type));
 					else if (typeof(Object).IsAssignableFrom(type) && (Object)f.GetValue(c) == null)
 					{
 						f.SetValue(c, Make(type, f.Name));
@@ -341,6 +352,40 @@ namespace Host
 			Color[] hours = new Color[25];
 			for (int i = 0; i < hours.Length; i++) hours[i] = color;
 			return hours;
+		}
+
+		// A game component on its object, with its parts inside that object (so that a prefab's copies hold their own).
+		static T Whole<T>(GameObject go) where T : Component
+		{
+			T c = go.AddComponent<T>();
+			Transform outside = placeholders;
+			placeholders = go.transform;
+			Fill(c);
+			placeholders = outside;
+			return c;
+		}
+
+		// A window that the scene holds closed.
+		static T Window<T>(string name) where T : Component
+		{
+			T window = Placeholder(name, false).AddComponent<T>();
+			Fill(window);
+			return window;
+		}
+
+		// The rate-me dialog's five stars.
+		static CanvasGroup Stars()
+		{
+			CanvasGroup stars = Placeholder("stars", true).AddComponent<CanvasGroup>();
+			for (int i = 0; i < 5; i++) new GameObject("star" + i, typeof(RectTransform), typeof(Toggle)).transform.SetParent(stars.transform, false);
+			return stars;
+		}
+
+		static Dropdown Choices(string name, params string[] options)
+		{
+			Dropdown choices = (Dropdown)Make(typeof(Dropdown), name);
+			foreach (string option in options) choices.options.Add(new Dropdown.OptionData { text = option });
+			return choices;
 		}
 
 		static T[] Blanks<T>(int count) where T : Object

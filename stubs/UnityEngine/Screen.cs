@@ -15,6 +15,16 @@ namespace UnityEngine
 			get { return Engine.screenHeight; }
 		}
 
+		public static bool fullScreen = true;
+
+		// The window takes the size asked for.
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Engine.screenWidth = width;
+			Engine.screenHeight = height;
+			fullScreen = fullscreen;
+		}
+
 		// Unity's older name for a locked cursor.
 		public static bool lockCursor
 		{

@@ -71,7 +71,8 @@ public class H_Settings : MonoBehaviour
 	
 	public void SetResolution(int index, bool manual)
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		Screen.SetResolution(Resolution_List_W[index], Resolution_List_H[index], Screen.fullScreen);
+		if (manual) { PlayerPrefs.SetInt("resolSelected", index); }
 	}
 	
 	public void SetGlobalVolumeGame()
@@ -87,6 +88,7 @@ public class H_Settings : MonoBehaviour
 	
 	public void CloseSettings()
 	{
-		throw new System.NotImplementedException("The start: host, logos, main menu, windows, messages, settings and texts");
+		SettingsWindow.SetActive(false);
+		H_Core.GLOBAL_SAVE(true, false, false, false);
 	}
 }
