@@ -128,6 +128,8 @@ namespace Game.Tests
 			Assert.NotEqual("ok", H_Localization.GetTextLang("ok"));
 			Assert.Equal("fallback", H_Localization.GetTextLang("no such key", "fallback"));
 			Assert.Equal("no such key", H_Localization.GetTextLang("no such key"));
+			H_Localization.LANG = 0;
+			Assert.Equal("Captain ****", H_Localization.AntiBlackword("Captain Damn"));
 		}
 
 		[Fact]
@@ -228,6 +230,21 @@ namespace Game.Tests
 			Assert.Contains(Engine.openedURLs, url => url.StartsWith("market://"));
 			Assert.False(dialog.gameObject.activeSelf);
 			Assert.True(dialog.WasRate);
+		}
+
+		[Fact]
+		public void TwoStarsOfferFeedbackByMail()
+		{
+			Frames(40, 0.05f);
+			ConfigPanel.Singleton.CallRateMeDialog();
+			RateMeDialog dialog = NEW_UI_aditional.singletne.UI_RateMeDialog;
+			UnityEngine.UI.Toggle star = GameObject.Find("star1").GetComponent<UnityEngine.UI.Toggle>();
+			star.isOn = true;
+			dialog.OnStarToggleValueChanged(star);
+			Assert.True(dialog.gameObject.activeSelf);
+			dialog.OnWriteFeedbackButtonClick();
+			Assert.Contains(Engine.openedURLs, url => url.StartsWith("mailto:"));
+			Assert.False(dialog.gameObject.activeSelf);
 		}
 	}
 }
