@@ -85,6 +85,8 @@ namespace Host
 			["RateMeDialog.starsGroup"] = () => Stars(),
 			["NEW_UI_aditional.PopupInfoViewMobilePrefab"] = () => Whole<PopupInfoViewMobile>(Prefab("PopupInfoView")),
 			["H_Message.MsgPopupPrefab"] = () => Whole<H_UI_popup_text>(Prefab("MsgPopup", typeof(Text))),
+			["NewControlling.moralePC"] = () => Ranged("moralePC", 0, 100),
+			["NewControlling.moraleMobile"] = () => Ranged("moraleMobile", 0, 100),
 			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
 			["ConfigPanel.TowarsList"] = () => instances[typeof(TowarListLoad)].transform,
@@ -379,6 +381,14 @@ namespace Host
 			CanvasGroup stars = Placeholder("stars", true).AddComponent<CanvasGroup>();
 			for (int i = 0; i < 5; i++) new GameObject("star" + i, typeof(RectTransform), typeof(Toggle)).transform.SetParent(stars.transform, false);
 			return stars;
+		}
+
+		static Slider Ranged(string name, float min, float max)
+		{
+			Slider slider = (Slider)Make(typeof(Slider), name);
+			slider.minValue = min;
+			slider.maxValue = max;
+			return slider;
 		}
 
 		static Dropdown Choices(string name, params string[] options)

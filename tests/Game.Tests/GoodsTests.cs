@@ -1,0 +1,86 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GoodsTests : GameScene
+	{
+		public GoodsTests() : base(true)
+		{
+		}
+
+		static int Item(string id)
+		{
+			Transform list = ConfigPanel.Singleton.TowarsList;
+			for (int i = 0; i < list.childCount; i++)
+				if (list.GetChild(i).GetComponent<Tovar>()._ID == id) return i;
+			return -1;
+		}
+
+		[Fact]
+		public void TheCatalogueHoldsEveryItemInItsOrderWithTheLinksTheCodeUses()
+		{
+			Frames(1);
+			Transform list = ConfigPanel.Singleton.TowarsList;
+			Assert.Equal(76, list.childCount);
+			for (int i = 0; i < list.childCount; i++) Assert.Equal(i, list.GetChild(i).GetComponent<Tovar>()._SysIndex);
+			Assert.Equal("Rum", TowarListLoad.Rum._ID);
+			Assert.Equal(AWE_global.SlotType.Team_Parus, TowarListLoad.TEAM_rank_P1._Type);
+			Assert.Equal(AWE_global.SlotType.Team_wunded, TowarListLoad.TEAM_rank_Wund5._Type);
+		}
+
+		[Fact]
+		public void GoodsAndMoneyComeAndGoAndTheirTextsFollow()
+		{
+			Frames(1);
+			int wood = Item("Wood");
+			Assert.True(ConfigPanel.AddTovarUNIVERSAL(wood, 3));
+			ConfigPanel.DecTowarUNIVERSAL(wood, 1);
+			Assert.Equal(2, ConfigPanel.GetTowarCountUNIVERSAL(wood));
+			ConfigPanel.ChangePiastr(-100, true);
+			Assert.Equal("900", ConfigPanel.Singleton.PiastrOutput.text);
+			int xp = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex);
+			ConfigPanel.ChangeXpPoints(5, false);
+			Assert.Equal(xp + 5, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex));
+			Assert.False(ConfigPanel.GoldEnought(ConfigPanel.Gold.Get() + 1, false));
+		}
+
+		[Fact]
+		public void AFullHoldRefusesGoodsThatAreChecked()
+		{
+			Frames(1);
+			int wood = Item("Wood");
+			while (ConfigPanel.AddTovarUNIVERSAL(wood, 1, 0, false, true)) { }
+			Assert.Equal(1f, ConfigPanel.GRUZOPODJOMmul);
+			Assert.False(ConfigPanel.AddTovarUNIVERSAL(wood, 1, 0, false, true));
+			Assert.True(ConfigPanel.AddTovarUNIVERSAL(wood, 1));
+			Assert.Equal(0f, ConfigPanel.GRUZOPODJOMmul);
+		}
+
+		[Fact]
+		public void AStorageHoldsGoodsApartFromTheHold()
+		{
+			Frames(1);
+			int rum = TowarListLoad.Rum._SysIndex;
+			int inHold = ConfigPanel.GetTowarCountUNIVERSAL(rum);
+			ConfigPanel.AddTovarUNIVERSAL(rum, 7, 5);
+			Assert.Equal(7, ConfigPanel.GetTowarCountUNIVERSAL(rum, 5));
+			Assert.Equal(inHold, ConfigPanel.GetTowarCountUNIVERSAL(rum));
+		}
+
+		[Fact]
+		public void BetterSailsMakeTheShipFasterAndTooFewSailorsLessEffective()
+		{
+			Frames(1);
+			// slot 60 takes the sails
+			int speed = ConfigPanel.__Speed;
+			ConfigPanel.Singleton.AllSlots_eqindx[60].Set(-1);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Parus03"), 1, 0, true);
+			Assert.True(ConfigPanel.__Speed > speed);
+			float effective = ConfigPanel.Efective_Parus;
+			ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex));
+			ConfigPanel.CalculateShipParametrs(true, true);
+			Assert.True(ConfigPanel.Efective_Parus < effective);
+		}
+	}
+}
