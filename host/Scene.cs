@@ -57,6 +57,8 @@ namespace Host
 			("Team_managment_new", new[] { typeof(Team_managment_new) }),
 			("Trum_managment_new", new[] { typeof(Trum_managment_new) }),
 			("UI_Hold", new[] { typeof(UI_Hold) }),
+			("Monetiz", new[] { typeof(Monetiz) }),
+			("Monetiz_Bought", new[] { typeof(Monetiz_Bought) }),
 			("ConfigTeamMobile", new[] { typeof(ConfigTeamMobile) }),
 			("Auto_camera", new[] { typeof(Auto_camera) }),
 			("H_Camera_Main", new[] { typeof(Camera), typeof(AudioListener), typeof(H_camera) }),
@@ -87,6 +89,10 @@ namespace Host
 			["H_Message.MsgPopupPrefab"] = () => Whole<H_UI_popup_text>(Prefab("MsgPopup", typeof(Text))),
 			["NewControlling.moralePC"] = () => Ranged("moralePC", 0, 100),
 			["NewControlling.moraleMobile"] = () => Ranged("moraleMobile", 0, 100),
+			["Monetiz.MonetizBtn"] = () => Blanks<Button>(15),
+			["Monetiz.MonetizRaw"] = () => Blanks<RawImage>(15),
+			["Monetiz_Bought.TowImage"] = () => Rewards(5),
+			["NEW_UI_aditional.UI_monetization_bougth"] = () => Placeholder("UI_monetization_bougth", false),
 			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
 			["ConfigPanel.TowarsList"] = () => instances[typeof(TowarListLoad)].transform,
@@ -389,6 +395,20 @@ namespace Host
 			slider.minValue = min;
 			slider.maxValue = max;
 			return slider;
+		}
+
+		// The bought offer's slots: each shows its count (child 0) and its icon (child 1).
+		static Image[] Rewards(int count)
+		{
+			Image[] slots = new Image[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject slot = Placeholder("TowImage" + i, false);
+				slots[i] = slot.AddComponent<Image>();
+				new GameObject("count", typeof(RectTransform), typeof(Text)).transform.SetParent(slot.transform, false);
+				new GameObject("icon", typeof(RectTransform), typeof(Image)).transform.SetParent(slot.transform, false);
+			}
+			return slots;
 		}
 
 		static Dropdown Choices(string name, params string[] options)

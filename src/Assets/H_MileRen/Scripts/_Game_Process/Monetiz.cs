@@ -108,7 +108,7 @@ public class Monetiz : MonoBehaviour
                         SetActionText(words[i + 1]);
                     break;
                 case "Текст_Акции_RU:":
-                    if (H_Localization.LANG == 1)
+                    if (H_Localization.LANG == 3)
                         SetActionText(words[i + 1]);
                     break;
                 case "Изображение":
