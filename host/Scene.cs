@@ -93,6 +93,20 @@ namespace Host
 			["Monetiz.MonetizRaw"] = () => Blanks<RawImage>(15),
 			["Monetiz_Bought.TowImage"] = () => Rewards(5),
 			["NEW_UI_aditional.UI_monetization_bougth"] = () => Placeholder("UI_monetization_bougth", false),
+			["ConfigPanel.BackBtn"] = () => Placeholder("BackBtn", false),
+			["ConfigPanel.ItemsPredlog_LIST"] = () => Rows("ItemsPredlog_LIST", PredlogRow()).transform,
+			["UI_Hold.ContentList"] = () => ((ConfigPanel)instances[typeof(ConfigPanel)]).ItemsPredlog_LIST.gameObject,
+			["UI_Hold.ItemList"] = () => Rows("ItemList", HoldRow()),
+			["UI_Hold.Trum_Categories"] = () => Categories(),
+			["UI_Hold.All"] = () => Category(0),
+			["UI_Hold.Cannons"] = () => Category(1),
+			["UI_Hold.Rigging"] = () => Category(2),
+			["UI_Hold.Artefacts"] = () => Category(3),
+			["UI_Hold.Equipment"] = () => Category(4),
+			["UI_Hold.Goods"] = () => Category(5),
+			["UI_Hold.CapacityTXT"] = () => Placeholder("CapacityTXT", true).AddComponent<Text>().gameObject,
+			["UI_Hold.SellWeightTXT"] = () => Placeholder("SellWeightTXT", true).AddComponent<Text>().gameObject,
+			["UI_Hold.craftComponentPrefab"] = () => Parts(Prefab("CraftComponent", typeof(CraftComponentMobile)), ("icon", typeof(Image)), ("count", typeof(Text))).GetComponent<CraftComponentMobile>(),
 			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
 			["ConfigPanel.TowarsList"] = () => instances[typeof(TowarListLoad)].transform,
@@ -423,6 +437,59 @@ namespace Host
 			T[] items = new T[count];
 			for (int i = 0; i < count; i++) items[i] = (T)Make(typeof(T), typeof(T).Name + i);
 			return items;
+		}
+
+		// A list whose first row the code copies for the others.
+		static GameObject Rows(string name, GameObject first)
+		{
+			GameObject list = Placeholder(name, true);
+			first.transform.SetParent(list.transform, false);
+			return list;
+		}
+
+		// A row of the goods lists (ConfigPanel's offers): the goods' icon and their count.
+		static GameObject PredlogRow()
+		{
+			GameObject row = Parts(new GameObject("Predlog", typeof(RectTransform), typeof(PredlogItem)), ("icon", typeof(Image)), ("count", typeof(Text)));
+			row.tag = "ItemInventory";
+			return row;
+		}
+
+		// A row of the hold window, asleep until copied: its selection frame, icon and amount on its background.
+		static GameObject HoldRow()
+		{
+			GameObject row = Parts(new GameObject("Item", typeof(RectTransform), typeof(Button), typeof(PredlogItem), typeof(Hold_Item)),
+				("selected", typeof(RectTransform)), ("icon", typeof(Image)), ("amountBG", typeof(RectTransform)));
+			Hold_Item item = row.GetComponent<Hold_Item>();
+			item.itemAmountBG = row.transform.GetChild(2).gameObject;
+			item.itemAmount = Parts(item.itemAmountBG, ("amount", typeof(Text))).transform.GetChild(0).GetComponent<Text>();
+			row.SetActive(false);
+			return row;
+		}
+
+		static GameObject Parts(GameObject go, params (string name, Type component)[] parts)
+		{
+			foreach ((string name, Type component) in parts)
+				new GameObject(name, typeof(RectTransform), component).transform.SetParent(go.transform, false);
+			return go;
+		}
+
+		// The hold window's category buttons (All, Cannons, Rigging, Artefacts, Equipment, Goods), each with its label.
+		static GameObject[] Categories()
+		{
+			GameObject[] buttons = new GameObject[6];
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				buttons[i] = Placeholder("Category" + i, true);
+				buttons[i].AddComponent<Image>();
+				Parts(buttons[i], ("label", typeof(Text)));
+			}
+			return buttons;
+		}
+
+		static GameObject Category(int i)
+		{
+			return ((UI_Hold)instances[typeof(UI_Hold)]).Trum_Categories[i];
 		}
 
 		// A blank object under a holder of its own, so that the code may reach its parent.

@@ -46,29 +46,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFullHoldRefusesGoodsThatAreChecked()
-		{
-			Frames(1);
-			int wood = Item("Wood");
-			while (ConfigPanel.AddTovarUNIVERSAL(wood, 1, 0, false, true)) { }
-			Assert.Equal(1f, ConfigPanel.GRUZOPODJOMmul);
-			Assert.False(ConfigPanel.AddTovarUNIVERSAL(wood, 1, 0, false, true));
-			Assert.True(ConfigPanel.AddTovarUNIVERSAL(wood, 1));
-			Assert.Equal(0f, ConfigPanel.GRUZOPODJOMmul);
-		}
-
-		[Fact]
-		public void AStorageHoldsGoodsApartFromTheHold()
-		{
-			Frames(1);
-			int rum = TowarListLoad.Rum._SysIndex;
-			int inHold = ConfigPanel.GetTowarCountUNIVERSAL(rum);
-			ConfigPanel.AddTovarUNIVERSAL(rum, 7, 5);
-			Assert.Equal(7, ConfigPanel.GetTowarCountUNIVERSAL(rum, 5));
-			Assert.Equal(inHold, ConfigPanel.GetTowarCountUNIVERSAL(rum));
-		}
-
-		[Fact]
 		public void BetterSailsMakeTheShipFasterAndTooFewSailorsLessEffective()
 		{
 			Frames(1);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -84,6 +85,9 @@ public class ConfigPanel : MonoBehaviour
     public Color Reddy_text;
 
     public Texture2D[] HerbListIconsAsTextures;
+
+    // кнопка "назад" закрывает последнее открытое окно
+    List<H_Core.H_delegate> BackActions = new List<H_Core.H_delegate>();
 
     void Awake()
     {
@@ -490,46 +494,232 @@ public class ConfigPanel : MonoBehaviour
         SkillPointsOutput.text = GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex, 0).ToString();
     }
 
+    // категории списков окна трюма, рынка и склада: 0 - товары, 1 - корпус, 2 - пистолеты, 3 - паруса, 4 - подзорные трубы,
+    // 5 - артефакты, 6 - ядра, 7 - пушки, 25 - все
+    static bool InCategory(Tovar T, int Category)
+    {
+        switch (Category)
+        {
+            case 0: return T._Type == AWE_global.SlotType.NONE && T != TowarListLoad.Skill_pointTowar;
+            case 1: return T._Type == AWE_global.SlotType.Case;
+            case 2: return T._Type == AWE_global.SlotType.Guns;
+            case 3: return T._Type == AWE_global.SlotType.Parus;
+            case 4: return T._Type == AWE_global.SlotType.Zoom;
+            case 5: return T._Type == AWE_global.SlotType.Artefact;
+            case 6: return T._Type == AWE_global.SlotType.Canonballs;
+            case 7: return T._Type == AWE_global.SlotType.Canon;
+            case 25:
+                for (int c = 0; c < 8; c++)
+                {
+                    if (InCategory(T, c)) return true;
+                }
+                return false;
+        }
+        return false;
+    }
+
+    // строки списка окна (0 - трюм, 1 - рынок, 2 - склад города): ячейки предметов, на рынке - индексы Events.InTown_sale_list
+    static List<int> ListedItems(int Window, int Category)
+    {
+        List<int> list = new List<int>();
+        if (Window == 1)
+        {
+            for (int i = 0; i < Events.InTown_sale_list.Length; i++)
+            {
+                if (InCategory(Events.InTown_sale_list[i], Category)) list.Add(i);
+            }
+            return list;
+        }
+
+        int where = Window == 2 ? Events.InTown_SAVEINDEX : 0;
+        for (int i = 0; i < Unvrs_item_Count.Length; i++)
+        {
+            if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Towar[i].Get() >= 0 && Unvrs_item_Where[i].Get() == where
+                && InCategory(GetTovar(Unvrs_item_Towar[i].Get()), Category))
+            {
+                list.Add(i);
+            }
+        }
+        return list;
+    }
+
+    public static bool CategoryNotEmpty(int Window, int Category)
+    {
+        return ListedItems(Window, Category).Count > 0;
+    }
+
+    // заполняет ItemsPredlog_LIST: строка - иконка и количество; лишние строки выключены (MyIndex_Item -1)
+    void Show_List(int Window, int Category)
+    {
+        LAST_InList = Category;
+        List<int> list = ListedItems(Window, Category);
+        for (int r = 0; r < list.Count || r < ItemsPredlog_LIST.childCount; r++)
+        {
+            if (r == ItemsPredlog_LIST.childCount)
+            {
+                Transform first = ItemsPredlog_LIST.GetChild(0);
+                Instantiate(first.gameObject, first.position, first.rotation, ItemsPredlog_LIST);
+            }
+            Transform row = ItemsPredlog_LIST.GetChild(r);
+            PredlogItem P = row.GetComponent<PredlogItem>();
+            row.gameObject.SetActive(r < list.Count);
+            if (r >= list.Count)
+            {
+                P.MyIndex_Item = -1;
+                continue;
+            }
+
+            Tovar T;
+            int count;
+            if (Window == 1)
+            {
+                T = Events.InTown_sale_list[list[r]];
+                count = GetTowarCountUNIVERSAL(T._SysIndex, 0);
+                P.MyIndex_Item = T._SysIndex;
+                P.MyIndex_Slot = list[r];
+            }
+            else
+            {
+                T = GetTovar(Unvrs_item_Towar[list[r]].Get());
+                count = Unvrs_item_Count[list[r]].Get();
+                P.MyIndex_Item = list[r];
+                P.MyIndex_Slot = -1;
+            }
+            SetIconTovar(T, row.GetChild(0).GetComponent<Image>(), true);
+            row.GetChild(1).GetComponent<Text>().text = count.ToString();
+        }
+    }
+
     public void Show_TRUMED_TOWAR(int Category)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        LAST_ListStorage = false;
+        Show_List(0, Category);
     }
 
     public void Show_MARKET_TOWAR(int Category)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        LAST_ListStorage = false;
+        Show_List(1, Category);
     }
 
     public void Show_STORED_TOWAR(int Category)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        LAST_ListStorage = true;
+        Show_List(2, Category);
     }
 
+    // покупка выбранного на рынке товара (TowIndex - его _SysIndex): пиастры и товары цены, место в трюме
     public void BUY_DEFAULT(int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Tovar T = GetTovar(TowIndex);
+        int price = T._Price.Get() * Count;
+        if (Piastr.Get() < price)
+        {
+            H_Notify.AddNotify(H_Notify.singletone.Piastr_Icon, 3, true, (-price).ToString(), false, true, false);
+            return;
+        }
+        for (int i = 0; i < T._Price_TOW.Length; i++)
+        {
+            if (GetTowarCountUNIVERSAL(T._Price_TOW[i]._SysIndex, 0) < T._Price_TOW_cnt[i].Get() * Count)
+            {
+                H_Notify.AddNotify(GetIconTovar(T._Price_TOW[i]), 3, true, (-T._Price_TOW_cnt[i].Get() * Count).ToString(), false, true, false);
+                return;
+            }
+        }
+        if (!AddTovarUNIVERSAL(T._SysIndex, Count, 0, false, true))
+        {
+            H_Notify.AddNotify(H_Notify.singletone.Overload, 7f, true, "notf_overload");
+            return;
+        }
+
+        for (int i = 0; i < T._Price_TOW.Length; i++)
+        {
+            DecTowarUNIVERSAL(T._Price_TOW[i]._SysIndex, T._Price_TOW_cnt[i].Get() * Count, 0);
+        }
+        ChangePiastr(-price, true);
     }
 
+    // сколько выбранного предмета (ячейка TowIndex) можно взять, 0 - нельзя; GetRid: продажа или выброс, кроме _CantThrowAway
+    static int SelectedCount(int Count, bool GetRid)
+    {
+        if (TowIndex < 0 || Unvrs_item_Count[TowIndex].Get() <= 0 || Unvrs_item_Towar[TowIndex].Get() < 0) return 0;
+        if (GetRid && GetTovar(Unvrs_item_Towar[TowIndex].Get())._CantThrowAway) return 0;
+        return Count < Unvrs_item_Count[TowIndex].Get() ? Count : Unvrs_item_Count[TowIndex].Get();
+    }
+
+    // продажа выбранного предмета из трюма или склада
     public void SELL_Selected(int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Count = SelectedCount(Count, true);
+        if (Count <= 0) return;
+
+        Tovar T = GetTovar(Unvrs_item_Towar[TowIndex].Get());
+        DecTowarUNIVERSAL(T._SysIndex, Count, Unvrs_item_Where[TowIndex].Get());
+        ChangePiastr(T._Price_SELL.Get() * Count, true);
     }
 
     public void Click_Throw_Away(int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Count = SelectedCount(Count, true);
+        if (Count <= 0) return;
+
+        DecTowarUNIVERSAL(Unvrs_item_Towar[TowIndex].Get(), Count, Unvrs_item_Where[TowIndex].Get());
     }
 
+    // из трюма на склад города
     public void Click_To_STORAGE(int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Count = SelectedCount(Count, false);
+        if (Count <= 0) return;
+
+        int index = Unvrs_item_Towar[TowIndex].Get();
+        if (AddTovarUNIVERSAL(index, Count, Events.InTown_SAVEINDEX))
+        {
+            DecTowarUNIVERSAL(index, Count, 0);
+        }
     }
 
+    // со склада в трюм, если хватает места
     public void Click_To_TRUM(int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        Count = SelectedCount(Count, false);
+        if (Count <= 0) return;
+
+        int index = Unvrs_item_Towar[TowIndex].Get();
+        int where = Unvrs_item_Where[TowIndex].Get();
+        if (!AddTovarUNIVERSAL(index, Count, 0, false, true))
+        {
+            H_Notify.AddNotify(H_Notify.singletone.Overload, 7f, true, "notf_overload");
+            return;
+        }
+        DecTowarUNIVERSAL(index, Count, where);
     }
 
+    // параметры предмета, не равные 0: названия и значения, по строке на параметр
+    public static void GetTovarParams(Tovar T, out string Titles, out string Values)
+    {
+        string[] keys = { "_Speed", "_Maneur", "_ParusOpening", "_TrumExtension", "_ReloadSpeed", "_distance", "_CanonsShootCount",
+            "_Rotate_limit", "_Rotate_speed", "_ShootZone_Wide", "_Shoot_Precis", "_ShootZone_PrecisTime", "_AbordReload",
+            "_Def_pars", "_Def_team", "_Def_case", "_ParuHP", "_TeamHP", "_CaseHP", "_RepairPars", "_RepairCase", "_TeamMAX", "_ArtefMagicMax" };
+        float[] values = { T._Speed, T._Maneur, T._ParusOpening, T._TrumExtension, T._ReloadSpeed, T._distance, T._CanonsShootCount,
+            T._Rotate_limit, T._Rotate_speed * 0.1f, T._ShootZone_Wide * 0.1f, T._Precision, T._ShootZone_PrecisTime * 0.1f, T._AbordReload,
+            T._Def_pars, T._Def_team, T._Def_case, T._ParuHP, T._TeamHP, T._CaseHP, T._RepairPars, T._RepairCase, T._TeamMAX, T._ArtefMagicMax };
+
+        Titles = Values = string.Empty;
+        for (int i = 0; i < keys.Length; i++)
+        {
+            if (values[i] == 0) continue;
+            Titles += H_Localization.GetTextLang(keys[i]) + "\n";
+            Values += values[i].ToString("0.##") + "\n";
+        }
+        if (T._AbordDamage_max > 0)
+        {
+            Titles += H_Localization.GetTextLang("_AbordDamage") + "\n";
+            Values += T._AbordDamage_min + "-" + T._AbordDamage_max + "\n";
+        }
+    }
+
+    // описание предмета T (Count - сколько его) в окне подробностей
     public void Show_Refresh_Equipment_Universal(int Int_1, int Int_2, int Int_3, int Int_4, int Int_5,
         Tovar T, Tovar T_2, Tovar T_3, Tovar T_4, Tovar T_5, Tovar T_6,
         int Int_6, int Int_7, int Int_8, int Int_9, int Int_10, int Int_11,
@@ -537,42 +727,66 @@ public class ConfigPanel : MonoBehaviour
         bool Bool_7, bool Bool_8, bool Bool_9, bool Bool_10, bool Bool_11, bool Bool_12,
         AWE_global.SlotType Type, bool Bool_13, bool Bool_14, bool Bool_15, int Count)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        string titles, values;
+        GetTovarParams(T, out titles, out values);
+        Describe.text = H_Localization.GetTextLang(T._ID) + (Count > 1 ? " x" + Count : string.Empty) + "\n" + H_Localization.GetTextLang(T._Desc);
+        DescribeParam_title.text = titles;
+        DescribeParam_1.text = values;
+        NEW_UI_aditional.singletne.UI_slot_details.SetActive(true);
+        NEW_UI_aditional.singletne.UI_slot_details_BG.SetActive(true);
     }
 
     public void HideEquipmentDialog()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        NEW_UI_aditional.singletne.UI_slot_details.SetActive(false);
+        NEW_UI_aditional.singletne.UI_slot_details_BG.SetActive(false);
     }
 
     public void HideArtefConfig()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        NEW_UI_aditional.singletne.UI_conf_artef.SetActive(false);
     }
 
+    // список открытого окна заново (InList - категория)
     public void Refresh_Predlog_List(int InList)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        if (UI_Hold.WindowType == 1) Show_MARKET_TOWAR(InList);
+        else if (UI_Hold.WindowType == 2) Show_STORED_TOWAR(InList);
+        else Show_TRUMED_TOWAR(InList);
     }
 
     public void PushBackActionMobile(H_Core.H_delegate Action)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        BackActions.Add(Action);
+        BackBtn.SetActive(true);
     }
 
     public void Call_BACK()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        H_Core.H_delegate action = null;
+        if (BackActions.Count > 0)
+        {
+            action = BackActions[BackActions.Count - 1];
+            BackActions.RemoveAt(BackActions.Count - 1);
+        }
+        BackBtn.SetActive(BackActions.Count > 0);
+        if (action != null) action();
     }
 
     public void Call_BACK(ref bool isCloseDialog)
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        isCloseDialog = BackActions.Count > 0;
+        Call_BACK();
     }
 
+    // выход на карту: открытые окна закрываются
     public void Call_Exit()
     {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        while (BackActions.Count > 0)
+        {
+            Call_BACK();
+        }
+        NewGlobalMap.singletone.ShowMap(true);
     }
 
     public void CallRateMeDialog()

@@ -8,9 +8,36 @@ public class Trum_managment_new : MonoBehaviour
     public GameObject[] Trum_Categories;
     public GameObject[] Market_Categories;
     public GameObject[] Storage_Categories;
+    public UI_Hold Hold;
 
     void Awake()
     {
         singletone = this;
+    }
+
+    // кнопки города: трюм, рынок и склад открывают окно UI_Hold
+    public void OpenHold()
+    {
+        Open(0, UI_Hold.categorysHoldEnabled);
+    }
+
+    public void OpenMarket()
+    {
+        Open(1, UI_Hold.categorysMarketEnabled);
+    }
+
+    public void OpenStorage()
+    {
+        Open(2, UI_Hold.categorysStorageEnabled);
+    }
+
+    void Open(int WindowType, bool[] Enabled)
+    {
+        UI_Hold.WindowType = WindowType;
+        for (int i = 0; i < Enabled.Length; i++)
+        {
+            Enabled[i] = ConfigPanel.CategoryNotEmpty(WindowType, i);
+        }
+        Hold.gameObject.SetActive(true);
     }
 }

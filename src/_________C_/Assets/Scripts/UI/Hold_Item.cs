@@ -7,11 +7,52 @@ public class Hold_Item : MonoBehaviour {
     public Text itemAmount;
     public GameObject itemAmountBG;
 
+    // refresh: после продажи или переноса количество берётся заново; предмета в ячейке не осталось - список категории заново.
     public void SelectItem(bool refresh) {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        UI_Hold hold = UI_Hold.singletne;
+        PredlogItem P = GetComponent<PredlogItem>();
+        int count;
+        if (UI_Hold.WindowType == 1) {
+            t_curr = Events.InTown_sale_list[P.MyIndex_Slot];
+            count = ConfigPanel.GetTowarCountUNIVERSAL(t_curr._SysIndex, 0);
+        } else {
+            count = ConfigPanel.Unvrs_item_Count[P.MyIndex_Item].Get();
+            if (refresh && (count <= 0 || ConfigPanel.Unvrs_item_Towar[P.MyIndex_Item].Get() != t_curr._SysIndex)) {
+                hold.SelectCategory(hold.selectedCategory);
+                return;
+            }
+            t_curr = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[P.MyIndex_Item].Get()).GetComponent<Tovar>();
+        }
+        itemAmount.text = count.ToString();
+
+        hold.UnselectItems();
+        transform.GetChild(0).gameObject.SetActive(true);
+        hold.seletdedItem = this;
+        hold.SellWindow.SetActive(true);
+
+        string titles, values;
+        ConfigPanel.GetTovarParams(t_curr, out titles, out values);
+        hold.ItemName.text = H_Localization.GetTextLang(t_curr._ID);
+        hold.ItemDescription.text = H_Localization.GetTextLang(t_curr._Desc);
+        hold.ItemParamsTitle.text = titles;
+        hold.ItemParams.text = values;
+        hold.ItemAmountParam.text = count.ToString();
+        hold.ItemPriceParam.text = (t_curr._Price_SELL.Get() * count).ToString();
+        hold.ItemWeightParam.text = System.Math.Ceiling(t_curr._Mass / 100f * count).ToString();
+
+        hold.SelectAmount(hold.currentAmountValue == 1 ? 0 : (hold.currentAmountValue == 10 ? 1 : 2));
     }
 
+    // товары цены (_Price_TOW) на выбранное количество
     public void CraftComponents() {
-        throw new System.NotImplementedException("Goods, the hold, the market and the storage");
+        RectTransform panel = UI_Hold.singletne.craftComponentsPanel;
+        for (int i = 0; i < panel.childCount; i++) {
+            Destroy(panel.GetChild(i).gameObject);
+        }
+        for (int i = 0; i < t_curr._Price_TOW.Length; i++) {
+            CraftComponentMobile component = Instantiate(UI_Hold.singletne.craftComponentPrefab, panel.position, panel.rotation, panel);
+            ConfigPanel.SetIconTovar(t_curr._Price_TOW[i], component.GetComponentInChildren<Image>(), true);
+            component.GetComponentInChildren<Text>().text = (t_curr._Price_TOW_cnt[i].Get() * UI_Hold.singletne.currentAmountValue).ToString();
+        }
     }
 }

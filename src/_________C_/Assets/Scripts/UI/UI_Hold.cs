@@ -123,7 +123,7 @@ public class UI_Hold : MonoBehaviour {
 
 
         //Update Buttons On Amount Changes.
-        SellOneTXT.text = ((WindowType == 1) ? "-" : "+") + (seletdedItem.GetComponent<Hold_Item>().t_curr._Price_SELL.Get() * currentAmountValue).ToString();
+        SellOneTXT.text = ((WindowType == 1) ? "-" : "+") + ((WindowType == 1 ? seletdedItem.GetComponent<Hold_Item>().t_curr._Price : seletdedItem.GetComponent<Hold_Item>().t_curr._Price_SELL).Get() * currentAmountValue).ToString();
 
 
         //Update Buttons On Amount Changes.

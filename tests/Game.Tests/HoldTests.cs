@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class HoldTests : GameScene
+	{
+		public HoldTests() : base(true)
+		{
+		}
+
+		static Tovar Item(string id)
+		{
+			return Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(), t => t._ID == id);
+		}
+
+		static int Count(string id, int where = 0)
+		{
+			return ConfigPanel.GetTowarCountUNIVERSAL(Item(id)._SysIndex, where);
+		}
+
+		// The window's rows, after the frames that list them (the first row is the template).
+		static List<Hold_Item> Rows()
+		{
+			Frames(2);
+			List<Hold_Item> rows = new List<Hold_Item>();
+			Transform list = UI_Hold.singletne.ItemList.transform;
+			for (int i = 1; i < list.childCount; i++) rows.Add(list.GetChild(i).GetComponent<Hold_Item>());
+			return rows;
+		}
+
+		// A tap on a row: what its button does.
+		static Hold_Item Tap(string id)
+		{
+			Hold_Item row = Rows().Find(r => { r.SelectItem(false); return r.t_curr._ID == id; });
+			row.SelectItem(false);
+			row.GetComponent<PredlogItem>().ClickOnMe();
+			return row;
+		}
+
+		static void InTown(params string[] sale)
+		{
+			Events.InTown = true;
+			Events.InTown_SAVEINDEX = 1105;
+			Events.InTown_sale_list = Array.ConvertAll(sale, Item);
+		}
+
+		[Fact]
+		public void TheHoldListsByCategoryThrowsAwayAtSeaAndSellsInTown()
+		{
+			Frames(40, 0.05f);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Rum")._SysIndex, 5);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Parus02")._SysIndex, 1);
+			int rum = Count("Rum"), piastres = ConfigPanel.Piastr.Get();
+			Trum_managment_new.singletone.OpenHold();
+			List<Hold_Item> all = Rows();
+			Assert.Equal(H_Localization.GetTextLang("conf_title_5"), NEW_UI_aditional.singletne.TopTitleMobile.text);
+			Assert.Equal(Math.Ceiling(ConfigPanel.__Mass * 0.01f) + " / " + ConfigPanel.__TrumExtension, UI_Hold.singletne.CapacityTXT.GetComponent<Text>().text);
+			Assert.Contains(all, r => r.GetComponent<PredlogItem>().MyIndex_Item >= 0 && ConfigPanel.Unvrs_item_Towar[r.GetComponent<PredlogItem>().MyIndex_Item].Get() == Item("Parus02")._SysIndex);
+			UI_Hold.singletne.SelectCategory(6);
+			Assert.All(Rows(), r => { r.SelectItem(false); Assert.Equal(AWE_global.SlotType.NONE, r.t_curr._Type); });
+
+			Tap("Rum");
+			UI_Hold.singletne.SellOne();
+			Assert.Equal(rum - 1, Count("Rum"));
+			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
+			InTown();
+			UI_Hold.singletne.SelectAmount(1);
+			UI_Hold.singletne.SellOne();
+			Assert.Equal(rum - 11, Count("Rum"));
+			Assert.Equal(piastres + 10 * Item("Rum")._Price_SELL.Get(), ConfigPanel.Piastr.Get());
+			Assert.Equal((rum - 11).ToString(), Tap("Rum").itemAmount.text);
+		}
+
+		[Fact]
+		public void TheMarketListsTheTownsGoodsAndBuysForPiastresAndGoods()
+		{
+			Frames(40, 0.05f);
+			InTown("Rum", "AmmoB01", "Ship01", "Flag01");
+			ConfigPanel.Piastr.Set(1000);
+			int rum = Count("Rum");
+			Trum_managment_new.singletone.OpenMarket();
+			Assert.Equal(2, Rows().Count);
+			Assert.True(UI_Hold.categorysMarketEnabled[6]);
+			Assert.False(UI_Hold.categorysMarketEnabled[5]);
+			Tap("Rum");
+			UI_Hold.singletne.SelectAmount(1);
+			UI_Hold.singletne.SellOne();
+			Assert.Equal(rum + 10, Count("Rum"));
+			Assert.Equal(1000 - 10 * Item("Rum")._Price.Get(), ConfigPanel.Piastr.Get());
+
+			// goods in the price: the wounded healed for medicine
+			Tovar crew = Item("Team_W1");
+			ConfigPanel.AddTovarUNIVERSAL(Item("Medicine")._SysIndex, 2);
+			int medicine = Count("Medicine"), gunners = Count("Team_W1");
+			ConfigPanel.TowIndex = crew._SysIndex;
+			ConfigPanel.Singleton.BUY_DEFAULT(2);
+			Assert.Equal(gunners + 2, Count("Team_W1"));
+			Assert.Equal(medicine - 2, Count("Medicine"));
+		}
+
+		[Fact]
+		public void TheStorageTakesGoodsFromTheHoldAndGivesThemBack()
+		{
+			Frames(40, 0.05f);
+			InTown();
+			ConfigPanel.AddTovarUNIVERSAL(Item("Wood")._SysIndex, 20);
+			int wood = Count("Wood");
+			Trum_managment_new.singletone.OpenHold();
+			Tap("Wood");
+			UI_Hold.singletne.SelectAmount(1);
+			UI_Hold.singletne.SellTen();
+			Assert.Equal(wood - 10, Count("Wood"));
+			Assert.Equal(10, Count("Wood", 1105));
+
+			ConfigPanel.Singleton.Call_BACK();
+			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
+			Trum_managment_new.singletone.OpenStorage();
+			Assert.Equal(H_Localization.GetTextLang("conf_title_4"), NEW_UI_aditional.singletne.TopTitleMobile.text);
+			Assert.Single(Rows());
+			Tap("Wood");
+			UI_Hold.singletne.SelectAmount(0);
+			UI_Hold.singletne.SellTen();
+			Assert.Equal(wood - 9, Count("Wood"));
+			Assert.Equal(9, Count("Wood", 1105));
+		}
+
+		[Fact]
+		public void AnItemsDetailsShowItsParametersAndEscapeClosesTheWindow()
+		{
+			Frames(40, 0.05f);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Parus02")._SysIndex, 1);
+			Trum_managment_new.singletone.OpenHold();
+			Assert.True(ConfigPanel.Singleton.BackBtn.activeSelf);
+			Tap("Parus02");
+			Assert.StartsWith(H_Localization.GetTextLang("Parus02"), ConfigPanel.Singleton.Describe.text);
+			Assert.StartsWith(H_Localization.GetTextLang("_Speed") + "\n", ConfigPanel.Singleton.DescribeParam_title.text);
+			Assert.StartsWith(Item("Parus02")._Speed + "\n", ConfigPanel.Singleton.DescribeParam_1.text);
+			Assert.Equal(H_Localization.GetTextLang("Parus02"), UI_Hold.singletne.ItemName.text);
+			Assert.True(NEW_UI_aditional.singletne.UI_slot_details.activeSelf);
+			ConfigPanel.Singleton.HideEquipmentDialog();
+			Assert.False(NEW_UI_aditional.singletne.UI_slot_details.activeSelf);
+
+			Engine.Press(KeyCode.Escape);
+			Frames(1);
+			Engine.Release(KeyCode.Escape);
+			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
+			Assert.False(ConfigPanel.Singleton.BackBtn.activeSelf);
+
+			// a ship's parameters, with the change against another in the colours ConfigPanel gives
+			InfoShipParameter row = new GameObject("row", typeof(InfoShipParameter)).GetComponent<InfoShipParameter>();
+			foreach (string text in new[] { "TitleText", "ValueText", "DeltaText" })
+			{
+				Text label = new GameObject(text, typeof(Text)).GetComponent<Text>();
+				label.transform.SetParent(row.transform, false);
+				Set(row, text, label);
+			}
+			InfoShipParamsMobile info = new GameObject("info", typeof(RectTransform), typeof(InfoShipParamsMobile)).GetComponent<InfoShipParamsMobile>();
+			Set(info, "parameterPrefab", row);
+			Set(info, "parametersPanel", info.GetComponent<RectTransform>());
+			info.Init();
+			info.FillShipParameters(Item("Ship02"));
+			info.SetParameterDelta(ShipParameters.Speed, 1);
+			InfoShipParameter speed = info.GetComponentsInChildren<InfoShipParameter>()[(int)ShipParameters.Speed];
+			Assert.Equal(Item("Ship02")._Speed.ToString(), speed.ValueText.text);
+			Assert.Equal(ConfigPanel.Singleton.Greeny_text, speed.DeltaText.color);
+		}
+
+		[Fact]
+		public void AFullHoldRefusesGoods()
+		{
+			Frames(40, 0.05f);
+			InTown("Wood");
+			ConfigPanel.RecalcMass();
+			ConfigPanel.AddTovarUNIVERSAL(Item("Food")._SysIndex, (ConfigPanel.__TrumExtension * 100 - ConfigPanel.__Mass) / Item("Food")._Mass);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Wood")._SysIndex, 5, 1105);
+			int piastres = ConfigPanel.Piastr.Get(), wood = Count("Wood");
+			ConfigPanel.TowIndex = Item("Wood")._SysIndex;
+			ConfigPanel.Singleton.BUY_DEFAULT(1);
+			Assert.Equal(wood, Count("Wood"));
+			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
+			Trum_managment_new.singletone.OpenStorage();
+			Tap("Wood");
+			UI_Hold.singletne.SellTen();
+			Assert.Equal(5, Count("Wood", 1105));
+			Assert.Equal(wood, Count("Wood"));
+		}
+
+		[Fact]
+		public void BuyingWithoutEnoughPiastresIsRefused()
+		{
+			Frames(40, 0.05f);
+			InTown("Canon03");
+			ConfigPanel.Piastr.Set(Item("Canon03")._Price.Get() - 1);
+			int cannons = Count("Canon03");
+			Trum_managment_new.singletone.OpenMarket();
+			Tap("Canon03");
+			UI_Hold.singletne.SellOne();
+			Assert.Equal(cannons, Count("Canon03"));
+			Assert.Equal(Item("Canon03")._Price.Get() - 1, ConfigPanel.Piastr.Get());
+		}
+
+		[Fact]
+		public void AStorageHoldsGoodsApartFromTheHold()
+		{
+			Frames(40, 0.05f);
+			InTown();
+			int spices = Count("Spices");
+			ConfigPanel.AddTovarUNIVERSAL(Item("Spices")._SysIndex, 7, 1105);
+			ConfigPanel.RecalcMass();
+			int mass = ConfigPanel.__Mass;
+			Assert.Equal(spices, Count("Spices"));
+			Assert.Equal(7, Count("Spices", 1105));
+			Trum_managment_new.singletone.OpenHold();
+			Assert.DoesNotContain(Rows(), r => { r.SelectItem(false); return r.t_curr._ID == "Spices"; });
+			Assert.Equal(mass, ConfigPanel.__Mass);
+		}
+	}
+}
