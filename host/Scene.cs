@@ -34,6 +34,7 @@ namespace Host
 			("TUT", new[] { typeof(TUT) }),
 			("Journal", new[] { typeof(Journal) }),
 			("NewGlobalMap", new[] { typeof(NewGlobalMap) }),
+			("Compass", new[] { typeof(Compass) }),
 			("NewControlling", new[] { typeof(NewControlling) }),
 			("H_Menu", new[] { typeof(H_Menu) }),
 			("H_profile", new[] { typeof(H_profile) }),
@@ -111,7 +112,47 @@ namespace Host
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
 			["ConfigPanel.TowarsList"] = () => instances[typeof(TowarListLoad)].transform,
 			["ConfigPanel.AllSlots_New"] = () => Slots(),
-			["NewGlobalMap.AllMapSliced"] = () => Blanks<Sprite>(512),
+			["NewGlobalMap.AllMapSliced"] = () => MapSlices(),
+			["NewGlobalMap.WayPoints"] = () => Blanks<SpriteRenderer>(270),
+			["NewGlobalMap.MySelection"] = () => Drawn("MySelection").transform,
+			["NewGlobalMap.CONT_33"] = () => LandTile("CONT_33"),
+			["NewGlobalMap.CONT_44"] = () => LandTile("CONT_44"),
+			["NewGlobalMap.CONT_52"] = () => LandTile("CONT_52"),
+			["NewGlobalMap.CONT_63"] = () => LandTile("CONT_63"),
+			["NewGlobalMap.CONT_73"] = () => LandTile("CONT_73"),
+			["NewGlobalMap.CONT_95"] = () => LandTile("CONT_95"),
+			["Events.NewEventsList"] = () => new[] { MapPlace("Town0", 1001, 34, 1, 76, 29), MapPlace("Fort0", 1002, 321, 2, 59, 35) },
+			["Location_Load.Prefabs"] = () => LocationParts(),
+			["Location_Load.NPC_night"] = () => Npc("NPC_night"),
+			["Location_Load.Loca_Holder"] = () => Prefab("Loca_Holder"),
+			["T_Core.Pref_PickUp"] = () => PickUps(),
+			["NEW_UI_aditional.UI_SwitchToMap"] = () => WithButton("UI_SwitchToMap"),
+			["H_Network.torn1"] = () => Window<Tornado>("torn1"),
+			["H_Network.torn2"] = () => Window<Tornado>("torn2"),
+			["H_Menu.Menu"] = () => Placeholder("Menu", false),
+			["M_Event_ResultWin.MySelf"] = () => Placeholder("MySelf", false),
+			["Events.FightBAR_icon"] = () => FightBarIcons(),
+			["H_InterfacePresetup.NewTutorial"] = () => instances[typeof(TUT)].gameObject,
+			["NEW_UI_aditional.UI_evnt_revard"] = () => Placeholder("UI_evnt_revard", false),
+			["NEW_UI_aditional.UI_slot_predlog"] = () => Placeholder("UI_slot_predlog", false),
+			["NEW_UI_aditional.UI_Journal"] = () => Placeholder("UI_Journal", false),
+			["NEW_UI_aditional.UI_faction_change_mobile"] = () => Placeholder("UI_faction_change_mobile", false),
+			["NEW_UI_aditional.UI_fight"] = () => Placeholder("UI_fight", false),
+			["H_Settings.SettingsWindow"] = () => Placeholder("SettingsWindow", false),
+			["TUT.MenuTutorBtnTitle"] = () => Translated("MenuTutorBtnTitle", "Tutorial"),
+			["TUT.MenuTutorBtnTitleShadow"] = () => Translated("MenuTutorBtnTitleShadow", "Tutorial"),
+			["TUT.TaskWindow"] = () => TaskWindow(),
+			["TUT.Coord_SwitchMap"] = () => WithButton("Coord_SwitchMap").transform,
+			["NewControlling.SpeedToggle_Icon"] = () => IconBesideButton("SpeedToggle"),
+			["TUT.Lock_Journ"] = () => Buttons("Lock_Journ", 1)[0],
+			["TUT.Coord_AmunChange"] = () => Buttons("Coord_AmunChange", 1)[0].transform,
+			["NewControlling.BTTN_ZOOM"] = () => Buttons("BTTN_ZOOM", 1)[0],
+			["NewControlling.CANON_SHOOT_BUTTON_ICON"] = () => ShootIcon(),
+			["TUT.CamAlignBtn"] = () => Buttons("CamAlignBtn", 1)[0],
+			["Team_managment_new.team_hire"] = () => Repeat(() => WithButton("team_hire"), 10),
+			["Trum_managment_new.Trum_Categories"] = () => Buttons("Trum_Category", 10),
+			["Trum_managment_new.Storage_Categories"] = () => Buttons("Storage_Category", 10),
+			["Trum_managment_new.Market_Categories"] = () => Buttons("Market_Category", 10),
 			["T_Core.SingletonePC"] = () => Part<SeaWaterAnim>("Sea PC", typeof(MeshRenderer)),
 			["T_Core.SingletoneMobile"] = () => Part<SeaWaterAnim>("Sea mobile", typeof(MeshRenderer)),
 			["Events.SkyBoxTranform"] = () => WithChild("SkyBox", "planet"),
@@ -136,7 +177,9 @@ namespace Host
 		static readonly Dictionary<string, Action<GameObject>> setup = new Dictionary<string, Action<GameObject>>
 		{
 			["H_Camera_Main"] = go => go.GetComponent<H_camera>().InitialCamera = true,
-			["ShipListLoader"] = go => Template(go, "SYS_network"),
+			["ShipListLoader"] = go => { Template(go, "SYS_network"); Template(go, "Пират_3"); Template(go, "Пират_5"); },
+			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
+			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
 		};
 
 		/// <summary>Level 0: the logos, their progress bar and the black screen.</summary>
@@ -229,7 +272,11 @@ namespace Host
 			{
 				GameObject go = Placeholder(name, true);
 				Component c = go.AddComponent(type);
-				if (c is Slider)
+				if (c is Renderer)
+				{
+					((Renderer)c).material = (Material)Activator.CreateInstance(typeof(Material), true);
+				}
+				else if (c is Slider)
 				{
 					Transform fill = new GameObject("Fill Area", typeof(RectTransform)).transform;
 					fill.SetParent(go.transform, false);
@@ -490,6 +537,170 @@ namespace Host
 		static GameObject Category(int i)
 		{
 			return ((UI_Hold)instances[typeof(UI_Hold)]).Trum_Categories[i];
+		}
+
+		// The message window is the window's body, closed until a message shows.
+		static void MessageWindow(H_Message message)
+		{
+			GameObject body = (GameObject)typeof(BaseWindow).GetField("windowBody", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
+			body.SetActive(false);
+			message.MsgWin = body;
+		}
+
+		// The three fight bars' icons, each a button.
+		static Image[] FightBarIcons()
+		{
+			Image[] icons = new Image[3];
+			for (int i = 0; i < icons.Length; i++)
+			{
+				GameObject icon = Placeholder("FightBAR_icon" + i, true);
+				icons[i] = icon.AddComponent<Image>();
+				icon.AddComponent<Button>();
+			}
+			return icons;
+		}
+
+		// A text that the texts table fills from its key.
+		static Text Translated(string name, string key)
+		{
+			GameObject go = Placeholder(name, true);
+			go.AddComponent<H_locaHolder>().LocaLink = key;
+			return go.AddComponent<Text>();
+		}
+
+		// The tutorial's task window: its text, then its picture.
+		static GameObject TaskWindow()
+		{
+			GameObject window = Placeholder("TaskWindow", false);
+			new GameObject("text", typeof(RectTransform), typeof(Text)).transform.SetParent(window.transform, false);
+			new GameObject("picture", typeof(RectTransform), typeof(Image)).transform.SetParent(window.transform, false);
+			return window;
+		}
+
+		// An icon in a button group, beside the group's button at child 0.
+		static Image IconBesideButton(string name)
+		{
+			GameObject icon = new GameObject(name + " icon", typeof(RectTransform), typeof(Image));
+			icon.transform.SetParent(WithButton(name).transform, false);
+			return icon.GetComponent<Image>();
+		}
+
+		// The cannon button: its icon at child 0, its two marks after it.
+		static Image ShootIcon()
+		{
+			GameObject button = Buttons("CANON_SHOOT_BUTTON", 1)[0];
+			foreach (string part in new[] { "CANON_SHOOT_BUTTON_ICON", "mark 1", "mark 2" })
+				new GameObject(part, typeof(RectTransform), typeof(Image)).transform.SetParent(button.transform, false);
+			return button.transform.GetChild(0).GetComponent<Image>();
+		}
+
+		static GameObject[] Buttons(string name, int count)
+		{
+			GameObject[] buttons = new GameObject[count];
+			for (int i = 0; i < count; i++) buttons[i] = Placeholder(name + i, true).AddComponent<Button>().gameObject;
+			return buttons;
+		}
+
+		static T[] Repeat<T>(Func<T> make, int count)
+		{
+			T[] items = new T[count];
+			for (int i = 0; i < count; i++) items[i] = make();
+			return items;
+		}
+
+		// A button group: the button at its child 0.
+		static GameObject WithButton(string name)
+		{
+			Transform group = WithChild(name, "button");
+			group.GetChild(0).gameObject.AddComponent<Button>();
+			return group.gameObject;
+		}
+
+		// The map's picture in 32 × 16 pieces of 0.1422 units (100 pixels a unit), one under each fog tile the map lays in its plane (x, z).
+		static Sprite[] MapSlices()
+		{
+			Sprite[] slices = new Sprite[512];
+			for (int i = 0; i < slices.Length; i++)
+			{
+				slices[i] = Sprite.Create(new Texture2D(14, 14), new Rect(0, 0, 14.22222f, 14.22222f), new Vector2(0.5f, 0.5f));
+				slices[i].name = "map" + i;
+			}
+			return slices;
+		}
+
+		// A piece of land at sea: its collider and its four quarters (up, left, down, right) that the map data keeps or removes.
+		static GameObject LandTile(string name)
+		{
+			GameObject tile = Prefab(name, typeof(Collider));
+			foreach (string quarter in new[] { "up", "left", "down", "right" })
+				new GameObject(quarter).transform.SetParent(tile.transform, false);
+			return tile;
+		}
+
+		// A town (cmd 34) or fort (cmd 321) of map 0 at a cell of the map data: a quest object whose first step waits at its point on the map
+		// (a child of the map, which lies in the world's x, z; with its highlights and icons), then a step that waits while the ship is in it.
+		static NewEvent MapPlace(string id, int saveIndex, int cmd, int fraction, int gridX, int gridY)
+		{
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(gridX), 0, NewGlobalMap.GridToWrldY(gridY));
+			GameObject point = new GameObject(id, typeof(RectTransform));
+			point.transform.SetParent(instances[typeof(NewGlobalMap)].transform, false);
+			point.transform.localPosition = new Vector3(onMap.x, onMap.z, 0);
+			point.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
+			foreach (string part in new[] { "ClickHighlight", "MapHighlight", "arrow", "legend", "quest", "icon over 100", "icon under 100" })
+				new GameObject(part, typeof(RectTransform)).transform.SetParent(point.transform, false);
+			point.AddComponent<H_UI_button>();
+			PointOnMap pointOnMap = point.AddComponent<PointOnMap>();
+			pointOnMap.MyCMDindex = 0;
+			pointOnMap.mypos = new Vector2(onMap.x, onMap.z);
+			pointOnMap.ClickHighlight = point.transform.GetChild(0).gameObject;
+			pointOnMap.MapHighlight = point.transform.GetChild(1).gameObject;
+			pointOnMap.MyCollision = point.AddComponent<Collider>();
+
+			NewEvent place = Placeholder(id + " quest", true).AddComponent<NewEvent>();
+			place.ID = id;
+			place.NAME = id;
+			place.SaveIndex = saveIndex;
+			place.StartEnablingByDefault = true;
+			place.ENABLE.Set(1);
+			place.SCR = new[]
+			{
+				new SCR { cmd = cmd, WAIT = true, param_int = new[] { 0, fraction }, param_flo = new[] { onMap.x, onMap.z, 0f }, param_strLOC = id, visualComponent = point },
+				new SCR { WAIT = true },
+			};
+			pointOnMap.MyEvent = place;
+			return place;
+		}
+
+		// The parts Location_Load builds locations from, by index: blank parts, the town's NPC at 53, ship spawns at 100 and 101.
+		static GameObject[] LocationParts()
+		{
+			GameObject[] parts = new GameObject[102];
+			for (int i = 0; i < parts.Length; i++)
+				parts[i] = i == 53 ? Npc("NPC") : i >= 100 ? Prefab("ShipSpoun" + i, typeof(ShipSpoun)) : Prefab("Part" + i);
+			return parts;
+		}
+
+		// The town's NPC: its animation, with the body at child 0 and the festive hat at the body's child 1.
+		static GameObject Npc(string name)
+		{
+			GameObject npc = Prefab(name, typeof(PirateAnimation));
+			Transform body = new GameObject("body").transform;
+			body.SetParent(npc.transform, false);
+			new GameObject("head").transform.SetParent(body, false);
+			new GameObject("hat").transform.SetParent(body, false);
+			return npc;
+		}
+
+		// The pick-ups T_Core puts at sea (money, then goods twice): drawn, with their three effects inside.
+		static GameObject[] PickUps()
+		{
+			GameObject[] pickUps = new GameObject[3];
+			for (int i = 0; i < pickUps.Length; i++)
+			{
+				pickUps[i] = Prefab("PickUp" + i, typeof(MeshRenderer), typeof(PickUp));
+				for (int c = 0; c < 3; c++) new GameObject("effect" + c).transform.SetParent(pickUps[i].transform, false);
+			}
+			return pickUps;
 		}
 
 		// A blank object under a holder of its own, so that the code may reach its parent.

@@ -66,11 +66,18 @@ public class NEW_UI_aditional : MonoBehaviour
 	// закрыть карту и пустить время в море, потом - делегат
 	public void Ship_Map_TimeGoStop(H_Core.H_delegate AfterMap)
 	{
-		throw new System.NotImplementedException("The world map and the open world");
+		if (NewGlobalMap.MapTargetShowed)
+		{
+			NewGlobalMap.singletone.ShowMap(false, AfterMap);
+		}
+		else if (AfterMap != null)
+		{
+			AfterMap();
+		}
 	}
 	
 	public void Ship_Map_TimeGoStop_nodelegat()
 	{
-		throw new System.NotImplementedException("The world map and the open world");
+		Ship_Map_TimeGoStop(null);
 	}
 }

@@ -2,8 +2,9 @@ using UnityEngine;
 
 public class AccumDmgRefresh : MonoBehaviour
 {
+    // музыка открытого моря: дорожка 0 или 1 (2 и 11 - музыка карты)
     public static void Play_Discover_Music()
     {
-        throw new System.NotImplementedException("The world map and the open world");
+        H_Sound_Music.playTrack(UnityEngine.Random.Range(0, 2));
     }
 }

@@ -2,9 +2,80 @@ using UnityEngine;
 
 public class TownDetector : MonoBehaviour
 {
+    // гавань города: радиус вокруг локации в мире
+    const float Radius = 12f;
+
     public static int EnterCount = 0;
 
     public float timer;
     public NewEvent eventLink;
     public int eventLinkEXE;
+
+    private bool inTown = false;
+
+    void Update()
+    {
+        timer += Time.deltaTime;
+        if (timer < 0.5f) return;
+        timer = 0;
+
+        bool near = (T_Core.MyShip.transform.position - transform.position).sqrMagnitude < Radius * Radius;
+        if (near && !inTown) Enter();
+        else if (!near && inTown) Leave();
+    }
+
+    void OnDestroy()
+    {
+        if (inTown) Leave();
+    }
+
+    void Enter()
+    {
+        inTown = true;
+        EnterCount++;
+        SCR town = eventLink.SCR[eventLinkEXE];
+        Events.InTown = true;
+        Events.Town_Event = eventLink;
+        Events.InTown_SAVEINDEX = eventLink.SaveIndex;
+        Events.InTownFortFraction = town.param_int[1];
+        Events.InTown_sale_list = town.param_tovar;
+        Events.InTown_serv_repair = true;
+        Events.InTown_serv_reconfig = true;
+        Events.InTown_serv_storage = true;
+        Events.InTown_serv_market = true;
+        Events.InTown_serv_tabern = true;
+        Events.InTown_serv_OFFER = 1;
+
+        // точка возрождения - последний порт
+        AdvCnfg.Respoun_X = town.visualComponent.transform.position.x;
+        AdvCnfg.Respoun_Y = town.visualComponent.transform.position.z;
+        AdvCnfg.Respoun_Map = NewGlobalMap.CurrentMapNumber;
+        AdvCnfg.LastVisitedTown = eventLink.ID;
+        AdvCnfg.RequirePortEnter = false;
+
+        Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
+    }
+
+    void Leave()
+    {
+        inTown = false;
+        Events.InTown = false;
+        Events.Town_Event = null;
+        Events.InTown_SAVEINDEX = -1;
+        Events.InTown_sale_list = null;
+        Events.InTown_serv_repair = false;
+        Events.InTown_serv_reconfig = false;
+        Events.InTown_serv_storage = false;
+        Events.InTown_serv_market = false;
+        Events.InTown_serv_tabern = false;
+        Events.InTown_serv_OFFER = 1;
+        ConfigPanel.Singleton.Twn_Btn_MAIL.SetActive(false);
+        ConfigPanel.Singleton.Twn_Btn_MAIL_TownVisit.SetActive(false);
+
+        // город снова ждёт на карте
+        eventLink.Answer_FORVARD = false;
+        eventLink.EXE.Set(eventLinkEXE);
+        eventLink.debug_EXE = eventLinkEXE;
+        Events.Singletone.NEW_DisablingEnablingEventsPoint(eventLink, false, false);
+    }
 }
