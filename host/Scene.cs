@@ -29,7 +29,7 @@ namespace Host
 			("TowarStartSetup_Load", new[] { typeof(TowarStartSetup_Load) }),
 			("ShipListLoader", new[] { typeof(ShipListLoader) }),
 			("T_Core", new[] { typeof(T_Core) }),
-			("H_core", new[] { typeof(H_Core), typeof(H_input), typeof(H_Localization), typeof(H_light) }),
+			("H_core", new[] { typeof(H_Core), typeof(H_input), typeof(H_Localization), typeof(H_light), typeof(H_Gamepad) }),
 			("Events", new[] { typeof(Events) }),
 			("TUT", new[] { typeof(TUT) }),
 			("Journal", new[] { typeof(Journal) }),
@@ -166,6 +166,15 @@ namespace Host
 			["Telegraph.Circle"] = () => Drawn("Circle"),
 			["H_Sound_Music.Tracks"] = () => Blanks<AudioClip>(12),
 			["Ship.NotFirstPerson"] = () => Drawn("NotFirstPerson"),
+			["NewControlling.CamAlign"] = () => CamAligns(),
+			["NewControlling.CamAlignHP"] = () => Blanks<Image>(3),
+			["NewControlling.CamShipLink"] = () => new Ship[3],
+			["NewControlling.ShipRankIcons"] = () => Blanks<Sprite>(11),
+			["NewControlling.BoardingResult"] = () => Placeholder("BoardingResult", false),
+			["NewControlling.settingsWindows"] = () => Placeholder("settingsWindows", false),
+			["NEW_UI_aditional.UI_conf_skill"] = () => Placeholder("UI_conf_skill", false),
+			["H_Network.MAIN_List"] = () => Placeholder("MAIN_List", false),
+			["H_Network.NewChatInput"] = () => Closed((InputField)Make(typeof(InputField), "NewChatInput")),
 			["NEW_UI_aditional.UI_journBtn"] = () => WithChild("UI_journBtn", "icon").gameObject,
 			["Events.HoursColor_Light"] = () => Hours(Color.white),
 			["Events.HoursColor_HAZE"] = () => Hours(new Color(1, 1, 1, 0)),
@@ -176,7 +185,8 @@ namespace Host
 		// What the inspector sets on an object of the scene.
 		static readonly Dictionary<string, Action<GameObject>> setup = new Dictionary<string, Action<GameObject>>
 		{
-			["H_Camera_Main"] = go => go.GetComponent<H_camera>().InitialCamera = true,
+			["H_Camera_Main"] = go => MainCamera(go),
+			["H_Camera_Zoom"] = go => ZoomCamera(go),
 			["ShipListLoader"] = go => { Template(go, "SYS_network"); Template(go, "Пират_3"); Template(go, "Пират_5"); },
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
@@ -202,6 +212,8 @@ namespace Host
 		{
 			// the project's script order: H_Core loads the game once the others have started
 			Engine.executionOrder[typeof(H_Core)] = 100;
+			// the project's input axes beside the mouse's: the gamepad's sticks and d-pad
+			foreach (string axis in new[] { "LStick_X", "LStick_Y", "RStick_X", "RStick_Y", "DPad_X", "DPad_Y" }) Engine.axes[axis] = 0f;
 			instances.Clear();
 			placeholders = new GameObject("placeholders").transform;
 			List<GameObject> made = new List<GameObject>();
@@ -294,6 +306,62 @@ namespace Host
 			return asset;
 		}
 
+		// The sea camera: under a holder of its own, looking down at the point Auto_camera keeps on the ship; drag, two fingers, keys 22–29,
+		// the right stick and the d-pad turn it, the keypad's plus and minus, two fingers and a double tap zoom it, into first person past the nearest.
+		static void MainCamera(GameObject go)
+		{
+			Holder(go);
+			go.transform.rotation = Quaternion.Euler(12, 0, 0);
+			go.GetComponent<Camera>().fieldOfView = 35;
+			H_camera cam = go.GetComponent<H_camera>();
+			cam.InitialCamera = true;
+			cam.Smooth_Camera_Paning = true;
+			cam.Smooth_Camera_Rotation = true;
+			cam.Pan_As_Align_To_Object = instances[typeof(Auto_camera)].transform;
+			cam.Pan_align_offset = new Vector3(0, 0.35f, 0);
+			cam.Rot_By_LMB_or_Finger = true;
+			cam.Rot_By_RMB_or_TwoFingers = true;
+			cam.Rot_By_Keyboard = true;
+			cam.Rot_By_Gamepad_RStick = true;
+			cam.Rot_Limited_X = true;
+			cam.Rot_Limit_X_direction = 22;
+			cam.Rot_Limit_X_value = 25;
+			cam.Zoom = 2;
+			cam.Zoom_min = 1.3f;
+			cam.Zoom_max = 5.5f;
+			cam.Zoom_speed = 6;
+			cam.Zoom_By_Keyboard = true;
+			cam.ZoomIn_key = (KeyCode)270;
+			cam.ZoomOut_key = (KeyCode)269;
+			cam.Zoom_By_Doubletap_or_Click = true;
+			cam.Zoom_Gamepad_Arrows = true;
+			((Auto_camera)instances[typeof(Auto_camera)]).MainCamera = go.GetComponent<Camera>();
+			((H_Settings)instances[typeof(H_Settings)]).mainCam = cam;
+		}
+
+		// The spyglass: on the ship's deck, looking out level, narrow; drag and keys turn it.
+		static void ZoomCamera(GameObject go)
+		{
+			Holder(go);
+			go.GetComponent<Camera>().fieldOfView = 12;
+			H_camera cam = go.GetComponent<H_camera>();
+			cam.Pan_As_Align_To_Object = instances[typeof(Auto_camera)].transform;
+			cam.Pan_align_offset = new Vector3(0, 0.12f, 0);
+			cam.Rot_By_LMB_or_Finger = true;
+			cam.Rot_By_Keyboard = true;
+			cam.Rot_By_Gamepad_RStick = true;
+			cam.Rot_Limited_X = true;
+			cam.Rot_Limit_X_value = 10;
+			cam.Zoom_max = 0;
+			((H_Settings)instances[typeof(H_Settings)]).zoomCam = cam;
+		}
+
+		// A camera's holder in the scene: the holder that H_camera makes for its turns and moves sits inside it.
+		static void Holder(GameObject camera)
+		{
+			camera.transform.SetParent(new GameObject(camera.name + " holder", typeof(RectTransform)).transform, false);
+		}
+
 		// A prefab: an object of the project, not of the scene, so it sleeps under a switched-off holder; its copies wake.
 		static GameObject Prefab(string name, params Type[] components)
 		{
@@ -361,6 +429,9 @@ namespace Host
 		{
 			GameObject ship = Prefab("Ship", typeof(Rigidbody), typeof(Collider), typeof(Ship));
 			ship.tag = "Ship";
+			// the water holds the ship back: its push and turn settle at a steady speed
+			ship.GetComponent<Rigidbody>().drag = 10;
+			ship.GetComponent<Rigidbody>().angularDrag = 10;
 			Transform hull = ship.transform;
 			foreach (string part in new[] { "visual", "case", "hull" })
 			{
@@ -387,6 +458,25 @@ namespace Host
 			Fill(telegraph);
 			placeholders = outside;
 			return prefab ? (object)aim : telegraph;
+		}
+
+		// The enemy panel's three buttons, each linking the camera to an enemy ship.
+		static GameObject[] CamAligns()
+		{
+			GameObject[] buttons = new GameObject[3];
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				buttons[i] = Placeholder("CamAlign" + i, false);
+				buttons[i].AddComponent<Button>();
+			}
+			return buttons;
+		}
+
+		// A part of the scene that it holds closed.
+		static T Closed<T>(T part) where T : Component
+		{
+			part.gameObject.SetActive(false);
+			return part;
 		}
 
 		// A blank object that the code draws.

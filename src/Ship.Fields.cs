@@ -175,7 +175,54 @@ public partial class Ship : MonoBehaviour
 
     void Update()
     {
-        throw new NotImplementedException("Sailing, the camera and touch input");
+        // корабль без шаблона ещё не снаряжён T_Core
+        if (is_Preview || ParamsLink == null) return;
+
+        Waves += Time.deltaTime * 2.5f;
+        if (Waves > H_math.PI2 * 200) Waves -= H_math.PI2 * 200;
+
+        AUTO_reload_left += Time.deltaTime;
+        AUTO_reload_right += Time.deltaTime;
+        CountDown(ref Artef_Shld);
+        CountDown(ref Artef_Heal);
+        CountDown(ref Artef_Reload);
+        CountDown(ref Artef_Octo);
+        CountDown(ref Artef_Meteor);
+        CountDown(ref Artef_Flash);
+        CountDown(ref Artef_speedUP);
+        CountDown(ref Artef_Flamethrow);
+        CountDown(ref Artef_magnetto);
+        CountDown(ref Artef_Rotor);
+        CountDown(ref Artef_Freez);
+        CountDown(ref Artef_Poison);
+        CountDown(ref Artef_OctoKraken);
+        CountDown(ref PoisonTimer);
+        CountDown(ref BlindTimer);
+
+        if (IsTower)
+        {
+            CheckForDestroing_TOWER();
+            return;
+        }
+
+        // корабль, который держит код (на карте), море не двигает
+        if (GetComponent<Rigidbody>().isKinematic) return;
+
+        // паруса ставятся и убираются не сразу
+        H_math.Fade(ref Ship_CurrentSpeed, Ship_TargetSpeed, 0.3f);
+        // крен на повороте
+        H_math.Flow(ref RotationAngular, Ship_RotationChange * (Ship_CurrentSpeed + 0.3f) * 4f, 9, 10);
+
+        CheckForDestroing_And_SWIM();
+    }
+
+    static void CountDown(ref float timer)
+    {
+        if (timer > 0f)
+        {
+            timer -= Time.deltaTime;
+            if (timer < 0f) timer = 0f;
+        }
     }
 
     void OnDestroy()
@@ -183,9 +230,11 @@ public partial class Ship : MonoBehaviour
         ShipsArray = Array.FindAll(ShipsArray, s => s != gameObject);
     }
 
+    // -1 - подзорная труба, 0 - обычный вид, 1 - от первого лица, 2 - абордаж
     public void SetShipView(int view)
     {
-        throw new NotImplementedException("Sailing, the camera and touch input");
+        if (NotFirstPerson != null) NotFirstPerson.SetActive(view == 0 || view == 2);
+        if (MapFP != null) MapFP.SetActive(view == 1);
     }
 
     public void DamageShip(int DmgCase, int DmgParus, int DmgTeam, int Type, bool WithEffects, bool FromMe = false)

@@ -41,6 +41,8 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		internal static readonly List<Touch> touches = new List<Touch>();
+		/// <summary>The project's input axes (its InputManager's, as the host declares them) and where each stands, -1 to 1.</summary>
+		public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static AsyncOperation levelLoad;
 
 		static string FindResources()
@@ -401,6 +403,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			keysUp.Clear();
 			touches.Clear();
+			axes.Clear();
 			mousePosition = lastMousePosition = Vector3.zero;
 			levelLoad = null;
 			quit = false;

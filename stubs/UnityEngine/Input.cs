@@ -38,12 +38,14 @@ namespace UnityEngine
 			get { return Engine.mousePosition; }
 		}
 
-		// The mouse's move since the last frame, times Unity's default sensitivity 0.1.
+		// The mouse's move since the last frame, times Unity's default sensitivity 0.1; the project's other axes as the host sets them in Engine.axes.
 		public static float GetAxis(string axisName)
 		{
 			Vector3 delta = Engine.mousePosition - Engine.lastMousePosition;
 			if (axisName == "Mouse X") return delta.x * 0.1f;
 			if (axisName == "Mouse Y") return delta.y * 0.1f;
+			float value;
+			if (Engine.axes.TryGetValue(axisName, out value)) return value;
 			throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 		}
 

@@ -27,9 +27,14 @@ namespace UnityEngine
 			get { return transform.position; }
 		}
 
-		// Taken to the position at the next fixed step.
+		// A kinematic body is taken to the position at the next fixed step; any other goes there at once, as setting its position would.
 		public void MovePosition(Vector3 position)
 		{
+			if (!isKinematic)
+			{
+				transform.position = position;
+				return;
+			}
 			moving = true;
 			moveTo = position;
 		}

@@ -9,17 +9,18 @@ public class H_Sound_Music : MonoBehaviour {
 		singletone = this;
 	}
 
-	public static void PlayClipAt(AudioClip clip, Vector3 position, float volume = 1f, float minDistance = 1f, float maxDistance = 500f)
+	// звук в точке: слышен до distance, удаляется, когда доиграет
+	public static void PlayClipAt(AudioClip clip, Vector3 position, float volume = 1f, float pitch = 1f, float distance = 500f)
 	{
 		GameObject sound = new GameObject("One shot audio");
 		sound.transform.position = position;
 		AudioSource source = sound.AddComponent<AudioSource>();
 		source.clip = clip;
 		source.volume = volume * H_Settings.VolumeSnd;
-		source.minDistance = minDistance;
-		source.maxDistance = maxDistance;
+		source.pitch = pitch;
+		source.maxDistance = distance;
 		source.Play();
-		Destroy(sound, clip.length);
+		Destroy(sound, clip.length / pitch);
 	}
 
 	// -1 - тишина
