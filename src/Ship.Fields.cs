@@ -252,14 +252,24 @@ public partial class Ship : MonoBehaviour
         throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
     }
 
+    // горит, пока не потушен пожар или корпус ниже половины
     public void RefreshShipDamageView()
     {
-        throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        bool burning = IsFireOnShip || case_HP.Get() < Max_HP_case.Get() / 2;
+        if (MyFirePFX != null) MyFirePFX.enableEmission = burning;
     }
 
     public void ClearPFX_caller()
     {
-        throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        FireOnShip = false;
+        IsFireOnShip = false;
+        FlameThisShip = null;
+        if (MyFirePFX != null)
+        {
+            MyFirePFX.enableEmission = false;
+            MyFirePFX.Clear();
+        }
+        if (MyFireSound != null) MyFireSound.Stop();
     }
 
     public void SetArtefactPFX_ON(int SlotActivation)

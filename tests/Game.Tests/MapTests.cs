@@ -151,11 +151,21 @@ namespace Game.Tests
 			Assert.Equal(Cell(65, 28) * NewGlobalMap.SCALE_COORD, NewGlobalMap.OFFSET);
 			Assert.Equal(0f, T_Core.MyShip.transform.position.x);
 			Assert.Equal(0f, T_Core.MyShip.transform.position.z);
+			Assert.True(T_Core.MyShip.GetComponent<Collider>().enabled);
+			Assert.False(T_Core.MyShip.GetComponent<Rigidbody>().isKinematic);
+			Assert.False(Map.gameObject.activeSelf);
 
 			// at sea the delegate runs at once
 			bool again = false;
 			NEW_UI_aditional.singletne.Ship_Map_TimeGoStop(() => again = true);
 			Assert.True(again);
+
+			// and the map opens again
+			Frames(30, 0.05f);
+			Map.ShowMap(true);
+			Frames(30, 0.05f);
+			Assert.True(NewGlobalMap.MapShowed);
+			Assert.Equal("H_Camera_Map", H_camera.CurCamera.name);
 		}
 
 		[Fact]
