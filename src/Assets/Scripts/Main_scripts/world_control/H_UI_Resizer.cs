@@ -15,9 +15,12 @@ public class H_UI_Resizer : MonoBehaviour
 		singletone = this;
 	}
 	
+	// интерфейс по размеру из настроек; в стерео с вертикальным делением - вполовину по высоте
 	public void CallFixedUpdate()
 	{
+		float size = 1 + H_Settings.singletone.UIsize.value * 0.1f;
+		float split = H_camera.Stereo3D && H_camera.Stereo3D_splitVertical ? 0.5f : 1f;
 		transform.position = Vector3.zero;
-		transform.localScale = Vector3.one * (1 + H_Settings.singletone.UIsize.value * 0.1f);
+		transform.localScale = new Vector3(size, size * split, 1);
 	}
 }
