@@ -121,7 +121,10 @@ namespace Host
 			["NewGlobalMap.CONT_63"] = () => LandTile("CONT_63"),
 			["NewGlobalMap.CONT_73"] = () => LandTile("CONT_73"),
 			["NewGlobalMap.CONT_95"] = () => LandTile("CONT_95"),
-			["Events.NewEventsList"] = () => new[] { MapPlace("Town0", 1001, 34, 1, 76, 29), MapPlace("Fort0", 1002, 321, 2, 59, 35) },
+			["Events.NewEventsList"] = () => new[] { MapPlace("Town0", 1001, 34, 1, 76, 29), MapPlace("Fort0", 1002, 321, 2, 59, 35), FirstQuest(), FirstLegend() },
+			["Journal.Task_List"] = () => Repeat(() => ListRow("Task"), 10),
+			["Journal.Legend_List"] = () => Repeat(() => ListRow("Legend"), 10),
+			["Journal.Legend_Describe"] = () => Scrolled("Legend_Describe"),
 			["Location_Load.Prefabs"] = () => LocationParts(),
 			["Location_Load.NPC_night"] = () => Npc("NPC_night"),
 			["Location_Load.Loca_Holder"] = () => Prefab("Loca_Holder"),
@@ -729,6 +732,74 @@ namespace Host
 
 		// A town (cmd 34) or fort (cmd 321) of map 0 at a cell of the map data: a quest object whose first step waits at its point on the map
 		// (a child of the map, which lies in the world's x, z; with its highlights and icons), then a step that waits while the ship is in it.
+		// A row of the journal's lists: its text, and the "new" mark at child 0.
+		static GameObject ListRow(string name)
+		{
+			GameObject row = Placeholder(name, true);
+			row.AddComponent<Text>();
+			new GameObject("new", typeof(RectTransform)).transform.SetParent(row.transform, false);
+			return row;
+		}
+
+		// A text in a scroll view.
+		static Text Scrolled(string name)
+		{
+			GameObject view = Placeholder(name + " view", true);
+			view.AddComponent<ScrollRect>();
+			GameObject text = new GameObject(name, typeof(RectTransform), typeof(Text));
+			text.transform.SetParent(view.transform, false);
+			return text.GetComponent<Text>();
+		}
+
+		// The first quest, two days of sailing after the start: its journal entry and the "new task" mark, the captain's text, his reward, an encounter
+		// near the start (a WAIT 77 at cell 67,29 with its arrow on the map) and the last word.
+		static NewEvent FirstQuest()
+		{
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(67), 0, NewGlobalMap.GridToWrldY(29));
+			GameObject arrow = new GameObject("Quest0 arrow", typeof(RectTransform));
+			arrow.transform.SetParent(instances[typeof(NewGlobalMap)].transform, false);
+			arrow.transform.localPosition = new Vector3(onMap.x, onMap.z, 0);
+			foreach (string part in new[] { "ClickHighlight", "MapHighlight", "arrow", "legend", "quest", "icon over 100", "icon under 100" })
+				new GameObject(part, typeof(RectTransform)).transform.SetParent(arrow.transform, false);
+			arrow.SetActive(false);
+
+			NewEvent quest = Placeholder("Quest0 quest", true).AddComponent<NewEvent>();
+			quest.ID = "Quest0";
+			quest.NAME = "Quest0";
+			quest.HAVE_QWEST = true;
+			quest.StartEnablingByDefault = true;
+			quest.ENABLE.Set(1);
+			quest.SCR = new[]
+			{
+				new SCR { cmd = 1, IF = true, param_int = new[] { 48 } },
+				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest0_task" } },
+				new SCR { cmd = 38, DO = true },
+				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_text" } },
+				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 100, 0 } },
+				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 2 }, param_flo = new[] { onMap.x, onMap.z, 0f }, visualComponent = arrow },
+				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_done" } },
+			};
+			return quest;
+		}
+
+		// The first legend, two days of sailing after the start: one dated entry in the journal.
+		static NewEvent FirstLegend()
+		{
+			NewEvent legend = Placeholder("Legend0 quest", true).AddComponent<NewEvent>();
+			legend.ID = "Legend0";
+			legend.NAME = "Legend0";
+			legend.IS_LEGEND = true;
+			legend.StartEnablingByDefault = true;
+			legend.ENABLE.Set(1);
+			legend.SCR = new[]
+			{
+				new SCR { cmd = 1, IF = true, param_int = new[] { 48 } },
+				new SCR { cmd = (int)SCRcmd.journal_save, WAIT = true, param_str = new[] { "Legend0_text" } },
+				new SCR { WAIT = true },
+			};
+			return legend;
+		}
+
 		static NewEvent MapPlace(string id, int saveIndex, int cmd, int fraction, int gridX, int gridY)
 		{
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(gridX), 0, NewGlobalMap.GridToWrldY(gridY));

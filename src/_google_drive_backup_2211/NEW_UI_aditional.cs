@@ -60,7 +60,10 @@ public class NEW_UI_aditional : MonoBehaviour
 	
 	public void Call_Journal()
 	{
-		throw new System.NotImplementedException("Quests, encounters and the journal");
+		UI_Journal.SetActive(true);
+		H_camera.CurCamera.GetComponent<Camera>().enabled = false;
+		H_Menu.singletone.MM_ResumeOrPause(true);
+		Journal.singletone.Task_refresh();
 	}
 	
 	// закрыть карту и пустить время в море, потом - делегат
