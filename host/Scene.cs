@@ -160,8 +160,14 @@ namespace Host
 			["T_Core.SingletoneMobile"] = () => Part<SeaWaterAnim>("Sea mobile", typeof(MeshRenderer)),
 			["Events.SkyBoxTranform"] = () => WithChild("SkyBox", "planet"),
 			["T_Core.Pref_Ranks"] = () => Repeat(ShipPrefab(), 10),
-			["Ship.Telegraph_LEFT"] = () => Aim("Telegraph_LEFT"),
-			["Ship.Telegraph_RIGHT"] = () => Aim("Telegraph_RIGHT"),
+			["Ship.Telegraph_LEFT"] = () => Side("Telegraph_LEFT"),
+			["Ship.Telegraph_RIGHT"] = () => Side("Telegraph_RIGHT"),
+			["NewGlobalMap.ShipPoint"] = () => MapShip(),
+			["Ship.MyMarker"] = () => Marker(),
+			["Ship.MyShootPoints"] = () => ShootPoints(6),
+			["T_Core.DelayAttak"] = () => Prefab("DelayAttak", typeof(DelayDamageProc)),
+			["T_Core.FastRepair_Pref"] = () => Effect("FastRepair"),
+			["T_Core.FastRELOADER_Pref"] = () => Effect("FastRELOADER"),
 			["T_Core._Telegraph"] = () => Aim("Telegraph", true),
 			["Telegraph.Wide"] = () => Drawn("Wide"),
 			["Telegraph.Mid"] = () => Drawn("Mid"),
@@ -169,6 +175,7 @@ namespace Host
 			["Telegraph.Circle"] = () => Drawn("Circle"),
 			["H_Sound_Music.Tracks"] = () => Blanks<AudioClip>(12),
 			["Ship.NotFirstPerson"] = () => Drawn("NotFirstPerson"),
+			["Ship.BoardingMAIN"] = () => Whole<Boarding>(Placeholder("BoardingMAIN", true)),
 			["NewControlling.CamAlign"] = () => CamAligns(),
 			["NewControlling.CamAlignHP"] = () => Blanks<Image>(3),
 			["NewControlling.CamShipLink"] = () => new Ship[3],
@@ -190,7 +197,12 @@ namespace Host
 		{
 			["H_Camera_Main"] = go => MainCamera(go),
 			["H_Camera_Zoom"] = go => ZoomCamera(go),
-			["ShipListLoader"] = go => { Template(go, "SYS_network"); Template(go, "Пират_3"); Template(go, "Пират_5"); },
+			["ShipListLoader"] = go =>
+			{
+				Template(go, "SYS_network");
+				Stats(Template(go, "Пират_3"), 3, 300, 200, 60, 4, 60, 20, Loot("Пират_3 loot", (-1, 50, 80, 100), (-2, 1, 3, 30)));
+				Stats(Template(go, "Пират_5"), 5, 600, 400, 120, 6, 70, 40, Loot("Пират_5 loot", (-1, 100, 160, 100), (-2, 2, 5, 50)));
+			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
 		};
@@ -461,6 +473,95 @@ namespace Host
 			Fill(telegraph);
 			placeholders = outside;
 			return prefab ? (object)aim : telegraph;
+		}
+
+		// A ship's broadside aim: a line (the zone's shapes are not its own), drawn by its renderer and its two edges.
+		static Telegraph Side(string name)
+		{
+			Telegraph side = (Telegraph)Aim(name);
+			side.Linear = true;
+			Painted(side.GetComponent<Renderer>());
+			for (int i = side.transform.childCount - 1; i >= 0; i--) side.transform.GetChild(i).SetParent(placeholders.parent, false);
+			foreach (string edge in new[] { "edge left", "edge right" })
+				new GameObject(edge, typeof(SpriteRenderer)).transform.SetParent(side.transform, false);
+			return side;
+		}
+
+		// The ship on the map: its picture at child 0, the flag and the faction's flag at the picture's children 3 and 4.
+		static Transform MapShip()
+		{
+			Transform point = WithChild("ShipPoint", "ship");
+			foreach (string part in new[] { "hull", "sails", "mast", "flag", "faction flag" })
+				new GameObject(part, typeof(RectTransform)).transform.SetParent(point.GetChild(0), false);
+			for (int i = 3; i <= 4; i++)
+			{
+				Painted(point.GetChild(0).GetChild(i).gameObject.AddComponent<SpriteRenderer>());
+				point.GetChild(0).GetChild(i).gameObject.AddComponent<H_Flag>();
+			}
+			return point;
+		}
+
+		// A renderer with a material of its own to draw with.
+		static Renderer Painted(Renderer renderer)
+		{
+			renderer.material = (Material)Activator.CreateInstance(typeof(Material), true);
+			return renderer;
+		}
+
+		// An effect that follows its ship and fades (FxTexTrans), drawn.
+		static GameObject Effect(string name)
+		{
+			GameObject effect = Prefab(name, typeof(FxTexTrans));
+			Painted(effect.AddComponent<MeshRenderer>());
+			return effect;
+		}
+
+		// The mark over a ship: its spyglass rows (0–3), the aim's fill (4), weak areas (5), the quest's mark (7), the tutorial's ring (9).
+		static GameObject Marker()
+		{
+			GameObject marker = Placeholder("MyMarker", true);
+			for (int i = 0; i < 10; i++)
+			{
+				GameObject part = new GameObject("mark" + i, typeof(RectTransform), typeof(Image));
+				part.transform.SetParent(marker.transform, false);
+				part.SetActive(false);
+			}
+			return marker;
+		}
+
+		// The ship's guns, one shoot point each.
+		static Transform ShootPoints(int count)
+		{
+			Transform points = Placeholder("MyShootPoints", false).transform;
+			for (int i = 0; i < count; i++) new GameObject("gun" + i).transform.SetParent(points, false);
+			return points;
+		}
+
+		// An enemy template's statistics and loot.
+		static void Stats(ShipParams ship, int caseIndex, int hull, int sails, int crew, int guns, int precision, int xp, Loot loot)
+		{
+			ship.CaseIndex = caseIndex;
+			ship.Base_MaxHP_Case = hull;
+			ship.Base_MaxHP_Paru = sails;
+			ship.Base_MaxHP_Team = crew;
+			ship.Base_Speed = 8;
+			ship.Base_Maneur = 8;
+			ship.Base_Shoot_count = guns;
+			ship.Base_Precission = precision;
+			ship.XP_and_POP = xp;
+			ship.ShipLoot = loot;
+		}
+
+		// Loot rows (goods' index, -1 piastres, -2 gold; the least, the most, the chance in 100).
+		static Loot Loot(string name, params (int index, int min, int max, int chance)[] rows)
+		{
+			Loot loot = Placeholder(name, true).AddComponent<Loot>();
+			loot.ID = name;
+			loot.TowarIndex = Array.ConvertAll(rows, r => r.index);
+			loot.TowarMin = Array.ConvertAll(rows, r => r.min);
+			loot.TowarMax = Array.ConvertAll(rows, r => r.max);
+			loot.TowarChance = Array.ConvertAll(rows, r => r.chance);
+			return loot;
 		}
 
 		// The enemy panel's three buttons, each linking the camera to an enemy ship.

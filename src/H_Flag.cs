@@ -2,8 +2,9 @@ using UnityEngine;
 
 public class H_Flag : MonoBehaviour
 {
+    // флаги - в одной текстуре, 8 × 8
     public void SetFlag(int index)
     {
-        throw new System.NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2((index % 8) * 0.125f, -(index / 8) * 0.125f));
     }
 }

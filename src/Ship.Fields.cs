@@ -208,6 +208,13 @@ public partial class Ship : MonoBehaviour
         // корабль, который держит код (на карте), море не двигает
         if (GetComponent<Rigidbody>().isKinematic) return;
 
+        if (LootLink != null && (LootSolver == null || LootSolver.Length != LootLink.TowarIndex.Length)) RollLoot();
+        if (H_Core.Main_Gameplay && !DEFEATED)
+        {
+            if (is_Me) PlayerAim();
+            else if (is_AI) AI_Fight();
+        }
+
         // паруса ставятся и убираются не сразу
         H_math.Fade(ref Ship_CurrentSpeed, Ship_TargetSpeed, 0.3f);
         // крен на повороте
@@ -237,19 +244,232 @@ public partial class Ship : MonoBehaviour
         if (MapFP != null) MapFP.SetActive(view == 1);
     }
 
-    public void DamageShip(int DmgCase, int DmgParus, int DmgTeam, int Type, bool WithEffects, bool FromMe = false)
+    // какие строки добычи выпадут: каждая по своему шансу
+    void RollLoot()
     {
-        throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        LootSolver = new bool[LootLink.TowarIndex.Length];
+        for (int i = 0; i < LootSolver.Length; i++)
+        {
+            LootSolver[i] = UnityEngine.Random.Range(0, 100) < LootLink.TowarChance[i];
+        }
     }
 
+    // Type: 0 - обычный, 1 - по парусам (замедление), 2 - заморозка, 3 - по пушкам (перезарядка)
+    public void DamageShip(int DmgCase, int DmgParus, int DmgTeam, int Type, bool WithEffects, bool FromMe = false)
+    {
+        if (Artef_Shld > 0f)
+        {
+            if (WithEffects) T_Core.MySelf.PutShieldHit(MyTransform.position);
+            return;
+        }
+        if (FromMe) lastHitedBy = T_Core.MyShip;
+
+        // защита режет урон: 100 защиты - вдвое
+        int c = Mathf.RoundToInt(DmgCase * 100f / (100f + DefenceCase));
+        int p = Mathf.RoundToInt(DmgParus * 100f / (100f + DefenceParus));
+        int t = Mathf.RoundToInt(DmgTeam * 100f / (100f + DefenceTeam));
+
+        case_HP.Set(Mathf.Clamp(case_HP.Get() - c, 0, int.MaxValue));
+        parus_HP.Set(Mathf.Clamp(parus_HP.Get() - p, 0, int.MaxValue));
+        team_HP.Set(Mathf.Clamp(team_HP.Get() - t, 0, int.MaxValue));
+
+        debuf_C_reload = case_HP.Get() < Max_HP_case.Get() * 0.5f || Type == 3;
+        debuf_P_slow = parus_HP.Get() < Max_HP_parus.Get() * 0.6f || Type == 1;
+        debuf_P_freez = parus_HP.Get() < Max_HP_parus.Get() * 0.15f || Type == 2;
+        if (debuf_P_freez)
+        {
+            BoardingArea1.SetActive(true);
+            BoardingArea2.SetActive(true);
+        }
+
+        if (is_Me)
+        {
+            H_Core.ARR_case_HP[CaseIndex].Set(case_HP.Get());
+            H_Core.ARR_parus_HP[CaseIndex].Set(parus_HP.Get());
+            ConfigPanel.DamageAccumC += c;
+            ConfigPanel.DamageAccumP += p;
+        }
+
+        if (WithEffects)
+        {
+            Vector3 v = MyTransform.position + new Vector3(0f, 0.1f, 0f);
+            if (c + p >= 30) T_Core.MySelf.PutMiddleBoom(v);
+            else T_Core.MySelf.PutSmallHit(v);
+            H_light.PutLight(v, 0.5f, UnityEngine.Random.Range(6, 10), new Color(0.9f, 0.4f, 0, 1));
+            if (t > 0) T_Core.MySelf.PutTeamScreem(v);
+        }
+
+        RefreshShipDamageView();
+    }
+
+    // залп борта выбранными ядрами по первой вражеской цели зоны; 0 - выстрела не было
     public int CTRL_Shoot(Tovar Amunition, bool Left, bool Right, float Precission)
     {
-        throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        Telegraph tel = Left ? Telegraph_LEFT : Telegraph_RIGHT;
+        Ship target = null;
+        for (int i = 0; i < tel.MyTargets.Length; i++)
+        {
+            Ship s = tel.MyTargets[i];
+            if (s != null && s != this && !s.DEFEATED && Mathf.Abs(s.FracIndex - FracIndex) > 50)
+            {
+                target = s;
+                break;
+            }
+        }
+        if (target == null || Amunition == null || Precission <= 0f) return 0;
+
+        int guns = is_Me ? MyShootPoints.childCount : ParamsLink.Base_Shoot_count;
+        if (is_Me) guns = Mathf.Clamp(guns, 0, ConfigPanel.GetTowarCountUNIVERSAL(Amunition._SysIndex));
+        if (guns <= 0) return 0;
+        MyShootPointCount = guns;
+        if (is_Me) ConfigPanel.DecTowarUNIVERSAL(Amunition._SysIndex, guns);
+
+        float chance = (is_Me ? ShootPrecission_z : ParamsLink.Base_Precission) - target.ParamsLink._PrecissionOnUs;
+        chance *= Precission;
+        int hits = 0;
+        for (int i = 0; i < guns; i++)
+        {
+            if (UnityEngine.Random.Range(0f, 100f) < chance) hits++;
+        }
+
+        Vector3 side = Left ? MyTransform.right : -MyTransform.right;
+        H_Sound_Music.PlayClipAt(T_Core.MySelf.Shooting[UnityEngine.Random.Range(0, 2)], MyTransform.position, 1f, 1.2f, 12f);
+        H_light.PutLight(MyTransform.position + side * 0.2f, 0.5f, UnityEngine.Random.Range(9, 14), new Color(0.9f, 0.4f, 0, 1));
+        if (is_Me) H_camera.ShakeOnce(4f);
+        if (hits < guns) T_Core.MySelf.PutSmallWaterSplash(target.transform.position + side * 0.3f, true);
+
+        if (hits > 0)
+        {
+            float weak = is_Me && target.Spoted_weak_areas ? 1.2f : 1f;
+            GameObject PosLoc = (GameObject)UnityEngine.Object.Instantiate(T_Core.MySelf.DelayAttak);
+            DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
+            nn.TargetShip = target;
+            nn.OwnerShip = this;
+            nn.MiddleHit = hits > 2;
+            nn.DAMAGE_case = Mathf.RoundToInt(Amunition._damage_case * hits * weak);
+            nn.DAMAGE_parus = Mathf.RoundToInt(Amunition._damage_parus * hits * weak);
+            nn.DAMAGE_team = Mathf.RoundToInt(Amunition._damage_team * hits * weak);
+            nn.Type = Amunition._damage_TYPE;
+            // ядро летит до цели
+            nn.Timer = (target.transform.position - MyTransform.position).magnitude * 0.15f;
+        }
+
+        if (Left) TargetLeft = target.gameObject;
+        else TargetRight = target.gameObject;
+        return guns;
     }
 
     public void ChangeMyAimState(bool Aimed)
     {
-        throw new NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        if (MyMarker == null) return;
+        GameObject aim = MyMarker.transform.GetChild(4).gameObject;
+        aim.SetActive(Aimed);
+        if (!Aimed) aim.GetComponent<Image>().fillAmount = 0;
+    }
+
+    // бортовые зоны прицела идут за кораблём, повёрнутые на угол пушек; заряженный борт целится, пока враг в зоне
+    void PlayerAim()
+    {
+        PlaceTelegraph(Telegraph_LEFT, 90f + NewControlling.ShootRotationL);
+        PlaceTelegraph(Telegraph_RIGHT, -90f + NewControlling.ShootRotationR);
+
+        float reload = ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f);
+        bool fight = (NewControlling.EnemyInAGR != null || ColossusAttack.AttackCount > 0) && NewControlling.SelectedAmunition != null;
+        AimSide(Telegraph_LEFT, ref TargetLeft, ref PrecissionTime_LEFT, fight && AUTO_reload_left > reload);
+        AimSide(Telegraph_RIGHT, ref TargetRight, ref PrecissionTime_RIGHT, fight && AUTO_reload_right > reload);
+    }
+
+    void PlaceTelegraph(Telegraph tel, float angle)
+    {
+        tel.transform.position = new Vector3(MyTransform.position.x, 0f, MyTransform.position.z);
+        tel.transform.rotation = Quaternion.Euler(0f, MyTransform.rotation.eulerAngles.y + angle, 0f);
+    }
+
+    void AimSide(Telegraph tel, ref GameObject target, ref float time, bool loaded)
+    {
+        tel.SetVisible(loaded);
+        Ship aimed = tel.MyTargets[0];
+        if (loaded && aimed != null && !aimed.DEFEATED)
+        {
+            if (target != aimed.gameObject) time = 0f;
+            target = aimed.gameObject;
+            time = Mathf.Clamp(time + Time.deltaTime, 0f, NewControlling.PrecissionShootTime);
+            aimed.ChangeMyAimState(true);
+            if (aimed.MyMarker != null)
+                aimed.MyMarker.transform.GetChild(4).GetComponent<Image>().fillAmount = time / NewControlling.PrecissionShootTime;
+        }
+        else time = 0f;
+    }
+
+    float AI_timer;
+
+    // ИИ: ищет ближайшего врага, подводит его под борт и стреляет, сдаётся, когда корпус или команда ниже порога
+    void AI_Fight()
+    {
+        AI_timer -= Time.deltaTime;
+        if (AI_timer <= 0f)
+        {
+            AI_timer = 0.5f;
+            FindNearesShip(false, 400f);
+        }
+        Ship enemy = NearestEnemyShip;
+
+        if (!ESC_SURREND && (case_HP.Get() < AI_surrender_value || team_HP.Get() < AI_surrender_value_team))
+        {
+            ESC_SURREND = true;
+            Telegraph_LEFT.SetVisible(false);
+            Telegraph_RIGHT.SetVisible(false);
+        }
+
+        if (enemy == null || enemy.DEFEATED)
+        {
+            Ship_RotationChange = 0f;
+            return;
+        }
+
+        Vector3 bow = -MyTransform.forward;
+        Vector3 to = enemy.transform.position - MyTransform.position;
+        to.y = 0f;
+        bow.y = 0f;
+        // угол от носа до врага, по часовой стрелке сверху - плюс
+        float a = Mathf.Atan2(Vector3.Cross(bow, to).y, Vector3.Dot(bow, to)) * Mathf.Rad2Deg;
+
+        if (ESC_SURREND)
+        {
+            // уходит кормой к врагу
+            Ship_TargetSpeed = 1f;
+            Ship_RotationChange = -Mathf.Clamp((180f - Mathf.Abs(a)) / 30f, -1f, 1f) * (a < 0f ? -1f : 1f);
+            return;
+        }
+
+        Tovar ammo = ParamsLink.Amunition_case;
+        float range = ammo != null ? ammo._distance * AdvCnfg.DistanceEtalon : 0f;
+        if (to.magnitude > range)
+        {
+            Ship_TargetSpeed = 1f;
+            Ship_RotationChange = Mathf.Clamp(a / 30f, -1f, 1f);
+        }
+        else
+        {
+            Ship_TargetSpeed = 0.5f;
+            Ship_RotationChange = Mathf.Clamp((Mathf.Abs(a) - 90f) / 30f, -1f, 1f) * (a < 0f ? -1f : 1f);
+        }
+
+        if (ammo == null) return;
+        float reload = 10f;
+        PlaceTelegraph(Telegraph_LEFT, 90f);
+        PlaceTelegraph(Telegraph_RIGHT, -90f);
+        Telegraph_LEFT.SetParams_Circle(range);
+        Telegraph_RIGHT.SetParams_Circle(range);
+        bool side = Mathf.Abs(Mathf.Abs(a) - 90f) < 30f;
+        if (a < 0f && side && AUTO_reload_left > reload)
+        {
+            if (CTRL_Shoot(ammo, true, false, 1f) != 0) AUTO_reload_left = debuf_C_reload ? -5f : 0f;
+        }
+        else if (a >= 0f && side && AUTO_reload_right > reload)
+        {
+            if (CTRL_Shoot(ammo, false, true, 1f) != 0) AUTO_reload_right = debuf_C_reload ? -5f : 0f;
+        }
     }
 
     // горит, пока не потушен пожар или корпус ниже половины
@@ -272,8 +492,15 @@ public partial class Ship : MonoBehaviour
         if (MyFireSound != null) MyFireSound.Stop();
     }
 
+    // эффект артефакта на его месте на корабле
     public void SetArtefactPFX_ON(int SlotActivation)
     {
-        throw new NotImplementedException("Boarding, artefacts, sea monsters, hazards and towers");
+        Transform place = ArtefactGO[SlotActivation].transform;
+        ArtefactGO[SlotActivation].SetActive(true);
+        for (int i = 0; i < place.childCount; i++)
+        {
+            ParticleSystem pfx = place.GetChild(i).GetComponent<ParticleSystem>();
+            if (pfx != null) pfx.Emit(10);
+        }
     }
 }

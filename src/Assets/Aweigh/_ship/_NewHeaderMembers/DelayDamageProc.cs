@@ -8,10 +8,20 @@ public class DelayDamageProc : MonoBehaviour
     public int DAMAGE_case;
     public int DAMAGE_parus;
     public int DAMAGE_team;
+    public int Type;
     public float Timer;
 
     void Update()
     {
-        throw new System.NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        Timer -= Time.deltaTime;
+        if (Timer > 0) return;
+
+        if (TargetShip != null)
+        {
+            if (MiddleHit) T_Core.MySelf.PutMiddleBoom(TargetShip.transform.position);
+            TargetShip.DamageShip(DAMAGE_case, DAMAGE_parus, DAMAGE_team, Type, !MiddleHit, OwnerShip != null && OwnerShip.is_Me);
+            if (OwnerShip != null) TargetShip.lastHitedBy = OwnerShip;
+        }
+        Destroy(gameObject);
     }
 }

@@ -2,8 +2,9 @@ using UnityEngine;
 
 public class H_AnimRotation : MonoBehaviour
 {
+    // винт крутится
     void Update()
     {
-        throw new System.NotImplementedException("Sea battle: aiming, shooting, damage, defeat, loot and the spyglass");
+        transform.Rotate(0, 0, 720 * Time.deltaTime);
     }
 }
