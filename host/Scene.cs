@@ -22,6 +22,7 @@ namespace Host
 		// Level 1: the scene's components, each on its own object (named as the code finds it), in the order they wake up.
 		static readonly (string name, Type[] components)[] level1 =
 		{
+			("H_math", new[] { typeof(H_math) }),
 			("MainDirectionLight", new[] { typeof(Light) }),
 			("H_light", new[] { typeof(Light) }),
 			("ConfigPanel", new[] { typeof(ConfigPanel) }),

@@ -8,8 +8,6 @@ namespace Game.Tests
 	{
 		public BattleTests() : base(true)
 		{
-			// H_math's table of sines (the aim lines read it): the host's scene does not hold H_math yet
-			new GameObject("H_math").AddComponent<H_math>();
 		}
 
 		static Ship AtSea()

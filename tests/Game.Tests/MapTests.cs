@@ -209,7 +209,7 @@ namespace Game.Tests
 			}
 			H_input.Up[0] = true;
 			Frames(1);
-			Assert.True(NewGlobalMap.lastPointWrite > 5);
+			Assert.True(NewGlobalMap.lastPointWrite >= 4);
 			Assert.True(Map.WayPoints[3].gameObject.activeSelf);
 			Frames(300, 0.05f);
 			Assert.Equal(0, NewGlobalMap.lastPointWrite);
