@@ -49,7 +49,7 @@ namespace Host
 			("H_InterfacePresetup", new[] { typeof(H_InterfacePresetup) }),
 			("H_blackScreen", new[] { typeof(Image), typeof(H_blackScreen) }),
 			("H_UI_Resizer", new[] { typeof(H_UI_Resizer) }),
-			("H_Network", new[] { typeof(H_Network) }),
+			("H_Network", new[] { typeof(PhotonView), typeof(H_Network) }),
 			("InfoBarMobile", new[] { typeof(InfoBarMobile) }),
 			("Location_Load", new[] { typeof(Location_Load) }),
 			("M_Event_ResultWin", new[] { typeof(M_Event_ResultWin) }),

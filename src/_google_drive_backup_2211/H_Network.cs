@@ -27,33 +27,39 @@ public class H_Network : MonoBehaviour
 		singletone = this;
 	}
 	
+	// другим игрокам - только из комнаты
+	static void Send(string method, params object[] args)
+	{
+		if (PhotonNetwork.inRoom) { singletone.GetComponent<PhotonView>().RPC(method, PhotonTargets.Others, args); }
+	}
+	
 	public static void SendRain()
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetRain", Events.RAIN, Events.WIND);
 	}
 	
 	public void ShpFrmClnt(int UniqueID, int case_HP, int team_HP)
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetShpFrmClnt", UniqueID, case_HP, team_HP);
 	}
 	
 	public void ABrd_FLY_call()
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetABrd_FLY");
 	}
 	
 	public void ABrd_POIS_call()
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetABrd_POIS");
 	}
 	
 	public void GainXP_call(int XP)
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetGainXP", XP);
 	}
 	
 	public void ArtefCaller(int UniqueID, int SlotActivation, float power, int net_O, int net_M, int net_F)
 	{
-		throw new System.NotImplementedException("Multiplayer and developer cheats");
+		Send("GetArtef", UniqueID, SlotActivation, power, net_O, net_M, net_F);
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Photon PUN (the Photon multiplayer client, with its ExitGames.Client.Photon library): an offline
-// client that never connects, so it is always Disconnected and never in a room.
+// client that never connects, so it is always Disconnected and never in a room, and its RPCs reach no one.
 namespace Photon
 {
 	// H_profile imports Photon and ExitGames.Client.Photon and uses nothing from them; another assembly
@@ -20,6 +20,20 @@ public enum ConnectionState
 {
 	Disconnected,
 	Connected
+}
+
+public enum PhotonTargets
+{
+	Others
+}
+
+// A client that is never in a room reaches no one: PUN only logs the call.
+public class PhotonView : UnityEngine.Component
+{
+	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+	{
+		UnityEngine.Debug.Log("PhotonView.RPC " + methodName + " not sent: not in a room");
+	}
 }
 
 public static class PhotonNetwork
