@@ -159,7 +159,7 @@ namespace Host
 			["Trum_managment_new.Market_Categories"] = () => Buttons("Market_Category", 10),
 			["T_Core.SingletonePC"] = () => Part<SeaWaterAnim>("Sea PC", typeof(MeshRenderer)),
 			["T_Core.SingletoneMobile"] = () => Part<SeaWaterAnim>("Sea mobile", typeof(MeshRenderer)),
-			["Events.SkyBoxTranform"] = () => WithChild("SkyBox", "planet"),
+			["Events.SkyBoxTranform"] = () => SkyBox(),
 			["T_Core.Pref_Ranks"] = () => Repeat(ShipPrefab(), 10),
 			["Ship.Telegraph_LEFT"] = () => Side("Telegraph_LEFT"),
 			["Ship.Telegraph_RIGHT"] = () => Side("Telegraph_RIGHT"),
@@ -187,10 +187,10 @@ namespace Host
 			["H_Network.MAIN_List"] = () => Placeholder("MAIN_List", false),
 			["H_Network.NewChatInput"] = () => Closed((InputField)Make(typeof(InputField), "NewChatInput")),
 			["NEW_UI_aditional.UI_journBtn"] = () => WithChild("UI_journBtn", "icon").gameObject,
-			["Events.HoursColor_Light"] = () => Hours(Color.white),
-			["Events.HoursColor_HAZE"] = () => Hours(new Color(1, 1, 1, 0)),
-			["Events.HoursColor_Fog"] = () => Hours(Color.grey),
-			["Events.HoursColor_Shadow"] = () => Hours(Color.grey),
+			["Events.HoursColor_Light"] = () => Hours(Color.white, new Color(0.3f, 0.35f, 0.5f, 1)),
+			["Events.HoursColor_HAZE"] = () => Hours(new Color(1, 0.95f, 0.8f, 0.6f), new Color(0.6f, 0.65f, 0.8f, 0.3f)),
+			["Events.HoursColor_Fog"] = () => Hours(new Color(0.7f, 0.8f, 0.9f, 1), new Color(0.1f, 0.12f, 0.2f, 1)),
+			["Events.HoursColor_Shadow"] = () => Hours(new Color(0.5f, 0.5f, 0.55f, 1), new Color(0.1f, 0.1f, 0.15f, 1)),
 		};
 
 		// What the inspector sets on an object of the scene.
@@ -206,6 +206,7 @@ namespace Host
 			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
+			["Events"] = go => NightSky(go.GetComponent<Events>()),
 		};
 
 		/// <summary>Level 0: the logos, their progress bar and the black screen.</summary>
@@ -353,6 +354,9 @@ namespace Host
 			cam.Zoom_Gamepad_Arrows = true;
 			((Auto_camera)instances[typeof(Auto_camera)]).MainCamera = go.GetComponent<Camera>();
 			((H_Settings)instances[typeof(H_Settings)]).mainCam = cam;
+			// the weather's rain (child 0) and wind (child 1) around the camera
+			foreach (string weather in new[] { "rain", "wind" })
+				new GameObject(weather, typeof(ParticleSystem)).transform.SetParent(go.transform, false);
 		}
 
 		// The spyglass: on the ship's deck, looking out level, narrow; drag and keys turn it.
@@ -610,12 +614,29 @@ namespace Host
 			return items;
 		}
 
-		// A colour for each hour of the day, and the next day's first.
-		static Color[] Hours(Color color)
+		// A colour for each hour of the day, and the next day's first: the day's while the sun is up (5 to 22 o'clock), the night's otherwise.
+		static Color[] Hours(Color day, Color night)
 		{
 			Color[] hours = new Color[25];
-			for (int i = 0; i < hours.Length; i++) hours[i] = color;
+			for (int i = 0; i < hours.Length; i++) hours[i] = i >= 5 && i <= 22 ? day : night;
 			return hours;
+		}
+
+		// The stars, drawn in the material that the weather tints.
+		static void NightSky(Events events)
+		{
+			Renderer stars = Painted(Drawn("Stars").GetComponent<Renderer>());
+			events.StarsTransfor = stars.transform;
+			events.StarsMtrl = stars.material;
+		}
+
+		// The sky around the camera, drawn by its renderer (SkyBoxAlign), with the planet that turns with the sun at child 0.
+		static Transform SkyBox()
+		{
+			Transform sky = WithChild("SkyBox", "planet");
+			Painted(sky.gameObject.AddComponent<MeshRenderer>());
+			sky.gameObject.AddComponent<SkyBoxAlign>();
+			return sky;
 		}
 
 		// A game component on its object, with its parts inside that object (so that a prefab's copies hold their own).
