@@ -37,6 +37,7 @@ namespace Host
 			("NewGlobalMap", new[] { typeof(NewGlobalMap) }),
 			("Compass", new[] { typeof(Compass) }),
 			("NewControlling", new[] { typeof(NewControlling) }),
+			("Zoom_Info", new[] { typeof(Zoom_Info) }),
 			("H_Menu", new[] { typeof(H_Menu) }),
 			("H_profile", new[] { typeof(H_profile) }),
 			("H_Message", new[] { typeof(H_Message) }),
@@ -131,8 +132,8 @@ namespace Host
 			["Location_Load.Loca_Holder"] = () => Prefab("Loca_Holder"),
 			["T_Core.Pref_PickUp"] = () => PickUps(),
 			["NEW_UI_aditional.UI_SwitchToMap"] = () => WithButton("UI_SwitchToMap"),
-			["H_Network.torn1"] = () => Window<Tornado>("torn1"),
-			["H_Network.torn2"] = () => Window<Tornado>("torn2"),
+			["H_Network.torn1"] = () => Tornado("torn1", false),
+			["H_Network.torn2"] = () => Tornado("torn2", true),
 			["H_Menu.Menu"] = () => Placeholder("Menu", false),
 			["M_Event_ResultWin.MySelf"] = () => Placeholder("MySelf", false),
 			["Events.FightBAR_icon"] = () => FightBarIcons(),
@@ -167,6 +168,8 @@ namespace Host
 			["Ship.MyMarker"] = () => Marker(),
 			["Ship.MyShootPoints"] = () => ShootPoints(6),
 			["T_Core.DelayAttak"] = () => Prefab("DelayAttak", typeof(DelayDamageProc)),
+			["T_Core.Octopus"] = () => Octopus(),
+			["T_Core.MinePrefab"] = () => Prefab("Mine", typeof(MineOnWaves)),
 			["T_Core.FastRepair_Pref"] = () => Effect("FastRepair"),
 			["T_Core.FastRELOADER_Pref"] = () => Effect("FastRELOADER"),
 			["T_Core._Telegraph"] = () => Aim("Telegraph", true),
@@ -182,6 +185,9 @@ namespace Host
 			["NewControlling.CamShipLink"] = () => new Ship[3],
 			["NewControlling.ShipRankIcons"] = () => Blanks<Sprite>(11),
 			["NewControlling.BoardingResult"] = () => Placeholder("BoardingResult", false),
+			["Events.init_param"] = () => new ShipParams[ArrayLength],
+			["Events.init_loot"] = () => new Loot[ArrayLength],
+			["NewControlling.AmunList_group"] = () => Placeholder("AmunList_group", false),
 			["NewControlling.settingsWindows"] = () => Placeholder("settingsWindows", false),
 			["NEW_UI_aditional.UI_conf_skill"] = () => Placeholder("UI_conf_skill", false),
 			["H_Network.MAIN_List"] = () => Placeholder("MAIN_List", false),
@@ -519,6 +525,33 @@ namespace Host
 			GameObject effect = Prefab(name, typeof(FxTexTrans));
 			Painted(effect.AddComponent<MeshRenderer>());
 			return effect;
+		}
+
+		// A tornado circling the world's middle at a quarter of its width: its two funnels drawn, then its particles,
+		// all hidden until the player comes near.
+		static Tornado Tornado(string name, bool backward)
+		{
+			GameObject tornado = Placeholder(name, true);
+			foreach (string funnel in new[] { "funnel", "cloud" })
+				new GameObject(funnel, typeof(MeshRenderer)).transform.SetParent(tornado.transform, false);
+			foreach (string particles in new[] { "dust", "spray" })
+				new GameObject(particles, typeof(ParticleSystem)).transform.SetParent(tornado.transform, false);
+			for (int i = 0; i < 2; i++) tornado.transform.GetChild(i).GetComponent<Renderer>().enabled = false;
+			for (int i = 2; i < 4; i++) tornado.transform.GetChild(i).GetComponent<ParticleSystem>().enableEmission = false;
+			Tornado t = tornado.AddComponent<Tornado>();
+			t.globalDistance = 350;
+			t.Backward = backward;
+			Fill(t);
+			return t;
+		}
+
+		// The octopus that holds a ship: its eight tentacles, each with its animation.
+		static GameObject Octopus()
+		{
+			GameObject octopus = Prefab("Octopus", typeof(Octopus));
+			for (int i = 0; i < 8; i++)
+				new GameObject("tentacle" + i, typeof(Animation)).transform.SetParent(octopus.transform, false);
+			return octopus;
 		}
 
 		// The mark over a ship: its spyglass rows (0–3), the aim's fill (4), weak areas (5), the quest's mark (7), the tutorial's ring (9).
@@ -982,6 +1015,7 @@ namespace Host
 			for (int i = 0; i < pickUps.Length; i++)
 			{
 				pickUps[i] = Prefab("PickUp" + i, typeof(MeshRenderer), typeof(PickUp));
+				pickUps[i].tag = "PickUp";
 				for (int c = 0; c < 3; c++) new GameObject("effect" + c).transform.SetParent(pickUps[i].transform, false);
 			}
 			return pickUps;

@@ -150,5 +150,253 @@ namespace Game.Tests
 			Assert.Equal(losses + 1, Journal.Stat_Lose.Get());
 			Assert.Equal(piastres - Mathf.RoundToInt(piastres * 0.01f * AdvCnfg.LosePiaPerc), ConfigPanel.Piastr.Get());
 		}
+
+		static KeyCode Key(int action)
+		{
+			return (KeyCode)H_Settings.singletone.KeysArray[action];
+		}
+
+		static void Hold(KeyCode key, int frames)
+		{
+			Engine.Press(key);
+			Frames(frames, 0.05f);
+			Engine.Release(key);
+			Frames(1, 0.05f);
+		}
+
+		[Fact]
+		public void TheCannonAngleTurnsWithinItsLimit()
+		{
+			Ship ship = AtSea();
+			NewControlling.singletone.SetAmunitionIfEmpty();
+			int limit = ConfigPanel.__Rotate_limit;
+			Assert.True(limit > 0 && ConfigPanel.__Rotate_speed > 0);
+			Hold(Key(7), 200);
+			float side = System.Math.Min(NewControlling.ShootRotationL, NewControlling.ShootRotationR);
+			Assert.Equal(-limit, side);
+			Assert.Equal(side.ToString("0.0"), NewControlling.singletone.CanonRotation_text.text);
+			Hold(Key(6), 10);
+			Assert.True(System.Math.Min(NewControlling.ShootRotationL, NewControlling.ShootRotationR) > -limit);
+			NewControlling.singletone.RotateTelegraph_INCREASE(true);
+			Frames(400, 0.05f);
+			NewControlling.singletone.RotateTelegraph_INCREASE(false);
+			Assert.Equal(limit, System.Math.Max(NewControlling.ShootRotationL, NewControlling.ShootRotationR));
+			NewControlling.singletone.RotateTelegraph_DECREASE(true);
+			Frames(10, 0.05f);
+			NewControlling.singletone.RotateTelegraph_DECREASE(false);
+			Assert.True(System.Math.Max(NewControlling.ShootRotationL, NewControlling.ShootRotationR) < limit);
+		}
+
+		[Fact]
+		public void TheAmmunitionListAndKeysChooseTheCannonballs()
+		{
+			Ship ship = AtSea();
+			NewControlling.singletone.SetAmunitionIfEmpty();
+			Tovar first = NewControlling.SelectedAmunition;
+			for (int i = 0; i < ConfigPanel.Singleton.TowarsList.childCount; i++)
+			{
+				Tovar t = Ammo(i);
+				if (t._Type == AWE_global.SlotType.Canonballs && t != first && ConfigPanel.GetTowarCountUNIVERSAL(t._SysIndex) == 0)
+				{
+					Assert.True(ConfigPanel.AddTovarUNIVERSAL(t._SysIndex, 10));
+					break;
+				}
+			}
+			NewControlling.singletone.OpenList();
+			Assert.True(NewControlling.singletone.AmunList_group.activeSelf);
+			Assert.True(NewControlling.singletone.AmunList[0].activeSelf);
+			NewControlling.singletone.SelectAmunitionSlot(0);
+			Assert.False(NewControlling.singletone.AmunList_group.activeSelf);
+			Tovar second = NewControlling.SelectedAmunition;
+			Assert.NotSame(first, second);
+			Assert.Equal(ConfigPanel.__distance_addon * AdvCnfg.DistanceEtalon + second._distance * AdvCnfg.DistanceEtalon, ship.Telegraph_LEFT.Radius);
+			Hold(Key(5), 1);
+			Assert.NotSame(second, NewControlling.SelectedAmunition);
+		}
+
+		[Fact]
+		public void TheEnemyPanelMoraleAndRum()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Beside(ship, 3);
+			Frames(2, 0.05f);
+			NewControlling.singletone.RefreshCamPanel();
+			Assert.True(NewControlling.singletone.CamAlign[0].activeSelf);
+			Assert.Same(enemy, NewControlling.singletone.CamShipLink[0]);
+			NewControlling.singletone.LinkToIt(1);
+			Assert.Equal(1, NewControlling.LinkIt);
+			Assert.True(NewControlling.singletone.CamAlignEye[1].activeSelf);
+			NewControlling.singletone.HideCamPanel();
+			Assert.Equal(-1, NewControlling.LinkIt);
+			Assert.False(NewControlling.singletone.CamAlign[0].activeSelf);
+
+			Slider morale = NewControlling.singletone.Morale;
+			morale.value = 50;
+			H_input.Difficulty = 1f;
+			NewControlling.singletone.ChangeMorale(-20, -30, -40);
+			Assert.Equal(20, morale.value);
+			H_input.Difficulty = 2f;
+			NewControlling.singletone.ChangeMorale(-20, -30, -40);
+			Assert.Equal(5, morale.value);
+			H_input.Difficulty = 0.5f;
+			NewControlling.singletone.ChangeMorale(10, 7, 5);
+			Assert.Equal(15, morale.value);
+			NewControlling.singletone.HintMorale();
+			string hint = H_Message.singletone.MessageText.text;
+			Assert.Equal(H_Localization.GetTextLang("HintMorale2", "HintMorale2").Replace('#', '\n'), hint);
+			H_Message.singletone.Act_Btn_1();
+			NewControlling.singletone.HintHP();
+			Assert.Contains(hint, H_Message.singletone.MessageText.text);
+			H_Message.singletone.Act_Btn_1();
+
+			int rum = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Rum._SysIndex, 0);
+			NewControlling.singletone.DringRum();
+			Assert.Equal(rum, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Rum._SysIndex, 0));
+			H_Message.singletone.Act_Btn_1();
+			Assert.True(ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Rum._SysIndex, 0) < rum);
+			Assert.True(morale.value > 5);
+		}
+
+		[Fact]
+		public void RepairHealsTheShipOutOfBattle()
+		{
+			Ship ship = AtSea();
+			ship.DamageShip(ship.case_HP.Get() - 10, 0, 0, 0, false);
+			Assert.True(ship.debuf_C_reload);
+			T_Core.HEAL_SHIP();
+			Assert.Equal(Mathf.RoundToInt(ship.Max_HP_case.Get() * 0.2f) + ConfigPanel.__RepairCase + Skills.RepairVal.Get() * 3, ship.case_HP.Get());
+			Assert.Equal(ship.case_HP.Get(), H_Core.ARR_case_HP[ship.CaseIndex].Get());
+		}
+
+		[Fact]
+		public void ShipsAreMadeFromTemplatesAndTheirLootIsRolled()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Beside(ship, 3);
+			Frames(1, 0.05f);
+			Assert.True(enemy.is_AI);
+			Assert.Equal("Пират_3", enemy.ParamsLink.ID);
+			Assert.Equal(enemy.LootLink.TowarIndex.Length, enemy.LootSolver.Length);
+			Assert.True(enemy.LootSolver[0]);
+			enemy.SetFlag(105, true);
+			enemy.SetFlag(7, false);
+			Assert.Equal(105, enemy.FracIndex);
+			Assert.Equal(7, enemy.FlagIndex);
+			enemy.SetHerb(3);
+			enemy.SetCaseColor(1);
+			Assert.Equal(3, enemy.HerbIndex);
+			Assert.Equal(1, enemy.CaseColor);
+
+			Tovar hull = null;
+			for (int i = 0; i < ConfigPanel.Singleton.TowarsList.childCount && hull == null; i++)
+				if (Ammo(i)._Type == AWE_global.SlotType.SHIP) hull = Ammo(i);
+			Ship preview = T_Core.MySelf.InitShipAsPreview(hull, ship.transform.position + Vector3.up * 50, Quaternion.identity);
+			Assert.True(preview.is_Preview);
+			Assert.Equal(hull._UnvrsalSysIndex, preview.CaseIndex);
+			Assert.Same(ship.ParamsLink, preview.ParamsLink);
+			Assert.Equal(0, preview.HerbIndex);
+			Assert.Equal(2, preview.CaseColor);
+			Assert.Equal(0, preview.FracIndex);
+			Frames(2, 0.05f);
+			Assert.True(preview.Telegraph_LEFT == null && preview.Telegraph_RIGHT == null);
+		}
+
+		[Fact]
+		public void LootInReachIsTakenAndTheButtonTakesTheMarkedLoot()
+		{
+			Ship ship = AtSea();
+			int piastres = ConfigPanel.Piastr.Get();
+			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right, -1, 40);
+			Frames(20, 0.05f);
+			Assert.Equal(piastres + 40, ConfigPanel.Piastr.Get());
+			Assert.Empty(GameObject.FindGameObjectsWithTag("PickUp"));
+
+			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right * 15, -1, 100);
+			Frames(20, 0.05f);
+			Assert.Single(GameObject.FindGameObjectsWithTag("PickUp"));
+			Assert.True(NewControlling.AnyLootAround);
+			NewControlling.singletone.PickUP();
+			Frames(2, 0.05f);
+			Assert.Equal(piastres + 40 + 70, ConfigPanel.Piastr.Get());
+			Assert.Empty(GameObject.FindGameObjectsWithTag("PickUp"));
+
+			// goods that the hold cannot carry stay out of it
+			Tovar rum = TowarListLoad.Rum;
+			int inHold = ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex);
+			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right, rum._SysIndex, 1000000);
+			Frames(20, 0.05f);
+			Assert.Equal(inHold, ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex));
+		}
+
+		// The spyglass kept on a ship: each frame it is put just right of the view's middle, where Zoom_Info reads the aimed ship.
+		static void KeepAimed(Ship target, int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				Ray ray = H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(new Vector2(Screen.width * 0.59f, Screen.height * 0.5f));
+				target.transform.position = ray.origin + ray.direction * 20;
+				Frames(1, 0.05f);
+			}
+		}
+
+		[Fact]
+		public void TheSpyglassRevealsTheAimedShipStepByStep()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Beside(ship, 20);
+			enemy.is_AI = false;
+			NewControlling.SetZoom(true);
+			Zoom_Info info = Object.FindObjectOfType<Zoom_Info>();
+			// a box of information each __ScanSpeed tenths of a second, at 3.2 a second
+			int box = (int)System.Math.Ceiling(ConfigPanel.__ScanSpeed * 0.1f / 3.2f / 0.05f);
+			Assert.Equal("110000", ConfigPanel.__ScanPARAMS);
+			string name = H_Localization.GetTextLang(enemy.ParamsLink.NameLang) + "\n";
+			string hull = H_Localization.GetTextLang("_CaseHP") + " " + enemy.case_HP.Get();
+			string defence = H_Localization.GetTextLang("_Def_case") + " " + enemy.DefenceCase;
+			KeepAimed(enemy, 2);
+			Assert.True(info.InfoText.gameObject.activeSelf);
+			Assert.Equal(name, info.InfoText.text);
+			Assert.False(enemy.MyMarker.transform.GetChild(0).gameObject.activeSelf);
+			KeepAimed(enemy, box);
+			Assert.True(enemy.MyMarker.transform.GetChild(0).gameObject.activeSelf);
+			Assert.DoesNotContain(hull, info.InfoText.text);
+			KeepAimed(enemy, box);
+			Assert.Contains(hull, info.InfoText.text);
+			Assert.DoesNotContain(defence, info.InfoText.text);
+			KeepAimed(enemy, box);
+			Assert.Contains(defence, info.InfoText.text);
+			Assert.False(enemy.Spoted_weak_areas);
+			KeepAimed(enemy, box);
+			Assert.True(enemy.Spoted_weak_areas);
+		}
+
+		[Fact]
+		public void FarAIShipsGoAndQueuedShipsComeOneByOne()
+		{
+			Ship ship = AtSea();
+			Ship far = Beside(ship, 2500);
+			Frames(40, 0.05f);
+			Assert.True(far == null);
+
+			ShipParams template = Enemy("Пират_5", ship.transform.position + ship.transform.right * 5).ParamsLink;
+			int ships = Ship.ShipsArray.Length;
+			for (int i = 0; i < 2; i++)
+			{
+				Events.Singletone.init_param[i] = template;
+				Events.Singletone.init_frac[i] = 100;
+				Events.Singletone.init_coord[i] = new Vector2(ship.transform.position.x + 8 + 4 * i, ship.transform.position.z);
+				Events.Singletone.init_angle[i] = 0;
+				Events.Singletone.init_as_quest[i] = true;
+				Events.Singletone.init_as_questChangeTeam[i] = true;
+				Events.Singletone.init_loot[i] = null;
+			}
+			Events.init_count = 1;
+			Frames(11, 0.05f);
+			Assert.Equal(0, Events.init_count);
+			Frames(10, 0.05f);
+			Assert.Equal(-1, Events.init_count);
+			Assert.Same(template, T_Core.LastSpounedShip.ParamsLink);
+			Assert.Equal(ships + 2, Ship.ShipsArray.Length);
+		}
 	}
 }

@@ -173,5 +173,368 @@ namespace Game.Tests
 			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
 			Assert.True(ship.Artef_Shld < 5f);
 		}
-	}
+	
+		// Boarding rewards and the player's boarding buttons
+
+		// the player's ship wins a boarding fight over a small crew: the result panel is open
+		static Ship WonBoarding(Ship ship)
+		{
+			ship.team_HP.Set(1000);
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1);
+			Link(ship, ai);
+			Frames(40, 0.05f);
+			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
+			return ai;
+		}
+
+		[Fact]
+		public void TheRepairRewardMendsTheShipGivesTheExtraRewardAndClosesThePanel()
+		{
+			Ship ship = AtSea();
+			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
+			ship.parus_HP.Set(ship.Max_HP_parus.Get() / 4);
+			int hull = ship.case_HP.Get();
+			Ship ai = WonBoarding(ship);
+			Assert.False(NewControlling.singletone.BRcannotRepair.activeSelf);
+			Assert.Null(ai.ParamsLink.Amunition_case);
+			// the scene's templates carry no shot; the inspector would give them the goods' cannonballs
+			ai.ParamsLink.Amunition_case = ai.ParamsLink.Amunition_paru = Cannonballs();
+			int piastr = ConfigPanel.Piastr.Get();
+			int shot = ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0);
+			NewControlling.singletone.AfterBoardRepair();
+			Assert.True(ship.case_HP.Get() >= hull + 300);
+			Assert.Equal(ship.case_HP.Get(), H_Core.ARR_case_HP[ship.CaseIndex].Get());
+			Assert.InRange(ConfigPanel.Piastr.Get() - piastr, 100, 299);
+			// 30-39 of the hull's shot and 20-29 of the sails' (here the same cannonballs)
+			Assert.InRange(ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0) - shot, 50, 67);
+			Assert.Equal(0, ai.case_HP.Get());
+			Assert.Equal(1, ai.team_HP.Get());
+			Assert.False(ai.DEFEATED);
+			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
+		}
+
+		static Tovar Cannonballs()
+		{
+			for (int i = 0; i < ConfigPanel.Singleton.TowarsList.childCount; i++)
+			{
+				Tovar t = ConfigPanel.Singleton.TowarsList.GetChild(i).GetComponent<Tovar>();
+				if (t._Type == AWE_global.SlotType.Canonballs)
+					return t;
+			}
+			return null;
+		}
+
+		static int Team()
+		{
+			return ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage, 0)
+				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Canon, 0)
+				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Parus, 0)
+				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded, 0);
+		}
+
+		[Fact]
+		public void TheCrewRewardFillsTheCrewUpToItsLimit()
+		{
+			Ship ship = AtSea();
+			Ship ai = WonBoarding(ship);
+			ai.ParamsLink.Amunition_case = ai.ParamsLink.Amunition_paru = Cannonballs();
+			Assert.True(Team() < ConfigPanel.__TeamMAX, Team() + " of " + ConfigPanel.__TeamMAX);
+			Assert.False(NewControlling.singletone.BRcannotDobor.activeSelf);
+			NewControlling.singletone.AfterBoardTeam();
+			Assert.Equal(ConfigPanel.__TeamMAX, Team());
+			Assert.Equal(1, ai.team_HP.Get());
+			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
+		}
+
+		[Fact]
+		public void EveryThirdCaptureOfAHullGivesItsShipAsATrophy()
+		{
+			Ship ship = AtSea();
+			Boarding.TrophyCounter[2].Set(1);
+			WonBoarding(ship);
+			Assert.True(NewControlling.singletone.BRcannotTrophy.activeSelf);
+			NewControlling.singletone.AfterBoarTrophyShip();
+			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
+			NewControlling.singletone.BoardingResult.SetActive(false);
+
+			Ship ai = WonBoarding(ship);
+			Assert.Equal(3, Boarding.TrophyCounter[2].Get());
+			Assert.Equal("3/3", NewControlling.singletone.CountToTrophy.text);
+			Assert.False(NewControlling.singletone.BRcannotTrophy.activeSelf);
+			Tovar trophy = null;
+			for (int i = 30; i < ConfigPanel.Singleton.TowarsList.childCount; i++)
+			{
+				Tovar t = ConfigPanel.Singleton.TowarsList.GetChild(i).GetComponent<Tovar>();
+				if (t._Type == AWE_global.SlotType.SHIP && t._UnvrsalSysIndex == ai.ParamsLink.CaseIndex)
+				{
+					trophy = t;
+					break;
+				}
+			}
+			Assert.NotNull(trophy);
+			int had = ConfigPanel.GetTowarCountUNIVERSAL(trophy._SysIndex, 0);
+			NewControlling.singletone.AfterBoarTrophyShip();
+			Assert.Equal(had + 1, ConfigPanel.GetTowarCountUNIVERSAL(trophy._SysIndex, 0));
+			Assert.Equal(0, ai.team_HP.Get());
+			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
+		}
+
+		[Fact]
+		public void TheFlyButtonAndItsKeySendACrewPartOverOnce()
+		{
+			Ship ship = AtSea();
+			ship.team_HP.Set(1000);
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1000);
+			Link(ship, ai);
+			Frames(2, 0.05f);
+			int enemyTeam = ai.team_HP.Get();
+			Engine.Press((KeyCode)H_Settings.singletone.KeysArray[4]);
+			Frames(1, 0.05f);
+			Engine.Release((KeyCode)H_Settings.singletone.KeysArray[4]);
+			Assert.True(ai.team_HP.Get() < enemyTeam);
+			Assert.Equal(0, ship.BoardingMAIN.CanFlyTeamPart.Get());
+			Assert.Equal("0", NewControlling.singletone.Abordage_FlyCnt.text);
+			Assert.False(NewControlling.singletone.Abordage_FlyBtn.activeSelf);
+
+			enemyTeam = ai.team_HP.Get();
+			NewControlling.singletone.AbordFlyBTN_ACT();
+			Assert.Equal(enemyTeam, ai.team_HP.Get());
+		}
+
+		[Fact]
+		public void ThePoisonButtonHalvesTheEnemysBlowsAndCoolsDown()
+		{
+			Ship ship = AtSea();
+			ship.team_HP.Set(100000);
+			ship.Max_HP_team = new int_z(100000, string.Empty);
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 100000);
+			Link(ship, ai);
+			Frames(2, 0.05f);
+			int team = ship.team_HP.Get();
+			Frames(20, 0.05f);
+			int open = team - ship.team_HP.Get();
+
+			NewControlling.singletone.AbordPoisonBTN_ACT();
+			Assert.Equal(1f, NewControlling.singletone.FillerCulldown.fillAmount);
+			Assert.Equal("0", NewControlling.singletone.Abordage_PoisCnt.text);
+			Assert.False(NewControlling.singletone.Abordage_PoisBtn.activeSelf);
+			team = ship.team_HP.Get();
+			Frames(20, 0.05f);
+			int poisoned = team - ship.team_HP.Get();
+			Assert.True(poisoned < open, "open " + open + ", poisoned " + poisoned);
+			Assert.True(NewControlling.singletone.FillerCulldown.fillAmount < 1f);
+			Assert.True(NewControlling.singletone.FillerCulldown.fillAmount > 0.8f);
+		}
+
+		[Fact]
+		public void TheArtefactButtonRunsTheArtefactInItsSlot()
+		{
+			Ship ship = AtSea();
+			ship.ArtefactsLimit = 1;
+			ship.ArtefactTovar[0] = Shield(10, 50);
+			ConfigPanel.ArtefactACTIVATION[0] = 0;
+			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
+			ConfigPanel.__ArtefMagicCUR = 100;
+			NewControlling.singletone.DownArtefacet(0);
+			Assert.Equal(5f, ship.Artef_Shld);
+			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
+			Assert.Equal(5f, ConfigPanel.ArtefactACTIVATION[0]);
+		}
+
+		// The octopus and the mine
+
+		static Tovar Artefact(int kind, int energy)
+		{
+			Tovar t = Shield(energy, 50);
+			t._UnvrsalSysIndex = kind;
+			return t;
+		}
+
+		[Fact]
+		public void TheOctopusHoldsItsShipAndLetsGo()
+		{
+			Ship ship = AtSea();
+			ship.ArtefactsLimit = 1;
+			ship.ArtefactTovar[0] = Artefact(4, 10);
+			ConfigPanel.ArtefactACTIVATION[0] = 0;
+			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
+			ConfigPanel.__ArtefMagicCUR = 100;
+			Ship ai = Enemy(ship.transform.position + new Vector3(3, 0, 0), 100);
+			Frames(1, 0.05f);
+			int hull = ai.case_HP.Get();
+			ship.RunArtefact(0, 1, ai, null, null, true, false);
+			Octopus octopus = ai.OctoOnMe;
+			Assert.NotNull(octopus);
+			Assert.Same(ai.gameObject, octopus.AttachTo);
+			Assert.True(ai.case_HP.Get() < hull);
+			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
+			Frames(40, 0.05f);
+			Assert.Same(octopus, ai.OctoOnMe);
+			Assert.Equal(ai.transform.position, octopus.transform.position);
+			Frames(60, 0.05f);
+			Assert.Null(ai.OctoOnMe);
+			Assert.Null(octopus.AttachTo);
+			Frames(400, 0.05f);
+			Assert.True(octopus == null, "the octopus has sunk");
+		}
+
+		[Fact]
+		public void WithNoTargetTheArtefactButtonSaysSoAndSpendsNothing()
+		{
+			Ship ship = AtSea();
+			ship.ArtefactsLimit = 1;
+			ship.ArtefactTovar[0] = Artefact(4, 10);
+			ConfigPanel.ArtefactACTIVATION[0] = 0;
+			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
+			ConfigPanel.__ArtefMagicCUR = 100;
+			NewControlling.singletone.DownArtefacet(0);
+			Assert.Equal(100, ConfigPanel.__ArtefMagicCUR);
+			Assert.Equal(0f, ConfigPanel.ArtefactACTIVATION[0]);
+			bool said = false;
+			for (int i = 0; i < H_Notify.singletone.Notify.Length; i++)
+				if (H_Notify.singletone.Notify[i].gameObject.activeSelf && H_Notify.singletone.NotifyText[i].text == H_Localization.GetTextLang("notf_notarg"))
+					said = true;
+			Assert.True(said);
+		}
+
+		[Fact]
+		public void AMineFloatsHitsTheFirstShipThatComesNearAndIsGone()
+		{
+			Ship ship = AtSea();
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 100);
+			Frames(1, 0.05f);
+			T_Core.MySelf.PutMine(ship.transform.position + new Vector3(10, 0, 0), ship.gameObject, 1);
+			MineOnWaves mine = Object.FindObjectOfType<MineOnWaves>();
+			Assert.NotNull(mine);
+			Assert.Same(ship.gameObject, mine.MyMine);
+			Frames(40, 0.05f);
+			Assert.True(mine != null);
+			int hull = ai.case_HP.Get();
+			ai.transform.position = mine.transform.position + new Vector3(0.2f, 0, 0);
+			Frames(30, 0.05f);
+			Assert.True(mine == null, "the mine is gone");
+			Assert.True(ai.case_HP.Get() < hull);
+		}
+
+		// The tornado
+
+		[Fact]
+		public void ATornadoCirclesTheWorldShowsItselfNearThePlayerAndDamagesShipsInReach()
+		{
+			Ship ship = AtSea();
+			TUT.TUT_enabled = false;
+			Tornado tornado = H_Network.singletone.torn1;
+			tornado.globalDistance = 500;
+			Frames(2, 0.05f);
+			Vector3 was = tornado.transform.position;
+			Frames(20, 0.05f);
+			Assert.NotEqual(was, tornado.transform.position);
+			Assert.Equal(500f, (tornado.transform.position + NewGlobalMap.OFFSET).magnitude, 1);
+			Assert.False(tornado.showed);
+			Assert.False(tornado.transform.GetChild(0).GetComponent<Renderer>().enabled);
+
+			// the tornado comes over the player's ship
+			Vector3 at = tornado.transform.position + NewGlobalMap.OFFSET;
+			tornado.globalDistance = 0;
+			NewGlobalMap.OFFSET = -ship.transform.position;
+			Frames(1, 0.05f);
+			Assert.True(tornado.showed);
+			Assert.True(tornado.transform.GetChild(0).GetComponent<Renderer>().enabled);
+			Assert.True(tornado.transform.GetChild(2).GetComponent<ParticleSystem>().enableEmission);
+			int hull = ship.case_HP.Get();
+			Frames(20, 0.05f);
+			Assert.True(ship.case_HP.Get() < hull);
+		}
+
+		// Towers
+
+		[Fact]
+		public void ATowerWhoseHPIsGonePaysItsLootCountsAndBurns()
+		{
+			Ship ship = AtSea();
+			Ship tower = Enemy(ship.transform.position + new Vector3(30, 0, 0), 50);
+			tower.FracIndex = 2;
+			tower.IsTower = true;
+			tower.ParamsLink = ShipListLoader.SingletoneEnemy.transform.GetChild(1).GetComponent<ShipParams>();
+			Loot loot = new GameObject("tower loot").AddComponent<Loot>();
+			loot.TowarIndex = new[] { -1 };
+			loot.TowarMin = new[] { 100 };
+			loot.TowarMax = new[] { 101 };
+			loot.TowarChance = new[] { 100 };
+			tower.LootLink = loot;
+			tower.LootSolver = new[] { true };
+			GameObject holder = new GameObject("tower mesh", typeof(MeshFilter));
+			tower.DestructibleHolder = holder;
+			tower.Damaged_Tower = new Mesh();
+			Frames(2, 0.05f);
+			Assert.False(tower.DEFEATED);
+
+			int towers = Journal.Stat_Kills_Towers.Get(), piastr = ConfigPanel.Piastr.Get();
+			int xp = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0);
+			tower.lastHitedBy = ship;
+			tower.case_HP.Set(0);
+			Frames(2, 0.05f);
+			Assert.True(tower.DEFEATED);
+			Assert.Equal(towers + 1, Journal.Stat_Kills_Towers.Get());
+			Assert.Equal(100 + 100 * ConfigPanel.__LootSearching / 100, ConfigPanel.Piastr.Get() - piastr);
+			Assert.Equal(xp + tower.ParamsLink.XP_and_POP, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0));
+			Assert.Same(tower.Damaged_Tower, holder.GetComponent<MeshFilter>().mesh);
+			Assert.True(tower.FireOnShip);
+			Assert.True(tower.MyFirePFX.enableEmission);
+
+			// only once
+			Frames(2, 0.05f);
+			Assert.Equal(towers + 1, Journal.Stat_Kills_Towers.Get());
+		}
+
+		// The kraken
+
+		// The kraken's prefab as it would be laid out: the monster's ship, twelve tentacles, the head and its strike's aim.
+		static Octopus_kraken Kraken(Ship me)
+		{
+			GameObject go = new GameObject("Kraken");
+			go.SetActive(false);
+			go.transform.position = me.transform.position;
+			Octopus_kraken kraken = go.AddComponent<Octopus_kraken>();
+			kraken.Me = me;
+			kraken.Laps = new GameObject[12];
+			for (int i = 0; i < 12; i++)
+			{
+				kraken.Laps[i] = new GameObject("lap" + i, typeof(Animation));
+				kraken.Laps[i].transform.SetParent(go.transform, false);
+				kraken.Laps[i].transform.localPosition = new Vector3(Mathf.Sin(i * 0.5f), 0, Mathf.Cos(i * 0.5f));
+			}
+			kraken.Head = new GameObject("head").transform;
+			kraken.Head.SetParent(go.transform, false);
+			GameObject aim = (GameObject)Object.Instantiate(T_Core.MySelf._Telegraph, go.transform.position, Quaternion.identity);
+			aim.transform.SetParent(go.transform, true);
+			kraken.Attack = aim.GetComponent<Telegraph>();
+			kraken.DeathSound = go.AddComponent<AudioSource>();
+			kraken.CrabSound = go.AddComponent<AudioSource>();
+			go.SetActive(true);
+			return kraken;
+		}
+
+		[Fact]
+		public void TheKrakenRisesNearAnEnemyAndStrikesWhereItWillBe()
+		{
+			Ship ship = AtSea();
+			Ship me = Enemy(ship.transform.position + new Vector3(5, 0, 0), 100);
+			Octopus_kraken kraken = Kraken(me);
+			Frames(2, 0.05f);
+			Assert.Equal(500, me.FracIndex);
+			float head = kraken.Head.localPosition.y;
+			Frames(110, 0.05f);
+			Assert.True(kraken.Head.localPosition.y > head, "head " + head + " -> " + kraken.Head.localPosition.y);
+			Vector3 strike = kraken.Attack.transform.position;
+			Vector3 will = ship.transform.position + ship.GetComponent<Rigidbody>().velocity * 3.2f;
+			Assert.Equal(0f, strike.y);
+			Assert.True(new Vector3(strike.x - will.x, 0, strike.z - will.z).magnitude < 1f, "strike " + strike + ", ship " + will);
+
+			// with nobody near, it sinks back
+			ship.transform.position += new Vector3(200, 0, 0);
+			Frames(100, 0.05f);
+			Assert.True(kraken.Head.localPosition.y < -0.5f);
+		}
+}
 }

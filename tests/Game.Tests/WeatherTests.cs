@@ -57,7 +57,7 @@ namespace Game.Tests
 			Events.RAIN = Events.WIND = false;
 			Events.RainPower = Events.WindPower = 0;
 			CameraWeather(0).enableEmission = CameraWeather(1).enableEmission = false;
-			H_Network.singletone.torn1.showed = true;
+			T_Core.MyShip.transform.position = H_Network.singletone.torn1.transform.position;
 			float calmSea = SeaWaterAnim.waterSpeed;
 			NewGlobalMap.DayProc = 13.9999f;
 			Frames(1, 0.05f);
