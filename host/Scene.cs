@@ -209,6 +209,7 @@ namespace Host
 				Template(go, "SYS_network");
 				Stats(Template(go, "Пират_3"), 3, 300, 200, 60, 4, 60, 20, Loot("Пират_3 loot", (-1, 50, 80, 100), (-2, 1, 3, 30)));
 				Stats(Template(go, "Пират_5"), 5, 600, 400, 120, 6, 70, 40, Loot("Пират_5 loot", (-1, 100, 160, 100), (-2, 2, 5, 50)));
+				Stats(Template(go, "SYS_unicorn"), 4, 500, 300, 100, 4, 60, 30, Loot("SYS_unicorn loot", (-1, 80, 120, 100)));
 			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
@@ -229,6 +230,19 @@ namespace Host
 		public static void Level1()
 		{
 			Build(level1);
+			ArmTemplates();
+		}
+
+		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
+		static void ArmTemplates()
+		{
+			Tovar[] goods = ((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true);
+			Tovar hull = Array.Find(goods, t => t._ID == "AmmoB01"), sails = Array.Find(goods, t => t._ID == "AmmoK01");
+			foreach (ShipParams template in instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true))
+			{
+				template.Amunition_case = hull;
+				template.Amunition_paru = sails;
+			}
 		}
 
 		static void Build((string name, Type[] components)[] objects)

@@ -1411,6 +1411,7 @@ public class NewControlling : MonoBehaviour
 										|| (PickUpAllWithPercent && (PickuptoCheck[i].transform.childCount >= 3 || !PickuptoCheck[i].GetComponent<MeshRenderer>().enabled)))
                                     {
                                         PickUp pu = (PickuptoCheck[i].GetComponent<PickUp>());
+                                        bool taken = true;
                                         int cnt = pu.Count;
                                         int type = pu.Type;
 
@@ -1437,7 +1438,7 @@ public class NewControlling : MonoBehaviour
                                             {
                                                 Tovar ttest = ConfigPanel.Singleton.TowarsList.GetChild(type).GetComponent<Tovar>();
 
-                                                if (ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
+                                                if (taken = ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
                                                 {
                                                     H_Notify.AddNotify(ConfigPanel.GetIconTovar(ttest), 5, false, "+" + cnt.ToString() + " ",
                                                         ttest._Type == AWE_global.SlotType.Flag || ttest._Type == AWE_global.SlotType.Fraction, false, true);
@@ -1467,14 +1468,14 @@ public class NewControlling : MonoBehaviour
 
                                                 Tovar ttest = ConfigPanel.Singleton.TowarsList.GetChild(type).GetComponent<Tovar>();
 
-                                                if (ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
+                                                if (taken = ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
                                                 {
                                                     H_Notify.AddNotify(ConfigPanel.GetIconTovar(ttest), 5, false, "+" + cnt.ToString() + " ", 
                                                         ttest._Type == AWE_global.SlotType.Flag || ttest._Type == AWE_global.SlotType.Fraction, false, true);
                                                 }
                                             }
                                         }
-                                        DestroyImmediate(PickuptoCheck[i]);
+                                        if (taken) DestroyImmediate(PickuptoCheck[i]);
                                     }
                                     else
                                     if (PickuptoCheck[i].transform.childCount >= 3)

@@ -196,32 +196,20 @@ namespace Game.Tests
 			int hull = ship.case_HP.Get();
 			Ship ai = WonBoarding(ship);
 			Assert.False(NewControlling.singletone.BRcannotRepair.activeSelf);
-			Assert.Null(ai.ParamsLink.Amunition_case);
-			// the scene's templates carry no shot; the inspector would give them the goods' cannonballs
-			ai.ParamsLink.Amunition_case = ai.ParamsLink.Amunition_paru = Cannonballs();
 			int piastr = ConfigPanel.Piastr.Get();
 			int shot = ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0);
+			int chain = ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_paru._SysIndex, 0);
 			NewControlling.singletone.AfterBoardRepair();
 			Assert.True(ship.case_HP.Get() >= hull + 300);
 			Assert.Equal(ship.case_HP.Get(), H_Core.ARR_case_HP[ship.CaseIndex].Get());
 			Assert.InRange(ConfigPanel.Piastr.Get() - piastr, 100, 299);
-			// 30-39 of the hull's shot and 20-29 of the sails' (here the same cannonballs)
-			Assert.InRange(ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0) - shot, 50, 67);
+			// 30-39 of the hull's shot and 20-29 of the sails'
+			Assert.InRange(ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0) - shot, 30, 39);
+			Assert.InRange(ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_paru._SysIndex, 0) - chain, 20, 29);
 			Assert.Equal(0, ai.case_HP.Get());
 			Assert.Equal(1, ai.team_HP.Get());
 			Assert.False(ai.DEFEATED);
 			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
-		}
-
-		static Tovar Cannonballs()
-		{
-			for (int i = 0; i < ConfigPanel.Singleton.TowarsList.childCount; i++)
-			{
-				Tovar t = ConfigPanel.Singleton.TowarsList.GetChild(i).GetComponent<Tovar>();
-				if (t._Type == AWE_global.SlotType.Canonballs)
-					return t;
-			}
-			return null;
 		}
 
 		static int Team()
@@ -237,7 +225,6 @@ namespace Game.Tests
 		{
 			Ship ship = AtSea();
 			Ship ai = WonBoarding(ship);
-			ai.ParamsLink.Amunition_case = ai.ParamsLink.Amunition_paru = Cannonballs();
 			Assert.True(Team() < ConfigPanel.__TeamMAX, Team() + " of " + ConfigPanel.__TeamMAX);
 			Assert.False(NewControlling.singletone.BRcannotDobor.activeSelf);
 			NewControlling.singletone.AfterBoardTeam();
