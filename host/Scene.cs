@@ -179,6 +179,7 @@ namespace Host
 			["Telegraph.Circle"] = () => Drawn("Circle"),
 			["H_Sound_Music.Tracks"] = () => Blanks<AudioClip>(12),
 			["Ship.NotFirstPerson"] = () => Drawn("NotFirstPerson"),
+			["Ship.ArtefactGO"] = () => Repeat(() => ArtefactPlace(), 4),
 			["Ship.BoardingMAIN"] = () => Whole<Boarding>(Placeholder("BoardingMAIN", true)),
 			["NewControlling.CamAlign"] = () => CamAligns(),
 			["NewControlling.CamAlignHP"] = () => Blanks<Image>(3),
@@ -210,6 +211,7 @@ namespace Host
 				Stats(Template(go, "Пират_3"), 3, 300, 200, 60, 4, 60, 20, Loot("Пират_3 loot", (-1, 50, 80, 100), (-2, 1, 3, 30)));
 				Stats(Template(go, "Пират_5"), 5, 600, 400, 120, 6, 70, 40, Loot("Пират_5 loot", (-1, 100, 160, 100), (-2, 2, 5, 50)));
 				Stats(Template(go, "SYS_unicorn"), 4, 500, 300, 100, 4, 60, 30, Loot("SYS_unicorn loot", (-1, 80, 120, 100)));
+				Stats(Template(go, "SYS_crab"), 3, 400, 200, 80, 3, 50, 25, Loot("SYS_crab loot", (-1, 60, 100, 100)));
 			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
@@ -485,6 +487,14 @@ namespace Host
 			Fill(ship.GetComponent<Ship>());
 			placeholders = scene;
 			return ship;
+		}
+
+		// A ship's place of an artefact: its effect (particles, and the propeller's turn) at child 0.
+		static GameObject ArtefactPlace()
+		{
+			GameObject place = Placeholder("ArtefactGO", true);
+			new GameObject("effect", typeof(ParticleSystem), typeof(H_AnimRotation)).transform.SetParent(place.transform, false);
+			return place;
 		}
 
 		// A ship's aim zone (or its prefab), drawn by its renderer, its parts inside it.

@@ -144,6 +144,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EveryKindOfArtefactWorksOnAnEnemy()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Enemy(ship.transform.position + ship.transform.right * 5, 50);
+			ship.ArtefactsLimit = 1;
+			for (int kind = 1; kind <= 16; kind++)
+			{
+				Tovar artefact = Shield(0, 0);
+				artefact._UnvrsalSysIndex = kind;
+				ship.ArtefactTovar[0] = artefact;
+				ConfigPanel.ArtefactACTIVATION[0] = 0;
+				ConfigPanel.__ArtefMagicCUR = 100;
+				ship.RunArtefact(0, 1, enemy, enemy, enemy, false, false);
+				Frames(10, 0.05f);
+			}
+			Assert.True(enemy.case_HP.Get() < 100);
+		}
+
+		[Fact]
 		public void AnArtefactWithoutEnergyIsRefusedAndItsCooldownBlocksASecondUse()
 		{
 			Ship ship = AtSea();
