@@ -141,5 +141,122 @@ namespace Game.Tests
 			Frames(1, 0.05f);
 			Assert.False(pirate.transform.GetChild(0).GetChild(1).gameObject.activeSelf);
 		}
+			[Fact]
+		public void RainBringsLightningThatBrightensTheLightAndFadesAway()
+		{
+			AtSea();
+			NewGlobalMap.DayProc = 13.5f;
+			bool flashed = false;
+			for (int i = 0; i < 120 && !flashed; i++)
+			{
+				Events.RAIN = true;
+				Frames(1, 0.05f);
+				flashed = WeatherController.dirmain.color.b > WeatherController.Was_LightGamma.b + 0.05f;
+			}
+			Assert.True(flashed);
+			Events.RAIN = false;
+			Events.RainPower = 0;
+			Frames(40, 0.05f);
+			Near(WeatherController.Was_LightGamma, WeatherController.dirmain.color);
+		}
+
+		[Fact]
+		public void TheLampSwingsAndFlickersAndThePalmsSway()
+		{
+			AtSea();
+			GameObject lampObject = new GameObject("lamp");
+			lampObject.SetActive(false);
+			lampada lamp = lampObject.AddComponent<lampada>();
+			lamp.Lamp = lampObject.AddComponent<Light>();
+			lamp.BaseColor = new Color(1, 0.8f, 0.5f, 1);
+			lampObject.SetActive(true);
+			var brightness = new HashSet<float>();
+			for (int i = 0; i < 40; i++)
+			{
+				Frames(1, 0.05f);
+				brightness.Add(lamp.Lamp.color.r);
+				Assert.Equal(lamp.Lamp.color.r * 0.8f, lamp.Lamp.color.g, 4);
+				Assert.InRange(lamp.Lamp.color.r, 0f, 1f);
+			}
+			Assert.True(brightness.Count > 1);
+			Assert.Equal(17f, lampObject.transform.localRotation.eulerAngles.z, 1);
+
+			GameObject palm = new GameObject("palm");
+			Quaternion upright = Quaternion.Euler(0, 90, 0);
+			palm.transform.rotation = upright;
+			palm.AddComponent<WindPalms>();
+			Frames(20, 0.05f);
+			float sway = Quaternion.Angle(upright, palm.transform.rotation);
+			Assert.True(sway > 0);
+			Assert.True(sway < 3);
+		}
+
+		[Fact]
+		public void PiratesOnShipsTurnTheirBodiesAndHeads()
+		{
+			AtSea();
+			GameObject pirate = new GameObject("pirate");
+			PirateOnShip onShip = pirate.AddComponent<PirateOnShip>();
+			onShip.Case = new GameObject("body").transform;
+			onShip.Head = new GameObject("head").transform;
+			bool turned = false;
+			for (int i = 0; i < 300 && !turned; i++)
+			{
+				Frames(1, 0.05f);
+				turned = Quaternion.Angle(Quaternion.identity, onShip.Case.localRotation) > 1 && Quaternion.Angle(Quaternion.identity, onShip.Head.localRotation) > 1;
+			}
+			Assert.True(turned);
+			Assert.Equal(Quaternion.Euler(onShip._headRotationX, onShip._headRotationY, onShip._headRotationZ).eulerAngles, onShip.Head.localRotation.eulerAngles);
+		}
+
+		[Fact]
+		public void TheOfficersParticlesLiveByTheirAnglesAsFarAsTheShipsHealthReaches()
+		{
+			AtSea();
+			ParticleSystem officers = new GameObject("officers").AddComponent<ParticleSystem>();
+			officers.gameObject.AddComponent<PFX_Officers>().PercentHP = 0.5f;
+			officers.Emit(14);
+			Frames(1, 0.05f);
+			var particles = new ParticleSystem.Particle[14];
+			Assert.Equal(14, officers.GetParticles(particles));
+			int camera = (int)(36 - Auto_camera.singletone.MainCamera.transform.rotation.eulerAngles.y / 10);
+			for (int i = 0; i < 7; i++)
+			{
+				int angle = (camera + 9 + PFX_Officers.angle[i]) % 36;
+				Assert.Equal((angle < 0 ? angle + 36 : angle) + 5, particles[i].lifetime);
+				Assert.Equal(2f, particles[i + 7].lifetime);
+			}
+		}
+
+		[Fact]
+		public void APlaceWakesWhenTheShipComesNear()
+		{
+			AtSea();
+			GameObject place = new GameObject("place");
+			GameObject inside = new GameObject("inside");
+			inside.transform.SetParent(place.transform, false);
+			inside.SetActive(false);
+			place.transform.position = T_Core.MyShip.transform.position + new Vector3(20, 0, 0);
+			place.AddComponent<PlayFromDst>();
+			Frames(1, 0.05f);
+			Assert.False(inside.activeSelf);
+			place.transform.position = T_Core.MyShip.transform.position + new Vector3(4, 0, 0);
+			Frames(1, 0.05f);
+			Assert.True(inside.activeSelf);
+			Assert.Null(place.GetComponent<PlayFromDst>());
+		}
+
+		[Fact]
+		public void TheTownPirateWearsHisHatInTown2105()
+		{
+			AtSea();
+			NewGlobalMap.Day.Set(23);
+			NewGlobalMap.Month.Set(2);
+			Events.Town_Event = new GameObject("town").AddComponent<NewEvent>();
+			Events.Town_Event.SaveIndex = 2105;
+			GameObject pirate = Object.Instantiate(Location_Load.singletone.NPC_night);
+			Frames(1, 0.05f);
+			Assert.True(pirate.transform.GetChild(0).GetChild(1).gameObject.activeSelf);
+		}
 	}
 }
