@@ -127,6 +127,9 @@ namespace Host
 			["Journal.Task_List"] = () => Repeat(() => ListRow("Task"), 10),
 			["Journal.Legend_List"] = () => Repeat(() => ListRow("Legend"), 10),
 			["Journal.Legend_Describe"] = () => Scrolled("Legend_Describe"),
+			["Journal.Goods_Tovars"] = () => Repeat(() => GoodsCell(), 9),
+			["Journal.Status_Progress"] = () => Repeat(() => StatusBar(), 9),
+			["Journal.Statistic_Text"] = () => Repeat(() => Placeholder("Statistic_Text", true).AddComponent<Text>(), 15),
 			["Location_Load.Prefabs"] = () => LocationParts(),
 			["Location_Load.NPC_night"] = () => Npc("NPC_night"),
 			["Location_Load.Loca_Holder"] = () => Prefab("Loca_Holder"),
@@ -137,6 +140,7 @@ namespace Host
 			["H_Menu.Menu"] = () => Placeholder("Menu", false),
 			["M_Event_ResultWin.MySelf"] = () => Placeholder("MySelf", false),
 			["Events.FightBAR_icon"] = () => FightBarIcons(),
+			["Events.FightBar_event"] = () => new NewEvent[3],
 			["H_InterfacePresetup.NewTutorial"] = () => instances[typeof(TUT)].gameObject,
 			["NEW_UI_aditional.UI_evnt_revard"] = () => Placeholder("UI_evnt_revard", false),
 			["NEW_UI_aditional.UI_slot_predlog"] = () => Placeholder("UI_slot_predlog", false),
@@ -679,10 +683,16 @@ namespace Host
 			return hours;
 		}
 
-		// The stars, drawn in the material that the weather tints.
+		// The stars, drawn in the material that the weather tints; after child 0, the 16 direction stars that point a quest place out at sea.
 		static void NightSky(Events events)
 		{
 			Renderer stars = Painted(Drawn("Stars").GetComponent<Renderer>());
+			for (int i = 0; i <= 16; i++)
+			{
+				GameObject star = new GameObject("star" + i, typeof(MeshRenderer));
+				Painted(star.GetComponent<Renderer>());
+				star.transform.SetParent(stars.transform, false);
+			}
 			events.StarsTransfor = stars.transform;
 			events.StarsMtrl = stars.material;
 		}
@@ -921,6 +931,28 @@ namespace Host
 			return row;
 		}
 
+		// A cell of the journal's goods: the count or name at child 0, the icon at child 1.
+		static GameObject GoodsCell()
+		{
+			GameObject cell = Placeholder("Goods_Tovar", true);
+			new GameObject("count", typeof(RectTransform), typeof(Text)).transform.SetParent(cell.transform, false);
+			new GameObject("icon", typeof(RectTransform), typeof(Image)).transform.SetParent(cell.transform, false);
+			return cell;
+		}
+
+		// A faction's standing bar, from -1000 to 1000: its fill's image inside its child 1.
+		static Slider StatusBar()
+		{
+			Transform bar = WithChild("Status_Progress", "background");
+			Transform fill = new GameObject("fill area", typeof(RectTransform)).transform;
+			fill.SetParent(bar, false);
+			new GameObject("fill", typeof(RectTransform), typeof(Image)).transform.SetParent(fill, false);
+			Slider slider = bar.gameObject.AddComponent<Slider>();
+			slider.minValue = -1000;
+			slider.maxValue = 1000;
+			return slider;
+		}
+
 		// A text in a scroll view.
 		static Text Scrolled(string name)
 		{
@@ -932,7 +964,7 @@ namespace Host
 		}
 
 		// The first quest, two days of sailing after the start: its journal entry and the "new task" mark, the captain's text, his reward, an encounter
-		// near the start (a WAIT 77 at cell 67,29 with its arrow on the map) and the last word.
+		// near the start (a WAIT 77 at cell 67,29 with its arrow on the map: a 2 s bar, a fleet of faction 0's enemy side, 100 in strength) and the last word.
 		static NewEvent FirstQuest()
 		{
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(67), 0, NewGlobalMap.GridToWrldY(29));
@@ -956,7 +988,7 @@ namespace Host
 				new SCR { cmd = 38, DO = true },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_text" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 100, 0 } },
-				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 2 }, param_flo = new[] { onMap.x, onMap.z, 0f }, visualComponent = arrow },
+				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 2, 100, 100 }, param_flo = new[] { onMap.x, onMap.z, 0f }, visualComponent = arrow },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_done" } },
 			};
 			return quest;

@@ -789,6 +789,17 @@ public class ConfigPanel : MonoBehaviour
         NewGlobalMap.singletone.ShowMap(true);
     }
 
+    // кнопки почты в городе: письмо квеста и письмо о визите
+    public void Click_Twn_Btn_MAIL()
+    {
+        Twn_Btn_MAIL_delegate();
+    }
+
+    public void Click_Twn_Btn_MAIL_TownVisit()
+    {
+        Twn_Btn_MAIL_TownVisit_delegate();
+    }
+
     public void CallRateMeDialog()
     {
         NEW_UI_aditional.singletne.UI_RateMeDialog.gameObject.SetActive(true);
