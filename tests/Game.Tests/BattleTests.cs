@@ -10,28 +10,6 @@ namespace Game.Tests
 		{
 		}
 
-		static Ship AtSea()
-		{
-			Frames(40, 0.05f);
-			for (int i = 0; i < 140; i++)
-				for (int j = 0; j < 70; j++)
-				{
-					NewGlobalMap.prefIndex[i, j] = 0;
-					NewGlobalMap.prefLocation[i, j] = "";
-				}
-			H_Core.Main_Gameplay = true;
-			TUT.proc = 1000;
-			NewGlobalMap.MapShowed = NewGlobalMap.MapTargetShowed = false;
-			NewGlobalMap.singletone.gameObject.SetActive(false);
-			NewGlobalMap.OFFSET = new Vector3(NewGlobalMap.GridToWrldX(69), 0, NewGlobalMap.GridToWrldY(35)) * NewGlobalMap.SCALE_COORD;
-			H_camera.ChangeCamera("H_Camera_Main");
-			Ship ship = T_Core.MyShip;
-			ship.GetComponent<Collider>().enabled = true;
-			ship.GetComponent<Rigidbody>().isKinematic = false;
-			Frames(2, 0.05f);
-			return ship;
-		}
-
 		// An enemy made by T_Core from its template (a quest ship of the other side), at a point beside the player's ship.
 		static Ship Enemy(string id, Vector3 at)
 		{

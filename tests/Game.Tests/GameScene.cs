@@ -33,6 +33,31 @@ namespace Game.Tests
 			return Path.Combine(saves, name);
 		}
 
+		// The returning player's ship out at sea, as the map leaves it when the player sails off it: the sea camera, the ship
+		// free to move in the middle of its open-world cell, the tutorial's town step waiting for the map (TUT.proc 1000);
+		// the open sea, with no land or town anywhere.
+		protected static Ship AtSea()
+		{
+			Frames(40, 0.05f);
+			for (int i = 0; i < 140; i++)
+				for (int j = 0; j < 70; j++)
+				{
+					NewGlobalMap.prefIndex[i, j] = 0;
+					NewGlobalMap.prefLocation[i, j] = "";
+				}
+			H_Core.Main_Gameplay = true;
+			TUT.proc = 1000;
+			NewGlobalMap.MapShowed = NewGlobalMap.MapTargetShowed = false;
+			NewGlobalMap.singletone.gameObject.SetActive(false);
+			NewGlobalMap.OFFSET = new Vector3(NewGlobalMap.GridToWrldX(69), 0, NewGlobalMap.GridToWrldY(35)) * NewGlobalMap.SCALE_COORD;
+			H_camera.ChangeCamera("H_Camera_Main");
+			Ship ship = T_Core.MyShip;
+			ship.GetComponent<Collider>().enabled = true;
+			ship.GetComponent<Rigidbody>().isKinematic = false;
+			Frames(2, 0.05f);
+			return ship;
+		}
+
 		// H_Core lets a save through once a second of play has passed since the last.
 		protected static void AfterSaveCooldown()
 		{

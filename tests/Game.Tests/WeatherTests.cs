@@ -11,25 +11,6 @@ namespace Game.Tests
 		{
 		}
 
-		// The returning player's ship out at sea, the open sea all round, the game's clock running (NewControlling adds to it each frame).
-		static void AtSea()
-		{
-			Frames(40, 0.05f);
-			for (int i = 0; i < 140; i++)
-				for (int j = 0; j < 70; j++)
-				{
-					NewGlobalMap.prefIndex[i, j] = 0;
-					NewGlobalMap.prefLocation[i, j] = "";
-				}
-			H_Core.Main_Gameplay = true;
-			TUT.proc = 1000;
-			NewGlobalMap.MapShowed = NewGlobalMap.MapTargetShowed = false;
-			NewGlobalMap.singletone.gameObject.SetActive(false);
-			NewGlobalMap.OFFSET = new Vector3(NewGlobalMap.GridToWrldX(69), 0, NewGlobalMap.GridToWrldY(35)) * NewGlobalMap.SCALE_COORD;
-			H_camera.ChangeCamera("H_Camera_Main");
-			Frames(2, 0.05f);
-		}
-
 		static ParticleSystem CameraWeather(int child)
 		{
 			return H_camera.CurCamera.transform.GetChild(child).GetComponent<ParticleSystem>();
