@@ -120,19 +120,31 @@ namespace Game.Tests
 			return t;
 		}
 
+		// The artefact in the ship's first slot, ready, with 100 of energy to spend.
+		static void Arm(Ship ship, Tovar artefact)
+		{
+			ship.ArtefactsLimit = 1;
+			ship.ArtefactTovar[0] = artefact;
+			ConfigPanel.ArtefactACTIVATION[0] = 0;
+			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
+			ConfigPanel.__ArtefMagicCUR = 100;
+		}
+
+		static Tovar Artefact(int kind, int energy)
+		{
+			Tovar t = Shield(energy, 50);
+			t._UnvrsalSysIndex = kind;
+			return t;
+		}
+
 		[Fact]
 		public void EveryKindOfArtefactWorksOnAnEnemy()
 		{
 			Ship ship = AtSea();
 			Ship enemy = Enemy(ship.transform.position + ship.transform.right * 5, 50);
-			ship.ArtefactsLimit = 1;
 			for (int kind = 1; kind <= 16; kind++)
 			{
-				Tovar artefact = Shield(0, 0);
-				artefact._UnvrsalSysIndex = kind;
-				ship.ArtefactTovar[0] = artefact;
-				ConfigPanel.ArtefactACTIVATION[0] = 0;
-				ConfigPanel.__ArtefMagicCUR = 100;
+				Arm(ship, Artefact(kind, 0));
 				ship.RunArtefact(0, 1, enemy, enemy, enemy, false, false);
 				Frames(10, 0.05f);
 			}
@@ -143,10 +155,7 @@ namespace Game.Tests
 		public void AnArtefactWithoutEnergyIsRefusedAndItsCooldownBlocksASecondUse()
 		{
 			Ship ship = AtSea();
-			ship.ArtefactsLimit = 1;
-			ship.ArtefactTovar[0] = Shield(10, 50);
-			ConfigPanel.ArtefactACTIVATION[0] = 0;
-			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
+			Arm(ship, Shield(10, 50));
 			ConfigPanel.__ArtefMagicCUR = 5;
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			Assert.Equal(0f, ship.Artef_Shld);
@@ -313,11 +322,7 @@ namespace Game.Tests
 		public void TheArtefactButtonRunsTheArtefactInItsSlot()
 		{
 			Ship ship = AtSea();
-			ship.ArtefactsLimit = 1;
-			ship.ArtefactTovar[0] = Shield(10, 50);
-			ConfigPanel.ArtefactACTIVATION[0] = 0;
-			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
-			ConfigPanel.__ArtefMagicCUR = 100;
+			Arm(ship, Shield(10, 50));
 			NewControlling.singletone.DownArtefacet(0);
 			Assert.Equal(5f, ship.Artef_Shld);
 			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
@@ -326,22 +331,11 @@ namespace Game.Tests
 
 		// The octopus and the mine
 
-		static Tovar Artefact(int kind, int energy)
-		{
-			Tovar t = Shield(energy, 50);
-			t._UnvrsalSysIndex = kind;
-			return t;
-		}
-
 		[Fact]
 		public void TheOctopusHoldsItsShipAndLetsGo()
 		{
 			Ship ship = AtSea();
-			ship.ArtefactsLimit = 1;
-			ship.ArtefactTovar[0] = Artefact(4, 10);
-			ConfigPanel.ArtefactACTIVATION[0] = 0;
-			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
-			ConfigPanel.__ArtefMagicCUR = 100;
+			Arm(ship, Artefact(4, 10));
 			Ship ai = Enemy(ship.transform.position + new Vector3(3, 0, 0), 100);
 			Frames(1, 0.05f);
 			int hull = ai.case_HP.Get();
@@ -365,11 +359,7 @@ namespace Game.Tests
 		public void WithNoTargetTheArtefactButtonSaysSoAndSpendsNothing()
 		{
 			Ship ship = AtSea();
-			ship.ArtefactsLimit = 1;
-			ship.ArtefactTovar[0] = Artefact(4, 10);
-			ConfigPanel.ArtefactACTIVATION[0] = 0;
-			ConfigPanel.Artef_perk_EnCost[0] = ConfigPanel.Artef_perk_Power[0] = ConfigPanel.Artef_perk_Culldown[0] = 0;
-			ConfigPanel.__ArtefMagicCUR = 100;
+			Arm(ship, Artefact(4, 10));
 			NewControlling.singletone.DownArtefacet(0);
 			Assert.Equal(100, ConfigPanel.__ArtefMagicCUR);
 			Assert.Equal(0f, ConfigPanel.ArtefactACTIVATION[0]);
