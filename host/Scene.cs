@@ -75,7 +75,7 @@ namespace Host
 		};
 
 		// Windows that the scene holds closed: the code opens them.
-		static readonly HashSet<string> closed = new HashSet<string> { "UI_Hold" };
+		static readonly HashSet<string> closed = new HashSet<string> { "UI_Hold", "ConfigTeamMobile" };
 
 		// Scene content that a blank placeholder cannot stand for: the field (Type.name) and what the scene holds in it.
 		static readonly Dictionary<string, Func<object>> content = new Dictionary<string, Func<object>>
@@ -96,7 +96,7 @@ namespace Host
 			["Monetiz.MonetizRaw"] = () => Blanks<RawImage>(15),
 			["Monetiz_Bought.TowImage"] = () => Rewards(5),
 			["NEW_UI_aditional.UI_monetization_bougth"] = () => Placeholder("UI_monetization_bougth", false),
-			["ConfigPanel.BackBtn"] = () => Placeholder("BackBtn", false),
+			["ConfigPanel.BackBtn"] = () => Closed(WithButton("BackBtn").transform).gameObject,
 			["ConfigPanel.ItemsPredlog_LIST"] = () => Rows("ItemsPredlog_LIST", PredlogRow()).transform,
 			["UI_Hold.ContentList"] = () => ((ConfigPanel)instances[typeof(ConfigPanel)]).ItemsPredlog_LIST.gameObject,
 			["UI_Hold.ItemList"] = () => Rows("ItemList", HoldRow()),
@@ -157,8 +157,19 @@ namespace Host
 			["TUT.Coord_AmunChange"] = () => Buttons("Coord_AmunChange", 1)[0].transform,
 			["NewControlling.BTTN_ZOOM"] = () => Buttons("BTTN_ZOOM", 1)[0],
 			["NewControlling.CANON_SHOOT_BUTTON_ICON"] = () => ShootIcon(),
+			["TUT.Location_tutor4"] = () => ShipPrefab(),
+			["TUT.TutorImages"] = () => Blanks<Sprite>(16),
+			["TUT.Lock_MoveAllLeft"] = () => Buttons("Lock_MoveAllLeft", 1)[0],
+			["TUT.Lock_MoveAllRight"] = () => Buttons("Lock_MoveAllRight", 1)[0],
 			["TUT.CamAlignBtn"] = () => Buttons("CamAlignBtn", 1)[0],
-			["Team_managment_new.team_hire"] = () => Repeat(() => WithButton("team_hire"), 10),
+			["Team_managment_new.team_hire"] = () => Ribbon("team_hire", 3),
+			["Team_managment_new.GradeButtons"] = () => Buttons("GradeButton", 3),
+			["Team_managment_new.MoveBtns"] = () => Buttons("MoveBtn", 15),
+			["ConfigTeamMobile.teamManageShip"] = () => CrewPanel("teamManageShip", 40),
+			["ConfigTeamMobile.teamManageTavern"] = () => CrewPanel("teamManageTavern", 6),
+			["TUT.Coord_TeamBtn"] = () => Buttons("Coord_TeamBtn", 1)[0].transform,
+			["TUT.Coord_TavernaBtn"] = () => Buttons("Coord_TavernaBtn", 1)[0].transform,
+			["TUT.Coord_Crewman_Upgrade"] = () => null,
 			["Trum_managment_new.Trum_Categories"] = () => Buttons("Trum_Category", 10),
 			["Trum_managment_new.Storage_Categories"] = () => Buttons("Storage_Category", 10),
 			["Trum_managment_new.Market_Categories"] = () => Buttons("Market_Category", 10),
@@ -220,6 +231,7 @@ namespace Host
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
 			["Events"] = go => NightSky(go.GetComponent<Events>()),
+			["ConfigTeamMobile"] = go => TavernOffers(go.GetComponent<ConfigTeamMobile>()),
 		};
 
 		/// <summary>Level 0: the logos, their progress bar and the black screen.</summary>
@@ -237,6 +249,8 @@ namespace Host
 		{
 			Build(level1);
 			ArmTemplates();
+			LastFight();
+			TownMarks();
 		}
 
 		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
@@ -249,6 +263,42 @@ namespace Host
 				template.Amunition_case = hull;
 				template.Amunition_paru = sails;
 			}
+		}
+
+		// The tutorial's last fight, that the player cannot win: a pirate of its own template, whose broadside of two hundred guns never
+		// misses, with aim zones all round it as T_Core gives the enemies it makes.
+		static void LastFight()
+		{
+			Ship pirate = ((TUT)instances[typeof(TUT)]).Location_tutor4.GetComponent<Ship>();
+			ShipParams template = pirate.gameObject.AddComponent<ShipParams>();
+			Stats(template, 5, 600, 400, 120, 200, 100, 40, null);
+			template.Amunition_case = instances[typeof(ShipListLoader)].GetComponentInChildren<ShipParams>(true).Amunition_case;
+			pirate.ParamsLink = template;
+			pirate.is_AI = true;
+			pirate.FracIndex = 200;
+			pirate.Max_HP_case = pirate.case_HP = new int_z(template.Base_MaxHP_Case, "");
+			pirate.Max_HP_parus = pirate.parus_HP = new int_z(template.Base_MaxHP_Paru, "");
+			pirate.Max_HP_team = pirate.team_HP = new int_z(template.Base_MaxHP_Team, "");
+			Object.DestroyImmediate(pirate.Telegraph_LEFT.gameObject);
+			Object.DestroyImmediate(pirate.Telegraph_RIGHT.gameObject);
+			Transform scene = placeholders;
+			placeholders = pirate.transform;
+			pirate.Telegraph_LEFT = (Telegraph)Aim("Telegraph_LEFT");
+			pirate.Telegraph_RIGHT = (Telegraph)Aim("Telegraph_RIGHT");
+			placeholders = scene;
+		}
+
+		// The tutorial's marks over the town it sends the player to, inside the town's point on the map (the scene's one town stands
+		// for Janetta and for Amelia), and the town's mail button that it points at.
+		static void TownMarks()
+		{
+			TUT tut = (TUT)instances[typeof(TUT)];
+			tut.Coord_Mail = ((ConfigPanel)instances[typeof(ConfigPanel)]).Twn_Btn_MAIL.transform;
+			Transform town = ((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].visualComponent.transform;
+			tut.Location_tutor_Janetta = Placeholder("Location_tutor_Janetta", false);
+			tut.Location_tutor_Janetta.transform.SetParent(town, false);
+			tut.Location_tutor_Amelia = Placeholder("Location_tutor_Amelia", false);
+			tut.Location_tutor_Amelia.transform.SetParent(town, false);
 		}
 
 		static void Build((string name, Type[] components)[] objects)
@@ -880,7 +930,7 @@ namespace Host
 		static GameObject[] Buttons(string name, int count)
 		{
 			GameObject[] buttons = new GameObject[count];
-			for (int i = 0; i < count; i++) buttons[i] = Placeholder(name + i, true).AddComponent<Button>().gameObject;
+			for (int i = 0; i < count; i++) buttons[i] = Placeholder(name + i, true).AddComponent<Image>().gameObject.AddComponent<Button>().gameObject;
 			return buttons;
 		}
 
@@ -897,6 +947,42 @@ namespace Host
 			Transform group = WithChild(name, "button");
 			group.GetChild(0).gameObject.AddComponent<Button>();
 			return group.gameObject;
+		}
+
+		// Button groups on one ribbon that slides.
+		static GameObject[] Ribbon(string name, int count)
+		{
+			Transform ribbon = Placeholder(name, true).transform;
+			GameObject[] groups = Repeat(() => WithButton(name), count);
+			foreach (GameObject group in groups) group.transform.SetParent(ribbon, false);
+			return groups;
+		}
+
+		// A panel of the crew window, closed: a list of members for each post, each member with its action button.
+		static TeamManageMobile CrewPanel(string name, int length)
+		{
+			TeamManageMobile panel = Placeholder(name, false).AddComponent<TeamManageMobile>();
+			Func<TeamMemberMobile> member = () =>
+			{
+				TeamMemberMobile m = new GameObject("member", typeof(RectTransform)).AddComponent<TeamMemberMobile>();
+				m.transform.SetParent(panel.transform, false);
+				m.ActionButton = new GameObject("ActionButton", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
+				m.ActionButton.SetParent(m.transform, false);
+				return m;
+			};
+			panel.teamParu = Repeat(member, length);
+			panel.teamCanon = Repeat(member, length);
+			panel.teamAboard = Repeat(member, length);
+			return panel;
+		}
+
+		// The tutorial's tavern step points at the first two offers of the sailors' list (hire and heal), its team steps at the windows' back button.
+		static void TavernOffers(ConfigTeamMobile window)
+		{
+			TUT tut = (TUT)instances[typeof(TUT)];
+			tut.Coord_Crewman_ActionBTN_0 = window.teamManageTavern.teamParu[0].ActionButton;
+			tut.Coord_Crewman_ActionBTN_1 = window.teamManageTavern.teamParu[1].ActionButton;
+			tut.BackBTN = ((ConfigPanel)instances[typeof(ConfigPanel)]).BackBtn.transform.GetChild(0).gameObject;
 		}
 
 		// The map's picture in 32 × 16 pieces of 0.1422 units (100 pixels a unit), one under each fog tile the map lays in its plane (x, z).

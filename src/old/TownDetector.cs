@@ -54,6 +54,11 @@ public class TownDetector : MonoBehaviour
         AdvCnfg.RequirePortEnter = false;
 
         Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
+
+        // обучение в городе: команда - после первого города, рынок - после журнала
+        TUT.TUT_team_enabled = TUT.TUT_town_go && !TUT.TUT_team_upgrade;
+        TUT.TUT_market_enabled = TUT.TUT_journal && !TUT.TUT_market;
+        if (TUT.TUT_team_enabled || TUT.TUT_market_enabled) StartTutorial();
     }
 
     void Leave()
@@ -77,5 +82,17 @@ public class TownDetector : MonoBehaviour
         eventLink.EXE.Set(eventLinkEXE);
         eventLink.debug_EXE = eventLinkEXE;
         Events.Singletone.NEW_DisablingEnablingEventsPoint(eventLink, false, false);
+
+        // обучение плаванию - когда корабль после урока команды уходит из города в море
+        TUT.TUT_swimming_enabled = TUT.TUT_team_main && !TUT.TUT_swimming && !NewGlobalMap.MapShowed;
+        if (TUT.TUT_swimming_enabled) StartTutorial();
+    }
+
+    // как карта начинает свои обучения
+    static void StartTutorial()
+    {
+        TUT.proc = 1000;
+        TUT.step = 0;
+        H_InterfacePresetup.singletone.NewTutorial.SetActive(true);
     }
 }

@@ -17,15 +17,27 @@ namespace Game.Tests
 			Host.Scene.Level1();
 		}
 
-		// The starter saves under the names the game gives them, with the tutorial's first battle done.
+		// The starter saves (and the tutorial's) under the names the game gives them, with the tutorial's first battle and short tutorials done.
 		void ReturningPlayersSaves()
 		{
 			string starter = Path.Combine(Engine.resourcesPath, "StarterSave");
 			string[] settings = File.ReadAllLines(Path.Combine(starter, "Mobile_settings.txt"));
-			settings[70] = "True";
+			for (int i = 70; i <= 78; i++) settings[i] = "True";
 			File.WriteAllLines(Save("nw_settings.save"), settings);
 			foreach (string n in new[] { "0", "2", "10", "11", "12" })
 				File.Copy(Path.Combine(starter, "Mobile_save" + n + ".txt"), Save("nw_save" + n + ".save"));
+			foreach ((string from, string to) in new[] { ("0", "01"), ("2", "21"), ("10", "20") })
+				File.Copy(Path.Combine(starter, "Tutor_save" + from + ".txt"), Save("nw_save" + to + ".save"));
+		}
+
+		protected static Tovar Item(string id)
+		{
+			return Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(), t => t._ID == id);
+		}
+
+		protected static int Count(string id, int where = 0)
+		{
+			return ConfigPanel.GetTowarCountUNIVERSAL(Item(id)._SysIndex, where);
 		}
 
 		protected string Save(string name)
@@ -34,7 +46,7 @@ namespace Game.Tests
 		}
 
 		// The returning player's ship out at sea, as the map leaves it when the player sails off it: the sea camera, the ship
-		// free to move in the middle of its open-world cell, the tutorial's town step waiting for the map (TUT.proc 1000);
+		// free to move in the middle of its open-world cell, the tutorial's director idle (TUT.proc 1000);
 		// the open sea, with no land or town anywhere.
 		protected static Ship AtSea()
 		{

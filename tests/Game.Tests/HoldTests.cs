@@ -12,16 +12,6 @@ namespace Game.Tests
 		{
 		}
 
-		static Tovar Item(string id)
-		{
-			return Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(), t => t._ID == id);
-		}
-
-		static int Count(string id, int where = 0)
-		{
-			return ConfigPanel.GetTowarCountUNIVERSAL(Item(id)._SysIndex, where);
-		}
-
 		// The window's rows, after the frames that list them (the first row is the template).
 		static List<Hold_Item> Rows()
 		{

@@ -16,7 +16,6 @@ namespace Game.Tests
 		{
 			string[] settings = File.ReadAllLines(Save("nw_settings.save"));
 			settings[21] = "True";
-			for (int i = 70; i <= 78; i++) settings[i] = "True";
 			File.WriteAllLines(Save("nw_settings.save"), settings);
 		}
 

@@ -14,14 +14,6 @@ namespace Game.Tests
 			shop = Object.FindObjectOfType<Monetiz>();
 		}
 
-		static Tovar Item(string id)
-		{
-			Transform list = ConfigPanel.Singleton.TowarsList;
-			for (int i = 0; i < list.childCount; i++)
-				if (list.GetChild(i).GetComponent<Tovar>()._ID == id) return list.GetChild(i).GetComponent<Tovar>();
-			return null;
-		}
-
 		[Fact]
 		public void TheLocalOffersAreReadAndTheirButtonsShown()
 		{

@@ -12,12 +12,17 @@ public class M_Event_ResultWin : MonoBehaviour
     public RectTransform Window;
     public Text Title;
     public Text Describe;
+    public Image Picture;
     public GameObject DeclineBtn;
     public GameObject[] Trophies;
     public Text[] TrophiesText;
     public int SelectedTrophy;
 
     NewEvent Shown;
+    string[] TutPages;
+    Sprite[] TutImages;
+    int TutPage;
+    bool TutWaits;
 
     void Awake()
     {
@@ -72,14 +77,20 @@ public class M_Event_ResultWin : MonoBehaviour
     void OpenWindow(string title, string text, float OffSet)
     {
         Title.text = title;
-        string jcalc = text.Replace('#', '\n').Replace("{", "<color=#c90000>");
-        Describe.text = jcalc.Replace("}", "</color>");
+        ShowText(text);
+        TutPages = null;
         Window.anchoredPosition = new Vector2(OffSet, Window.anchoredPosition.y);
         for (int i = 0; i < Trophies.Length; i++)
         {
             Trophies[i].SetActive(false);
         }
         MySelf.SetActive(true);
+    }
+
+    void ShowText(string text)
+    {
+        string jcalc = text.Replace('#', '\n').Replace("{", "<color=#c90000>");
+        Describe.text = jcalc.Replace("}", "</color>");
     }
 
     string TrophyName(SCR step)
@@ -99,6 +110,11 @@ public class M_Event_ResultWin : MonoBehaviour
 
     public void Btn_Accept()
     {
+        if (TutPages != null && ++TutPage < TutPages.Length)
+        {
+            ShowPage();
+            return;
+        }
         CloseWindow(true);
     }
 
@@ -125,10 +141,31 @@ public class M_Event_ResultWin : MonoBehaviour
             Events.Singletone.NEW_DisablingEnablingEventsPoint(eve, false, false);
         }
         RequireChoose = false;
+        if (TutWaits)
+        {
+            TutWaits = false;
+            TUT.proc++;
+        }
     }
 
+    // окно обучения: страницы по очереди, без страниц - текст по ключу Title, после него обучение идет дальше
     public void TUT_SHOW_TEXT_WIN(string Title, int PagesCount, string[] PagesText, Sprite[] PagesImage, string Tag)
     {
-        throw new System.NotImplementedException("The tutorial");
+        Shown = null;
+        OpenWindow(PagesCount > 0 ? H_Localization.GetTextLang(Title, string.Empty) : string.Empty, string.Empty, 0);
+        DeclineBtn.SetActive(false);
+        RequireChoose = false;
+        TutWaits = PagesCount == 0;
+        TutPages = TutWaits ? new string[] { H_Localization.GetTextLang(Title, string.Empty) } : PagesText;
+        TutImages = PagesImage;
+        TutPage = 0;
+        ShowPage();
+    }
+
+    void ShowPage()
+    {
+        ShowText(TutPages[TutPage]);
+        Picture.sprite = TutImages != null && TutPage < TutImages.Length ? TutImages[TutPage] : null;
+        Picture.gameObject.SetActive(Picture.sprite != null);
     }
 }

@@ -397,6 +397,8 @@ public class TUT : MonoBehaviour
                 break;
             }
         }
+        JanettaTown = Location_tutor_Janetta.transform.parent.gameObject;
+        AmeliaTown = Location_tutor_Amelia.transform.parent.gameObject;
     }
 
     void OnDisable()
@@ -3703,7 +3705,7 @@ public class TUT : MonoBehaviour
             }
             //IF.IN#2
 
-            else if (!TUT_team_upgrade && ConfigTeamMobile.singleton != null && ConfigTeamMobile.singleton.teamManageShip.gameObject.activeSelf && ConfigTeamMobile.singleton.XpPoints >= 2)
+            else if (!TUT_team_upgrade && ConfigTeamMobile.singleton != null && ConfigTeamMobile.singleton.teamManageShip.gameObject.activeSelf && (step > 0 || ConfigTeamMobile.singleton.XpPoints >= 2))
             {
                 //IF.IN#1
                 if (step == 0)
@@ -4118,6 +4120,7 @@ public class TUT : MonoBehaviour
                 step = 9;
                 Lock_MapExit = false;
                 TUT_swimming = true;
+                TUT_swimming_enabled = false;
                 H_Core.GLOBAL_SAVE(true, false, false, false);
             }
         }
