@@ -145,6 +145,8 @@ namespace Host
 			["NEW_UI_aditional.UI_evnt_revard"] = () => Placeholder("UI_evnt_revard", false),
 			["NEW_UI_aditional.UI_slot_predlog"] = () => Placeholder("UI_slot_predlog", false),
 			["NEW_UI_aditional.UI_Journal"] = () => Placeholder("UI_Journal", false),
+			["NEW_UI_aditional.UI_conf"] = () => Placeholder("UI_conf", false),
+			["UI_Hold.TUT_Coord_Item"] = () => null,
 			["NEW_UI_aditional.UI_faction_change_mobile"] = () => Placeholder("UI_faction_change_mobile", false),
 			["NEW_UI_aditional.UI_fight"] = () => Placeholder("UI_fight", false),
 			["H_Settings.SettingsWindow"] = () => Placeholder("SettingsWindow", false),
@@ -251,6 +253,7 @@ namespace Host
 			ArmTemplates();
 			LastFight();
 			TownMarks();
+			TownMarket();
 		}
 
 		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
@@ -288,12 +291,24 @@ namespace Host
 			placeholders = scene;
 		}
 
+		// What the town's market sells: the everyday goods and two kinds of cannonballs.
+		static void TownMarket()
+		{
+			Tovar[] goods = ((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true);
+			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01" }, id => Array.Find(goods, t => t._ID == id));
+		}
+
 		// The tutorial's marks over the town it sends the player to, inside the town's point on the map (the scene's one town stands
-		// for Janetta and for Amelia), and the town's mail button that it points at.
+		// for Janetta and for Amelia), and what it points at: the town's mail button, the journal's first quest, its description and
+		// its switch that shows the quest on the map.
 		static void TownMarks()
 		{
 			TUT tut = (TUT)instances[typeof(TUT)];
+			Journal journal = (Journal)instances[typeof(Journal)];
 			tut.Coord_Mail = ((ConfigPanel)instances[typeof(ConfigPanel)]).Twn_Btn_MAIL.transform;
+			tut.Coord_FirstQuest = journal.Task_List[0].transform;
+			tut.QuestDescription = journal.Task_describe;
+			tut.Coord_ShowOnMapToggle = journal.Task_show_on_map.transform;
 			Transform town = ((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].visualComponent.transform;
 			tut.Location_tutor_Janetta = Placeholder("Location_tutor_Janetta", false);
 			tut.Location_tutor_Janetta.transform.SetParent(town, false);

@@ -117,15 +117,85 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LeavingTownAfterTheCrewLessonStartsTheSailingLessonAndTheMapThenTheJournalLesson()
+		public void LeavingTownAfterTheCrewLessonRunsTheSailingLessonOnce()
 		{
-			NotDone(75, 76);
+			NotDone(75);
 			EnterTown();
 			T_Core.MyShip.transform.position += new Vector3(40, 0, 0);
 			Frames(30);
 			Assert.False(Events.InTown);
 			Assert.True(TUT.TUT_swimming_enabled);
 			Assert.Equal(H_Localization.GetTextLang("t_mobile_9"), M_Event_ResultWin.singletone.Describe.text);
+			Assert.True(TUT.Lock_RotationShip);
+			for (int i = 0; i < 40 && !TUT.TUT_swimming; i++)
+			{
+				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
+				H_camera.CurCamera.Rot_Z = 20;
+				NewControlling.singletone.setLeft_touch(true);
+				NewControlling.singletone.SetParusSpeed(1);
+				Frames(25);
+			}
+			NewControlling.singletone.setLeft_touch(false);
+			Assert.True(TUT.TUT_swimming);
+			Assert.False(TUT.TUT_swimming_enabled);
+			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[75]);
+		}
+	
+		// A tap on a row of the hold window: it selects the item in the window and in the market's list.
+		static void Tap(Transform row)
+		{
+			row.GetComponent<Hold_Item>().SelectItem(false);
+			row.GetComponent<PredlogItem>().ClickOnMe();
+		}
+
+		[Fact]
+		public void TheMarketLessonBuysTenCannonballsOnce()
+		{
+			NotDone(78);
+			EnterTown();
+			int piastres = ConfigPanel.Piastr.Get(), before = Count("AmmoK01");
+			for (int i = 0; i < 30 && !TUT.TUT_market; i++)
+			{
+				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
+				if (TUT.step == 5) Trum_managment_new.singletone.OpenMarket();
+				if (TUT.step == 7) Tap(UI_Hold.singletne.TUT_Coord_Item);
+				if (TUT.step == 10) UI_Hold.singletne.SelectAmount(1);
+				if (TUT.step == 13) UI_Hold.singletne.SellOne();
+				Frames(25);
+			}
+			Assert.Equal(before + 10, Count("AmmoK01"));
+			Assert.True(ConfigPanel.Piastr.Get() < piastres);
+			Assert.False(TUT.TUT_market_enabled);
+			Assert.False(TUT.singletone.gameObject.activeSelf);
+			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[78]);
+		}
+	
+		[Fact]
+		public void TheJournalLessonShowsTheFirstQuestThenSendsTheShipToTheTownOnce()
+		{
+			NotDone(76);
+			AtSea();
+			// the first quest, in the journal since its text was read
+			Events.Singletone.NewEventsList[2].EXE.Set(5);
+			NewGlobalMap.singletone.ShowMap(true);
+			Frames(40, 0.05f);
+			Assert.True(TUT.TUT_journal_enabled);
+			for (int i = 0; i < 20 && TUT.step < 6; i++)
+			{
+				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
+				if (TUT.step == 2 && !NEW_UI_aditional.singletne.UI_Journal.activeSelf) NEW_UI_aditional.singletne.Call_Journal();
+				if (TUT.step == 3) Journal.singletone.Task_List_Click(0);
+				if (TUT.step == 5) Journal.singletone.Close_Journal();
+				Frames(25);
+			}
+			Assert.Equal(H_Localization.GetTextLang("t_mobile_16"), M_Event_ResultWin.singletone.Describe.text);
+			M_Event_ResultWin.singletone.Btn_Accept();
+			AfterSaveCooldown();
+			NewGlobalMap.singletone.ShipPoint.position = TUT.AmeliaTown.transform.position;
+			Frames(2);
+			Assert.True(TUT.TUT_journal);
+			Assert.False(TUT.TUT_journal_enabled);
+			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[76]);
 		}
 	}
 }

@@ -29,6 +29,8 @@ public class Hold_Item : MonoBehaviour {
         transform.GetChild(0).gameObject.SetActive(true);
         hold.seletdedItem = this;
         hold.SellWindow.SetActive(true);
+        // обучение рынка: подсвеченный товар выбран
+        if (TUT.TUT_market_enabled && TUT.step == 7f) TUT.step = 8f;
 
         string titles, values;
         ConfigPanel.GetTovarParams(t_curr, out titles, out values);
