@@ -222,6 +222,7 @@ namespace Host
 		{
 			["H_Camera_Main"] = go => MainCamera(go),
 			["H_Camera_Zoom"] = go => ZoomCamera(go),
+			["H_Camera_Map"] = go => MapCamera(go),
 			["ShipListLoader"] = go =>
 			{
 				Template(go, "SYS_network");
@@ -465,6 +466,15 @@ namespace Host
 			cam.Rot_Limit_X_value = 10;
 			cam.Zoom_max = 0;
 			((H_Settings)instances[typeof(H_Settings)]).zoomCam = cam;
+		}
+
+		// The map's camera: over the map's plane, looking straight down at it from a unit and a half.
+		static void MapCamera(GameObject go)
+		{
+			Holder(go);
+			go.transform.position = new Vector3(0, 1.5f, 0);
+			go.transform.rotation = Quaternion.Euler(90, 0, 0);
+			go.GetComponent<H_camera>().Zoom = 1.5f;
 		}
 
 		// A camera's holder in the scene: the holder that H_camera makes for its turns and moves sits inside it.
