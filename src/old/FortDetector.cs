@@ -1,41 +1,17 @@
 using UnityEngine;
 
-public class FortDetector : MonoBehaviour
+public class FortDetector : LocationDetector
 {
-    // стены форта: радиус вокруг локации в мире
-    const float Radius = 12f;
-
-    public float timer;
     public int Fraction;
 
-    private bool inFort = false;
-
-    void Update()
+    protected override void Enter()
     {
-        timer += Time.deltaTime;
-        if (timer < 0.5f) return;
-        timer = 0;
-
-        bool near = (T_Core.MyShip.transform.position - transform.position).sqrMagnitude < Radius * Radius;
-        if (near && !inFort) Enter();
-        else if (!near && inFort) Leave();
-    }
-
-    void OnDestroy()
-    {
-        if (inFort) Leave();
-    }
-
-    void Enter()
-    {
-        inFort = true;
         Events.InFortBatllt = true;
         Events.InTownFortFraction = Fraction;
     }
 
-    void Leave()
+    protected override void Leave()
     {
-        inFort = false;
         Events.InFortBatllt = false;
     }
 }

@@ -1,37 +1,14 @@
 using UnityEngine;
 
-public class TownDetector : MonoBehaviour
+public class TownDetector : LocationDetector
 {
-    // гавань города: радиус вокруг локации в мире
-    const float Radius = 12f;
-
     public static int EnterCount = 0;
 
-    public float timer;
     public NewEvent eventLink;
     public int eventLinkEXE;
 
-    private bool inTown = false;
-
-    void Update()
+    protected override void Enter()
     {
-        timer += Time.deltaTime;
-        if (timer < 0.5f) return;
-        timer = 0;
-
-        bool near = (T_Core.MyShip.transform.position - transform.position).sqrMagnitude < Radius * Radius;
-        if (near && !inTown) Enter();
-        else if (!near && inTown) Leave();
-    }
-
-    void OnDestroy()
-    {
-        if (inTown) Leave();
-    }
-
-    void Enter()
-    {
-        inTown = true;
         EnterCount++;
         SCR town = eventLink.SCR[eventLinkEXE];
         Events.InTown = true;
@@ -61,9 +38,8 @@ public class TownDetector : MonoBehaviour
         if (TUT.TUT_team_enabled || TUT.TUT_market_enabled) StartTutorial();
     }
 
-    void Leave()
+    protected override void Leave()
     {
-        inTown = false;
         Events.InTown = false;
         Events.Town_Event = null;
         Events.InTown_SAVEINDEX = -1;
