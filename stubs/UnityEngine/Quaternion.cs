@@ -185,26 +185,9 @@ namespace UnityEngine
 		// Unity's QuaternionToEuler: through the rotation matrix, order Z, X, Y, radians.
 		static Vector3 ToEulerRad(Quaternion q)
 		{
-			float x2 = q.x * 2f;
-			float y2 = q.y * 2f;
-			float z2 = q.z * 2f;
-			float xx = q.x * x2;
-			float yy = q.y * y2;
-			float zz = q.z * z2;
-			float xy = q.x * y2;
-			float xz = q.x * z2;
-			float yz = q.y * z2;
-			float wx = q.w * x2;
-			float wy = q.w * y2;
-			float wz = q.w * z2;
-
-			float m00 = 1f - (yy + zz);
-			float m01 = xy - wz;
-			float m02 = xz + wy;
-			float m10 = xy + wz;
-			float m11 = 1f - (xx + zz);
-			float m12 = yz - wx;
-			float m22 = 1f - (xx + yy);
+			// the rotation matrix's columns: the turned axes
+			Vector3 right = q * new Vector3(1f, 0f, 0f), up = q * new Vector3(0f, 1f, 0f), forward = q * new Vector3(0f, 0f, 1f);
+			float m00 = right.x, m10 = right.y, m01 = up.x, m11 = up.y, m02 = forward.x, m12 = forward.y, m22 = forward.z;
 
 			// Away from the poles (|x| below about 89.9 degrees) the angles are read off the matrix;
 			// at the poles only y - z or y + z is defined, so z is set to 0 (Unity's singularity cut-off 0.499999 on m12 / 2).
