@@ -260,8 +260,7 @@ namespace Host
 		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
 		static void ArmTemplates()
 		{
-			Tovar[] goods = ((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true);
-			Tovar hull = Array.Find(goods, t => t._ID == "AmmoB01"), sails = Array.Find(goods, t => t._ID == "AmmoK01");
+			Tovar hull = Good("AmmoB01"), sails = Good("AmmoK01");
 			foreach (ShipParams template in instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true))
 			{
 				template.Amunition_case = hull;
@@ -295,8 +294,13 @@ namespace Host
 		// What the town's market sells: the everyday goods and two kinds of cannonballs.
 		static void TownMarket()
 		{
-			Tovar[] goods = ((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true);
-			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01" }, id => Array.Find(goods, t => t._ID == id));
+			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01" }, Good);
+		}
+
+		// A good of the catalogue, by its ID.
+		static Tovar Good(string id)
+		{
+			return Array.Find(((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true), t => t._ID == id);
 		}
 
 		// The tutorial's marks over the town it sends the player to, inside the town's point on the map (the scene's one town stands
