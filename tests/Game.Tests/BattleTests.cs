@@ -129,19 +129,6 @@ namespace Game.Tests
 			Assert.Equal(piastres - Mathf.RoundToInt(piastres * 0.01f * AdvCnfg.LosePiaPerc), ConfigPanel.Piastr.Get());
 		}
 
-		static KeyCode Key(int action)
-		{
-			return (KeyCode)H_Settings.singletone.KeysArray[action];
-		}
-
-		static void Hold(KeyCode key, int frames)
-		{
-			Engine.Press(key);
-			Frames(frames, 0.05f);
-			Engine.Release(key);
-			Frames(1, 0.05f);
-		}
-
 		[Fact]
 		public void TheCannonAngleTurnsWithinItsLimit()
 		{

@@ -171,10 +171,7 @@ namespace Game.Tests
 			Assert.False(NewControlling.singletone.Artefact_ICON[0].interactable);
 
 			// the artefact's key does nothing while it cools down
-			Engine.Press((KeyCode)H_Settings.singletone.KeysArray[30]);
-			Frames(1, 0.05f);
-			Engine.Release((KeyCode)H_Settings.singletone.KeysArray[30]);
-			Frames(1, 0.05f);
+			Hold(Key(30), 1);
 			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
 			Assert.True(ship.Artef_Shld < 5f);
 		}

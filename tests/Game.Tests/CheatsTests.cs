@@ -12,52 +12,42 @@ namespace Game.Tests
 		{
 		}
 
-		static void Key(KeyCode key)
-		{
-			Engine.Press(key);
-			Frames(1);
-			Engine.Release(key);
-			Frames(1);
-		}
-
 		[Fact]
 		public void TheKeysGivePiastresDamageAndHealTheShipSinkTheOthersAndSlowTime()
 		{
 			Ship ship = AtSea();
 			int piastres = ConfigPanel.Piastr.Get();
-			Key(KeyCode.P);
+			Hold(KeyCode.P, 1);
 			Assert.Equal(piastres + 10000, ConfigPanel.Piastr.Get());
 
 			int hull = ship.case_HP.Get();
-			Key(KeyCode.L);
+			Hold(KeyCode.L, 1);
 			Assert.True(ship.case_HP.Get() < hull);
 			ship.case_HP.Set(1);
-			Key(KeyCode.H);
+			Hold(KeyCode.H, 1);
 			Assert.True(ship.case_HP.Get() >= ship.Max_HP_case.Get() * 0.2f);
 
 			ShipParams template = Array.Find(ShipListLoader.SingletoneEnemy.GetComponentsInChildren<ShipParams>(true), t => t.ID == "Пират_3");
 			Ship pirate = T_Core.MySelf.InitShipAsPlayer(template, -1, 0, ship.transform.position.x + 3, ship.transform.position.z, 0, false, true, 0f, true, true);
 			int pirateHull = pirate.case_HP.Get(), mine = ship.case_HP.Get();
-			Key(KeyCode.K);
+			Hold(KeyCode.K, 1);
 			Assert.True(pirate.case_HP.Get() < pirateHull);
 			Assert.Equal(mine, ship.case_HP.Get());
 
 			// slow motion while the panel has hidden the game's UI, for filming
 			WeatherController.Singletoon.RunCheat(5);
-			Key(KeyCode.B);
+			Hold(KeyCode.B, 1);
 			Assert.Equal(0.5f, H_Core.UserSlowMo);
 			WeatherController.Singletoon.RunCheat(5);
-			Key(KeyCode.B);
+			Hold(KeyCode.B, 1);
 			Assert.Equal(1f, H_Core.UserSlowMo);
-			Key(KeyCode.C);
+			Hold(KeyCode.C, 1);
 			Assert.Equal("FreeCamera", H_camera.CurCamera.name);
-			Key(KeyCode.C);
+			Hold(KeyCode.C, 1);
 			Assert.Equal("H_Camera_Main", H_camera.CurCamera.name);
 
 			int standing = Fractions.Frac2Player[2].Get();
-			Engine.Press(KeyCode.F);
-			Frames(3);
-			Engine.Release(KeyCode.F);
+			Hold(KeyCode.F, 3);
 			Assert.Equal(standing + 600, Fractions.Frac2Player[2].Get());
 		}
 
@@ -67,7 +57,7 @@ namespace Game.Tests
 			H_Core.CHEATS = false;
 			AtSea();
 			int piastres = ConfigPanel.Piastr.Get();
-			Key(KeyCode.P);
+			Hold(KeyCode.P, 1);
 			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
 			Assert.True(H_Core.Singletoon.CheatsPanel == null);
 		}
@@ -132,10 +122,7 @@ namespace Game.Tests
 			Camera camera = H_camera.CurCamera.GetComponent<Camera>();
 			Vector3 target = NewGlobalMap.singletone.ShipPoint.position + new Vector3(0.3f, 0, 0.2f);
 			Engine.mousePosition = camera.WorldToScreenPoint(target);
-			Engine.Press(KeyCode.LeftShift);
-			Frames(1);
-			Engine.Release(KeyCode.LeftShift);
-			Frames(1);
+			Hold(KeyCode.LeftShift, 1);
 			Assert.Equal(target.x, NewGlobalMap.singletone.ShipPoint.position.x, 2);
 			Assert.Equal(target.z, NewGlobalMap.singletone.ShipPoint.position.z, 2);
 		}

@@ -30,6 +30,21 @@ namespace Game.Tests
 				File.Copy(Path.Combine(starter, "Tutor_save" + from + ".txt"), Save("nw_save" + to + ".save"));
 		}
 
+		// The key the player's settings bind to an action.
+		protected static KeyCode Key(int action)
+		{
+			return (KeyCode)H_Settings.singletone.KeysArray[action];
+		}
+
+		// A key held for some frames, then released.
+		protected static void Hold(KeyCode key, int frames)
+		{
+			Engine.Press(key);
+			Frames(frames, 0.05f);
+			Engine.Release(key);
+			Frames(1, 0.05f);
+		}
+
 		protected static Tovar Item(string id)
 		{
 			return Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(), t => t._ID == id);

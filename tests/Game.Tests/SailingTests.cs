@@ -10,19 +10,6 @@ namespace Game.Tests
 		{
 		}
 
-		static KeyCode Key(int action)
-		{
-			return (KeyCode)H_Settings.singletone.KeysArray[action];
-		}
-
-		static void Hold(KeyCode key, int frames)
-		{
-			Engine.Press(key);
-			Frames(frames, 0.05f);
-			Engine.Release(key);
-			Frames(1, 0.05f);
-		}
-
 		// The point of the sea (its level plane) under a point of the screen.
 		static Vector3 OnSea(Vector2 point)
 		{
