@@ -57,21 +57,18 @@ namespace Host
 					Frames(int.Parse(words[1]));
 					break;
 				case "key":
-					KeyCode key = (KeyCode)(int.TryParse(words[1], out int code) ? code : (int)Enum.Parse(typeof(KeyCode), words[1]));
+					// a number, a letter or digit (Unity's code is its lower-case character), or a name of the stand-in's KeyCode
+					KeyCode key = (KeyCode)(int.TryParse(words[1], out int code) && words[1].Length > 1 ? code : words[1].Length == 1 ? char.ToLowerInvariant(words[1][0]) : (int)Enum.Parse(typeof(KeyCode), words[1]));
 					Engine.Press(key);
-					Frame();
+					Frames(words.Length > 2 ? int.Parse(words[2]) : 1);
 					Engine.Release(key);
 					Frame();
 					break;
 				case "tap":
-					Vector2 point = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
-					Engine.mousePosition = point;
-					Engine.Press(KeyCode.Mouse0);
-					Engine.TouchDown(0, point);
-					Frame();
-					Engine.Release(KeyCode.Mouse0);
-					Engine.TouchUp(0);
-					Frame();
+					Drag(Point(words, 1), Point(words, 1), 0);
+					break;
+				case "drag":
+					Drag(Point(words, 1), Point(words, 3), int.Parse(words[5]));
 					break;
 				case "call":
 					object result = Call(words[1], words.Skip(2).ToArray());
@@ -81,6 +78,9 @@ namespace Host
 				case "show":
 					Console.WriteLine(Show(Follow(words[1])));
 					break;
+				case "set":
+					Set(words[1], string.Join(" ", words.Skip(2)));
+					break;
 				case "texts":
 					foreach (Text text in Object.FindObjectsOfType(typeof(Text)))
 						if (text.text.Length > 0) Console.WriteLine(text.name + ": " + text.text);
@@ -89,9 +89,32 @@ namespace Host
 					Engine.quit = true;
 					break;
 				default:
-					Console.WriteLine("commands: frames N | key NAME | tap X Y | call Type.Method args… | show Type.member… | texts | quit");
+					Console.WriteLine("commands: frames N | key NAME [N] | tap X Y | drag X1 Y1 X2 Y2 N | call [Object/]Type.Method args… | show [Object/]Type.member… | set [Object/]Type.member… value | texts | quit");
 					break;
 			}
+		}
+
+		static Vector2 Point(string[] words, int at)
+		{
+			return new Vector2(float.Parse(words[at]), float.Parse(words[at + 1]));
+		}
+
+		// A touch and mouse press at one point, moved over some frames to another, released.
+		static void Drag(Vector2 from, Vector2 to, int frames)
+		{
+			Engine.mousePosition = from;
+			Engine.Press(KeyCode.Mouse0);
+			Engine.TouchDown(0, from);
+			Frame();
+			for (int i = 1; i <= frames; i++)
+			{
+				Engine.mousePosition = (Vector3)from + (Vector3)((to - from) * ((float)i / frames));
+				Engine.TouchMove(0, Engine.mousePosition);
+				Frame();
+			}
+			Engine.Release(KeyCode.Mouse0);
+			Engine.TouchUp(0);
+			Frame();
 		}
 
 		static Type GameType(string name)
@@ -101,17 +124,29 @@ namespace Host
 			return type;
 		}
 
-		// The scene's instance of a component type, active or not.
-		static object Instance(Type type)
+		// The scene's instance of a component type, active or not; with an object's name, the one on that object (an active one first).
+		static object Instance(Type type, string objectName)
 		{
 			if (!typeof(Component).IsAssignableFrom(type)) return null;
 			Object[] all = Resources.FindObjectsOfTypeAll(type);
-			return all.Length > 0 ? all[0] : null;
+			if (objectName == null) return all.Length > 0 ? all[0] : null;
+			Component named = all.Cast<Component>().Where(c => c.name == objectName).OrderBy(c => !c.gameObject.activeInHierarchy).FirstOrDefault();
+			if (named == null) throw new ArgumentException("no " + type.Name + " on " + objectName);
+			return named;
+		}
+
+		// Object/Type…: the object's name, and what follows it.
+		static string Target(string target, out string objectName)
+		{
+			int slash = target.LastIndexOf('/');
+			objectName = slash >= 0 ? target.Substring(0, slash) : null;
+			return target.Substring(slash + 1);
 		}
 
 		/// <summary>What a button, toggle, slider or input field wired to Type.Method does: calls it on the scene's instance (or statically) with the words converted to its parameter types.</summary>
 		public static object Call(string target, string[] args)
 		{
+			target = Target(target, out string objectName);
 			int dot = target.LastIndexOf('.');
 			Type type = GameType(target.Substring(0, dot));
 			string name = target.Substring(dot + 1);
@@ -122,7 +157,7 @@ namespace Host
 			object[] values = new object[parameters.Length];
 			for (int i = 0; i < parameters.Length; i++)
 				values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
-			return method.Invoke(method.IsStatic ? null : Instance(type), values);
+			return method.Invoke(method.IsStatic ? null : Instance(type, objectName), values);
 		}
 
 		static object Convert(string word, Type type)
@@ -135,9 +170,17 @@ namespace Host
 		/// <summary>Type.member.member…: a static member, or the scene instance's, followed through fields, properties and indexes.</summary>
 		public static object Follow(string path)
 		{
-			string[] parts = path.Split('.');
+			return Follow(path, out _, out _);
+		}
+
+		// …and the last member with the value that holds it.
+		static object Follow(string path, out object owner, out MemberInfo member)
+		{
+			string[] parts = Target(path, out string objectName).Split('.');
 			Type type = GameType(parts[0]);
-			object value = Instance(type);
+			object value = Instance(type, objectName);
+			owner = null;
+			member = null;
 			for (int i = 1; i < parts.Length; i++)
 			{
 				string part = parts[i];
@@ -151,12 +194,23 @@ namespace Host
 				FieldInfo field = type.GetField(part, flags);
 				PropertyInfo property = field == null ? type.GetProperty(part, flags) : null;
 				if (field == null && property == null) throw new ArgumentException("no member " + part + " in " + type.Name);
+				owner = value;
+				member = (MemberInfo)field ?? property;
 				value = field != null ? field.GetValue(field.IsStatic ? null : value) : property.GetValue(property.GetMethod.IsStatic ? null : value);
 				if (index >= 0) value = ((Array)value).GetValue(index);
 				if (value == null) return null;
 				type = value.GetType();
 			}
 			return value;
+		}
+
+		/// <summary>What a slider, toggle, dropdown or input field holds: sets the field or property at the end of the path to the word, converted to its type.</summary>
+		public static void Set(string path, string word)
+		{
+			Follow(path, out object owner, out MemberInfo member);
+			if (member is FieldInfo field) field.SetValue(field.IsStatic ? null : owner, Convert(word, field.FieldType));
+			else if (member is PropertyInfo property) property.SetValue(property.SetMethod.IsStatic ? null : owner, Convert(word, property.PropertyType));
+			else throw new ArgumentException("no member to set in " + path);
 		}
 
 		static string Show(object value)

@@ -49,6 +49,7 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Engine.openedURLs.Add(url);
+			Debug.Log("Application.OpenURL: " + url);
 		}
 	}
 

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static int frameCount;
 
 		/// <summary>The folder of Application.persistentDataPath (saves, PlayerPrefs.txt).</summary>
-		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SailingShips");
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "SailingShips");
 		/// <summary>The folder Resources.Load reads: src/Assets/Resources of the repository the program runs in.</summary>
 		public static string resourcesPath = FindResources();
 		/// <summary>The screen's size in pixels.</summary>
