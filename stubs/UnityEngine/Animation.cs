@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		bool playing;
 
 		// The state of the named clip; the stand-in has no clip data, so a state is made when first asked for.
 		public AnimationState this[string name]
@@ -25,7 +24,6 @@ namespace UnityEngine
 
 		public bool Play()
 		{
-			playing = true;
 			return true;
 		}
 	}

@@ -6,7 +6,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		bool playing;
 

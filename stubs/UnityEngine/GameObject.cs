@@ -129,11 +129,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Engine.Objects())
@@ -210,11 +205,6 @@ namespace UnityEngine
 		{
 			return owner.GetComponentInParent<T>();
 		}
-
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
 	}
 
 	public class Behaviour : Component
@@ -255,11 +245,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null) routine.stopped = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, which reads file:// addresses and fails for any other (no network).
+// Stand-in for the Unity engine (UnityEngine): WWW, which reads file:// addresses; any other gives nothing (no network).
 using System;
 using System.IO;
 
@@ -7,31 +7,20 @@ namespace UnityEngine
 	public class WWW
 	{
 		readonly byte[] bytes = new byte[0];
-		readonly string errorValue;
 		readonly string url;
 
 		// Done at once: the file is read here.
 		public WWW(string url)
 		{
 			this.url = url;
-			if (!url.StartsWith("file://"))
-			{
-				errorValue = "Cannot connect to destination host";
-				return;
-			}
+			if (!url.StartsWith("file://")) return;
 			string path = url.Substring("file://".Length).Replace('\\', Path.DirectorySeparatorChar);
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-			else errorValue = "Couldn't open file " + path;
 		}
 
 		public bool isDone
 		{
 			get { return true; }
-		}
-
-		public string error
-		{
-			get { return errorValue; }
 		}
 
 		public string text
