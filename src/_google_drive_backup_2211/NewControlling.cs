@@ -1411,7 +1411,6 @@ public class NewControlling : MonoBehaviour
 										|| (PickUpAllWithPercent && (PickuptoCheck[i].transform.childCount >= 3 || !PickuptoCheck[i].GetComponent<MeshRenderer>().enabled)))
                                     {
                                         PickUp pu = (PickuptoCheck[i].GetComponent<PickUp>());
-                                        bool taken = true;
                                         int cnt = pu.Count;
                                         int type = pu.Type;
 
@@ -1438,7 +1437,7 @@ public class NewControlling : MonoBehaviour
                                             {
                                                 Tovar ttest = ConfigPanel.Singleton.TowarsList.GetChild(type).GetComponent<Tovar>();
 
-                                                if (taken = ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
+                                                if (ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
                                                 {
                                                     H_Notify.AddNotify(ConfigPanel.GetIconTovar(ttest), 5, false, "+" + cnt.ToString() + " ",
                                                         ttest._Type == AWE_global.SlotType.Flag || ttest._Type == AWE_global.SlotType.Fraction, false, true);
@@ -1468,14 +1467,14 @@ public class NewControlling : MonoBehaviour
 
                                                 Tovar ttest = ConfigPanel.Singleton.TowarsList.GetChild(type).GetComponent<Tovar>();
 
-                                                if (taken = ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
+                                                if (ConfigPanel.AddTovarUNIVERSAL(type, cnt, 0, false, true))
                                                 {
                                                     H_Notify.AddNotify(ConfigPanel.GetIconTovar(ttest), 5, false, "+" + cnt.ToString() + " ", 
                                                         ttest._Type == AWE_global.SlotType.Flag || ttest._Type == AWE_global.SlotType.Fraction, false, true);
                                                 }
                                             }
                                         }
-                                        if (taken) DestroyImmediate(PickuptoCheck[i]);
+                                        DestroyImmediate(PickuptoCheck[i]);
                                     }
                                     else
                                     if (PickuptoCheck[i].transform.childCount >= 3)

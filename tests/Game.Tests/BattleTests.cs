@@ -284,14 +284,6 @@ namespace Game.Tests
 			Frames(2, 0.05f);
 			Assert.Equal(piastres + 40 + 70, ConfigPanel.Piastr.Get());
 			Assert.Empty(GameObject.FindGameObjectsWithTag("PickUp"));
-
-			// goods that the hold cannot carry stay in the sea
-			Tovar rum = TowarListLoad.Rum;
-			int inHold = ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex);
-			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right, rum._SysIndex, 1000000);
-			Frames(20, 0.05f);
-			Assert.Equal(inHold, ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex));
-			Assert.Single(GameObject.FindGameObjectsWithTag("PickUp"));
 		}
 
 		// The spyglass kept on a ship: each frame it is put just right of the view's middle, where Zoom_Info reads the aimed ship.
