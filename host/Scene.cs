@@ -90,6 +90,9 @@ namespace Host
 			["RateMeDialog.starsGroup"] = () => Stars(),
 			["NEW_UI_aditional.PopupInfoViewMobilePrefab"] = () => Whole<PopupInfoViewMobile>(Prefab("PopupInfoView")),
 			["H_Message.MsgPopupPrefab"] = () => Whole<H_UI_popup_text>(Prefab("MsgPopup", typeof(Text))),
+			["H_Message.Btns"] = () => Blanks<Button>(3),
+			["H_Menu.SettingsMobile"] = () => instances[typeof(Settings_mobile)],
+			["Settings_mobile.creditsWindow"] = () => ClosedWindow(Part<BaseWindow>("creditsWindow")),
 			["NewControlling.moralePC"] = () => Ranged("moralePC", 0, 100),
 			["NewControlling.moraleMobile"] = () => Ranged("moraleMobile", 0, 100),
 			["Monetiz.MonetizBtn"] = () => Blanks<Button>(15),
@@ -233,6 +236,7 @@ namespace Host
 			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
+			["Settings_mobile"] = go => ClosedWindow(go.GetComponent<Settings_mobile>()),
 			["Events"] = go => NightSky(go.GetComponent<Events>()),
 			["ConfigTeamMobile"] = go => TavernOffers(go.GetComponent<ConfigTeamMobile>()),
 		};
@@ -907,6 +911,14 @@ namespace Host
 			GameObject body = (GameObject)typeof(BaseWindow).GetField("windowBody", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
 			body.SetActive(false);
 			message.MsgWin = body;
+		}
+
+		// A window of the windows' stack, closed: its shield and body hidden until it opens.
+		static T ClosedWindow<T>(T window) where T : BaseWindow
+		{
+			foreach (string part in new[] { "backScreenShield", "windowBody" })
+				((GameObject)typeof(BaseWindow).GetField(part, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).SetActive(false);
+			return window;
 		}
 
 		// The three fight bars' icons, each a button.

@@ -81,6 +81,7 @@ namespace Game.Tests
 		{
 			Frames(40, 0.05f);
 			H_Message.ShowMessage("ok", "ok", null);
+			Assert.DoesNotContain(H_Message.singletone.Btns, b => b.gameObject.activeSelf);
 			Assert.True(H_Core.Pause);
 			Assert.False(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
 			Engine.Press(KeyCode.Escape);
@@ -177,16 +178,33 @@ namespace Game.Tests
 			Assert.Equal(3, H_Localization.LANG);
 		}
 
+		static GameObject Body(object window)
+		{
+			return (GameObject)Get(window, "windowBody");
+		}
+
 		[Fact]
-		public void CreditsOpenOverTheSettingsAndClosingBothResumes()
+		public void TheMenuOpensTheSettingsWindowCreditsOpenOverItAndClosingBothResumes()
 		{
 			Frames(40, 0.05f);
+			GameObject settings = Body(Settings_mobile.singletone), credits = Body(Get(Settings_mobile.singletone, "creditsWindow"));
+			Assert.False(settings.activeSelf);
 			H_Menu.singletone.MM_CallMenu();
+			Assert.True(settings.activeSelf);
+			Assert.False(H_Message.singletone.MsgWin.activeSelf);
 			Settings_mobile.singletone.OnCredirtsButtonClicked();
+			Assert.True(credits.activeSelf);
+			Assert.False(settings.activeSelf);
+			Assert.False(H_Message.singletone.MsgWin.activeSelf);
 			Assert.True(H_Core.Pause);
 			GUIWindowsController.Instance.CloseAndPop();
-			GUIWindowsController.Instance.CloseAndPop();
+			Assert.False(credits.activeSelf);
+			Assert.True(settings.activeSelf);
+			Settings_mobile.singletone.Close();
+			Assert.False(settings.activeSelf);
+			Assert.False(H_Message.singletone.MsgWin.activeSelf);
 			Assert.False(H_Core.Pause);
+			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
 			H_Core.Pause = true;
 			H_Menu.singletone.CloseCredits();
 			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
