@@ -209,6 +209,36 @@ namespace Game.Tests
 			H_Menu.singletone.CloseCredits();
 			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
 		}
+
+		[Fact]
+		public void ResettingTheSavesStartsAfreshKeepsTheAchievementsAndClosesTheSettings()
+		{
+			Frames(40, 0.05f);
+			int piastres = ConfigPanel.Piastr.Get(), rum = Count("Rum");
+			Assert.Equal(1f, NewGlobalMap.FogOfWar[7].color.a);
+			ConfigPanel.ChangePiastr(5000, true);
+			ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.Rum._SysIndex, 5);
+			NewGlobalMap.FogOfWar[7].color = new Color(1, 1, 1, 0);
+			H_Achieves.AchValue[0].Set(7);
+			Frames(40, 0.05f);
+			H_Menu.singletone.MM_CallMenu();
+			AfterSaveCooldown();
+			Assert.True(H_Core.MainGameplayTime > 2);
+
+			H_Settings.singletone.ResetSaves();
+			Frames(20, 0.05f);
+			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
+			Assert.Equal(rum, Count("Rum"));
+			Assert.Equal(1f, NewGlobalMap.FogOfWar[7].color.a);
+			Assert.Equal(7, H_Achieves.AchValue[0].Get());
+			Assert.True(H_Core.MainGameplayTime < 1);
+			Assert.False(Body(Settings_mobile.singletone).activeSelf);
+			Assert.False(H_Core.Pause);
+			H_Achieves.AchValue[0].Set(0);
+			H_Core.GLOBAL_LOAD(false, true, false, false);
+			Assert.Equal(7, H_Achieves.AchValue[0].Get());
+			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
+		}
 	}
 }
 

@@ -86,6 +86,14 @@ public class H_Settings : MonoBehaviour
 		H_Sound_Music.singletone.GetComponent<AudioSource>().volume = VolumeMus;
 	}
 	
+	// сброс сейвов: достижения переживают его
+	public void ResetSaves()
+	{
+		for (int i = 0; i < saveAchieves.Length; i++) { saveAchieves[i] = new int_z(H_Achieves.AchValue[i].Get(), string.Empty); }
+		Settings_mobile.singletone.Close();
+		H_Core.STRICT_LOAD(false, true);
+	}
+	
 	public void CloseSettings()
 	{
 		SettingsWindow.SetActive(false);
