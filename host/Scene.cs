@@ -94,7 +94,7 @@ namespace Host
 			["H_Menu.SettingsMobile"] = () => instances[typeof(Settings_mobile)],
 			["Settings_mobile.creditsWindow"] = () => ClosedWindow(Part<BaseWindow>("creditsWindow")),
 			["NewControlling.moralePC"] = () => Ranged("moralePC", 0, 100),
-			["NewControlling.moraleMobile"] = () => Ranged("moraleMobile", 0, 100),
+			["NewControlling.moraleMobile"] = () => Explained(Ranged("moraleMobile", 0, 100), "HintMorale2"),
 			["Monetiz.MonetizBtn"] = () => Blanks<Button>(15),
 			["Monetiz.MonetizRaw"] = () => Blanks<RawImage>(15),
 			["Monetiz_Bought.TowImage"] = () => Rewards(5),
@@ -919,6 +919,13 @@ namespace Host
 			foreach (string part in new[] { "backScreenShield", "windowBody" })
 				((GameObject)typeof(BaseWindow).GetField(part, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).SetActive(false);
 			return window;
+		}
+
+		// A part that a long press explains with a tooltip of the texts' lines.
+		static T Explained<T>(T part, params string[] keys) where T : Component
+		{
+			part.gameObject.AddComponent<PopupInfoMobile>().TextLocalizationKeys = keys;
+			return part;
 		}
 
 		// The three fight bars' icons, each a button.

@@ -306,18 +306,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AHalfSecondPressShowsTheTooltipsLinesAndReleaseRemovesIt()
+		public void AHalfSecondPressOnTheMoraleShowsItsTooltipAndReleaseRemovesIt()
 		{
 			Frames(40, 0.05f);
-			GameObject button = new GameObject("button", typeof(RectTransform));
-			PopupInfoMobile info = button.AddComponent<PopupInfoMobile>();
-			info.TextLocalizationKeys = new[] { "ok", "no" };
+			PopupInfoMobile info = NewControlling.singletone.Morale.GetComponent<PopupInfoMobile>();
 			info.OnPointerDown(null);
 			Frames(10, 0.02f);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupInfoViewMobile>());
 			Frames(30, 0.02f);
 			PopupInfoViewMobile view = UnityEngine.Object.FindObjectOfType<PopupInfoViewMobile>();
-			Assert.Equal(H_Localization.GetTextLang("ok") + "\n" + H_Localization.GetTextLang("no"), view.Text);
+			Assert.Equal(TextFormatting.FormatGameText(H_Localization.GetTextLang("HintMorale2")), view.Text);
 			Assert.True(view.Visible);
 			info.OnPointerUp(null);
 			Frames(20, 0.02f);
