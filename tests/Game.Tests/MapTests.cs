@@ -524,11 +524,11 @@ namespace Game.Tests
 			GameObject target = new GameObject("target");
 			target.transform.position = Cell(62, 31);
 			NewEvent quest = Quest(new SCR { cmd = 77, WAIT = true, param_int = new[] { 0 }, visualComponent = target });
-			quest.NAME = "yes";
+			quest.NAME = "Quest0";
 			H_input.PlaneIntersect[0] = Cell(63, 31);
 			Map.HintOnMap();
 			Assert.True(Map.QwestList.gameObject.activeSelf);
-			Assert.Contains(H_Localization.GetTextLang("yes"), Map.QwestListText.text);
+			Assert.Contains(H_Localization.GetTextLang("Quest0"), Map.QwestListText.text);
 			H_input.PlaneIntersect[0] = Cell(75, 40);
 			Map.HintOnMap();
 			Assert.False(Map.QwestList.gameObject.activeSelf);

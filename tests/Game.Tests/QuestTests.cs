@@ -113,7 +113,7 @@ namespace Game.Tests
 			Assert.True(Journal.singletone.Task_List[0].transform.GetChild(0).gameObject.activeSelf);
 			Assert.False(Journal.singletone.Task_List[1].activeSelf);
 			Journal.singletone.Task_List_Click(0);
-			Assert.Contains("Quest0_task", Journal.singletone.Task_ev_desc.text);
+			Assert.Contains(H_Localization.GetTextLang("Quest0_task"), Journal.singletone.Task_ev_desc.text);
 			Journal.singletone.Legend_refresh();
 			Assert.True(Journal.singletone.Legend_List[0].activeSelf);
 			Assert.Contains(NewGlobalMap.Year.Get() + ":\n", Journal.singletone.Legend_Describe.text);
