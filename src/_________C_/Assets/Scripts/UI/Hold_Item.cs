@@ -9,6 +9,10 @@ public class Hold_Item : MonoBehaviour {
 
     // refresh: после продажи или переноса количество берётся заново; предмета в ячейке не осталось - список категории заново.
     public void SelectItem(bool refresh) {
+        if (LiveRow() != this) {
+            LiveRow().SelectItem(refresh);
+            return;
+        }
         UI_Hold hold = UI_Hold.singletne;
         PredlogItem P = GetComponent<PredlogItem>();
         int count;
@@ -43,6 +47,18 @@ public class Hold_Item : MonoBehaviour {
         hold.ItemWeightParam.text = System.Math.Ceiling(t_curr._Mass / 100f * count).ToString();
 
         hold.SelectAmount(hold.currentAmountValue == 1 ? 0 : (hold.currentAmountValue == 10 ? 1 : 2));
+    }
+
+    // строки, что UI_Hold.Unselect уничтожил, стоят до конца кадра перед строками нового списка: первая строка списка - последняя на месте первой ячейки
+    public Hold_Item LiveRow() {
+        Transform list = transform.parent;
+        Vector2 first = list.GetChild(0).GetComponent<RectTransform>().anchoredPosition;
+        for (int i = list.childCount - 1; i > transform.GetSiblingIndex(); i--) {
+            if (list.GetChild(i).GetComponent<RectTransform>().anchoredPosition.Equals(first)) {
+                return list.GetChild(i).GetComponent<Hold_Item>();
+            }
+        }
+        return this;
     }
 
     // товары цены (_Price_TOW) на выбранное количество

@@ -7,6 +7,11 @@ public class PredlogItem : MonoBehaviour {
 
     // MyIndex_Item: ячейка предмета в трюме или на складе, на рынке - _SysIndex товара (MyIndex_Slot - его место в Events.InTown_sale_list).
     public void ClickOnMe() {
+        Hold_Item row = GetComponent<Hold_Item>();
+        if (row != null && row.LiveRow() != row) {
+            row.LiveRow().GetComponent<PredlogItem>().ClickOnMe();
+            return;
+        }
         ConfigPanel.TowIndex = MyIndex_Item;
 
         Tovar T;
