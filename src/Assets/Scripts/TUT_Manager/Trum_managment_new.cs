@@ -15,6 +15,12 @@ public class Trum_managment_new : MonoBehaviour
         singletone = this;
     }
 
+    // склад есть только в городе со складом
+    void Update()
+    {
+        Storage.SetActive(Events.InTown_serv_storage);
+    }
+
     // кнопки города: трюм, рынок и склад открывают окно UI_Hold
     public void OpenHold()
     {
@@ -28,7 +34,7 @@ public class Trum_managment_new : MonoBehaviour
 
     public void OpenStorage()
     {
-        Open(2, UI_Hold.categorysStorageEnabled);
+        if (Events.InTown_serv_storage) Open(2, UI_Hold.categorysStorageEnabled);
     }
 
     void Open(int WindowType, bool[] Enabled)
