@@ -60,6 +60,7 @@ namespace Host
 			("Team_managment_new", new[] { typeof(Team_managment_new) }),
 			("Trum_managment_new", new[] { typeof(Trum_managment_new) }),
 			("UI_Hold", new[] { typeof(UI_Hold) }),
+			("InfoShipParamsMobile", new[] { typeof(InfoShipParamsMobile) }),
 			("Monetiz", new[] { typeof(Monetiz) }),
 			("Monetiz_Bought", new[] { typeof(Monetiz_Bought) }),
 			("ConfigTeamMobile", new[] { typeof(ConfigTeamMobile) }),
@@ -112,6 +113,9 @@ namespace Host
 			["UI_Hold.Goods"] = () => Category(5),
 			["UI_Hold.CapacityTXT"] = () => Placeholder("CapacityTXT", true).AddComponent<Text>().gameObject,
 			["UI_Hold.SellWeightTXT"] = () => Placeholder("SellWeightTXT", true).AddComponent<Text>().gameObject,
+			["UI_Hold.SellTenTXT"] = () => OnSellTen("SellTenTXT"),
+			["UI_Hold.SellTenTitle"] = () => OnSellTen("SellTenTitle"),
+			["InfoShipParamsMobile.parameterPrefab"] = () => Whole<InfoShipParameter>(Prefab("InfoShipParameter")),
 			["UI_Hold.craftComponentPrefab"] = () => Parts(Prefab("CraftComponent", typeof(CraftComponentMobile)), ("icon", typeof(Image)), ("count", typeof(Text))).GetComponent<CraftComponentMobile>(),
 			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),
@@ -239,6 +243,8 @@ namespace Host
 			["Settings_mobile"] = go => ClosedWindow(go.GetComponent<Settings_mobile>()),
 			["Events"] = go => NightSky(go.GetComponent<Events>()),
 			["ConfigTeamMobile"] = go => TavernOffers(go.GetComponent<ConfigTeamMobile>()),
+			// the ship's parameters: a panel of the hold window
+			["InfoShipParamsMobile"] = go => go.transform.SetParent(instances[typeof(UI_Hold)].transform, false),
 		};
 
 		/// <summary>Level 0: the logos, their progress bar and the black screen.</summary>
@@ -295,10 +301,10 @@ namespace Host
 			placeholders = scene;
 		}
 
-		// What the town's market sells: the everyday goods and two kinds of cannonballs.
+		// What the town's market sells: the everyday goods, two kinds of cannonballs and good sails.
 		static void TownMarket()
 		{
-			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01" }, Good);
+			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02" }, Good);
 		}
 
 		// A good of the catalogue, by its ID.
@@ -878,6 +884,13 @@ namespace Host
 			item.itemAmount = Parts(item.itemAmountBG, ("amount", typeof(Text))).transform.GetChild(0).GetComponent<Text>();
 			row.SetActive(false);
 			return row;
+		}
+
+		// A text on the hold's second button (to the warehouse, to the ship), shown with it.
+		static Text OnSellTen(string name)
+		{
+			GameObject button = ((UI_Hold)instances[typeof(UI_Hold)]).SellTenBTN;
+			return Parts(button, (name, typeof(Text))).transform.GetChild(button.transform.childCount - 1).GetComponent<Text>();
 		}
 
 		static GameObject Parts(GameObject go, params (string name, Type component)[] parts)

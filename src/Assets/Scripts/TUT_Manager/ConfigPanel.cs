@@ -111,12 +111,22 @@ public class ConfigPanel : MonoBehaviour
     }
 
     // предмет в ячейке снаряжения, null - пусто
-    static Tovar GetEquiped(int Slot)
+    public static Tovar GetEquiped(int Slot)
     {
         if (Slot < 0 || Slot >= Singleton.AllSlots_eqindx.Length) return null;
         int index = Singleton.AllSlots_eqindx[Slot].Get();
         if (index < 0 || Unvrs_item_Towar[index].Get() < 0) return null;
         return GetTovar(Unvrs_item_Towar[index].Get());
+    }
+
+    // ячейка снаряжения (не перк), что берёт предметы типа Type; -1 - такого снаряжения нет
+    public static int EquipSlot(AWE_global.SlotType Type)
+    {
+        for (int s = 0; s < Singleton.AllSlots_New.Length; s++)
+        {
+            if (Singleton.AllSlots_New[s].EquipType == Type && !IsPerkSlot(Singleton.AllSlots_New[s])) return s;
+        }
+        return -1;
     }
 
     static int FreeItemSlot()
@@ -695,15 +705,21 @@ public class ConfigPanel : MonoBehaviour
         DecTowarUNIVERSAL(index, Count, where);
     }
 
+    // параметры предмета по порядку ShipParameters без AbordDamage, как их показывает окно
+    public static float[] TovarParams(Tovar T)
+    {
+        return new float[] { T._Speed, T._Maneur, T._ParusOpening, T._TrumExtension, T._ReloadSpeed, T._distance, T._CanonsShootCount,
+            T._Rotate_limit, T._Rotate_speed * 0.1f, T._ShootZone_Wide * 0.1f, T._Precision, T._ShootZone_PrecisTime * 0.1f, T._AbordReload,
+            T._Def_pars, T._Def_team, T._Def_case, T._ParuHP, T._TeamHP, T._CaseHP, T._RepairPars, T._RepairCase, T._TeamMAX, T._ArtefMagicMax };
+    }
+
     // параметры предмета, не равные 0: названия и значения, по строке на параметр
     public static void GetTovarParams(Tovar T, out string Titles, out string Values)
     {
         string[] keys = { "_Speed", "_Maneur", "_ParusOpening", "_TrumExtension", "_ReloadSpeed", "_distance", "_CanonsShootCount",
             "_Rotate_limit", "_Rotate_speed", "_ShootZone_Wide", "_Shoot_Precis", "_ShootZone_PrecisTime", "_AbordReload",
             "_Def_pars", "_Def_team", "_Def_case", "_ParuHP", "_TeamHP", "_CaseHP", "_RepairPars", "_RepairCase", "_TeamMAX", "_ArtefMagicMax" };
-        float[] values = { T._Speed, T._Maneur, T._ParusOpening, T._TrumExtension, T._ReloadSpeed, T._distance, T._CanonsShootCount,
-            T._Rotate_limit, T._Rotate_speed * 0.1f, T._ShootZone_Wide * 0.1f, T._Precision, T._ShootZone_PrecisTime * 0.1f, T._AbordReload,
-            T._Def_pars, T._Def_team, T._Def_case, T._ParuHP, T._TeamHP, T._CaseHP, T._RepairPars, T._RepairCase, T._TeamMAX, T._ArtefMagicMax };
+        float[] values = TovarParams(T);
 
         Titles = Values = string.Empty;
         for (int i = 0; i < keys.Length; i++)

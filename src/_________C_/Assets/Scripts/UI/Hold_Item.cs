@@ -45,6 +45,7 @@ public class Hold_Item : MonoBehaviour {
         hold.ItemAmountParam.text = count.ToString();
         hold.ItemPriceParam.text = (t_curr._Price_SELL.Get() * count).ToString();
         hold.ItemWeightParam.text = System.Math.Ceiling(t_curr._Mass / 100f * count).ToString();
+        if (UI_Hold.WindowType == 0) Trum_managment_new.singletone.ShowParameterChange(t_curr);
 
         hold.SelectAmount(hold.currentAmountValue == 1 ? 0 : (hold.currentAmountValue == 10 ? 1 : 2));
     }
