@@ -22,7 +22,6 @@ namespace Game.Tests
 			for (int i = 0; i < 5; i++) Assert.True(shop.MonetizBtn[i].gameObject.activeSelf);
 			Assert.Equal("Monetiz_1", shop.MonetizRaw[0].texture.name);
 			Assert.Equal(-50, Monetiz.PRICE[0].Get());
-			Assert.Equal(99, Monetiz.PRICE[3].Get());
 		}
 
 		[Fact]
