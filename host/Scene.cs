@@ -116,6 +116,7 @@ namespace Host
 			["UI_Hold.SellTenTXT"] = () => OnSellTen("SellTenTXT"),
 			["UI_Hold.SellTenTitle"] = () => OnSellTen("SellTenTitle"),
 			["InfoShipParamsMobile.parameterPrefab"] = () => Whole<InfoShipParameter>(Prefab("InfoShipParameter")),
+			["InfoShipParamsMobile.parametersPanel"] = () => instances[typeof(InfoShipParamsMobile)].GetComponent<RectTransform>(),
 			["UI_Hold.craftComponentPrefab"] = () => Parts(Prefab("CraftComponent", typeof(CraftComponentMobile)), ("icon", typeof(Image)), ("count", typeof(Text))).GetComponent<CraftComponentMobile>(),
 			["H_logos.logos"] = () => new[] { Placeholder("logo 1", false), Placeholder("logo 2", false) },
 			["TowarListLoad.prefTowar"] = () => TovarPrefab(),

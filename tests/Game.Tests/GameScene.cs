@@ -85,6 +85,17 @@ namespace Game.Tests
 			return ship;
 		}
 
+		// The map's ship beside the scene's town, and a tap on the town: the ship sails into it.
+		protected static void EnterTown()
+		{
+			Frames(40, 0.05f);
+			NewEvent town = Events.Singletone.NewEventsList[0];
+			NewGlobalMap.singletone.ShipPoint.position = NewGlobalMap.singletone.ShipPointVirtual = new Vector3(NewGlobalMap.GridToWrldX(74), 0, NewGlobalMap.GridToWrldY(29));
+			H_input.PlaneIntersect[0] = town.SCR[0].visualComponent.transform.position;
+			H_input.Click[0] = H_input.Up[0] = true;
+			Frames(80, 0.05f);
+		}
+
 		// H_Core lets a save through once a second of play has passed since the last.
 		protected static void AfterSaveCooldown()
 		{

@@ -66,6 +66,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEmptiedStackOrAnotherCategoryListsItsRowsWithTheFirstSelected()
+		{
+			Frames(40, 0.05f);
+			Trum_managment_new.singletone.OpenHold();
+			int rows = Rows().Count;
+			Tap("AmmoB01_free");
+			UI_Hold.singletne.SelectAmount(2);
+			UI_Hold.singletne.SellOne();
+			Frames(1);
+			UI_Hold.singletne.SellOne();
+			List<Hold_Item> left = Rows();
+			Assert.Equal(0, Count("AmmoB01_free"));
+			Assert.Equal(rows - 1, left.Count);
+			Assert.Same(left[0], UI_Hold.singletne.seletdedItem);
+
+			UI_Hold.singletne.SelectCategory(6);
+			List<Hold_Item> goods = Rows();
+			Assert.Same(goods[0], UI_Hold.singletne.seletdedItem);
+			Assert.Equal(AWE_global.SlotType.NONE, goods[0].t_curr._Type);
+			Assert.Equal(goods[0].t_curr._SysIndex, ConfigPanel.Unvrs_item_Towar[ConfigPanel.TowIndex].Get());
+		}
+
+		[Fact]
 		public void TheMarketListsTheTownsGoodsAndBuysForPiastresAndGoods()
 		{
 			Frames(40, 0.05f);
@@ -93,29 +116,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStorageTakesGoodsFromTheHoldAndGivesThemBack()
+		public void OnlyATownsStorageTakesGoodsFromTheHoldAndGivesThemBack()
 		{
 			Frames(40, 0.05f);
-			InTown();
-			ConfigPanel.AddTovarUNIVERSAL(Item("Wood")._SysIndex, 20);
-			int wood = Count("Wood");
+			int rum = Count("Rum");
 			Trum_managment_new.singletone.OpenHold();
-			Tap("Wood");
+			Frames(2);
+			Assert.False(UI_Hold.singletne.SellTenBTN.activeSelf);
+			ConfigPanel.Singleton.Call_BACK();
+			Trum_managment_new.singletone.OpenStorage();
+			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
+
+			EnterTown();
+			Assert.True(Trum_managment_new.singletone.Storage.activeSelf);
+			Trum_managment_new.singletone.OpenHold();
+			Tap("Rum");
+			Assert.True(UI_Hold.singletne.SellTenBTN.activeSelf);
 			UI_Hold.singletne.SelectAmount(1);
 			UI_Hold.singletne.SellTen();
-			Assert.Equal(wood - 10, Count("Wood"));
-			Assert.Equal(10, Count("Wood", 1105));
+			Assert.Equal(rum - 10, Count("Rum"));
+			Assert.Equal(10, Count("Rum", Events.InTown_SAVEINDEX));
 
 			ConfigPanel.Singleton.Call_BACK();
 			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
 			Trum_managment_new.singletone.OpenStorage();
 			Assert.Equal(H_Localization.GetTextLang("conf_title_4"), NEW_UI_aditional.singletne.TopTitleMobile.text);
 			Assert.Single(Rows());
-			Tap("Wood");
+			Tap("Rum");
 			UI_Hold.singletne.SelectAmount(0);
 			UI_Hold.singletne.SellTen();
-			Assert.Equal(wood - 9, Count("Wood"));
-			Assert.Equal(9, Count("Wood", 1105));
+			Assert.Equal(rum - 9, Count("Rum"));
+			Assert.Equal(9, Count("Rum", Events.InTown_SAVEINDEX));
 		}
 
 		[Fact]
@@ -139,34 +170,38 @@ namespace Game.Tests
 			Engine.Release(KeyCode.Escape);
 			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
 			Assert.False(ConfigPanel.Singleton.BackBtn.activeSelf);
+		}
 
-			// a ship's parameters, with the change against another in the colours ConfigPanel gives
-			InfoShipParameter row = new GameObject("row", typeof(InfoShipParameter)).GetComponent<InfoShipParameter>();
-			foreach (string text in new[] { "TitleText", "ValueText", "DeltaText" })
-			{
-				Text label = new GameObject(text, typeof(Text)).GetComponent<Text>();
-				label.transform.SetParent(row.transform, false);
-				Set(row, text, label);
-			}
-			InfoShipParamsMobile info = new GameObject("info", typeof(RectTransform), typeof(InfoShipParamsMobile)).GetComponent<InfoShipParamsMobile>();
-			Set(info, "parameterPrefab", row);
-			Set(info, "parametersPanel", info.GetComponent<RectTransform>());
-			info.Init();
-			info.FillShipParameters(Item("Ship02"));
-			info.SetParameterDelta(ShipParameters.Speed, 1);
-			InfoShipParameter speed = info.GetComponentsInChildren<InfoShipParameter>()[(int)ShipParameters.Speed];
-			Assert.Equal(Item("Ship02")._Speed.ToString(), speed.ValueText.text);
+		[Fact]
+		public void TheShipViewShowsTheShipsParametersAndTheChangeOfASailBoughtInTown()
+		{
+			EnterTown();
+			Trum_managment_new.singletone.OpenMarket();
+			InfoShipParamsMobile info = Trum_managment_new.singletone.ShipParams;
+			Assert.False(info.gameObject.activeInHierarchy);
+			Tap("Parus02");
+			UI_Hold.singletne.SellOne();
+			ConfigPanel.Singleton.Call_BACK();
+
+			Trum_managment_new.singletone.OpenHold();
+			Assert.True(info.gameObject.activeInHierarchy);
+			InfoShipParameter speed = Array.Find(info.GetComponentsInChildren<InfoShipParameter>(), p => p.ShipParameter == ShipParameters.Speed);
+			Assert.Equal(H_Localization.GetTextLang("_Speed"), speed.TitleText.text);
+			Assert.Equal(Item("Ship01")._Speed.ToString(), speed.ValueText.text);
+			Tap("Parus02");
+			Assert.Equal("+" + (Item("Parus02")._Speed - Item("Parus01")._Speed), speed.DeltaText.text);
 			Assert.Equal(ConfigPanel.Singleton.Greeny_text, speed.DeltaText.color);
+			Tap("Rum");
+			Assert.Equal(string.Empty, speed.DeltaText.text);
 		}
 
 		[Fact]
 		public void AFullHoldRefusesGoods()
 		{
-			Frames(40, 0.05f);
-			InTown("Wood");
+			EnterTown();
 			ConfigPanel.RecalcMass();
 			ConfigPanel.AddTovarUNIVERSAL(Item("Food")._SysIndex, (ConfigPanel.__TrumExtension * 100 - ConfigPanel.__Mass) / Item("Food")._Mass);
-			ConfigPanel.AddTovarUNIVERSAL(Item("Wood")._SysIndex, 5, 1105);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Wood")._SysIndex, 5, Events.InTown_SAVEINDEX);
 			int piastres = ConfigPanel.Piastr.Get(), wood = Count("Wood");
 			ConfigPanel.TowIndex = Item("Wood")._SysIndex;
 			ConfigPanel.Singleton.BUY_DEFAULT(1);
@@ -175,7 +210,7 @@ namespace Game.Tests
 			Trum_managment_new.singletone.OpenStorage();
 			Tap("Wood");
 			UI_Hold.singletne.SellTen();
-			Assert.Equal(5, Count("Wood", 1105));
+			Assert.Equal(5, Count("Wood", Events.InTown_SAVEINDEX));
 			Assert.Equal(wood, Count("Wood"));
 		}
 

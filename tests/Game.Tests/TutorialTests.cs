@@ -46,16 +46,6 @@ namespace Game.Tests
 			File.WriteAllLines(Save("nw_settings.save"), settings);
 		}
 
-		static void EnterTown()
-		{
-			Frames(40, 0.05f);
-			NewEvent town = Events.Singletone.NewEventsList[0];
-			NewGlobalMap.singletone.ShipPoint.position = NewGlobalMap.singletone.ShipPointVirtual = new Vector3(NewGlobalMap.GridToWrldX(74), 0, NewGlobalMap.GridToWrldY(29));
-			H_input.PlaneIntersect[0] = town.SCR[0].visualComponent.transform.position;
-			H_input.Click[0] = H_input.Up[0] = true;
-			Frames(80, 0.05f);
-		}
-
 		[Fact]
 		public void TheMenusTutorialButtonStartsTheFirstBattleAndDuringItLeavesIt()
 		{
