@@ -72,6 +72,6 @@ public class Trum_managment_new : MonoBehaviour
         }
         int min = T._AbordDamage_min - (worn != null ? worn._AbordDamage_min : 0), max = T._AbordDamage_max - (worn != null ? worn._AbordDamage_max : 0);
         bool change = slot >= 0 && (min != 0 || max != 0);
-        ShipParams.SetParameterDelta(ShipParameters.AbordDamage, change ? min.ToString("+0;-0") + "-" + max.ToString("+0;-0") : string.Empty, change ? min + max > 0 : (bool?)null);
+        ShipParams.SetParameterDelta(ShipParameters.AbordDamage, change ? min.ToString("+0;-0") + "/" + max.ToString("+0;-0") : string.Empty, change ? min + max > 0 : (bool?)null);
     }
 }
