@@ -40,6 +40,7 @@ public class Boarding : MonoBehaviour
 			DefAll4Rank = false;
 			if (MyShip.is_Me)
 			{
+				NEW_UI_aditional.singletne.UI_fight.SetActive(true);
 				CanFlyTeamPart.Set(1);
 				CanPoisTeamPart.Set(1);
 				CanSetTarget = true;
@@ -77,6 +78,15 @@ public class Boarding : MonoBehaviour
 			{
 				Lose(enemy);
 			}
+		}
+	}
+
+	// интерфейс боя открыт, пока идёт бой и его итоги (все корабли кадра успевают его увидеть)
+	void LateUpdate()
+	{
+		if (MyShip.is_Me && MyShip.UnderAbordage == null && !NewControlling.singletone.BoardingResult.activeSelf && NEW_UI_aditional.singletne.UI_fight.activeSelf)
+		{
+			NEW_UI_aditional.singletne.UI_fight.SetActive(false);
 		}
 	}
 

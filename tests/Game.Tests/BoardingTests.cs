@@ -58,6 +58,7 @@ namespace Game.Tests
 			Frames(3, 0.05f);
 			Assert.Equal(1, ship.BoardingMAIN.CanFlyTeamPart.Get());
 			Assert.True(NewControlling.singletone.Abordage_FlyBtn.activeSelf);
+			Assert.True(NEW_UI_aditional.singletne.UI_fight.activeSelf);
 			Frames(200, 0.05f);
 			Assert.Equal(0, ai.team_HP.Get());
 			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
@@ -266,6 +267,10 @@ namespace Game.Tests
 			Assert.Equal(had + 1, ConfigPanel.GetTowarCountUNIVERSAL(trophy._SysIndex, 0));
 			Assert.Equal(0, ai.team_HP.Get());
 			Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
+			// the crew gone, the captured ship is beaten
+			Frames(1, 0.05f);
+			Assert.True(ai.DEFEATED);
+			Assert.False(NEW_UI_aditional.singletne.UI_fight.activeSelf);
 		}
 
 		[Fact]
