@@ -302,10 +302,10 @@ namespace Host
 			placeholders = scene;
 		}
 
-		// What the town's market sells: the everyday goods, two kinds of cannonballs and good sails.
+		// What the town's market sells: the everyday goods, two kinds of cannonballs, good sails and two artefacts.
 		static void TownMarket()
 		{
-			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02" }, Good);
+			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02", "Artef_Shield", "Artef_Repair" }, Good);
 		}
 
 		// A good of the catalogue, by its ID.

@@ -181,8 +181,10 @@ public partial class Ship : MonoBehaviour
         Waves += Time.deltaTime * 2.5f;
         if (Waves > H_math.PI2 * 200) Waves -= H_math.PI2 * 200;
 
-        AUTO_reload_left += Time.deltaTime;
-        AUTO_reload_right += Time.deltaTime;
+        // ускоренная перезарядка - вдвое быстрее
+        float reloading = Artef_Reload > 0f ? Time.deltaTime * 2f : Time.deltaTime;
+        AUTO_reload_left += reloading;
+        AUTO_reload_right += reloading;
         CountDown(ref Artef_Shld);
         CountDown(ref Artef_Heal);
         CountDown(ref Artef_Reload);
@@ -198,6 +200,7 @@ public partial class Ship : MonoBehaviour
         CountDown(ref Artef_OctoKraken);
         CountDown(ref PoisonTimer);
         CountDown(ref BlindTimer);
+        if (is_Me) ArtefactsRecharge();
 
         if (IsTower)
         {
@@ -211,6 +214,7 @@ public partial class Ship : MonoBehaviour
         if (LootLink != null && (LootSolver == null || LootSolver.Length != LootLink.TowarIndex.Length)) RollLoot();
         if (H_Core.Main_Gameplay && !DEFEATED)
         {
+            RunEffects();
             if (is_Me) PlayerAim();
             else if (is_AI) AI_Fight();
         }
@@ -221,6 +225,62 @@ public partial class Ship : MonoBehaviour
         H_math.Flow(ref RotationAngular, Ship_RotationChange * (Ship_CurrentSpeed + 0.3f) * 4f, 9, 10);
 
         CheckForDestroing_And_SWIM();
+    }
+
+    // артефакты игрока перезаряжаются: на ячейке - оставшиеся секунды, по окончании она снова доступна
+    void ArtefactsRecharge()
+    {
+        for (int i = 0; i < ConfigPanel.ArtefactACTIVATION.Length; i++)
+        {
+            if (ConfigPanel.ArtefactACTIVATION[i] <= 0f) continue;
+            CountDown(ref ConfigPanel.ArtefactACTIVATION[i]);
+            Text left = NewControlling.singletone.Artefact_reload_culldown[i];
+            left.text = Math.Ceiling(ConfigPanel.ArtefactACTIVATION[i]).ToString();
+            if (ConfigPanel.ArtefactACTIVATION[i] <= 0f)
+            {
+                left.enabled = false;
+                NewControlling.singletone.CheckArtefactEnabing();
+            }
+        }
+    }
+
+    float EffectSecond;
+
+    // раз в секунду: ремонт (половина корпуса и парусов за 5 с), яд ест команду, пожар - корпус; огнемёт поджигает цель
+    void RunEffects()
+    {
+        if (Artef_Flamethrow > 0f && FlameThisShip != null) FlameThisShip.SetOnFire(5f);
+        else if (FlameCache != null)
+        {
+            for (int i = 0; i < FlameCache.childCount; i++) FlameCache.GetChild(i).GetComponent<ParticleSystem>().emissionRate = 0;
+            FlameCache = null;
+            FlameThisShip = null;
+        }
+        if (IsFireOnShip)
+        {
+            UnfireAuto -= Time.deltaTime;
+            if (UnfireAuto <= 0f) ClearPFX_caller();
+        }
+
+        EffectSecond += Time.deltaTime;
+        if (EffectSecond < 1f) return;
+        EffectSecond -= 1f;
+        if (Artef_Heal > 0f)
+        {
+            case_HP.Set(Math.Min(case_HP.Get() + Max_HP_case.Get() / 10, Max_HP_case.Get()));
+            parus_HP.Set(Math.Min(parus_HP.Get() + Max_HP_parus.Get() / 10, Max_HP_parus.Get()));
+            DamageShip(0, 0, 0, 0, false);
+        }
+        if (PoisonTimer > 0f) DamageShip(0, 0, Math.Max(1, Max_HP_team.Get() * 3 / 100), 0, false);
+        if (IsFireOnShip) DamageShip(Math.Max(1, Max_HP_case.Get() * 2 / 100), 0, 0, 0, false);
+    }
+
+    public void SetOnFire(float seconds)
+    {
+        if (!IsFireOnShip && MyFireSound != null) MyFireSound.Play();
+        FireOnShip = IsFireOnShip = true;
+        UnfireAuto = Math.Max(UnfireAuto, seconds);
+        RefreshShipDamageView();
     }
 
     static void CountDown(ref float timer)
@@ -254,7 +314,7 @@ public partial class Ship : MonoBehaviour
         }
     }
 
-    // Type: 0 - обычный, 1 - по парусам (замедление), 2 - заморозка, 3 - по пушкам (перезарядка)
+    // Type: 0 - обычный, 1 - яд, 2 - ослепление, 3 - огонь
     public void DamageShip(int DmgCase, int DmgParus, int DmgTeam, int Type, bool WithEffects, bool FromMe = false)
     {
         if (Artef_Shld > 0f)
@@ -273,9 +333,12 @@ public partial class Ship : MonoBehaviour
         parus_HP.Set(Mathf.Clamp(parus_HP.Get() - p, 0, int.MaxValue));
         team_HP.Set(Mathf.Clamp(team_HP.Get() - t, 0, int.MaxValue));
 
-        debuf_C_reload = case_HP.Get() < Max_HP_case.Get() * 0.5f || Type == 3;
-        debuf_P_slow = parus_HP.Get() < Max_HP_parus.Get() * 0.6f || Type == 1;
-        debuf_P_freez = parus_HP.Get() < Max_HP_parus.Get() * 0.15f || Type == 2;
+        if (Type == 1) PoisonTimer += 3f;
+        if (Type == 2) BlindTimer += 3.5f;
+        if (Type == 3) SetOnFire(10f);
+        debuf_C_reload = case_HP.Get() < Max_HP_case.Get() * 0.5f;
+        debuf_P_slow = parus_HP.Get() < Max_HP_parus.Get() * 0.6f;
+        debuf_P_freez = parus_HP.Get() < Max_HP_parus.Get() * 0.15f;
         if (debuf_P_freez)
         {
             BoardingArea1.SetActive(true);
@@ -325,7 +388,8 @@ public partial class Ship : MonoBehaviour
         if (is_Me) ConfigPanel.DecTowarUNIVERSAL(Amunition._SysIndex, guns);
 
         float chance = (is_Me ? ShootPrecission_z : ParamsLink.Base_Precission) - target.ParamsLink._PrecissionOnUs;
-        chance *= Precission;
+        // ослеплённый корабль не видит цели
+        chance *= BlindTimer > 0f ? 0f : Precission;
         int hits = 0;
         for (int i = 0; i < guns; i++)
         {

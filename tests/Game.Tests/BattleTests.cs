@@ -95,6 +95,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PoisonBlindingAndFireShotsDoWhatTheCatalogueNames()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Beside(ship, 3);
+			enemy.is_AI = false;
+			enemy.DamageShip(0, 0, 0, Item("AmmoP01")._damage_TYPE, false, true);
+			Assert.True(enemy.PoisonTimer > 0);
+			Assert.False(enemy.debuf_P_slow);
+			int crew = enemy.team_HP.Get();
+			Frames(25, 0.05f);
+			Assert.True(enemy.team_HP.Get() < crew);
+
+			enemy.DamageShip(0, 0, 0, Item("AmmoF01")._damage_TYPE, false, true);
+			Assert.True(enemy.IsFireOnShip);
+			Assert.True(enemy.MyFirePFX.enableEmission);
+			Assert.False(enemy.debuf_C_reload);
+			int hull = enemy.case_HP.Get();
+			Frames(25, 0.05f);
+			Assert.True(enemy.case_HP.Get() < hull);
+			Frames(200, 0.05f);
+			Assert.False(enemy.IsFireOnShip);
+
+			// blinded, the player's broadside misses
+			NewControlling.singletone.SetAmunitionIfEmpty();
+			Frames(200, 0.05f);
+			hull = enemy.case_HP.Get();
+			ship.DamageShip(0, 0, 0, 2, false);
+			Assert.True(ship.BlindTimer > 0);
+			Assert.NotEqual(0, ship.CTRL_Shoot(NewControlling.SelectedAmunition, true, false, 1f));
+			Frames(40, 0.05f);
+			Assert.Equal(hull, enemy.case_HP.Get());
+		}
+
+		[Fact]
 		public void ASunkEnemyPaysOnce()
 		{
 			Ship ship = AtSea();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -318,6 +319,82 @@ namespace Game.Tests
 			Assert.True(poisoned < open, "open " + open + ", poisoned " + poisoned);
 			Assert.True(NewControlling.singletone.FillerCulldown.fillAmount < 1f);
 			Assert.True(NewControlling.singletone.FillerCulldown.fillAmount > 0.8f);
+		}
+
+		[Fact]
+		public void AnArtefactEquippedFromTheHoldRunsFromItsKeyRechargesAndComesOff()
+		{
+			Ship ship = AtSea();
+			Button icon = NewControlling.singletone.Artefact_ICON[0];
+			Assert.False(icon.gameObject.activeSelf);
+			Hold(Key(30), 1);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Artef_Shield")._SysIndex, 1);
+			Trum_managment_new.singletone.OpenHold();
+			Frames(2);
+			UI_Hold.singletne.SelectCategory(4);
+			Frames(2);
+			UI_Hold.singletne.ItemList.transform.GetChild(1).GetComponent<PredlogItem>().ClickOnMe();
+			ConfigPanel.Singleton.Click_Equip(24);
+			Assert.Equal(0, Count("Artef_Shield"));
+			Assert.Same(Item("Artef_Shield"), ship.ArtefactTovar[0]);
+			Assert.True(icon.gameObject.activeSelf);
+			ConfigPanel.Singleton.Call_BACK();
+			Frames(2);
+
+			ConfigPanel.__ArtefMagicCUR = 100;
+			NewControlling.singletone.CheckArtefactEnabing();
+			Hold(Key(30), 1);
+			Assert.True(ship.Artef_Shld > 4f);
+			int hull = ship.case_HP.Get();
+			ship.DamageShip(100, 0, 0, 0, false);
+			Assert.Equal(hull, ship.case_HP.Get());
+			Assert.False(icon.interactable);
+			Assert.Equal("20", NewControlling.singletone.Artefact_reload_culldown[0].text);
+			Frames(400, 0.05f);
+			Assert.Equal(0f, ConfigPanel.ArtefactACTIVATION[0]);
+			Assert.False(NewControlling.singletone.Artefact_reload_culldown[0].enabled);
+			Assert.True(icon.interactable);
+
+			ConfigPanel.Singleton.Click_Unequip(24);
+			Assert.Equal(1, Count("Artef_Shield"));
+			Assert.Null(ship.ArtefactTovar[0]);
+			Assert.False(icon.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void RepairReloadMagnetAndFlamethrowerActWhileTheyRun()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Enemy(ship.transform.position + new Vector3(3, 0, 0), 50);
+			enemy.is_AI = false;
+			ship.case_HP.Set(ship.Max_HP_case.Get() / 2);
+			int hull = ship.case_HP.Get();
+			Arm(ship, Artefact(2, 0));
+			ship.RunArtefact(0, 1, null, null, null, false, false);
+			Frames(30, 0.05f);
+			Assert.True(ship.case_HP.Get() >= hull + ship.Max_HP_case.Get() / 10, hull + " -> " + ship.case_HP.Get());
+
+			Arm(ship, Artefact(3, 0));
+			ship.RunArtefact(0, 1, null, null, null, false, false);
+			ship.AUTO_reload_left = 0;
+			Frames(20, 0.05f);
+			Assert.True(ship.AUTO_reload_left > 1.9f);
+
+			Arm(ship, Artefact(11, 0));
+			ship.RunArtefact(0, 1, null, null, null, false, false);
+			hull = ship.case_HP.Get();
+			DelayDamageProc ball = ((GameObject)Object.Instantiate(T_Core.MySelf.DelayAttak)).GetComponent<DelayDamageProc>();
+			ball.TargetShip = ship;
+			ball.DAMAGE_case = 50;
+			Frames(2, 0.05f);
+			Assert.Equal(hull, ship.case_HP.Get());
+
+			Arm(ship, Artefact(10, 0));
+			hull = enemy.case_HP.Get();
+			ship.RunArtefact(0, 1, null, null, enemy, false, false);
+			Frames(30, 0.05f);
+			Assert.True(enemy.IsFireOnShip);
+			Assert.True(enemy.case_HP.Get() < hull);
 		}
 
 		[Fact]

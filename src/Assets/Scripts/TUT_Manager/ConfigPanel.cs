@@ -484,6 +484,12 @@ public class ConfigPanel : MonoBehaviour
             S.DefenceTeam = defTeam;
             S.ArtefactsLimit = artefSlots;
             S.ArtefactTovar = artefacts;
+            // на панели - только надетые артефакты
+            for (int i = 0; i < NewControlling.singletone.Artefact_ICON.Length; i++)
+            {
+                NewControlling.singletone.Artefact_ICON[i].gameObject.SetActive(i < artefacts.Length && artefacts[i] != null);
+            }
+            NewControlling.singletone.CheckArtefactEnabing();
         }
 
         if (WithMass) RecalcMass();
@@ -674,6 +680,36 @@ public class ConfigPanel : MonoBehaviour
         if (Count <= 0) return;
 
         DecTowarUNIVERSAL(Unvrs_item_Towar[TowIndex].Get(), Count, Unvrs_item_Where[TowIndex].Get());
+    }
+
+    // выбранный в трюме предмет - в ячейку снаряжения Slot его типа (перк - в ячейку перка), прежний предмет ячейки - в трюм
+    public void Click_Equip(int Slot)
+    {
+        if (SelectedCount(1, false) <= 0 || Unvrs_item_Where[TowIndex].Get() != 0) return;
+        Tovar T = GetTovar(Unvrs_item_Towar[TowIndex].Get());
+        if (AllSlots_New[Slot].EquipType != T._Type || IsPerkSlot(AllSlots_New[Slot]) != T._PerkSlotCategory > 0) return;
+
+        Click_Unequip(Slot);
+        DecTowarUNIVERSAL(T._SysIndex, 1, 0);
+        int free = FreeItemSlot();
+        Unvrs_item_Towar[free].Set(T._SysIndex);
+        Unvrs_item_Count[free].Set(1);
+        Unvrs_item_Where[free].Set(-1);
+        AllSlots_eqindx[Slot].Set(free);
+        CalculateShipParametrs(true, true);
+    }
+
+    // предмет ячейки снаряжения Slot - в трюм
+    public void Click_Unequip(int Slot)
+    {
+        int index = AllSlots_eqindx[Slot].Get();
+        if (index < 0) return;
+        AddTovarUNIVERSAL(Unvrs_item_Towar[index].Get(), 1, 0);
+        Unvrs_item_Towar[index].Set(-1);
+        Unvrs_item_Count[index].Set(0);
+        Unvrs_item_Where[index].Set(0);
+        AllSlots_eqindx[Slot].Set(-1);
+        CalculateShipParametrs(true, true);
     }
 
     // из трюма на склад города
