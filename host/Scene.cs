@@ -204,6 +204,7 @@ namespace Host
 			["Telegraph.Circle"] = () => Drawn("Circle"),
 			["H_Sound_Music.Tracks"] = () => Blanks<AudioClip>(12),
 			["Ship.NotFirstPerson"] = () => Drawn("NotFirstPerson"),
+			["Ship.FlagsArray"] = () => new[] { Flag("flag"), Flag("faction flag") },
 			["Ship.ArtefactGO"] = () => Repeat(() => ArtefactPlace(), 4),
 			["Ship.BoardingMAIN"] = () => Whole<Boarding>(Placeholder("BoardingMAIN", true)),
 			["NewControlling.CamAlign"] = () => CamAligns(),
@@ -264,6 +265,8 @@ namespace Host
 			Build(level1);
 			ArmTemplates();
 			LastFight();
+			Towers();
+			Monsters();
 			TownMarks();
 			TownMarket();
 		}
@@ -279,26 +282,118 @@ namespace Host
 			}
 		}
 
-		// The tutorial's last fight, that the player cannot win: a pirate of its own template, whose broadside of two hundred guns never
-		// misses, with aim zones all round it as T_Core gives the enemies it makes.
+		// The tutorial's last fight, that the player cannot win: a tower of the location the tutorial shows, of its own template, whose
+		// two hundred guns never miss (a tower is no AI ship, so the lock on the enemies' fire during the tutorial does not hold it).
 		static void LastFight()
 		{
 			Ship pirate = ((TUT)instances[typeof(TUT)]).Location_tutor4.GetComponent<Ship>();
 			ShipParams template = pirate.gameObject.AddComponent<ShipParams>();
 			Stats(template, 5, 600, 400, 120, 200, 100, 40, null);
-			template.Amunition_case = instances[typeof(ShipListLoader)].GetComponentInChildren<ShipParams>(true).Amunition_case;
-			pirate.ParamsLink = template;
-			pirate.is_AI = true;
+			template.NameLang = "Пират_5_name";
+			template.Amunition_case = Good("AmmoB01");
+			Armed(pirate, template);
+			pirate.IsTower = true;
 			pirate.FracIndex = 200;
-			pirate.Max_HP_case = pirate.case_HP = new int_z(template.Base_MaxHP_Case, "");
-			pirate.Max_HP_parus = pirate.parus_HP = new int_z(template.Base_MaxHP_Paru, "");
-			pirate.Max_HP_team = pirate.team_HP = new int_z(template.Base_MaxHP_Team, "");
-			Object.DestroyImmediate(pirate.Telegraph_LEFT.gameObject);
-			Object.DestroyImmediate(pirate.Telegraph_RIGHT.gameObject);
+		}
+
+		// The fort's towers (T_Core.Pref_Towers, the locations' parts 58–65 that the code takes for towers): standing ships of their own
+		// template, with a mesh that a destroyed tower changes and its fire.
+		static void Towers()
+		{
+			Ship tower = ShipPrefab().GetComponent<Ship>();
+			tower.name = "Tower";
+			tower.IsTower = true;
+			ShipParams template = tower.gameObject.AddComponent<ShipParams>();
+			template.ID = "SYS_tower";
+			template.NameLang = "SYS_tower_name";
+			Stats(template, 0, 400, 1, 1, 4, 50, 40, Loot("SYS_tower loot", (-1, 100, 200, 100)));
+			template.Amunition_case = Good("AmmoB01");
+			Armed(tower, template);
+			tower.DestructibleHolder.AddComponent<MeshFilter>();
+			GameObject[] parts = ((Location_Load)instances[typeof(Location_Load)]).Prefabs;
+			for (int i = 58; i <= 65; i++) parts[i] = tower.gameObject;
+			((T_Core)instances[typeof(T_Core)]).Pref_Towers = new[] { tower.gameObject };
+		}
+
+		// The sea monsters, the locations' parts that the code takes for creatures: 55 the crab and 88 the unicorn (ships of their
+		// templates that hunt and fire), 87 the kraken (its monster at child 3); each with its config, on the monsters' side.
+		static void Monsters()
+		{
+			GameObject[] parts = ((Location_Load)instances[typeof(Location_Load)]).Prefabs;
+			ShipParams[] templates = instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true);
+			parts[55] = Monster("SYS_crab", Array.Find(templates, t => t.ID == "SYS_crab")).gameObject;
+			parts[55].GetComponent<Ship>().is_AI = true;
+			parts[88] = Monster("SYS_unicorn", Array.Find(templates, t => t.ID == "SYS_unicorn")).gameObject;
+			parts[88].GetComponent<Ship>().is_AI = true;
+			parts[87] = Kraken();
+		}
+
+		static Ship Monster(string config, ShipParams template)
+		{
+			Ship monster = ShipPrefab().GetComponent<Ship>();
+			monster.name = config;
+			monster.Sys_config = config;
+			monster.FracIndex = 500;
+			Armed(monster, template);
+			return monster;
+		}
+
+		// The kraken: its head, its strike (an aim that hits where it falls), its twelve tentacles and its monster, of its own template.
+		static GameObject Kraken()
+		{
+			GameObject kraken = Prefab("Kraken");
+			Octopus_kraken octopus = kraken.AddComponent<Octopus_kraken>();
+			octopus.Head = new GameObject("head").transform;
+			octopus.Head.SetParent(kraken.transform, false);
 			Transform scene = placeholders;
-			placeholders = pirate.transform;
-			pirate.Telegraph_LEFT = (Telegraph)Aim("Telegraph_LEFT");
-			pirate.Telegraph_RIGHT = (Telegraph)Aim("Telegraph_RIGHT");
+			placeholders = kraken.transform;
+			octopus.Attack = (Telegraph)Aim("Attack");
+			placeholders = scene;
+			octopus.Attack.Radius = 0.6f;
+			octopus.Attack.WithDamage = true;
+			octopus.Attack.DmdDestroyAfter = false;
+			octopus.Attack.DmgStartAfterSec = 1f;
+			octopus.Attack.DmgEndAfterSec = 1.5f;
+			octopus.Attack.DmgFrecSec = 1f;
+			octopus.Attack.DmgCase = 60;
+			octopus.Attack.DmgPars = 20;
+			octopus.Attack.DmgTeam = 20;
+			Transform tentacles = new GameObject("tentacles").transform;
+			tentacles.SetParent(kraken.transform, false);
+			octopus.Laps = new GameObject[12];
+			for (int i = 0; i < octopus.Laps.Length; i++)
+			{
+				octopus.Laps[i] = new GameObject("tentacle" + i, typeof(Animation));
+				octopus.Laps[i].transform.SetParent(tentacles, false);
+				octopus.Laps[i].transform.localPosition = new Vector3(Mathf.Sin(i * 0.5f), 0, Mathf.Cos(i * 0.5f));
+			}
+			ShipParams template = kraken.AddComponent<ShipParams>();
+			template.ID = "SYS_kraken";
+			template.NameLang = "SYS_kraken_name";
+			Stats(template, 4, 1500, 1, 1, 0, 0, 150, Loot("SYS_kraken loot", (-1, 300, 500, 100)));
+			octopus.Me = Monster("SYS_kraken", template);
+			octopus.Me.transform.SetParent(kraken.transform, false);
+			octopus.DeathSound = kraken.AddComponent<AudioSource>();
+			octopus.CrabSound = kraken.AddComponent<AudioSource>();
+			return kraken;
+		}
+
+		// A ship of the scene (not made by T_Core) fitted out from its template: its hull, sails and crew, its loot, and aim zones all
+		// round it as T_Core gives the enemies it makes.
+		static void Armed(Ship ship, ShipParams template)
+		{
+			ship.ParamsLink = template;
+			ship.CaseIndex = template.CaseIndex;
+			ship.LootLink = template.ShipLoot;
+			ship.Max_HP_case = ship.case_HP = new int_z(template.Base_MaxHP_Case, "");
+			ship.Max_HP_parus = ship.parus_HP = new int_z(template.Base_MaxHP_Paru, "");
+			ship.Max_HP_team = ship.team_HP = new int_z(template.Base_MaxHP_Team, "");
+			Object.DestroyImmediate(ship.Telegraph_LEFT.gameObject);
+			Object.DestroyImmediate(ship.Telegraph_RIGHT.gameObject);
+			Transform scene = placeholders;
+			placeholders = ship.transform;
+			ship.Telegraph_LEFT = (Telegraph)Aim("Telegraph_LEFT");
+			ship.Telegraph_RIGHT = (Telegraph)Aim("Telegraph_RIGHT");
 			placeholders = scene;
 		}
 
@@ -583,6 +678,14 @@ namespace Host
 			return ship;
 		}
 
+		// A ship's flag, drawn from the flags' texture.
+		static H_Flag Flag(string name)
+		{
+			GameObject flag = Placeholder(name, true);
+			Painted(flag.AddComponent<MeshRenderer>());
+			return flag.AddComponent<H_Flag>();
+		}
+
 		// A ship's place of an artefact: its effect (particles, and the propeller's turn) at child 0.
 		static GameObject ArtefactPlace()
 		{
@@ -747,13 +850,14 @@ namespace Host
 			return go;
 		}
 
-		// A ship template under the enemies' list, found by its ID.
+		// A ship template under the enemies' list, found by its ID, its name in the texts table under the ID and "_name".
 		static ShipParams Template(GameObject list, string id)
 		{
 			GameObject template = new GameObject(id);
 			template.transform.SetParent(list.transform, false);
 			ShipParams ship = template.AddComponent<ShipParams>();
 			ship.ID = id;
+			ship.NameLang = id + "_name";
 			Fill(ship);
 			return ship;
 		}

@@ -171,6 +171,8 @@ public partial class Ship : MonoBehaviour
     {
         MyTransform = transform;
         RecalcShipList();
+        // башня форта - на вражеской стороне фракции форта, который сейчас загружается
+        if (IsTower && T_Core.LocaLoad) SetFlag(Events.InTownFortFraction + 100, true);
     }
 
     void Update()
@@ -202,16 +204,16 @@ public partial class Ship : MonoBehaviour
         CountDown(ref BlindTimer);
         if (is_Me) ArtefactsRecharge();
 
+        if (LootLink != null && (LootSolver == null || LootSolver.Length != LootLink.TowarIndex.Length)) RollLoot();
         if (IsTower)
         {
             CheckForDestroing_TOWER();
+            if (H_Core.Main_Gameplay && !DEFEATED) TowerFight();
             return;
         }
 
         // корабль, который держит код (на карте), море не двигает
         if (GetComponent<Rigidbody>().isKinematic) return;
-
-        if (LootLink != null && (LootSolver == null || LootSolver.Length != LootLink.TowarIndex.Length)) RollLoot();
         if (H_Core.Main_Gameplay && !DEFEATED)
         {
             RunEffects();
@@ -519,7 +521,7 @@ public partial class Ship : MonoBehaviour
             Ship_RotationChange = Mathf.Clamp((Mathf.Abs(a) - 90f) / 30f, -1f, 1f) * (a < 0f ? -1f : 1f);
         }
 
-        if (ammo == null) return;
+        if (ammo == null || TUT.Lock_enemy_shoot) return;
         float reload = 10f;
         PlaceTelegraph(Telegraph_LEFT, 90f);
         PlaceTelegraph(Telegraph_RIGHT, -90f);
@@ -534,6 +536,15 @@ public partial class Ship : MonoBehaviour
         {
             if (CTRL_Shoot(ammo, false, true, 1f) != 0) AUTO_reload_right = debuf_C_reload ? -5f : 0f;
         }
+    }
+
+    // башня стреляет по врагу в круге досягаемости своих ядер
+    void TowerFight()
+    {
+        Tovar ammo = ParamsLink.Amunition_case;
+        if (ammo == null) return;
+        Telegraph_LEFT.SetParams_Circle(ammo._distance * AdvCnfg.DistanceEtalon);
+        if (AUTO_reload_left > 10f && CTRL_Shoot(ammo, true, false, 1f) != 0) AUTO_reload_left = 0f;
     }
 
     // горит, пока не потушен пожар или корпус ниже половины

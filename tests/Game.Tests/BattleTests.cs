@@ -349,8 +349,10 @@ namespace Game.Tests
 			Assert.True(info.InfoText.gameObject.activeSelf);
 			Assert.Equal(name, info.InfoText.text);
 			Assert.False(enemy.MyMarker.transform.GetChild(0).gameObject.activeSelf);
+			Assert.Equal("Pirate brig\n", info.InfoText.text);
 			KeepAimed(enemy, box);
 			Assert.True(enemy.MyMarker.transform.GetChild(0).gameObject.activeSelf);
+			Assert.StartsWith(name + H_Localization.GetTextLang("fracName0") + "\n\n", info.InfoText.text);
 			Assert.DoesNotContain(hull, info.InfoText.text);
 			KeepAimed(enemy, box);
 			Assert.Contains(hull, info.InfoText.text);

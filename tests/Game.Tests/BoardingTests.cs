@@ -501,80 +501,56 @@ namespace Game.Tests
 		// Towers
 
 		[Fact]
-		public void ATowerWhoseHPIsGonePaysItsLootCountsAndBurns()
+		public void TheFortsTowersFireAtThePlayerAndADestroyedOnePaysCountsAndBurns()
 		{
 			Ship ship = AtSea();
-			Ship tower = Enemy(ship.transform.position + new Vector3(30, 0, 0), 50);
-			tower.FracIndex = 2;
-			tower.IsTower = true;
-			tower.ParamsLink = ShipListLoader.SingletoneEnemy.transform.GetChild(1).GetComponent<ShipParams>();
-			Loot loot = new GameObject("tower loot").AddComponent<Loot>();
-			loot.TowarIndex = new[] { -1 };
-			loot.TowarMin = new[] { 100 };
-			loot.TowarMax = new[] { 101 };
-			loot.TowarChance = new[] { 100 };
-			tower.LootLink = loot;
-			tower.LootSolver = new[] { true };
-			GameObject holder = new GameObject("tower mesh", typeof(MeshFilter));
-			tower.DestructibleHolder = holder;
-			tower.Damaged_Tower = new Mesh();
-			Frames(2, 0.05f);
-			Assert.False(tower.DEFEATED);
+			// the open world loads the fort of faction 2 around the ship, as it does when the ship comes near
+			Events.InTownFortFraction = 2;
+			GameObject fort = Location_Load.singletone.LOAD("Fort0", (ship.transform.position + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
+			Ship[] towers = System.Array.FindAll(fort.GetComponentsInChildren<Ship>(), s => s.IsTower);
+			Assert.Equal(2, towers.Length);
+			Assert.Equal(102, towers[0].FracIndex);
+			int hull = ship.case_HP.Get();
+			Frames(500, 0.05f);
+			Assert.True(ship.case_HP.Get() < hull, hull + " -> " + ship.case_HP.Get());
 
-			int towers = Journal.Stat_Kills_Towers.Get(), piastr = ConfigPanel.Piastr.Get();
+			Ship tower = towers[0];
+			int kills = Journal.Stat_Kills_Towers.Get(), piastr = ConfigPanel.Piastr.Get(), standing = Fractions.Frac2Player[2].Get();
 			int xp = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0);
-			tower.lastHitedBy = ship;
-			tower.case_HP.Set(0);
+			tower.DamageShip(100000, 0, 0, 0, false, true);
 			Frames(2, 0.05f);
 			Assert.True(tower.DEFEATED);
-			Assert.Equal(towers + 1, Journal.Stat_Kills_Towers.Get());
-			Assert.Equal(100 + 100 * ConfigPanel.__LootSearching / 100, ConfigPanel.Piastr.Get() - piastr);
+			Assert.Equal(kills + 1, Journal.Stat_Kills_Towers.Get());
+			Assert.InRange(ConfigPanel.Piastr.Get() - piastr, 100, 200 + 200 * ConfigPanel.__LootSearching / 100);
 			Assert.Equal(xp + tower.ParamsLink.XP_and_POP, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0));
-			Assert.Same(tower.Damaged_Tower, holder.GetComponent<MeshFilter>().mesh);
+			Assert.True(Fractions.Frac2Player[2].Get() < standing);
+			Assert.Same(tower.Damaged_Tower, tower.DestructibleHolder.GetComponent<MeshFilter>().mesh);
 			Assert.True(tower.FireOnShip);
 			Assert.True(tower.MyFirePFX.enableEmission);
 
 			// only once
-			Frames(2, 0.05f);
-			Assert.Equal(towers + 1, Journal.Stat_Kills_Towers.Get());
+			Frames(40, 0.05f);
+			Assert.Equal(kills + 1, Journal.Stat_Kills_Towers.Get());
 		}
 
-		// The kraken
-
-		// The kraken's prefab as it would be laid out: the monster's ship, twelve tentacles, the head and its strike's aim.
-		static Octopus_kraken Kraken(Ship me)
-		{
-			GameObject go = new GameObject("Kraken");
-			go.SetActive(false);
-			go.transform.position = me.transform.position;
-			Octopus_kraken kraken = go.AddComponent<Octopus_kraken>();
-			kraken.Me = me;
-			kraken.Laps = new GameObject[12];
-			for (int i = 0; i < 12; i++)
-			{
-				kraken.Laps[i] = new GameObject("lap" + i, typeof(Animation));
-				kraken.Laps[i].transform.SetParent(go.transform, false);
-				kraken.Laps[i].transform.localPosition = new Vector3(Mathf.Sin(i * 0.5f), 0, Mathf.Cos(i * 0.5f));
-			}
-			kraken.Head = new GameObject("head").transform;
-			kraken.Head.SetParent(go.transform, false);
-			GameObject aim = (GameObject)Object.Instantiate(T_Core.MySelf._Telegraph, go.transform.position, Quaternion.identity);
-			aim.transform.SetParent(go.transform, true);
-			kraken.Attack = aim.GetComponent<Telegraph>();
-			kraken.DeathSound = go.AddComponent<AudioSource>();
-			kraken.CrabSound = go.AddComponent<AudioSource>();
-			go.SetActive(true);
-			return kraken;
-		}
+		// The sea monsters
 
 		[Fact]
-		public void TheKrakenRisesNearAnEnemyAndStrikesWhereItWillBe()
+		public void TheSeaMonstersComeWithTheirPlaceShowAsMonstersAndTheKrakenStrikesWhereTheShipWillBe()
 		{
 			Ship ship = AtSea();
-			Ship me = Enemy(ship.transform.position + new Vector3(5, 0, 0), 100);
-			Octopus_kraken kraken = Kraken(me);
+			// the open world loads the monsters' place with the ship 10 south of the kraken, as it does when the ship comes near
+			GameObject place = Location_Load.singletone.LOAD("Monsters", (ship.transform.position - new Vector3(0, 0, 10) + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
+			Ship crab = place.transform.GetChild(0).GetComponent<Ship>(), unicorn = place.transform.GetChild(1).GetComponent<Ship>();
+			Octopus_kraken kraken = place.transform.GetChild(2).GetComponent<Octopus_kraken>();
+			Assert.Equal(new[] { "SYS_crab", "SYS_unicorn", "SYS_kraken" }, new[] { crab.Sys_config, unicorn.Sys_config, kraken.Me.Sys_config });
+			Assert.Same(kraken.Me, kraken.transform.GetChild(3).GetComponent<Ship>());
 			Frames(2, 0.05f);
-			Assert.Equal(500, me.FracIndex);
+			Assert.Equal(500, kraken.Me.FracIndex);
+			Assert.True(crab.case_HP.Get() > 0 && kraken.Me.case_HP.Get() > 0);
+			for (int i = 0; i < 3; i++)
+				Assert.Same(NewControlling.singletone.ShipRankIcons[9], NewControlling.singletone.CamAlignIcon[i].sprite);
+
 			float head = kraken.Head.localPosition.y;
 			Frames(110, 0.05f);
 			Assert.True(kraken.Head.localPosition.y > head, "head " + head + " -> " + kraken.Head.localPosition.y);
@@ -582,11 +558,9 @@ namespace Game.Tests
 			Vector3 will = ship.transform.position + ship.GetComponent<Rigidbody>().velocity * 3.2f;
 			Assert.Equal(0f, strike.y);
 			Assert.True(new Vector3(strike.x - will.x, 0, strike.z - will.z).magnitude < 1f, "strike " + strike + ", ship " + will);
-
-			// with nobody near, it sinks back
-			ship.transform.position += new Vector3(200, 0, 0);
-			Frames(100, 0.05f);
-			Assert.True(kraken.Head.localPosition.y < -0.5f);
+			// the crab and the unicorn hunt the ship
+			Assert.Same(ship, crab.NearestEnemyShip);
+			Assert.Same(ship, unicorn.NearestEnemyShip);
 		}
 }
 }

@@ -31,6 +31,28 @@ namespace Game.Tests
 		}
 	}
 
+	/// <summary>The first battle's training pirate, while the tutorial locks the enemies' fire.</summary>
+	public class TrainingPirateTests : GameScene
+	{
+		[Fact]
+		public void TheTrainingPirateHoldsItsFireWhileTheTutorialLocksIt()
+		{
+			int hull = -1;
+			Ship pirate = null;
+			for (int i = 0; i < 200 && (pirate == null || !pirate.DEFEATED); i++)
+			{
+				Frames(25);
+				pirate = TUT.singletone.EnemyTrain;
+				if (hull < 0 && TUT.Lock_enemy_shoot) hull = T_Core.MyShip.case_HP.Get();
+				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
+				else if (Time.timeScale == 0 || TUT.step == 5) NewControlling.singletone.Manual_Shoot();
+			}
+			Assert.True(pirate.DEFEATED);
+			Assert.True(TUT.Lock_enemy_shoot);
+			Assert.Equal(hull, T_Core.MyShip.case_HP.Get());
+		}
+	}
+
 	/// <summary>A returning player's tutorials: the menu's button, and the short lessons that start when their moment comes.</summary>
 	public class TutorialTests : GameScene
 	{
