@@ -235,10 +235,10 @@ namespace Host
 			["ShipListLoader"] = go =>
 			{
 				Template(go, "SYS_network");
-				Stats(Template(go, "Пират_3"), 3, 300, 200, 60, 4, 60, 20, Loot("Пират_3 loot", (-1, 50, 80, 100), (-2, 1, 3, 30)));
-				Stats(Template(go, "Пират_5"), 5, 600, 400, 120, 6, 70, 40, Loot("Пират_5 loot", (-1, 100, 160, 100), (-2, 2, 5, 50)));
-				Stats(Template(go, "SYS_unicorn"), 4, 500, 300, 100, 4, 60, 30, Loot("SYS_unicorn loot", (-1, 80, 120, 100)));
-				Stats(Template(go, "SYS_crab"), 3, 400, 200, 80, 3, 50, 25, Loot("SYS_crab loot", (-1, 60, 100, 100)));
+				Stats(Template(go, "Пират_3"), 3, 300, 200, 60, 4, 8, 60, 20, Loot("Пират_3 loot", (-1, 50, 80, 100), (-2, 1, 3, 30)));
+				Stats(Template(go, "Пират_5"), 5, 600, 400, 120, 6, 7, 70, 40, Loot("Пират_5 loot", (-1, 100, 160, 100), (-2, 2, 5, 50)));
+				Stats(Template(go, "SYS_unicorn"), 4, 500, 300, 100, 4, 8, 60, 30, Loot("SYS_unicorn loot", (-1, 80, 120, 100)));
+				Stats(Template(go, "SYS_crab"), 3, 400, 200, 80, 3, 8, 50, 25, Loot("SYS_crab loot", (-1, 60, 100, 100)));
 			},
 			["NewGlobalMap"] = go => go.transform.rotation = Quaternion.Euler(90, 0, 0),
 			["H_Message"] = go => MessageWindow(go.GetComponent<H_Message>()),
@@ -288,7 +288,7 @@ namespace Host
 		{
 			Ship pirate = ((TUT)instances[typeof(TUT)]).Location_tutor4.GetComponent<Ship>();
 			ShipParams template = pirate.gameObject.AddComponent<ShipParams>();
-			Stats(template, 5, 600, 400, 120, 200, 100, 40, null);
+			Stats(template, 5, 600, 400, 120, 200, 6, 100, 40, null);
 			template.NameLang = "Пират_5_name";
 			template.Amunition_case = Good("AmmoB01");
 			Armed(pirate, template);
@@ -306,7 +306,7 @@ namespace Host
 			ShipParams template = tower.gameObject.AddComponent<ShipParams>();
 			template.ID = "SYS_tower";
 			template.NameLang = "SYS_tower_name";
-			Stats(template, 0, 400, 1, 1, 4, 50, 40, Loot("SYS_tower loot", (-1, 100, 200, 100)));
+			Stats(template, 0, 400, 1, 1, 4, 8, 50, 40, Loot("SYS_tower loot", (-1, 100, 200, 100)));
 			template.Amunition_case = Good("AmmoB01");
 			Armed(tower, template);
 			tower.DestructibleHolder.AddComponent<MeshFilter>();
@@ -370,7 +370,7 @@ namespace Host
 			ShipParams template = kraken.AddComponent<ShipParams>();
 			template.ID = "SYS_kraken";
 			template.NameLang = "SYS_kraken_name";
-			Stats(template, 4, 1500, 1, 1, 0, 0, 150, Loot("SYS_kraken loot", (-1, 300, 500, 100)));
+			Stats(template, 4, 1500, 1, 1, 0, 8, 0, 150, Loot("SYS_kraken loot", (-1, 300, 500, 100)));
 			octopus.Me = Monster("SYS_kraken", template);
 			octopus.Me.transform.SetParent(kraken.transform, false);
 			octopus.DeathSound = kraken.AddComponent<AudioSource>();
@@ -797,7 +797,7 @@ namespace Host
 		}
 
 		// An enemy template's statistics and loot.
-		static void Stats(ShipParams ship, int caseIndex, int hull, int sails, int crew, int guns, int precision, int xp, Loot loot)
+		static void Stats(ShipParams ship, int caseIndex, int hull, int sails, int crew, int guns, int reload, int precision, int xp, Loot loot)
 		{
 			ship.CaseIndex = caseIndex;
 			ship.Base_MaxHP_Case = hull;
@@ -806,6 +806,7 @@ namespace Host
 			ship.Base_Speed = 8;
 			ship.Base_Maneur = 8;
 			ship.Base_Shoot_count = guns;
+			ship.Base_Reload = reload;
 			ship.Base_Precission = precision;
 			ship.XP_and_POP = xp;
 			ship.ShipLoot = loot;

@@ -522,7 +522,7 @@ public partial class Ship : MonoBehaviour
         }
 
         if (ammo == null || TUT.Lock_enemy_shoot) return;
-        float reload = 10f;
+        float reload = Reload();
         PlaceTelegraph(Telegraph_LEFT, 90f);
         PlaceTelegraph(Telegraph_RIGHT, -90f);
         Telegraph_LEFT.SetParams_Circle(range);
@@ -538,13 +538,19 @@ public partial class Ship : MonoBehaviour
         }
     }
 
+    // перезарядка корабля, как у игрока: дольше с побитым корпусом
+    float Reload()
+    {
+        return ParamsLink.Base_Reload / (0.1f + (float)case_HP.Get() / Max_HP_case.Get() * 0.9f);
+    }
+
     // башня стреляет по врагу в круге досягаемости своих ядер
     void TowerFight()
     {
         Tovar ammo = ParamsLink.Amunition_case;
         if (ammo == null) return;
         Telegraph_LEFT.SetParams_Circle(ammo._distance * AdvCnfg.DistanceEtalon);
-        if (AUTO_reload_left > 10f && CTRL_Shoot(ammo, true, false, 1f) != 0) AUTO_reload_left = 0f;
+        if (AUTO_reload_left > Reload() && CTRL_Shoot(ammo, true, false, 1f) != 0) AUTO_reload_left = 0f;
     }
 
     // горит, пока не потушен пожар или корпус ниже половины

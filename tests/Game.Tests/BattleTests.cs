@@ -60,6 +60,30 @@ namespace Game.Tests
 			Assert.Same(T_Core.MyShip, enemy.lastHitedBy);
 		}
 
+		// How long the AI's broadside had loaded when it fired next.
+		static float LoadedAtItsNextShot(Ship enemy)
+		{
+			for (int i = 0; i < 2000; i++)
+			{
+				float left = enemy.AUTO_reload_left, right = enemy.AUTO_reload_right;
+				Frames(1, 0.05f);
+				if (enemy.AUTO_reload_left < left) return left;
+				if (enemy.AUTO_reload_right < right) return right;
+			}
+			return 0;
+		}
+
+		[Fact]
+		public void TheAIReloadsAtItsShipsRateAndSlowerWithABatteredHull()
+		{
+			Ship ship = AtSea();
+			Ship enemy = Beside(ship, 8);
+			enemy.AUTO_reload_left = enemy.AUTO_reload_right = 0;
+			Assert.InRange(LoadedAtItsNextShot(enemy), 7.9f, 8f);
+			enemy.case_HP.Set(enemy.Max_HP_case.Get() * 6 / 10);
+			Assert.InRange(LoadedAtItsNextShot(enemy), 8f / 0.64f - 0.1f, 8f / 0.64f);
+		}
+
 		[Fact]
 		public void NoShotWithoutATargetOrWhileReloading()
 		{

@@ -20,6 +20,7 @@ public class ShipParams : MonoBehaviour
 	public int Base_Speed;
 	public int Base_Maneur;
 	public int Base_Shoot_count;
+	public int Base_Reload;
 	public int Base_Precission;
 	public int _PrecissionOnUs;
 
