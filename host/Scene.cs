@@ -94,12 +94,12 @@ namespace Host
 			["H_Message.Btns"] = () => Blanks<Button>(3),
 			["H_Menu.SettingsMobile"] = () => instances[typeof(Settings_mobile)],
 			["Settings_mobile.creditsWindow"] = () => ClosedWindow(Part<BaseWindow>("creditsWindow")),
-			["NewControlling.moralePC"] = () => Ranged("moralePC", 0, 100),
-			["NewControlling.moraleMobile"] = () => Explained(Ranged("moraleMobile", 0, 100), "HintMorale2"),
+			["NewControlling.moralePC"] = () => PcOnly(Ranged("moralePC", 0, 100)),
+			["NewControlling.moraleMobile"] = () => PhoneOnly(Explained(Ranged("moraleMobile", 0, 100), "HintMorale2")),
 			["Monetiz.MonetizBtn"] = () => Blanks<Button>(15),
 			["Monetiz.MonetizRaw"] = () => Blanks<RawImage>(15),
 			["Monetiz_Bought.TowImage"] = () => Rewards(5),
-			["NEW_UI_aditional.UI_monetization_bougth"] = () => Placeholder("UI_monetization_bougth", false),
+			["NEW_UI_aditional.UI_monetization_bougth"] = () => FlyingIcon(Placeholder("UI_monetization_bougth", false)),
 			["ConfigPanel.BackBtn"] = () => Closed(WithButton("BackBtn").transform).gameObject,
 			["ConfigPanel.ItemsPredlog_LIST"] = () => Rows("ItemsPredlog_LIST", PredlogRow()).transform,
 			["UI_Hold.ContentList"] = () => ((ConfigPanel)instances[typeof(ConfigPanel)]).ItemsPredlog_LIST.gameObject,
@@ -175,7 +175,7 @@ namespace Host
 			["Team_managment_new.team_hire"] = () => Ribbon("team_hire", 3),
 			["Team_managment_new.GradeButtons"] = () => Buttons("GradeButton", 3),
 			["Team_managment_new.MoveBtns"] = () => Buttons("MoveBtn", 15),
-			["ConfigTeamMobile.teamManageShip"] = () => CrewPanel("teamManageShip", 40),
+			["ConfigTeamMobile.teamManageShip"] = () => DropAreas(CrewPanel("teamManageShip", 40)),
 			["ConfigTeamMobile.teamManageTavern"] = () => CrewPanel("teamManageTavern", 6),
 			["TUT.Coord_TeamBtn"] = () => Buttons("Coord_TeamBtn", 1)[0].transform,
 			["TUT.Coord_TavernaBtn"] = () => Buttons("Coord_TavernaBtn", 1)[0].transform,
@@ -671,10 +671,16 @@ namespace Host
 				hull = child;
 			}
 			hull.gameObject.AddComponent<MeshRenderer>();
+			// on deck: a pirate whose body and head turn, and the officers, drawn as particles that face the camera
+			PirateOnShip pirate = Child(hull.parent, "pirate", typeof(PirateOnShip)).GetComponent<PirateOnShip>();
+			BodyAndHead(pirate.transform, out pirate.Case, out pirate.Head);
+			Child(hull.parent, "officers", typeof(ParticleSystem), typeof(PFX_Officers));
 			Transform scene = placeholders;
 			placeholders = ship.transform;
 			Fill(ship.GetComponent<Ship>());
 			placeholders = scene;
+			// its mark follows it
+			ship.GetComponent<Ship>().MyMarker.AddComponent<Position_fallow>().align_to = ship.transform;
 			return ship;
 		}
 
@@ -928,6 +934,44 @@ namespace Host
 			return stars;
 		}
 
+		// A part of the PC's screen: the phone's build removes it.
+		static T PcOnly<T>(T part) where T : Component
+		{
+			part.gameObject.AddComponent<PC_Only>();
+			return part;
+		}
+
+		// A part of the phone's screen, laid out for it (its colour, scale and place), with the scale a PC would give it.
+		static T PhoneOnly<T>(T part) where T : Component
+		{
+			GameObject go = part.gameObject;
+			go.SetActive(false);
+			go.AddComponent<MOBILE_Only>();
+			go.AddComponent<PC_scale>().ScaleTo = 0.8f;
+			Serialized(go.AddComponent<Mobile_color>(), "color", new Color(1, 1, 1, 0.9f));
+			Serialized(go.AddComponent<Mobile_scale>(), "scaleTo", new Vector3(1.25f, 1.25f, 1));
+			Serialized(go.AddComponent<Mobile_anchored_position>(), "anchoredPosition", new Vector2(0, -60));
+			go.SetActive(true);
+			return part;
+		}
+
+		// What the inspector sets in a script's private field.
+		static void Serialized(Component c, string field, object value)
+		{
+			c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, value);
+		}
+
+		// A window whose icon, on its first showing, flies to the purse at the screen's top and fades.
+		static GameObject FlyingIcon(GameObject window)
+		{
+			GameObject icon = new GameObject("flying icon", typeof(RectTransform));
+			icon.transform.SetParent(window.transform, false);
+			flyAnim fly = icon.AddComponent<flyAnim>();
+			fly.Myself = icon.AddComponent<Image>();
+			fly.To = new Vector3(Screen.width * 0.5f, Screen.height, 0);
+			return window;
+		}
+
 		static Slider Ranged(string name, float min, float max)
 		{
 			Slider slider = (Slider)Make(typeof(Slider), name);
@@ -1143,6 +1187,20 @@ namespace Host
 			return panel;
 		}
 
+		// The ship's crew panel takes the crewmen dropped on its posts: sails, boarding, cannons.
+		static TeamManageMobile DropAreas(TeamManageMobile panel)
+		{
+			for (int post = 0; post < 3; post++)
+			{
+				drop_area area = new GameObject("drop area" + post, typeof(RectTransform), typeof(Image)).AddComponent<drop_area>();
+				area.transform.SetParent(panel.transform, false);
+				area.ConvertTo_parus = post == 0;
+				area.ConvertTo_abord = post == 1;
+				area.ConvertTo_canon = post == 2;
+			}
+			return panel;
+		}
+
 		// The tutorial's tavern step points at the first two offers of the sailors' list (hire and heal), its team steps at the windows' back button.
 		static void TavernOffers(ConfigTeamMobile window)
 		{
@@ -1297,24 +1355,66 @@ namespace Host
 			return place;
 		}
 
-		// The parts Location_Load builds locations from, by index: blank parts, the town's NPC at 53, ship spawns at 100 and 101.
+		// The parts Location_Load builds locations from, by index: blank parts, the town at 0, the islet at 4, the town's NPC at 53,
+		// ship spawns at 100 and 101.
 		static GameObject[] LocationParts()
 		{
 			GameObject[] parts = new GameObject[102];
 			for (int i = 0; i < parts.Length; i++)
-				parts[i] = i == 53 ? Npc("NPC") : i >= 100 ? Prefab("ShipSpoun" + i, typeof(ShipSpoun)) : Prefab("Part" + i);
+				parts[i] = i == 0 ? Town() : i == 4 ? Islet() : i == 53 ? Npc("NPC") : i >= 100 ? Prefab("ShipSpoun" + i, typeof(ShipSpoun)) : Prefab("Part" + i);
 			return parts;
 		}
 
-		// The town's NPC: its animation, with the body at child 0 and the festive hat at the body's child 1.
+		// The town: its lighthouse (drawn, with its beam at child 0), its lights lit at night and its swinging lamp.
+		static GameObject Town()
+		{
+			GameObject town = Prefab("Town");
+			GameObject lighthouse = Child(town.transform, "lighthouse", typeof(MeshRenderer), typeof(LightHouse));
+			lighthouse.transform.localPosition = new Vector3(2, 0, 3);
+			Child(lighthouse.transform, "beam", typeof(MeshRenderer));
+			Child(town.transform, "light", typeof(Light), typeof(LightOnlyNight));
+			lampada lamp = Child(town.transform, "lamp", typeof(Light), typeof(lampada)).GetComponent<lampada>();
+			lamp.Lamp = lamp.GetComponent<Light>();
+			lamp.BaseColor = new Color(1, 0.8f, 0.5f, 1);
+			return town;
+		}
+
+		// The islet: two palms in the wind, and its gulls, asleep until the ship comes near.
+		static GameObject Islet()
+		{
+			GameObject islet = Prefab("Islet");
+			foreach (Vector3 at in new[] { new Vector3(-0.5f, 0, 0.3f), new Vector3(0.4f, 0, -0.6f) })
+				Child(islet.transform, "palm", typeof(WindPalms)).transform.localPosition = at;
+			Child(Child(islet.transform, "gulls place", typeof(PlayFromDst)).transform, "gulls").SetActive(false);
+			return islet;
+		}
+
+		// An object inside a prefab's, its components added there (so that they sleep with the prefab).
+		static GameObject Child(Transform parent, string name, params Type[] components)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(parent, false);
+			foreach (Type t in components) child.AddComponent(t);
+			return child;
+		}
+
+		// The town's NPC: its animation, with the body at child 0 (its head, then the festive hat at the body's child 1).
 		static GameObject Npc(string name)
 		{
 			GameObject npc = Prefab(name, typeof(PirateAnimation));
-			Transform body = new GameObject("body").transform;
-			body.SetParent(npc.transform, false);
-			new GameObject("head").transform.SetParent(body, false);
-			new GameObject("hat").transform.SetParent(body, false);
+			PirateAnimation pirate = npc.GetComponent<PirateAnimation>();
+			BodyAndHead(npc.transform, out pirate.Case, out pirate.Head);
+			new GameObject("hat").transform.SetParent(pirate.Case, false);
 			return npc;
+		}
+
+		// A pirate's body inside him, and his head at the body's child 0.
+		static void BodyAndHead(Transform pirate, out Transform body, out Transform head)
+		{
+			body = new GameObject("body").transform;
+			body.SetParent(pirate, false);
+			head = new GameObject("head").transform;
+			head.SetParent(body, false);
 		}
 
 		// The pick-ups T_Core puts at sea (money, then goods twice): drawn, with their three effects inside.

@@ -12,9 +12,19 @@ public class SeaHeightGrid : MonoBehaviour
     public float CrossWave = 0.5f; // доля косой волны
     public float SmoothRadius = 0.25f;
 
+    float height;
+    float phase;
+
     void Awake()
     {
         singletone = this;
+    }
+
+    // волны идут за морем, которое задаёт погода: высота - за его масштабом по вертикали (в штиль 11), ход - за скоростью воды (в штиль 0.8)
+    void Update()
+    {
+        height = WaveHeight * T_Core.MySelf.SingletonePC.transform.localScale.y / 11f;
+        phase += Time.deltaTime * WaveSpeed * SeaWaterAnim.waterSpeed / 0.8f;
     }
 
     // сглаженная высота: среднее точки и четырёх соседей вокруг неё
@@ -29,9 +39,9 @@ public class SeaHeightGrid : MonoBehaviour
     {
         float k = H_math.PI2 / WaveLength;
         float a = WaveAngle * Mathf.Deg2Rad;
-        float t = Time.time * WaveSpeed * k;
+        float t = phase * k;
         float main = Mathf.Sin((x * Mathf.Sin(a) + z * Mathf.Cos(a)) * k - t);
         float cross = Mathf.Sin((x * Mathf.Cos(a) - z * Mathf.Sin(a)) * k * 1.7f - t * 1.3f);
-        return WaveHeight * (main + cross * CrossWave);
+        return height * (main + cross * CrossWave);
     }
 }

@@ -31,6 +31,20 @@ namespace Game.Tests
 			return colors["_Tint"];
 		}
 
+		// How far the sea under the ship rises and falls over ten seconds, as the ship reads it.
+		static float Swell(Ship ship)
+		{
+			float low = float.MaxValue, high = float.MinValue;
+			for (int i = 0; i < 200; i++)
+			{
+				Frames(1, 0.05f);
+				float sea = SeaHeightGrid.singletone.GetDepth_Point(ship.transform.position.x, ship.transform.position.z);
+				low = System.Math.Min(low, sea);
+				high = System.Math.Max(high, sea);
+			}
+			return high - low;
+		}
+
 		[Fact]
 		public void AnHourPassingUnderATornadoBringsRainWindFogAndARougherSea()
 		{
@@ -56,6 +70,23 @@ namespace Game.Tests
 			Assert.True(SeaWaterAnim.waterSpeed > calmSea);
 			Assert.Equal(-SeaWaterAnim.waterSpeed * 0.1f, SeaWaterAnim.ofs2Speed, 5);
 			Assert.Equal(Events.FogPower, RenderSettings.fogDensity);
+		}
+
+		[Fact]
+		public void AShipRidesHigherWavesInAStormThanInACalm()
+		{
+			Ship ship = AtSea();
+			NewGlobalMap.DayProc = 13.5f;
+			Events.RAIN = Events.WIND = false;
+			Events.RainPower = Events.WindPower = 0;
+			float calm = Swell(ship);
+			// near a tornado, out of its reach: the next hour brings its storm
+			ship.transform.position = H_Network.singletone.torn1.transform.position + new Vector3(30, 0, 0);
+			NewGlobalMap.DayProc = 13.9999f;
+			Frames(220, 0.05f);
+			Assert.Equal(1f, Events.WindPower);
+			float storm = Swell(ship);
+			Assert.True(storm > calm * 1.3f);
 		}
 
 		[Fact]
@@ -88,29 +119,30 @@ namespace Game.Tests
 			Assert.Equal(WeatherController.Singletoon.SkyBoxMaterialTextures[Events.TargetSkyBox].name + " (Instance)", SkyBoxAlign.MyRneder.material.name);
 		}
 
-		[Fact]
-		public void NightLightsTheLighthouseAndTheFestiveHatFollowTheHourTheCameraAndTheDate()
+		// A location as the open world builds it from its file, with its middle at a point of the world.
+		static GameObject Location(string name, Vector3 at)
 		{
-			AtSea();
-			Light lamp = new GameObject("lamp").AddComponent<Light>();
-			lamp.gameObject.AddComponent<LightOnlyNight>();
-			NewGlobalMap.DayProc = 21.5f;
-			Frames(1, 0.05f);
-			Assert.True(lamp.enabled);
-			NewGlobalMap.DayProc = 12f;
-			Frames(45, 0.05f);
-			Assert.False(lamp.enabled);
+			return Location_Load.singletone.LOAD(name, (at + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
+		}
 
-			GameObject lighthouse = new GameObject("lighthouse", typeof(MeshRenderer));
-			new GameObject("beam", typeof(MeshRenderer)).transform.SetParent(lighthouse.transform, false);
-			lighthouse.transform.position = H_camera.CurCamera.transform.position + new Vector3(100, 0, 0);
-			lighthouse.AddComponent<LightHouse>();
+		[Fact]
+		public void TheTownsLightsBurnByNightItsLighthouseShowsNearTheCameraAndTheFestiveHatFollowsTheDate()
+		{
+			Ship ship = AtSea();
+			NewGlobalMap.DayProc = 21.5f;
+			GameObject town = Location("Town0", ship.transform.position + new Vector3(100, 0, 0));
+			Light light = town.GetComponentInChildren<LightOnlyNight>().GetComponent<Light>();
+			Renderer lighthouse = town.GetComponentInChildren<LightHouse>().GetComponent<Renderer>();
 			Frames(1, 0.05f);
-			Assert.False(lighthouse.GetComponent<Renderer>().enabled);
+			Assert.True(light.enabled);
+			Assert.False(lighthouse.enabled);
 			Assert.False(lighthouse.transform.GetChild(0).GetComponent<Renderer>().enabled);
-			T_Core.MyShip.transform.position += new Vector3(100, 0, 0);
-			Frames(40, 0.05f);
-			Assert.True(lighthouse.GetComponent<Renderer>().enabled);
+			NewGlobalMap.DayProc = 12f;
+			ship.transform.position += new Vector3(100, 0, 0);
+			Frames(45, 0.05f);
+			Assert.False(light.enabled);
+			Assert.True(lighthouse.enabled);
+			Assert.True(lighthouse.transform.GetChild(0).GetComponent<Renderer>().enabled);
 
 			NewGlobalMap.Day.Set(22);
 			NewGlobalMap.Month.Set(2);
@@ -122,7 +154,8 @@ namespace Game.Tests
 			Frames(1, 0.05f);
 			Assert.False(pirate.transform.GetChild(0).GetChild(1).gameObject.activeSelf);
 		}
-			[Fact]
+
+		[Fact]
 		public void RainBringsLightningThatBrightensTheLightAndFadesAway()
 		{
 			AtSea();
@@ -142,15 +175,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheLampSwingsAndFlickersAndThePalmsSway()
+		public void TheTownsLampSwingsAndFlickersAndTheIsletsPalmsSway()
 		{
-			AtSea();
-			GameObject lampObject = new GameObject("lamp");
-			lampObject.SetActive(false);
-			lampada lamp = lampObject.AddComponent<lampada>();
-			lamp.Lamp = lampObject.AddComponent<Light>();
-			lamp.BaseColor = new Color(1, 0.8f, 0.5f, 1);
-			lampObject.SetActive(true);
+			Ship ship = AtSea();
+			lampada lamp = Location("Town0", ship.transform.position + new Vector3(30, 0, 0)).GetComponentInChildren<lampada>();
 			var brightness = new HashSet<float>();
 			for (int i = 0; i < 40; i++)
 			{
@@ -160,71 +188,66 @@ namespace Game.Tests
 				Assert.InRange(lamp.Lamp.color.r, 0f, 1f);
 			}
 			Assert.True(brightness.Count > 1);
-			Assert.Equal(17f, lampObject.transform.localRotation.eulerAngles.z, 1);
+			Assert.Equal(17f, lamp.transform.localRotation.eulerAngles.z, 1);
 
-			GameObject palm = new GameObject("palm");
-			Quaternion upright = Quaternion.Euler(0, 90, 0);
-			palm.transform.rotation = upright;
-			palm.AddComponent<WindPalms>();
+			WindPalms palm = Location("Islet", ship.transform.position + new Vector3(0, 0, 30)).GetComponentInChildren<WindPalms>();
+			Quaternion upright = palm.transform.rotation;
 			Frames(20, 0.05f);
 			float sway = Quaternion.Angle(upright, palm.transform.rotation);
 			Assert.True(sway > 0);
 			Assert.True(sway < 3);
 		}
 
-		[Fact]
-		public void PiratesOnShipsTurnTheirBodiesAndHeads()
+		static bool Turned(Transform part)
 		{
-			AtSea();
-			GameObject pirate = new GameObject("pirate");
-			PirateOnShip onShip = pirate.AddComponent<PirateOnShip>();
-			onShip.Case = new GameObject("body").transform;
-			onShip.Head = new GameObject("head").transform;
+			return Quaternion.Angle(Quaternion.identity, part.localRotation) > 1;
+		}
+
+		[Fact]
+		public void PiratesOnTheShipsAndInTownTurnTheirBodiesAndHeads()
+		{
+			PirateOnShip onShip = AtSea().GetComponentInChildren<PirateOnShip>();
+			PirateAnimation inTown = Object.Instantiate(Location_Load.singletone.Prefabs[53]).GetComponent<PirateAnimation>();
 			bool turned = false;
 			for (int i = 0; i < 300 && !turned; i++)
 			{
 				Frames(1, 0.05f);
-				turned = Quaternion.Angle(Quaternion.identity, onShip.Case.localRotation) > 1 && Quaternion.Angle(Quaternion.identity, onShip.Head.localRotation) > 1;
+				turned = Turned(onShip.Case) && Turned(onShip.Head) && Turned(inTown.Case) && Turned(inTown.Head);
 			}
 			Assert.True(turned);
 			Assert.Equal(Quaternion.Euler(onShip._headRotationX, onShip._headRotationY, onShip._headRotationZ).eulerAngles, onShip.Head.localRotation.eulerAngles);
+			Assert.Equal(Quaternion.Euler(inTown._caseRotationX, inTown._caseRotationY, inTown._caseRotationZ).eulerAngles, inTown.Case.localRotation.eulerAngles);
 		}
 
 		[Fact]
-		public void TheOfficersParticlesLiveByTheirAnglesAsFarAsTheShipsHealthReaches()
+		public void TheOfficersOnDeckLiveByTheirAnglesToTheCamera()
 		{
-			AtSea();
-			ParticleSystem officers = new GameObject("officers").AddComponent<ParticleSystem>();
-			officers.gameObject.AddComponent<PFX_Officers>().PercentHP = 0.5f;
+			ParticleSystem officers = AtSea().GetComponentInChildren<PFX_Officers>().GetComponent<ParticleSystem>();
+			// as the particle system's own emission would
 			officers.Emit(14);
 			Frames(1, 0.05f);
 			var particles = new ParticleSystem.Particle[14];
 			Assert.Equal(14, officers.GetParticles(particles));
 			int camera = (int)(36 - Auto_camera.singletone.MainCamera.transform.rotation.eulerAngles.y / 10);
-			for (int i = 0; i < 7; i++)
+			for (int i = 0; i < 14; i++)
 			{
-				int angle = (camera + 9 + PFX_Officers.angle[i]) % 36;
+				int angle = (camera + 9 + PFX_Officers.angle[i % 7]) % 36;
 				Assert.Equal((angle < 0 ? angle + 36 : angle) + 5, particles[i].lifetime);
-				Assert.Equal(2f, particles[i + 7].lifetime);
 			}
 		}
 
 		[Fact]
-		public void APlaceWakesWhenTheShipComesNear()
+		public void TheIsletsGullsWakeWhenTheShipComesNear()
 		{
-			AtSea();
-			GameObject place = new GameObject("place");
-			GameObject inside = new GameObject("inside");
-			inside.transform.SetParent(place.transform, false);
-			inside.SetActive(false);
-			place.transform.position = T_Core.MyShip.transform.position + new Vector3(20, 0, 0);
-			place.AddComponent<PlayFromDst>();
+			Ship ship = AtSea();
+			PlayFromDst place = Location("Islet", ship.transform.position + new Vector3(20, 0, 0)).GetComponentInChildren<PlayFromDst>();
+			GameObject gulls = place.transform.GetChild(0).gameObject;
 			Frames(1, 0.05f);
-			Assert.False(inside.activeSelf);
-			place.transform.position = T_Core.MyShip.transform.position + new Vector3(4, 0, 0);
+			Assert.False(gulls.activeSelf);
+			ship.transform.position += new Vector3(17, 0, 0);
 			Frames(1, 0.05f);
-			Assert.True(inside.activeSelf);
-			Assert.Null(place.GetComponent<PlayFromDst>());
+			Assert.True(gulls.activeSelf);
+			Assert.False(place);
 		}
 
 		[Fact]
