@@ -101,6 +101,8 @@ namespace Host
 			["Monetiz_Bought.TowImage"] = () => Rewards(5),
 			["NEW_UI_aditional.UI_monetization_bougth"] = () => FlyingIcon(Placeholder("UI_monetization_bougth", false)),
 			["ConfigPanel.BackBtn"] = () => Closed(WithButton("BackBtn").transform).gameObject,
+			["ConfigPanel.Twn_Btn_MAIL"] = () => Placeholder("Twn_Btn_MAIL", false),
+			["ConfigPanel.Twn_Btn_MAIL_TownVisit"] = () => Placeholder("Twn_Btn_MAIL_TownVisit", false),
 			["ConfigPanel.ItemsPredlog_LIST"] = () => Rows("ItemsPredlog_LIST", PredlogRow()).transform,
 			["UI_Hold.ContentList"] = () => ((ConfigPanel)instances[typeof(ConfigPanel)]).ItemsPredlog_LIST.gameObject,
 			["UI_Hold.ItemList"] = () => Rows("ItemList", HoldRow()),
@@ -131,7 +133,11 @@ namespace Host
 			["NewGlobalMap.CONT_63"] = () => LandTile("CONT_63"),
 			["NewGlobalMap.CONT_73"] = () => LandTile("CONT_73"),
 			["NewGlobalMap.CONT_95"] = () => LandTile("CONT_95"),
-			["Events.NewEventsList"] = () => new[] { MapPlace("Town0", 1001, 34, 1, 76, 29), MapPlace("Fort0", 1002, 321, 2, 59, 35), FirstQuest(), FirstLegend() },
+			["Events.NewEventsList"] = () =>
+			{
+				NewEvent town = MapPlace("Town0", 1001, 34, 1, 76, 29);
+				return new[] { town, MapPlace("Fort0", 1002, 321, 2, 59, 35), FirstQuest(), FirstLegend(), Letter(town), Wreck(), PirateEncounter() };
+			},
 			["Journal.Task_List"] = () => Repeat(() => ListRow("Task"), 10),
 			["Journal.Legend_List"] = () => Repeat(() => ListRow("Legend"), 10),
 			["Journal.Legend_Describe"] = () => Scrolled("Legend_Describe"),
@@ -155,6 +161,8 @@ namespace Host
 			["NEW_UI_aditional.UI_Journal"] = () => Placeholder("UI_Journal", false),
 			["NEW_UI_aditional.UI_conf"] = () => Placeholder("UI_conf", false),
 			["UI_Hold.TUT_Coord_Item"] = () => null,
+			["H_camera.FirstEyeCamera"] = () => null,
+			["H_camera.SecondEyeCamera"] = () => null,
 			["NEW_UI_aditional.UI_faction_change_mobile"] = () => Placeholder("UI_faction_change_mobile", false),
 			["NEW_UI_aditional.UI_fight"] = () => Placeholder("UI_fight", false),
 			["H_Settings.SettingsWindow"] = () => Placeholder("SettingsWindow", false),
@@ -232,6 +240,7 @@ namespace Host
 			["H_Camera_Main"] = go => MainCamera(go),
 			["H_Camera_Zoom"] = go => ZoomCamera(go),
 			["H_Camera_Map"] = go => MapCamera(go),
+			["CameraNPC"] = go => Holder(go),
 			["ShipListLoader"] = go =>
 			{
 				Template(go, "SYS_network");
@@ -269,6 +278,7 @@ namespace Host
 			Monsters();
 			TownMarks();
 			TownMarket();
+			PirateFleet();
 		}
 
 		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
@@ -401,6 +411,16 @@ namespace Host
 		static void TownMarket()
 		{
 			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02", "Artef_Shield", "Artef_Repair" }, Good);
+		}
+
+		// The encounter's fleet: one pirate of the enemy templates (made once the scene's objects are filled), with its loot.
+		static void PirateFleet()
+		{
+			ShipParams pirate = Array.Find(instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true), t => t.ID == "Пират_3");
+			SCR meeting = Array.Find(((Events)instances[typeof(Events)]).NewEventsList, e => e.ID == "Encounter0").SCR[1];
+			meeting.param_ship = new[] { pirate };
+			meeting.param_ship_team = new[] { 1 };
+			meeting.param_loot = new[] { pirate.ShipLoot };
 		}
 
 		// A good of the catalogue, by its ID.
@@ -1275,7 +1295,8 @@ namespace Host
 		}
 
 		// The first quest, two days of sailing after the start: its journal entry and the "new task" mark, the captain's text, his reward, an encounter
-		// near the start (a WAIT 77 at cell 67,29 with its arrow on the map: a 2 s bar, a fleet of faction 0's enemy side, 100 in strength) and the last word.
+		// near the start (a WAIT 77 with its arrow on the map at cell 67,29: when the ship is at sea on that cell, a fleet of faction 0's enemy side,
+		// 100 in strength, comes at once) and the last word.
 		static NewEvent FirstQuest()
 		{
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(67), 0, NewGlobalMap.GridToWrldY(29));
@@ -1323,9 +1344,74 @@ namespace Host
 			return legend;
 		}
 
-		static NewEvent MapPlace(string id, int saveIndex, int cmd, int fraction, int gridX, int gridY)
+		// The town's letter, in the journal from the start: it waits at the town's mail; read, it raises the standing with the town's faction
+		// (faction 1), and the letter of the visit waits beside it, whose reading pays 200 piastres.
+		static NewEvent Letter(NewEvent town)
 		{
-			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(gridX), 0, NewGlobalMap.GridToWrldY(gridY));
+			NewEvent quest = Placeholder("Quest1 quest", true).AddComponent<NewEvent>();
+			quest.ID = "Quest1";
+			quest.NAME = "Quest1";
+			quest.HAVE_QWEST = true;
+			quest.StartEnablingByDefault = true;
+			quest.ENABLE.Set(1);
+			quest.SCR = new[]
+			{
+				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest1_task" } },
+				new SCR { cmd = 38, DO = true },
+				new SCR { cmd = 36, IF = true, param_event = new[] { town } },
+				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest1_text" } },
+				new SCR { cmd = 12, DO = true, param_int = new[] { 1, 100 } },
+				new SCR { cmd = 37, IF = true, param_int = new[] { 1 }, param_event = new[] { town }, param_bool = new[] { false }, param_str = new[] { "Quest1_visit" } },
+				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 200, 0 } },
+			};
+			return quest;
+		}
+
+		// The wreck, in the journal from the start: a quest place at sea at cell 66,34 (Locations/Wreck0: its circle, its gates and a pirate that
+		// guards it); sunk the pirate and reached the circle, its text pays 300 piastres and the pirates' encounter begins.
+		static NewEvent Wreck()
+		{
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(66), 0, NewGlobalMap.GridToWrldY(34));
+			PointOnMap point = MapPoint("Quest2", onMap);
+			point.gameObject.SetActive(false);
+			NewEvent quest = Placeholder("Quest2 quest", true).AddComponent<NewEvent>();
+			quest.ID = "Quest2";
+			quest.NAME = "Quest2";
+			quest.HAVE_QWEST = true;
+			quest.StartEnablingByDefault = true;
+			quest.ENABLE.Set(1);
+			quest.SCR = new[]
+			{
+				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest2_task" } },
+				new SCR { cmd = 38, DO = true },
+				new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 3 }, param_flo = new[] { onMap.x * NewGlobalMap.SCALE_COORD, onMap.z * NewGlobalMap.SCALE_COORD, 0f }, param_str = new[] { "Wreck0" }, visualComponent = point.gameObject },
+				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest2_done" } },
+				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 300, 0 } },
+				new SCR { cmd = 31, DO = true, param_str = new[] { "Encounter0" } },
+			};
+			point.MyCMDindex = 2;
+			point.MyEvent = quest;
+			return quest;
+		}
+
+		// The pirates' encounter, begun by the wreck: two hours later a pirate of faction 3 meets the ship, with no arrow, so that on the map
+		// its bar counts down 30 s (the fight or the auto-battle); let pass, it comes again two hours later. Its fleet: PirateFleet.
+		static NewEvent PirateEncounter()
+		{
+			NewEvent encounter = Placeholder("Encounter0 quest", true).AddComponent<NewEvent>();
+			encounter.ID = "Encounter0";
+			encounter.NAME = "Encounter0";
+			encounter.SCR = new[]
+			{
+				new SCR { cmd = 1, IF = true, param_int = new[] { 2 } },
+				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 3 } },
+			};
+			return encounter;
+		}
+
+		// A point on the map that the ship enters when it is near: its highlights, the arrow and the icons at its children.
+		static PointOnMap MapPoint(string id, Vector3 onMap)
+		{
 			GameObject point = new GameObject(id, typeof(RectTransform));
 			point.transform.SetParent(instances[typeof(NewGlobalMap)].transform, false);
 			point.transform.localPosition = new Vector3(onMap.x, onMap.z, 0);
@@ -1334,11 +1420,19 @@ namespace Host
 				new GameObject(part, typeof(RectTransform)).transform.SetParent(point.transform, false);
 			point.AddComponent<H_UI_button>();
 			PointOnMap pointOnMap = point.AddComponent<PointOnMap>();
-			pointOnMap.MyCMDindex = 0;
 			pointOnMap.mypos = new Vector2(onMap.x, onMap.z);
 			pointOnMap.ClickHighlight = point.transform.GetChild(0).gameObject;
 			pointOnMap.MapHighlight = point.transform.GetChild(1).gameObject;
 			pointOnMap.MyCollision = point.AddComponent<Collider>();
+			return pointOnMap;
+		}
+
+		static NewEvent MapPlace(string id, int saveIndex, int cmd, int fraction, int gridX, int gridY)
+		{
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(gridX), 0, NewGlobalMap.GridToWrldY(gridY));
+			PointOnMap pointOnMap = MapPoint(id, onMap);
+			pointOnMap.MyCMDindex = 0;
+			GameObject point = pointOnMap.gameObject;
 
 			NewEvent place = Placeholder(id + " quest", true).AddComponent<NewEvent>();
 			place.ID = id;
@@ -1356,12 +1450,13 @@ namespace Host
 		}
 
 		// The parts Location_Load builds locations from, by index: blank parts, the town at 0, the islet at 4, the town's NPC at 53,
-		// ship spawns at 100 and 101.
+		// a quest place's circle (StarsTarget) at 96 and gates at 97, ship spawns at 100 and 101.
 		static GameObject[] LocationParts()
 		{
 			GameObject[] parts = new GameObject[102];
 			for (int i = 0; i < parts.Length; i++)
-				parts[i] = i == 0 ? Town() : i == 4 ? Islet() : i == 53 ? Npc("NPC") : i >= 100 ? Prefab("ShipSpoun" + i, typeof(ShipSpoun)) : Prefab("Part" + i);
+				parts[i] = i == 0 ? Town() : i == 4 ? Islet() : i == 53 ? Npc("NPC") : i >= 100 ? Prefab("ShipSpoun" + i, typeof(ShipSpoun))
+					: i == 96 ? Prefab("StarsTarget") : i == 97 ? Prefab("Gates", typeof(Gates)) : Prefab("Part" + i);
 			return parts;
 		}
 

@@ -30,6 +30,10 @@ public class TownDetector : LocationDetector
         AdvCnfg.LastVisitedTown = eventLink.ID;
         AdvCnfg.RequirePortEnter = false;
 
+        // отметка о посещении: журнал показывает товары посещённых городов
+        if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.I_was_Here._SysIndex, eventLink.SaveIndex) == 0)
+            ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.I_was_Here._SysIndex, 1, eventLink.SaveIndex);
+
         Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
 
         // обучение в городе: команда - после первого города, рынок - после журнала

@@ -844,11 +844,13 @@ public class ConfigPanel : MonoBehaviour
     // кнопки почты в городе: письмо квеста и письмо о визите
     public void Click_Twn_Btn_MAIL()
     {
+        Twn_Btn_MAIL.SetActive(false);
         Twn_Btn_MAIL_delegate();
     }
 
     public void Click_Twn_Btn_MAIL_TownVisit()
     {
+        Twn_Btn_MAIL_TownVisit.SetActive(false);
         Twn_Btn_MAIL_TownVisit_delegate();
     }
 
