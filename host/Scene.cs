@@ -1344,8 +1344,8 @@ namespace Host
 			return legend;
 		}
 
-		// The town's letter, in the journal from the start: it waits at the town's mail; read, it raises the standing with the town's faction
-		// (faction 1), and the letter of the visit waits beside it, whose reading pays 200 piastres.
+		// The town's letter, in the journal from the start: it waits at the town's mail; read, it raises the standing with the merchants
+		// (faction 3), and the letter of the visit waits beside it, whose reading pays 200 piastres.
 		static NewEvent Letter(NewEvent town)
 		{
 			NewEvent quest = Placeholder("Quest1 quest", true).AddComponent<NewEvent>();
@@ -1360,7 +1360,7 @@ namespace Host
 				new SCR { cmd = 38, DO = true },
 				new SCR { cmd = 36, IF = true, param_event = new[] { town } },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest1_text" } },
-				new SCR { cmd = 12, DO = true, param_int = new[] { 1, 100 } },
+				new SCR { cmd = 12, DO = true, param_int = new[] { 3, 100 } },
 				new SCR { cmd = 37, IF = true, param_int = new[] { 1 }, param_event = new[] { town }, param_bool = new[] { false }, param_str = new[] { "Quest1_visit" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 200, 0 } },
 			};
@@ -1368,7 +1368,7 @@ namespace Host
 		}
 
 		// The wreck, in the journal from the start: a quest place at sea at cell 66,34 (Locations/Wreck0: its circle, its gates and a pirate that
-		// guards it); sunk the pirate and reached the circle, its text pays 300 piastres and the pirates' encounter begins.
+		// guards it); once the pirate is sunk and the ship is in the circle, its text pays 300 piastres and the pirates' encounter begins.
 		static NewEvent Wreck()
 		{
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(66), 0, NewGlobalMap.GridToWrldY(34));
@@ -1384,7 +1384,7 @@ namespace Host
 			{
 				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest2_task" } },
 				new SCR { cmd = 38, DO = true },
-				new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 3 }, param_flo = new[] { onMap.x * NewGlobalMap.SCALE_COORD, onMap.z * NewGlobalMap.SCALE_COORD, 0f }, param_str = new[] { "Wreck0" }, visualComponent = point.gameObject },
+				new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 1 }, param_flo = new[] { onMap.x * NewGlobalMap.SCALE_COORD, onMap.z * NewGlobalMap.SCALE_COORD, 0f }, param_str = new[] { "Wreck0" }, visualComponent = point.gameObject },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest2_done" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 300, 0 } },
 				new SCR { cmd = 31, DO = true, param_str = new[] { "Encounter0" } },
@@ -1394,8 +1394,8 @@ namespace Host
 			return quest;
 		}
 
-		// The pirates' encounter, begun by the wreck: two hours later a pirate of faction 3 meets the ship, with no arrow, so that on the map
-		// its bar counts down 30 s (the fight or the auto-battle); let pass, it comes again two hours later. Its fleet: PirateFleet.
+		// The pirates' encounter, begun by the wreck: two hours later a pirate (faction 1) meets the ship, with no arrow, so that on the map
+		// its bar (the fight or the auto-battle) lapses after 30 hours; let lapse, it comes again two hours later. Its fleet: PirateFleet.
 		static NewEvent PirateEncounter()
 		{
 			NewEvent encounter = Placeholder("Encounter0 quest", true).AddComponent<NewEvent>();
@@ -1404,7 +1404,7 @@ namespace Host
 			encounter.SCR = new[]
 			{
 				new SCR { cmd = 1, IF = true, param_int = new[] { 2 } },
-				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 3 } },
+				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 1 } },
 			};
 			return encounter;
 		}

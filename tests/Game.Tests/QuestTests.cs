@@ -111,7 +111,7 @@ namespace Game.Tests
 			Assert.True(NEW_UI_aditional.singletne.UI_Journal.activeSelf);
 			Assert.True(Journal.singletone.Task_List[0].activeSelf);
 			Assert.True(Journal.singletone.Task_List[0].transform.GetChild(0).gameObject.activeSelf);
-			Assert.False(Journal.singletone.Task_List[1].activeSelf);
+			Assert.False(Journal.singletone.Task_List[3].activeSelf);
 			Journal.singletone.Task_List_Click(0);
 			Assert.Contains(H_Localization.GetTextLang("Quest0_task"), Journal.singletone.Task_ev_desc.text);
 			Journal.singletone.Legend_refresh();
@@ -119,48 +119,79 @@ namespace Game.Tests
 			Assert.Contains(NewGlobalMap.Year.Get() + ":\n", Journal.singletone.Legend_Describe.text);
 		}
 
-		[Fact]
-		public void TheJournalShowsTheGoodsTheStandingAQuestGaveAndTheStatistics()
+		static Vector3 Cell(int x, int y)
 		{
-			NewEvent quest = Quest(
-				new SCR { cmd = 12, DO = true, param_int = new[] { 3, 600 } },
-				new SCR { WAIT = true });
-			Run(quest);
-			Assert.Equal(600, Fractions.Frac2Player[3].Get());
-			Journal.Stat_Kills.Set(7);
-
-			NEW_UI_aditional.singletne.Call_Journal();
-			Journal.singletone.Goods_category(0);
-			Assert.True(Journal.singletone.Goods.activeSelf);
-			Assert.True(Journal.singletone.Goods_Tovars[0].activeSelf);
-			Journal.singletone.Status_Refresh();
-			Assert.True(Journal.singletone.Status.activeSelf);
-			Assert.Equal("+600", Journal.singletone.Status_StatePoints[0].text);
-			Assert.Equal(600, Journal.singletone.Status_Progress[0].value);
-			Journal.singletone.Statistic_Refresh();
-			Assert.True(Journal.singletone.Statistic.activeSelf);
-			Assert.Equal("7", Journal.singletone.Statistic_Text[8].text);
+			return new Vector3(NewGlobalMap.GridToWrldX(x), 0, NewGlobalMap.GridToWrldY(y));
 		}
 
-		// An encounter of the map: one pirate of faction 3 with sure loot of 50 piastres, its bar counting down 30 s.
-		static NewEvent Encounter()
+		// A tap on the map or on the sea, where H_input reports it.
+		static void Tap(Vector3 point)
 		{
-			ShipParams pirate = null;
-			for (int i = 0; i < ShipListLoader.SingletoneEnemy.transform.childCount; i++)
-				if (ShipListLoader.SingletoneEnemy.transform.GetChild(i).name == "Пират_3")
-					pirate = ShipListLoader.SingletoneEnemy.transform.GetChild(i).GetComponent<ShipParams>();
-			pirate.Fraction = 3;
-			Loot loot = new GameObject("loot").AddComponent<Loot>();
-			loot.TowarIndex = new[] { -1 };
-			loot.TowarMin = new[] { 50 };
-			loot.TowarMax = new[] { 50 };
-			loot.TowarChance = new[] { 200 };
-			NewEvent encounter = Quest(
-				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 3 }, param_ship = new[] { pirate }, param_ship_team = new[] { 1 }, param_loot = new[] { loot } },
-				new SCR { WAIT = true });
-			encounter.HAVE_QWEST = false;
-			encounter.NAME = "encounter";
-			return encounter;
+			H_input.PlaneIntersect[0] = point;
+			H_input.Down[0] = true;
+			Frames(1);
+			H_input.Up[0] = true;
+			H_input.Click[0] = true;
+			Frames(1);
+		}
+
+		// The ship sails on the map to a point and enters it.
+		static void SailAndEnter(GameObject point, Vector3 near)
+		{
+			Tap(near);
+			Frames(100, 0.05f);
+			point.GetComponent<H_UI_button>().DelegateAction();
+			Frames(40, 0.05f);
+		}
+
+		static void EnterTown()
+		{
+			SailAndEnter(Events.Singletone.NewEventsList[0].SCR[0].visualComponent, Cell(74, 29));
+		}
+
+		[Fact]
+		public void InTheTownItsLettersWaitAtTheMailAndReadMoveTheLetterQuestToItsReward()
+		{
+			ConfigPanel panel = ConfigPanel.Singleton;
+			NewEvent letter = Events.Singletone.NewEventsList[4];
+			Assert.False(panel.Twn_Btn_MAIL.activeSelf);
+			EnterTown();
+			Assert.True(panel.Twn_Btn_MAIL.activeSelf);
+			Assert.False(panel.Twn_Btn_MAIL_TownVisit.activeSelf);
+			panel.Click_Twn_Btn_MAIL();
+			Assert.False(panel.Twn_Btn_MAIL.activeSelf);
+			Assert.Equal(H_Localization.GetTextLang("Quest1_text"), M_Event_ResultWin.singletone.Describe.text);
+			M_Event_ResultWin.singletone.Btn_Accept();
+			Assert.True(panel.Twn_Btn_MAIL_TownVisit.activeSelf);
+			int piastres = ConfigPanel.Piastr.Get();
+			panel.Click_Twn_Btn_MAIL_TownVisit();
+			Assert.False(panel.Twn_Btn_MAIL_TownVisit.activeSelf);
+			Assert.Equal(piastres + 200, ConfigPanel.Piastr.Get());
+			Assert.Equal(0, letter.ENABLE.Get());
+		}
+
+		[Fact]
+		public void TheJournalShowsTheGoodsOfTheTownsVisitedAndTheStandingTheLetterGave()
+		{
+			NEW_UI_aditional.singletne.Call_Journal();
+			Journal.singletone.Goods_category(2);
+			Assert.False(Journal.singletone.Goods_Tovars[0].activeSelf);
+			Journal.singletone.Close_Journal();
+
+			EnterTown();
+			ConfigPanel.Singleton.Click_Twn_Btn_MAIL();
+			M_Event_ResultWin.singletone.Btn_Accept();
+			Assert.Equal(100, Fractions.Frac2Player[3].Get());
+
+			NEW_UI_aditional.singletne.Call_Journal();
+			Journal.singletone.Goods_category(2);
+			Assert.True(Journal.singletone.Goods_Tovars[7].activeSelf);
+			Assert.False(Journal.singletone.Goods_Tovars[8].activeSelf);
+			Journal.singletone.Goods_category(0);
+			Assert.True(Journal.singletone.Goods_Tovars[0].activeSelf);
+			Journal.singletone.Status_Refresh();
+			Assert.Equal("+100", Journal.singletone.Status_StatePoints[0].text);
+			Assert.Equal(100, Journal.singletone.Status_Progress[0].value);
 		}
 
 		// The round shot in the hold that an encounter settled without playing spends.
@@ -172,115 +203,64 @@ namespace Game.Tests
 			return count;
 		}
 
-		[Fact]
-		public void AnEncounterOnTheMapSlidesInItsBarAndSettlesItselfOrBringsItsFleet()
+		// The wreck at sea: the ship sails on the map to its point and enters it, sinks its guard (the K cheat) and taps the sea in its circle;
+		// then the map, where the pirates' encounter meets it with its bar, to settle it by itself (the auto-battle) or to bring its fleet.
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void TheWrecksGatesOpenWhenItsGuardIsSunkAndTheShipInItsCircleAndThenThePiratesMeetTheShipOnTheMap(bool auto)
 		{
-			TUT.TUT_journal = true;
-			TUT.TUT_battle_event = true;
-			NewGlobalMap.singletone.ShowMap(true);
-			Frames(30, 0.05f);
-			NewEvent encounter = Encounter();
-			Events.Singletone.NEW_DisablingEnablingEventsPoint(encounter, true, false);
-			Events bar = Events.Singletone;
-			Assert.True(bar.FightBAR[0].activeSelf);
-			Assert.True(bar.FightBAR_auto[0].activeSelf);
-			Assert.Equal(H_Localization.GetTextLang("encounter", "encounter"), bar.FightBAR_title[0].text);
-			Frames(10, 0.05f);
-			Assert.True(bar.FightBAR_rect[0].anchoredPosition.y > -145);
-
-			ConfigPanel.AddTovarUNIVERSAL(System.Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(true), t => t._ID == "AmmoB01")._SysIndex, 100);
-			int ammoBefore = RoundShot(), kills = Journal.Stat_Kills.Get(), piastres = ConfigPanel.Piastr.Get(), hull = T_Core.MyShip.case_HP.Get();
-			bar.FightBarActAuto(0);
-			Assert.Equal(ammoBefore - 300 / 7, RoundShot());
-			Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
-			Assert.Equal(piastres + 50, ConfigPanel.Piastr.Get());
-			Assert.True(T_Core.MyShip.case_HP.Get() < hull);
-			Assert.Equal(-AdvCnfg.frac_points, Fractions.Frac2Player[3].Get());
-			Events.Singletone.NEW_DisablingEnablingEventsPoint(encounter, true, false);
-			Assert.Equal(1, encounter.EXE.Get());
-			Frames(30, 0.05f);
-			Assert.False(bar.FightBAR[0].activeSelf);
-
-			encounter = Encounter();
-			Events.Singletone.NEW_DisablingEnablingEventsPoint(encounter, true, false);
-			Assert.True(bar.FightBAR[0].activeSelf);
-			bar.FightBarAct(0);
-			Frames(30, 0.05f);
+			NewEvent wreck = Events.Singletone.NewEventsList[5], encounter = Events.Singletone.NewEventsList[6];
+			SailAndEnter(wreck.SCR[2].visualComponent, Cell(66, 33));
 			Assert.False(NewGlobalMap.MapShowed);
-			Assert.Same(encounter, T_Core.LastSpounedShip.InitedFromHere);
-			Assert.True((T_Core.LastSpounedShip.transform.position - T_Core.MyShip.transform.position).magnitude < 30);
-		}
-
-		[Fact]
-		public void InTownTheMailButtonsAppearAndTheirLettersMoveTheQuestOn()
-		{
-			NewEvent town = Events.Singletone.NewEventsList[0];
-			NewEvent quest = Quest(
-				new SCR { cmd = 36, IF = true, param_event = new[] { town } },
-				new SCR { cmd = 38, DO = true },
-				new SCR { cmd = 37, IF = true, param_int = new[] { 1 }, param_event = new[] { town }, param_bool = new[] { false }, param_str = new[] { "letter" } },
-				new SCR { WAIT = true });
-			Events.InTown = true;
-			Events.Town_Event = town;
-			Run(quest);
-			Assert.True(ConfigPanel.Singleton.Twn_Btn_MAIL.activeSelf);
-			Assert.Equal(0, quest.EXE.Get());
-			ConfigPanel.Singleton.Click_Twn_Btn_MAIL();
-			Assert.Equal(2, quest.EXE.Get());
-			Assert.True(ConfigPanel.Singleton.Twn_Btn_MAIL_TownVisit.activeSelf);
-			ConfigPanel.Singleton.Click_Twn_Btn_MAIL_TownVisit();
-			Assert.True(quest.SCR[2].param_bool[0]);
-			Assert.Equal(3, quest.EXE.Get());
-		}
-
-		[Fact]
-		public void AQuestPlaceAtSeaMarksItsShipSpawnsMoreNearThePlayerAndWhenTheyAreSunkAndThePlaceVisitedOpensItsGatesAndMovesTheQuestOn()
-		{
-			NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
-			Frames(30, 0.05f);
-			// the place is built by the test here, not loaded by the map (its point on the map lies far away)
-			NewEvent quest = Quest(new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 3 }, param_flo = new[] { -100000f, -100000f, 0f } }, new SCR { WAIT = true });
-			ShipParams template = null;
-			for (int i = 0; i < ShipListLoader.SingletoneEnemy.transform.childCount; i++)
-				if (ShipListLoader.SingletoneEnemy.transform.GetChild(i).name == "Пират_5")
-					template = ShipListLoader.SingletoneEnemy.transform.GetChild(i).GetComponent<ShipParams>();
-			GameObject place = new GameObject("place");
-			place.transform.position = T_Core.MyShip.transform.position + new Vector3(10, 0, 0);
-			Ship guard = T_Core.MySelf.InitShipAsPlayer(template, -1, 0, place.transform.position.x, place.transform.position.z - 20, 0, false, true, 0f, false, false);
-			guard.transform.SetParent(place.transform, true);
-			new GameObject("StarsTarget(Clone)").transform.SetParent(place.transform, false);
-			Gates gates = new GameObject("gates").AddComponent<Gates>();
-			gates.transform.SetParent(place.transform, false);
-			ShipSpoun spawn = new GameObject("spawn").AddComponent<ShipSpoun>();
-			spawn.ShipID = "Пират_3";
-			spawn.transform.SetParent(place.transform, false);
-			spawn.transform.localPosition = new Vector3(0, 0, 20);
-			MicroEvent micro = place.AddComponent<MicroEvent>();
-			micro.MyEvent = quest;
-			micro.MyCMDindex = 0;
-			Frames(30, 0.05f);
-
+			GameObject place = wreck.SCR[2].microLocation;
+			Gates gates = place.GetComponentInChildren<Gates>();
+			Ship guard = NewControlling.EnemyInAGR;
 			Assert.True(guard.IsQwest);
-			Assert.True(guard.MyMarker.gameObject.activeSelf);
-			Assert.True(spawn.AlreadySpouned);
-			Ship pirate = T_Core.LastSpounedShip;
-			Assert.Equal(new[] { guard, pirate }, micro.ReqToKill);
-			Assert.True(pirate.IsQwest);
-			Assert.True((pirate.transform.position - spawn.transform.position).magnitude < 1);
 			Assert.True(MicroEvent.ANY_MICRO_EVENT);
+			for (int i = 0; i < 10 && !guard.DEFEATED; i++) Hold(KeyCode.K, 10);
+			Assert.True(guard.DEFEATED);
 			Assert.False(gates.Opened);
-
-			guard.DEFEATED = true;
-			pirate.DEFEATED = true;
-			NewControlling.EnemyInAGR = null;
-			Frames(30, 0.05f);
-			Assert.False(gates.Opened);
-			Assert.True(System.Array.Exists(new[] { 1, 2, 3, 4 }, n => Events.Singletone.StarsTransfor.GetChild(n).gameObject.activeSelf));
-			T_Core.MyShip.transform.position = place.transform.position;
-			Frames(30, 0.05f);
+			Tap(place.transform.position);
+			for (int i = 0; i < 30 && !gates.Opened; i++) Frames(20, 0.05f);
 			Assert.True(gates.Opened);
 			Assert.False(MicroEvent.ANY_MICRO_EVENT);
-			Assert.Equal(1, quest.EXE.Get());
+			Assert.Equal(H_Localization.GetTextLang("Quest2_done"), M_Event_ResultWin.singletone.Describe.text);
+			int piastres = ConfigPanel.Piastr.Get();
+			M_Event_ResultWin.singletone.Btn_Accept();
+			Assert.Equal(piastres + 300, ConfigPanel.Piastr.Get());
+			Assert.Equal(0, wreck.ENABLE.Get());
+			Assert.Equal(1, encounter.ENABLE.Get());
+
+			NewGlobalMap.singletone.ShowMap(true);
+			Frames(40, 0.05f);
+			Events bar = Events.Singletone;
+			Tap(Cell(56, 29));
+			for (int i = 0; i < 10 && !bar.FightBAR[0].activeSelf; i++) Frames(20, 0.05f);
+			Assert.True(bar.FightBAR[0].activeSelf);
+			Assert.True(bar.FightBAR_auto[0].activeSelf);
+			Assert.Equal(H_Localization.GetTextLang("Encounter0"), bar.FightBAR_title[0].text);
+			Frames(10, 0.05f);
+			Assert.True(bar.FightBAR_rect[0].anchoredPosition.y > -145);
+			if (auto)
+			{
+				int ammo = RoundShot(), kills = Journal.Stat_Kills.Get(), hull = T_Core.MyShip.case_HP.Get();
+				bar.FightBarActAuto(0);
+				Assert.Equal(ammo - 300 / 7, RoundShot());
+				Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
+				Assert.True(T_Core.MyShip.case_HP.Get() < hull);
+				Frames(30, 0.05f);
+				Assert.False(bar.FightBAR[0].activeSelf);
+				Assert.Equal(0, encounter.ENABLE.Get());
+			}
+			else
+			{
+				bar.FightBarAct(0);
+				Frames(30, 0.05f);
+				Assert.False(NewGlobalMap.MapShowed);
+				Assert.Same(encounter, T_Core.LastSpounedShip.InitedFromHere);
+				Assert.True((T_Core.LastSpounedShip.transform.position - T_Core.MyShip.transform.position).magnitude < 30);
+			}
 		}
 	}
 }
