@@ -1367,11 +1367,11 @@ namespace Host
 			return quest;
 		}
 
-		// The wreck, in the journal from the start: a quest place at sea at cell 66,34 (Locations/Wreck0: its circle, its gates and a pirate that
+		// The wreck, in the journal from the start: a quest place at sea at cell 60,27 (Locations/Wreck0: its circle, its gates and a pirate that
 		// guards it); once the pirate is sunk and the ship is in the circle, its text pays 300 piastres and the pirates' encounter begins.
 		static NewEvent Wreck()
 		{
-			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(66), 0, NewGlobalMap.GridToWrldY(34));
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(60), 0, NewGlobalMap.GridToWrldY(27));
 			PointOnMap point = MapPoint("Quest2", onMap);
 			point.gameObject.SetActive(false);
 			NewEvent quest = Placeholder("Quest2 quest", true).AddComponent<NewEvent>();

@@ -386,12 +386,12 @@ namespace Game.Tests
 			AudioSource music = H_Sound_Music.singletone.GetComponent<AudioSource>();
 			Assert.Contains(music.clip, new[] { H_Sound_Music.singletone.Tracks[0], H_Sound_Music.singletone.Tracks[1] });
 
-			// the compass marks the nearest points: the wreck north, the fort north-west, then the town east
+			// the compass marks the nearest points: the wreck west, the fort north-west, then the town east
 			NewControlling.EnemyInAGR = T_Core.MyShip;
 			NewGlobalMap.DayProcAdd(1f, false);
 			Transform[] marks = Compass.singletone.Marks;
 			Assert.True(marks[0].gameObject.activeSelf && marks[1].gameObject.activeSelf && marks[2].gameObject.activeSelf);
-			Assert.InRange(Mathf.DeltaAngle(0, marks[0].localRotation.eulerAngles.z), -10f, 10f);
+			Assert.InRange(marks[0].localRotation.eulerAngles.z, 90f, 130f);
 			Assert.InRange(marks[1].localRotation.eulerAngles.z, 30f, 70f);
 			Assert.InRange(marks[2].localRotation.eulerAngles.z, 260f, 280f);
 

@@ -211,11 +211,11 @@ namespace Game.Tests
 		public void TheWrecksGatesOpenWhenItsGuardIsSunkAndTheShipInItsCircleAndThenThePiratesMeetTheShipOnTheMap(bool auto)
 		{
 			NewEvent wreck = Events.Singletone.NewEventsList[5], encounter = Events.Singletone.NewEventsList[6];
-			SailAndEnter(wreck.SCR[2].visualComponent, Cell(66, 33));
+			SailAndEnter(wreck.SCR[2].visualComponent, Cell(60, 27));
 			Assert.False(NewGlobalMap.MapShowed);
 			GameObject place = wreck.SCR[2].microLocation;
 			Gates gates = place.GetComponentInChildren<Gates>();
-			Ship guard = NewControlling.EnemyInAGR;
+			Ship guard = NewControlling.EnemyInVISION;
 			Assert.True(guard.IsQwest);
 			Assert.True(MicroEvent.ANY_MICRO_EVENT);
 			for (int i = 0; i < 10 && !guard.DEFEATED; i++) Hold(KeyCode.K, 10);
@@ -249,7 +249,8 @@ namespace Game.Tests
 				Assert.Equal(ammo - 300 / 7, RoundShot());
 				Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
 				Assert.True(T_Core.MyShip.case_HP.Get() < hull);
-				Frames(30, 0.05f);
+				Tap(Cell(66, 29));
+				Frames(60, 0.05f);
 				Assert.False(bar.FightBAR[0].activeSelf);
 				Assert.Equal(0, encounter.ENABLE.Get());
 			}
