@@ -1307,40 +1307,46 @@ namespace Host
 				new GameObject(part, typeof(RectTransform)).transform.SetParent(arrow.transform, false);
 			arrow.SetActive(false);
 
-			NewEvent quest = Placeholder("Quest0 quest", true).AddComponent<NewEvent>();
-			quest.ID = "Quest0";
-			quest.NAME = "Quest0";
-			quest.HAVE_QWEST = true;
-			quest.StartEnablingByDefault = true;
-			quest.ENABLE.Set(1);
-			quest.SCR = new[]
-			{
+			return JournalQuest("Quest0",
 				new SCR { cmd = 1, IF = true, param_int = new[] { 48 } },
 				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest0_task" } },
 				new SCR { cmd = 38, DO = true },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_text" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 100, 0 } },
 				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 2, 100, 100 }, param_flo = new[] { onMap.x, onMap.z, 0f }, visualComponent = arrow },
-				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_done" } },
-			};
+				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest0_done" } });
+		}
+
+		// An event of the scene, named by its ID, with its steps.
+		static NewEvent SceneEvent(string id, params SCR[] steps)
+		{
+			NewEvent scene = Placeholder(id + " quest", true).AddComponent<NewEvent>();
+			scene.ID = id;
+			scene.NAME = id;
+			scene.SCR = steps;
+			return scene;
+		}
+
+		// A quest of the journal, enabled from the start.
+		static NewEvent JournalQuest(string id, params SCR[] steps)
+		{
+			NewEvent quest = SceneEvent(id, steps);
+			quest.HAVE_QWEST = true;
+			quest.StartEnablingByDefault = true;
+			quest.ENABLE.Set(1);
 			return quest;
 		}
 
 		// The first legend, two days of sailing after the start: one dated entry in the journal.
 		static NewEvent FirstLegend()
 		{
-			NewEvent legend = Placeholder("Legend0 quest", true).AddComponent<NewEvent>();
-			legend.ID = "Legend0";
-			legend.NAME = "Legend0";
+			NewEvent legend = SceneEvent("Legend0",
+				new SCR { cmd = 1, IF = true, param_int = new[] { 48 } },
+				new SCR { cmd = (int)SCRcmd.journal_save, WAIT = true, param_str = new[] { "Legend0_text" } },
+				new SCR { WAIT = true });
 			legend.IS_LEGEND = true;
 			legend.StartEnablingByDefault = true;
 			legend.ENABLE.Set(1);
-			legend.SCR = new[]
-			{
-				new SCR { cmd = 1, IF = true, param_int = new[] { 48 } },
-				new SCR { cmd = (int)SCRcmd.journal_save, WAIT = true, param_str = new[] { "Legend0_text" } },
-				new SCR { WAIT = true },
-			};
 			return legend;
 		}
 
@@ -1348,23 +1354,14 @@ namespace Host
 		// (faction 3), and the letter of the visit waits beside it, whose reading pays 200 piastres.
 		static NewEvent Letter(NewEvent town)
 		{
-			NewEvent quest = Placeholder("Quest1 quest", true).AddComponent<NewEvent>();
-			quest.ID = "Quest1";
-			quest.NAME = "Quest1";
-			quest.HAVE_QWEST = true;
-			quest.StartEnablingByDefault = true;
-			quest.ENABLE.Set(1);
-			quest.SCR = new[]
-			{
+			return JournalQuest("Quest1",
 				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest1_task" } },
 				new SCR { cmd = 38, DO = true },
 				new SCR { cmd = 36, IF = true, param_event = new[] { town } },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest1_text" } },
 				new SCR { cmd = 12, DO = true, param_int = new[] { 3, 100 } },
 				new SCR { cmd = 37, IF = true, param_int = new[] { 1 }, param_event = new[] { town }, param_bool = new[] { false }, param_str = new[] { "Quest1_visit" } },
-				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 200, 0 } },
-			};
-			return quest;
+				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 200, 0 } });
 		}
 
 		// The wreck, in the journal from the start: a quest place at sea at cell 60,27 (Locations/Wreck0: its circle, its gates and a pirate that
@@ -1374,21 +1371,13 @@ namespace Host
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(60), 0, NewGlobalMap.GridToWrldY(27));
 			PointOnMap point = MapPoint("Quest2", onMap);
 			point.gameObject.SetActive(false);
-			NewEvent quest = Placeholder("Quest2 quest", true).AddComponent<NewEvent>();
-			quest.ID = "Quest2";
-			quest.NAME = "Quest2";
-			quest.HAVE_QWEST = true;
-			quest.StartEnablingByDefault = true;
-			quest.ENABLE.Set(1);
-			quest.SCR = new[]
-			{
+			NewEvent quest = JournalQuest("Quest2",
 				new SCR { cmd = (int)SCRcmd.journal_add, DO = true, param_str = new[] { "Quest2_task" } },
 				new SCR { cmd = 38, DO = true },
 				new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 1 }, param_flo = new[] { onMap.x * NewGlobalMap.SCALE_COORD, onMap.z * NewGlobalMap.SCALE_COORD, 0f }, param_str = new[] { "Wreck0" }, visualComponent = point.gameObject },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest2_done" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 300, 0 } },
-				new SCR { cmd = 31, DO = true, param_str = new[] { "Encounter0" } },
-			};
+				new SCR { cmd = 31, DO = true, param_str = new[] { "Encounter0" } });
 			point.MyCMDindex = 2;
 			point.MyEvent = quest;
 			return quest;
@@ -1398,15 +1387,9 @@ namespace Host
 		// its bar (the fight or the auto-battle) lapses after 30 hours; let lapse, it comes again two hours later. Its fleet: PirateFleet.
 		static NewEvent PirateEncounter()
 		{
-			NewEvent encounter = Placeholder("Encounter0 quest", true).AddComponent<NewEvent>();
-			encounter.ID = "Encounter0";
-			encounter.NAME = "Encounter0";
-			encounter.SCR = new[]
-			{
+			return SceneEvent("Encounter0",
 				new SCR { cmd = 1, IF = true, param_int = new[] { 2 } },
-				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 1 } },
-			};
-			return encounter;
+				new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 1 } });
 		}
 
 		// A point on the map that the ship enters when it is near: its highlights, the arrow and the icons at its children.
