@@ -1364,11 +1364,11 @@ namespace Host
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 200, 0 } });
 		}
 
-		// The wreck, in the journal from the start: a quest place at sea at cell 60,27 (Locations/Wreck0: its circle, its gates and a pirate that
+		// The wreck, in the journal from the start: a quest place at sea at cell 66,40 (Locations/Wreck0: its circle, its gates and a pirate that
 		// guards it); once the pirate is sunk and the ship is in the circle, its text pays 300 piastres and the pirates' encounter begins.
 		static NewEvent Wreck()
 		{
-			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(60), 0, NewGlobalMap.GridToWrldY(27));
+			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(66), 0, NewGlobalMap.GridToWrldY(40));
 			PointOnMap point = MapPoint("Quest2", onMap);
 			point.gameObject.SetActive(false);
 			NewEvent quest = JournalQuest("Quest2",

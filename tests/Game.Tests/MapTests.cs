@@ -386,14 +386,14 @@ namespace Game.Tests
 			AudioSource music = H_Sound_Music.singletone.GetComponent<AudioSource>();
 			Assert.Contains(music.clip, new[] { H_Sound_Music.singletone.Tracks[0], H_Sound_Music.singletone.Tracks[1] });
 
-			// the compass marks the nearest points: the wreck west, the fort north-west, then the town east
+			// the compass marks the nearest points: the fort north-west, the town east, then the wreck north
 			NewControlling.EnemyInAGR = T_Core.MyShip;
 			NewGlobalMap.DayProcAdd(1f, false);
 			Transform[] marks = Compass.singletone.Marks;
 			Assert.True(marks[0].gameObject.activeSelf && marks[1].gameObject.activeSelf && marks[2].gameObject.activeSelf);
-			Assert.InRange(marks[0].localRotation.eulerAngles.z, 90f, 130f);
-			Assert.InRange(marks[1].localRotation.eulerAngles.z, 30f, 70f);
-			Assert.InRange(marks[2].localRotation.eulerAngles.z, 260f, 280f);
+			Assert.InRange(marks[0].localRotation.eulerAngles.z, 30f, 70f);
+			Assert.InRange(marks[1].localRotation.eulerAngles.z, 260f, 280f);
+			Assert.InRange(Mathf.DeltaAngle(0, marks[2].localRotation.eulerAngles.z), -10f, 10f);
 
 			// the fog over the map point of the ship at sea clears
 			MapHider fog = Array.Find(NewGlobalMap.FogOfWar_mh, f => f.gameObject.activeSelf && (f.transform.position - Cell(58, 24)).magnitude < 0.08f);

@@ -185,8 +185,7 @@ namespace Game.Tests
 
 			NEW_UI_aditional.singletne.Call_Journal();
 			Journal.singletone.Goods_category(2);
-			Assert.True(Journal.singletone.Goods_Tovars[7].activeSelf);
-			Assert.False(Journal.singletone.Goods_Tovars[8].activeSelf);
+			Assert.Equal(H_Localization.GetTextLang("Rum"), Journal.singletone.Goods_Tovars[0].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
 			Journal.singletone.Goods_category(0);
 			Assert.True(Journal.singletone.Goods_Tovars[0].activeSelf);
 			Journal.singletone.Status_Refresh();
@@ -211,7 +210,7 @@ namespace Game.Tests
 		public void TheWrecksGatesOpenWhenItsGuardIsSunkAndTheShipInItsCircleAndThenThePiratesMeetTheShipOnTheMap(bool auto)
 		{
 			NewEvent wreck = Events.Singletone.NewEventsList[5], encounter = Events.Singletone.NewEventsList[6];
-			SailAndEnter(wreck.SCR[2].visualComponent, Cell(60, 27));
+			SailAndEnter(wreck.SCR[2].visualComponent, Cell(66, 40));
 			Assert.False(NewGlobalMap.MapShowed);
 			GameObject place = wreck.SCR[2].microLocation;
 			Gates gates = place.GetComponentInChildren<Gates>();
