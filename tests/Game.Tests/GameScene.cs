@@ -60,40 +60,59 @@ namespace Game.Tests
 			return Path.Combine(saves, name);
 		}
 
-		// The returning player's ship out at sea, as the map leaves it when the player sails off it: the sea camera, the ship
-		// free to move in the middle of its open-world cell, the tutorial's director idle (TUT.proc 1000);
-		// the open sea, with no land or town anywhere.
+		// The host's tap: a touch and mouse press and release at a point of the screen, each with its frame.
+		protected static void Tap(Vector2 point)
+		{
+			Engine.mousePosition = point;
+			Engine.Press(KeyCode.Mouse0);
+			Engine.TouchDown(0, point);
+			Frames(1);
+			Engine.Release(KeyCode.Mouse0);
+			Engine.TouchUp(0);
+			Frames(1);
+		}
+
+		// The point of the screen where the current camera shows a point of the world (of the map or of the sea).
+		protected static Vector2 OnScreen(Vector3 point)
+		{
+			return H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(point);
+		}
+
+		// The map's exit button: the ship at sea where the map's icon is.
+		protected static void LeaveMap()
+		{
+			NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
+			Frames(30, 0.05f);
+		}
+
+		// The returning player's ship out at sea: the game opens the map by itself, and the player leaves it at the start (cell 66,29).
 		protected static Ship AtSea()
 		{
 			Frames(40, 0.05f);
-			for (int i = 0; i < 140; i++)
-				for (int j = 0; j < 70; j++)
-				{
-					NewGlobalMap.prefIndex[i, j] = 0;
-					NewGlobalMap.prefLocation[i, j] = "";
-				}
-			H_Core.Main_Gameplay = true;
-			TUT.proc = 1000;
-			NewGlobalMap.MapShowed = NewGlobalMap.MapTargetShowed = false;
-			NewGlobalMap.singletone.gameObject.SetActive(false);
-			NewGlobalMap.OFFSET = new Vector3(NewGlobalMap.GridToWrldX(69), 0, NewGlobalMap.GridToWrldY(35)) * NewGlobalMap.SCALE_COORD;
-			H_camera.ChangeCamera("H_Camera_Main");
-			Ship ship = T_Core.MyShip;
-			ship.GetComponent<Collider>().enabled = true;
-			ship.GetComponent<Rigidbody>().isKinematic = false;
-			Frames(2, 0.05f);
-			return ship;
+			LeaveMap();
+			return T_Core.MyShip;
 		}
 
-		// The map's ship beside the scene's town, and a tap on the town: the ship sails into it.
+		// The middle of a cell of the map.
+		protected static Vector3 Cell(int x, int y)
+		{
+			return new Vector3(NewGlobalMap.GridToWrldX(x), 0, NewGlobalMap.GridToWrldY(y));
+		}
+
+		// The ship sails on the map to a point near a place, and the place's button takes it in.
+		protected static void SailAndEnter(GameObject place, Vector3 near)
+		{
+			Tap(OnScreen(near));
+			Frames(100, 0.05f);
+			place.GetComponent<H_UI_button>().DelegateAction();
+			Frames(40, 0.05f);
+		}
+
+		// The game opens the map by itself, and the ship sails into the scene's town from beside it.
 		protected static void EnterTown()
 		{
 			Frames(40, 0.05f);
-			NewEvent town = Events.Singletone.NewEventsList[0];
-			NewGlobalMap.singletone.ShipPoint.position = NewGlobalMap.singletone.ShipPointVirtual = new Vector3(NewGlobalMap.GridToWrldX(74), 0, NewGlobalMap.GridToWrldY(29));
-			H_input.PlaneIntersect[0] = town.SCR[0].visualComponent.transform.position;
-			H_input.Click[0] = H_input.Up[0] = true;
-			Frames(80, 0.05f);
+			SailAndEnter(Events.Singletone.NewEventsList[0].SCR[0].visualComponent, Cell(74, 29));
 		}
 
 		// H_Core lets a save through once a second of play has passed since the last.

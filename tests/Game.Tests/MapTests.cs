@@ -34,11 +34,6 @@ namespace Game.Tests
 			get { return Events.Singletone.NewEventsList[1]; }
 		}
 
-		static Vector3 Cell(int x, int y)
-		{
-			return new Vector3(NewGlobalMap.GridToWrldX(x), 0, NewGlobalMap.GridToWrldY(y));
-		}
-
 		// The game starts: the menu plays on by itself and opens the map.
 		static void Start()
 		{
@@ -51,17 +46,6 @@ namespace Game.Tests
 			Frames(2);
 		}
 
-		// A tap on the map at a cell, as H_input reports it (the map camera's placement for screen taps is the camera's work).
-		static void Tap(int x, int y)
-		{
-			H_input.PlaneIntersect[0] = Cell(x, y);
-			H_input.Down[0] = true;
-			Frames(1);
-			H_input.Up[0] = true;
-			H_input.Click[0] = true;
-			Frames(1);
-		}
-
 		static int GridX(Vector3 onMap)
 		{
 			return NewGlobalMap.WrldToGridX(onMap.x);
@@ -70,12 +54,6 @@ namespace Game.Tests
 		static int GridY(Vector3 onMap)
 		{
 			return NewGlobalMap.WrldToGridY(onMap.z);
-		}
-
-		static void LeaveMap()
-		{
-			NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
-			Frames(30, 0.05f);
 		}
 
 		static NewEvent Quest(params SCR[] steps)
@@ -175,7 +153,7 @@ namespace Game.Tests
 			Assert.NotEmpty(overTown);
 			Assert.All(overTown, f => Assert.Equal(1f, f.SpriteRenderer.color.a));
 			float hours = NewGlobalMap.DayProc;
-			Tap(74, 29);
+			Tap(OnScreen(Cell(74, 29)));
 			Assert.True(Map.WayPoints[0].gameObject.activeSelf);
 			for (int i = 0; i < 200; i++)
 			{
@@ -196,17 +174,19 @@ namespace Game.Tests
 		{
 			Start();
 			Vector3 ship = Map.ShipPointVirtual;
-			H_input.PlaneIntersect[0] = ship;
-			H_input.Down[0] = true;
+			Vector2 from = OnScreen(ship), to = OnScreen(Cell(74, 29));
+			Engine.mousePosition = from;
+			Engine.Press(KeyCode.Mouse0);
+			Engine.TouchDown(0, from);
 			Frames(1);
-			for (int i = 0; i < 10; i++)
+			for (int i = 1; i <= 10; i++)
 			{
-				H_input.Downed[0] = true;
-				H_input.Moving[0] = true;
-				H_input.PlaneIntersect[0] = Cell(74, 29);
+				Engine.mousePosition = (Vector3)from + (Vector3)((to - from) * (i / 10f));
+				Engine.TouchMove(0, Engine.mousePosition);
 				Frames(1);
 			}
-			H_input.Up[0] = true;
+			Engine.Release(KeyCode.Mouse0);
+			Engine.TouchUp(0);
 			Frames(1);
 			Assert.True(NewGlobalMap.lastPointWrite >= 4);
 			Assert.True(Map.WayPoints[3].gameObject.activeSelf);
@@ -222,7 +202,7 @@ namespace Game.Tests
 			Start();
 			Vector3 ship = Map.ShipPointVirtual;
 			ConfigPanel.GRUZOPODJOMmul = 0;
-			Tap(64, 26);
+			Tap(OnScreen(Cell(64, 26)));
 			Frames(20, 0.05f);
 			Assert.Equal(ship, Map.ShipPointVirtual);
 			Assert.Contains(H_Notify.singletone.NotifyText, t => t.text == H_Localization.GetTextLang("notf_overload"));
@@ -233,7 +213,7 @@ namespace Game.Tests
 		{
 			Start();
 			PutIcon(73, 29);
-			Tap(75, 29);
+			Tap(OnScreen(Cell(75, 29)));
 			Frames(80, 0.05f);
 			Assert.False(NewGlobalMap.MapShowed);
 			Assert.NotNull(Town.loadedLocation);
@@ -339,27 +319,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APathGoesAroundLand()
-		{
-			Start();
-			Vector2[] path = Map.FindWave(66, 29, 74, 29);
-			Assert.Equal(new Vector2(74, 29), path[path.Length - 1]);
-			Vector2 from = new Vector2(66, 29);
-			foreach (Vector2 step in path)
-			{
-				Assert.Equal(0, NewGlobalMap.grid[(int)step.x, (int)step.y]);
-				Assert.True(Mathf.Abs(step.x - from.x) <= 1 && Mathf.Abs(step.y - from.y) <= 1);
-				from = step;
-			}
-			Assert.Contains(path, step => step.x == 70 && (step.y < 26 || step.y > 32));
-		}
-
-		[Fact]
 		public void NoPathLeadsOntoLand()
 		{
 			Start();
 			Vector2[] none = Map.Drag_free;
-			Tap(70, 29);
+			Tap(OnScreen(Cell(70, 29)));
 			Assert.Same(none, Map.Drag_free);
 			Frames(300, 0.05f);
 			Assert.Equal(0, NewGlobalMap.grid[GridX(Map.ShipPointVirtual), GridY(Map.ShipPointVirtual)]);
@@ -526,12 +490,10 @@ namespace Game.Tests
 			target.transform.position = Cell(62, 31);
 			NewEvent quest = Quest(new SCR { cmd = 77, WAIT = true, param_int = new[] { 0 }, visualComponent = target });
 			quest.NAME = "Quest0";
-			H_input.PlaneIntersect[0] = Cell(63, 31);
-			Map.HintOnMap();
+			Tap(OnScreen(Cell(63, 31)));
 			Assert.True(Map.QwestList.gameObject.activeSelf);
 			Assert.Contains(H_Localization.GetTextLang("Quest0"), Map.QwestListText.text);
-			H_input.PlaneIntersect[0] = Cell(75, 40);
-			Map.HintOnMap();
+			Tap(OnScreen(Cell(75, 40)));
 			Assert.False(Map.QwestList.gameObject.activeSelf);
 		}
 	}

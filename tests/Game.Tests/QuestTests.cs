@@ -119,36 +119,6 @@ namespace Game.Tests
 			Assert.Contains(NewGlobalMap.Year.Get() + ":\n", Journal.singletone.Legend_Describe.text);
 		}
 
-		static Vector3 Cell(int x, int y)
-		{
-			return new Vector3(NewGlobalMap.GridToWrldX(x), 0, NewGlobalMap.GridToWrldY(y));
-		}
-
-		// A tap on the map or on the sea, where H_input reports it.
-		static void Tap(Vector3 point)
-		{
-			H_input.PlaneIntersect[0] = point;
-			H_input.Down[0] = true;
-			Frames(1);
-			H_input.Up[0] = true;
-			H_input.Click[0] = true;
-			Frames(1);
-		}
-
-		// The ship sails on the map to a point and enters it.
-		static void SailAndEnter(GameObject point, Vector3 near)
-		{
-			Tap(near);
-			Frames(100, 0.05f);
-			point.GetComponent<H_UI_button>().DelegateAction();
-			Frames(40, 0.05f);
-		}
-
-		static void EnterTown()
-		{
-			SailAndEnter(Events.Singletone.NewEventsList[0].SCR[0].visualComponent, Cell(74, 29));
-		}
-
 		[Fact]
 		public void InTheTownItsLettersWaitAtTheMailAndReadMoveTheLetterQuestToItsReward()
 		{
@@ -220,7 +190,7 @@ namespace Game.Tests
 			for (int i = 0; i < 10 && !guard.DEFEATED; i++) Hold(KeyCode.K, 10);
 			Assert.True(guard.DEFEATED);
 			Assert.False(gates.Opened);
-			Tap(place.transform.position);
+			Tap(OnScreen(place.transform.position));
 			for (int i = 0; i < 30 && !gates.Opened; i++) Frames(20, 0.05f);
 			Assert.True(gates.Opened);
 			Assert.False(MicroEvent.ANY_MICRO_EVENT);
@@ -234,7 +204,7 @@ namespace Game.Tests
 			NewGlobalMap.singletone.ShowMap(true);
 			Frames(40, 0.05f);
 			Events bar = Events.Singletone;
-			Tap(Cell(56, 29));
+			Tap(OnScreen(Cell(56, 29)));
 			for (int i = 0; i < 10 && !bar.FightBAR[0].activeSelf; i++) Frames(20, 0.05f);
 			Assert.True(bar.FightBAR[0].activeSelf);
 			Assert.True(bar.FightBAR_auto[0].activeSelf);
@@ -248,7 +218,7 @@ namespace Game.Tests
 				Assert.Equal(ammo - 300 / 7, RoundShot());
 				Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
 				Assert.True(T_Core.MyShip.case_HP.Get() < hull);
-				Tap(Cell(66, 29));
+				Tap(OnScreen(Cell(66, 29)));
 				Frames(60, 0.05f);
 				Assert.False(bar.FightBAR[0].activeSelf);
 				Assert.Equal(0, encounter.ENABLE.Get());
