@@ -324,6 +324,12 @@ namespace Game.Tests
 			Assert.True(preview.Telegraph_LEFT == null && preview.Telegraph_RIGHT == null);
 		}
 
+		// The loot around the ship (the islet's chest, further off, aside).
+		static int LootNear(Ship ship)
+		{
+			return System.Array.FindAll(GameObject.FindGameObjectsWithTag("PickUp"), p => (p.transform.position - ship.transform.position).magnitude < 25).Length;
+		}
+
 		[Fact]
 		public void LootInReachIsTakenAndTheButtonTakesTheMarkedLoot()
 		{
@@ -332,16 +338,16 @@ namespace Game.Tests
 			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right, -1, 40);
 			Frames(20, 0.05f);
 			Assert.Equal(piastres + 40, ConfigPanel.Piastr.Get());
-			Assert.Empty(GameObject.FindGameObjectsWithTag("PickUp"));
+			Assert.Equal(0, LootNear(ship));
 
 			T_Core.MySelf.Put_PickUp(ship.transform.position + ship.transform.right * 15, -1, 100);
 			Frames(20, 0.05f);
-			Assert.Single(GameObject.FindGameObjectsWithTag("PickUp"));
+			Assert.Equal(1, LootNear(ship));
 			Assert.True(NewControlling.AnyLootAround);
 			NewControlling.singletone.PickUP();
 			Frames(2, 0.05f);
 			Assert.Equal(piastres + 40 + 70, ConfigPanel.Piastr.Get());
-			Assert.Empty(GameObject.FindGameObjectsWithTag("PickUp"));
+			Assert.Equal(0, LootNear(ship));
 		}
 
 		// The spyglass kept on a ship: each frame it is put just right of the view's middle, where Zoom_Info reads the aimed ship.

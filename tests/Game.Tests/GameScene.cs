@@ -60,16 +60,16 @@ namespace Game.Tests
 			return Path.Combine(saves, name);
 		}
 
-		// The host's tap: a touch and mouse press and release at a point of the screen, each with its frame.
+		// The host's tap: a touch and mouse press and release at a point of the screen, then the frame in which the game acts on it.
 		protected static void Tap(Vector2 point)
 		{
 			Engine.mousePosition = point;
 			Engine.Press(KeyCode.Mouse0);
 			Engine.TouchDown(0, point);
-			Frames(1);
+			Frames(1, 0.05f);
 			Engine.Release(KeyCode.Mouse0);
 			Engine.TouchUp(0);
-			Frames(1);
+			Frames(2, 0.05f);
 		}
 
 		// The point of the screen where the current camera shows a point of the world (of the map or of the sea).

@@ -9,14 +9,6 @@ namespace Game.Tests
 		{
 		}
 
-		static int Item(string id)
-		{
-			Transform list = ConfigPanel.Singleton.TowarsList;
-			for (int i = 0; i < list.childCount; i++)
-				if (list.GetChild(i).GetComponent<Tovar>()._ID == id) return i;
-			return -1;
-		}
-
 		[Fact]
 		public void TheCatalogueHoldsEveryItemInItsOrderWithTheLinksTheCodeUses()
 		{
@@ -33,7 +25,7 @@ namespace Game.Tests
 		public void GoodsAndMoneyComeAndGoAndTheirTextsFollow()
 		{
 			Frames(1);
-			int wood = Item("Wood");
+			int wood = Item("Wood")._SysIndex;
 			Assert.True(ConfigPanel.AddTovarUNIVERSAL(wood, 3));
 			ConfigPanel.DecTowarUNIVERSAL(wood, 1);
 			Assert.Equal(2, ConfigPanel.GetTowarCountUNIVERSAL(wood));
@@ -52,7 +44,7 @@ namespace Game.Tests
 			// slot 60 takes the sails
 			int speed = ConfigPanel.__Speed;
 			ConfigPanel.Singleton.AllSlots_eqindx[60].Set(-1);
-			ConfigPanel.AddTovarUNIVERSAL(Item("Parus03"), 1, 0, true);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Parus03")._SysIndex, 1, 0, true);
 			Assert.True(ConfigPanel.__Speed > speed);
 			float effective = ConfigPanel.Efective_Parus;
 			ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex));

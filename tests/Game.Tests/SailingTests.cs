@@ -17,18 +17,6 @@ namespace Game.Tests
 			return ray.origin - ray.direction * (ray.origin.y / ray.direction.y);
 		}
 
-		// The host's tap: a touch and mouse press and release at a screen point, then the frame in which the game acts on it.
-		static void Tap(Vector2 point)
-		{
-			Engine.mousePosition = point;
-			Engine.Press(KeyCode.Mouse0);
-			Engine.TouchDown(0, point);
-			Frames(1, 0.05f);
-			Engine.Release(KeyCode.Mouse0);
-			Engine.TouchUp(0);
-			Frames(2, 0.05f);
-		}
-
 		// An enemy AI ship as T_Core makes one from its template (ShipParams), with its sails set: the ship prefab's copy, its parts
 		// set as InitShipAsPlayer sets them.
 		static Ship Enemy(Vector3 at, float heading, int speed)
@@ -172,7 +160,7 @@ namespace Game.Tests
 
 			// a tap on the sea: the ship sails there by itself, the track shown, and stops
 			nc.Toggle_Speed();
-			Vector2 point = new Vector2(1300, 350);
+			Vector2 point = new Vector2(1300, 650);
 			Vector3 target = OnSea(point);
 			Tap(point);
 			Assert.True(NewControlling.PointTarget);
@@ -384,12 +372,9 @@ namespace Game.Tests
 			// a tap clicks, a second one there is a double tap
 			Frames(20, 0.05f);
 			Tap(centre);
-			Assert.False(H_input.DoubleClickTap);
-			Engine.TouchDown(0, centre);
-			Frames(1, 0.05f);
-			Assert.True(H_input.DoubleClickTap);
-			Engine.TouchUp(0);
-			Frames(2, 0.05f);
+			Assert.False(H_input.DoubleClick_catch);
+			Tap(centre);
+			Assert.True(H_input.DoubleClick_catch);
 
 			// two fingers apart: zoom in
 			float zoom = H_camera.CurCamera.Zoom = 4;
