@@ -10,17 +10,6 @@ namespace Game.Tests
 		{
 		}
 
-		// An enemy made by T_Core from its template (a quest ship of the other side), at a point beside the player's ship.
-		static Ship Enemy(string id, Vector3 at)
-		{
-			for (int i = 0; i < ShipListLoader.SingletoneEnemy.transform.childCount; i++)
-			{
-				ShipParams template = ShipListLoader.SingletoneEnemy.transform.GetChild(i).GetComponent<ShipParams>();
-				if (template.ID == id) return T_Core.MySelf.InitShipAsPlayer(template, -1, 0, at.x, at.z, 0, false, true, 0f, true, true);
-			}
-			return null;
-		}
-
 		static Ship Beside(Ship ship, float distance)
 		{
 			return Enemy("Пират_3", ship.transform.position + ship.transform.right * distance);

@@ -10,18 +10,12 @@ namespace Game.Tests
 		{
 		}
 
-		// An enemy AI ship from the prefab, standing still, with its crew.
-		static Ship Enemy(Vector3 at, int team)
+		// An enemy from its template (a pirate, or another), with its crew.
+		static Ship Enemy(Vector3 at, int team, string id = "Пират_3")
 		{
-			ShipParams template = ShipListLoader.SingletoneEnemy.transform.GetChild(0).GetComponent<ShipParams>();
-			Ship ai = ((GameObject)Object.Instantiate(T_Core.MySelf.Pref_Ranks[0], at, Quaternion.identity)).GetComponent<Ship>();
-			ai.ParamsLink = template;
-			ai.is_AI = true;
-			ai.FracIndex = 100;
-			ai.CaseIndex = 2;
-			ai.case_HP = ai.Max_HP_case = new int_z(100, string.Empty);
-			ai.team_HP = new int_z(team, string.Empty);
-			ai.Max_HP_team = new int_z(team, string.Empty);
+			Ship ai = Enemy(id, at);
+			ai.team_HP.Set(team);
+			ai.Max_HP_team.Set(team);
 			return ai;
 		}
 
@@ -52,9 +46,9 @@ namespace Game.Tests
 		public void TheBoardingFightEndsWhenOneCrewIsGoneAndTheWinnerTakesTheShip()
 		{
 			Ship ship = AtSea();
-			int won = Journal.Stat_Abordaged.Get(), trophies = Boarding.TrophyCounter[2].Get();
-			ship.team_HP.Set(1000);
+			int won = Journal.Stat_Abordaged.Get(), trophies = Boarding.TrophyCounter[3].Get();
 			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 5);
+			ship.team_HP.Set(1000);
 			Link(ship, ai);
 			Frames(3, 0.05f);
 			Assert.Equal(1, ship.BoardingMAIN.CanFlyTeamPart.Get());
@@ -66,7 +60,7 @@ namespace Game.Tests
 			Assert.Same(ai, NewControlling.singletone.WasUnderBoarding);
 			Assert.Null(ship.UnderAbordage);
 			Assert.Equal(won + 1, Journal.Stat_Abordaged.Get());
-			Assert.Equal(trophies + 1, Boarding.TrophyCounter[2].Get());
+			Assert.Equal(trophies + 1, Boarding.TrophyCounter[3].Get());
 			Assert.True(ship.team_HP.Get() > 0);
 		}
 
@@ -75,8 +69,8 @@ namespace Game.Tests
 		{
 			Ship ship = AtSea();
 			int lost = Journal.Stat_Abordaged_fail.Get(), won = Journal.Stat_Abordaged.Get();
-			ship.team_HP.Set(3);
 			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1000000);
+			ship.team_HP.Set(3);
 			Link(ship, ai);
 			Frames(100, 0.05f);
 			Assert.Equal(0, ship.team_HP.Get());
@@ -90,8 +84,8 @@ namespace Game.Tests
 		public void TheDefenceAndPoisonButtonsActOnTheFight()
 		{
 			Ship ship = AtSea();
-			ship.team_HP.Set(1000);
 			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1000);
+			ship.team_HP.Set(1000);
 			Link(ship, ai);
 			Frames(2, 0.05f);
 			NewControlling.singletone.AbordDefBTN_ACT();
@@ -105,11 +99,6 @@ namespace Game.Tests
 			team = ship.team_HP.Get();
 			Frames(20, 0.05f);
 			Assert.True(team - ship.team_HP.Get() > covered, "covered " + covered + ", open " + (team - ship.team_HP.Get()));
-
-			// a crew part flies over: a double blow at the enemy's crew
-			int enemyTeam = ai.team_HP.Get();
-			Assert.True(ai.BoardingMAIN.FlyHere());
-			Assert.True(ai.team_HP.Get() < enemyTeam);
 		}
 
 		static Tovar Shield(int energy, int culldown)
@@ -147,10 +136,29 @@ namespace Game.Tests
 			for (int kind = 1; kind <= 16; kind++)
 			{
 				Arm(ship, Artefact(kind, 0));
+				int hull = enemy.case_HP.Get();
 				ship.RunArtefact(0, 1, enemy, enemy, enemy, false, false);
+				bool acts = kind switch
+				{
+					1 => ship.Artef_Shld > 0,
+					2 => ship.Artef_Heal > 0,
+					3 => ship.Artef_Reload > 0,
+					4 or 16 => enemy.OctoOnMe != null && enemy.case_HP.Get() < hull,
+					5 => ship.Artef_Meteor == 1,
+					// the salt lightning strikes only in the rain
+					6 => ship.Artef_Flash == (Events.RAIN ? 1 : 0.01f),
+					7 => ship.Artef_speedUP > 0,
+					8 or 9 => Object.FindObjectOfType<DelayDamageProc>().TargetShip == enemy,
+					10 => Get(ship, "FlameThisShip") == enemy,
+					11 => ship.Artef_magnetto > 0,
+					12 => Object.FindObjectOfType<MineOnWaves>().MyMine == ship.gameObject,
+					13 => ship.Artef_Rotor > 0,
+					14 => ship.Artef_Freez > 0.01f,
+					_ => enemy.PoisonTimer > 0 && enemy.BlindTimer > 0,
+				};
+				Assert.True(acts, "artefact " + kind);
 				Frames(10, 0.05f);
 			}
-			Assert.True(enemy.case_HP.Get() < 100);
 		}
 
 		[Fact]
@@ -181,10 +189,10 @@ namespace Game.Tests
 		// Boarding rewards and the player's boarding buttons
 
 		// the player's ship wins a boarding fight over a small crew: the result panel is open
-		static Ship WonBoarding(Ship ship)
+		static Ship WonBoarding(Ship ship, string id = "Пират_3")
 		{
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1, id);
 			ship.team_HP.Set(1000);
-			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1);
 			Link(ship, ai);
 			Frames(40, 0.05f);
 			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
@@ -240,16 +248,17 @@ namespace Game.Tests
 		[Fact]
 		public void EveryThirdCaptureOfAHullGivesItsShipAsATrophy()
 		{
+			// the fort's ships' template: its hull (0) is the catalogue's Ship01
 			Ship ship = AtSea();
-			Boarding.TrophyCounter[2].Set(1);
-			WonBoarding(ship);
+			Boarding.TrophyCounter[0].Set(1);
+			WonBoarding(ship, "SYS_network");
 			Assert.True(NewControlling.singletone.BRcannotTrophy.activeSelf);
 			NewControlling.singletone.AfterBoarTrophyShip();
 			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
 			NewControlling.singletone.BoardingResult.SetActive(false);
 
-			Ship ai = WonBoarding(ship);
-			Assert.Equal(3, Boarding.TrophyCounter[2].Get());
+			Ship ai = WonBoarding(ship, "SYS_network");
+			Assert.Equal(3, Boarding.TrophyCounter[0].Get());
 			Assert.Equal("3/3", NewControlling.singletone.CountToTrophy.text);
 			Assert.False(NewControlling.singletone.BRcannotTrophy.activeSelf);
 			Tovar trophy = null;
@@ -278,8 +287,8 @@ namespace Game.Tests
 		public void TheFlyButtonAndItsKeySendACrewPartOverOnce()
 		{
 			Ship ship = AtSea();
-			ship.team_HP.Set(1000);
 			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1000);
+			ship.team_HP.Set(1000);
 			Link(ship, ai);
 			Frames(2, 0.05f);
 			int enemyTeam = ai.team_HP.Get();
@@ -300,9 +309,9 @@ namespace Game.Tests
 		public void ThePoisonButtonHalvesTheEnemysBlowsAndCoolsDown()
 		{
 			Ship ship = AtSea();
+			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 100000);
 			ship.team_HP.Set(100000);
 			ship.Max_HP_team = new int_z(100000, string.Empty);
-			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 100000);
 			Link(ship, ai);
 			Frames(2, 0.05f);
 			int team = ship.team_HP.Get();
@@ -414,8 +423,8 @@ namespace Game.Tests
 		public void TheOctopusHoldsItsShipAndLetsGo()
 		{
 			Ship ship = AtSea();
-			Arm(ship, Artefact(4, 10));
 			Ship ai = Enemy(ship.transform.position + new Vector3(3, 0, 0), 100);
+			Arm(ship, Artefact(4, 10));
 			Frames(1, 0.05f);
 			int hull = ai.case_HP.Get();
 			ship.RunArtefact(0, 1, ai, null, null, true, false);

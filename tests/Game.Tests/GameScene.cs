@@ -115,6 +115,17 @@ namespace Game.Tests
 			SailAndEnter(Events.Singletone.NewEventsList[0].SCR[0].visualComponent, Cell(74, 29));
 		}
 
+		// An enemy made by T_Core from its template (a quest ship of the other side), at a point beside the player's ship.
+		protected static Ship Enemy(string id, Vector3 at)
+		{
+			for (int i = 0; i < ShipListLoader.SingletoneEnemy.transform.childCount; i++)
+			{
+				ShipParams template = ShipListLoader.SingletoneEnemy.transform.GetChild(i).GetComponent<ShipParams>();
+				if (template.ID == id) return T_Core.MySelf.InitShipAsPlayer(template, -1, 0, at.x, at.z, 0, false, true, 0f, true, true);
+			}
+			return null;
+		}
+
 		// H_Core lets a save through once a second of play has passed since the last.
 		protected static void AfterSaveCooldown()
 		{

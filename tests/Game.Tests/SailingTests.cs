@@ -17,21 +17,6 @@ namespace Game.Tests
 			return ray.origin - ray.direction * (ray.origin.y / ray.direction.y);
 		}
 
-		// An enemy AI ship as T_Core makes one from its template (ShipParams), with its sails set: the ship prefab's copy, its parts
-		// set as InitShipAsPlayer sets them.
-		static Ship Enemy(Vector3 at, float heading, int speed)
-		{
-			ShipParams template = ShipListLoader.SingletoneEnemy.transform.GetChild(0).GetComponent<ShipParams>();
-			template.Base_Speed = speed;
-			Ship ai = ((GameObject)Object.Instantiate(T_Core.MySelf.Pref_Ranks[0], at, Quaternion.Euler(0, heading, 0))).GetComponent<Ship>();
-			ai.ParamsLink = template;
-			ai.is_AI = true;
-			ai.FracIndex = 100;
-			ai.case_HP = ai.Max_HP_case = new int_z(100, string.Empty);
-			ai.Ship_TargetSpeed = ai.Ship_CurrentSpeed = speed > 0 ? 1 : 0;
-			return ai;
-		}
-
 		// The way the ship sails: its bow is its -z.
 		static Vector3 Bow(Ship ship)
 		{
@@ -67,7 +52,8 @@ namespace Game.Tests
 			Assert.True(ship.GetComponent<Rigidbody>().velocity.magnitude > slow * 1.5f);
 
 			// an AI ship sails by its template's statistics
-			Ship ai = Enemy(ship.transform.position + new Vector3(3, 0, 0), 90, 10);
+			Ship ai = Enemy("Пират_3", ship.transform.position + new Vector3(3, 0, 0));
+			ai.Ship_TargetSpeed = 1;
 			start = ai.transform.position;
 			Frames(20, 0.05f);
 			way = ai.transform.position - start;
@@ -184,7 +170,7 @@ namespace Game.Tests
 			Assert.Equal("H_Camera_Main", cam.name);
 			Assert.Same(cam.GetComponent<Camera>(), Auto_camera.singletone.MainCamera);
 			// linked to an enemy: it looks at the enemy from the ship, between the two
-			Ship enemy = Enemy(ship.transform.position + new Vector3(4, 0, 4), 0, 0);
+			Ship enemy = Enemy("Пират_3", ship.transform.position + new Vector3(4, 0, 4));
 			Frames(1, 0.05f);
 			Assert.Same(enemy, NewControlling.singletone.CamShipLink[0]);
 			NewControlling.singletone.LinkToIt(0);

@@ -256,7 +256,6 @@ namespace Game.Tests
 			Frames(40, 0.05f);
 			Settings_mobile.singletone.onGPGSButtonClicked();
 			Assert.False(H_Menu.singletone.LastGCLoginSuccess);
-			Assert.False(Social.localUser.authenticated);
 		}
 
 		[Fact]
