@@ -31,13 +31,6 @@ namespace Game.Tests
 			return row;
 		}
 
-		static void InTown(params string[] sale)
-		{
-			Events.InTown = true;
-			Events.InTown_SAVEINDEX = 1105;
-			Events.InTown_sale_list = Array.ConvertAll(sale, Item);
-		}
-
 		[Fact]
 		public void TheHoldListsByCategoryThrowsAwayAtSeaAndSellsInTown()
 		{
@@ -57,7 +50,10 @@ namespace Game.Tests
 			UI_Hold.singletne.SellOne();
 			Assert.Equal(rum - 1, Count("Rum"));
 			Assert.Equal(piastres, ConfigPanel.Piastr.Get());
-			InTown();
+			ConfigPanel.Singleton.Call_BACK();
+			EnterTown();
+			Trum_managment_new.singletone.OpenHold();
+			Tap("Rum");
 			UI_Hold.singletne.SelectAmount(1);
 			UI_Hold.singletne.SellOne();
 			Assert.Equal(rum - 11, Count("Rum"));
@@ -91,14 +87,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheMarketListsTheTownsGoodsAndBuysForPiastresAndGoods()
 		{
-			Frames(40, 0.05f);
-			InTown("Rum", "AmmoB01", "Ship01", "Flag01");
+			EnterTown();
 			ConfigPanel.Piastr.Set(1000);
 			int rum = Count("Rum");
 			Trum_managment_new.singletone.OpenMarket();
-			Assert.Equal(2, Rows().Count);
+			Assert.Equal(Events.InTown_sale_list.Length, Rows().Count);
 			Assert.True(UI_Hold.categorysMarketEnabled[6]);
-			Assert.False(UI_Hold.categorysMarketEnabled[5]);
+			Assert.False(UI_Hold.categorysMarketEnabled[7]);
 			Tap("Rum");
 			UI_Hold.singletne.SelectAmount(1);
 			UI_Hold.singletne.SellOne();
@@ -217,28 +212,26 @@ namespace Game.Tests
 		[Fact]
 		public void BuyingWithoutEnoughPiastresIsRefused()
 		{
-			Frames(40, 0.05f);
-			InTown("Canon03");
-			ConfigPanel.Piastr.Set(Item("Canon03")._Price.Get() - 1);
-			int cannons = Count("Canon03");
+			EnterTown();
+			ConfigPanel.Piastr.Set(Item("Parus02")._Price.Get() - 1);
+			int sails = Count("Parus02");
 			Trum_managment_new.singletone.OpenMarket();
-			Tap("Canon03");
+			Tap("Parus02");
 			UI_Hold.singletne.SellOne();
-			Assert.Equal(cannons, Count("Canon03"));
-			Assert.Equal(Item("Canon03")._Price.Get() - 1, ConfigPanel.Piastr.Get());
+			Assert.Equal(sails, Count("Parus02"));
+			Assert.Equal(Item("Parus02")._Price.Get() - 1, ConfigPanel.Piastr.Get());
 		}
 
 		[Fact]
 		public void AStorageHoldsGoodsApartFromTheHold()
 		{
-			Frames(40, 0.05f);
-			InTown();
+			EnterTown();
 			int spices = Count("Spices");
-			ConfigPanel.AddTovarUNIVERSAL(Item("Spices")._SysIndex, 7, 1105);
+			ConfigPanel.AddTovarUNIVERSAL(Item("Spices")._SysIndex, 7, Events.InTown_SAVEINDEX);
 			ConfigPanel.RecalcMass();
 			int mass = ConfigPanel.__Mass;
 			Assert.Equal(spices, Count("Spices"));
-			Assert.Equal(7, Count("Spices", 1105));
+			Assert.Equal(7, Count("Spices", Events.InTown_SAVEINDEX));
 			Trum_managment_new.singletone.OpenHold();
 			Assert.DoesNotContain(Rows(), r => { r.SelectItem(false); return r.t_curr._ID == "Spices"; });
 			Assert.Equal(mass, ConfigPanel.__Mass);

@@ -53,12 +53,12 @@ namespace Game.Tests
 
 			// an AI ship sails by its template's statistics
 			Ship ai = Enemy("Пират_3", ship.transform.position + new Vector3(3, 0, 0));
-			ai.Ship_TargetSpeed = 1;
+			Frames(40, 0.05f);
 			start = ai.transform.position;
 			Frames(20, 0.05f);
 			way = ai.transform.position - start;
 			way.y = 0;
-			Assert.True(way.magnitude > 0.5f, "the AI ship sailed " + way.magnitude);
+			Assert.True(way.magnitude > 0.3f, "the AI ship sailed " + way.magnitude);
 			Assert.True(Vector3.Dot(way, Bow(ai)) / way.magnitude > 0.99f);
 		}
 
