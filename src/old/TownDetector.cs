@@ -37,7 +37,7 @@ public class TownDetector : LocationDetector
         Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
 
         // обучение в городе: команда - после первого города, рынок - после журнала
-        TUT.TUT_team_enabled = TUT.TUT_town_go && !TUT.TUT_team_upgrade;
+        TUT.TUT_team_enabled = TUT.TUT_town_go && !TUT.TUT_team_main;
         TUT.TUT_market_enabled = TUT.TUT_journal && !TUT.TUT_market;
         if (TUT.TUT_team_enabled || TUT.TUT_market_enabled) StartTutorial();
     }
@@ -62,6 +62,13 @@ public class TownDetector : LocationDetector
         eventLink.EXE.Set(eventLinkEXE);
         eventLink.debug_EXE = eventLinkEXE;
         Events.Singletone.NEW_DisablingEnablingEventsPoint(eventLink, false, false);
+
+        // урок команды кончается с уходом из города, с тем, что игрок успел
+        if (TUT.TUT_team_enabled)
+        {
+            TUT.TUT_team_enabled = false;
+            H_InterfacePresetup.singletone.NewTutorial.SetActive(false);
+        }
 
         // обучение плаванию - когда корабль после урока команды уходит из города в море
         TUT.TUT_swimming_enabled = TUT.TUT_team_main && !TUT.TUT_swimming && !NewGlobalMap.MapShowed;

@@ -68,7 +68,7 @@ namespace UnityEngine
 			return x.GetHashCode() ^ (y.GetHashCode() << 2);
 		}
 
-		// Unity's format, "(1.00, 2.00)".
+		// Unity's format, "(1.0, 2.0)".
 		public override string ToString()
 		{
 			return "(" + Format(x) + ", " + Format(y) + ")";
@@ -76,7 +76,7 @@ namespace UnityEngine
 
 		internal static string Format(float f)
 		{
-			return f.ToString("F2", CultureInfo.InvariantCulture);
+			return f.ToString("F1", CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -252,7 +252,7 @@ namespace UnityEngine
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 		}
 
-		// Unity's format, "(1.00, 2.00, 3.00)".
+		// Unity's format, "(1.0, 2.0, 3.0)".
 		public override string ToString()
 		{
 			return "(" + Vector2.Format(x) + ", " + Vector2.Format(y) + ", " + Vector2.Format(z) + ")";

@@ -129,7 +129,7 @@ public class ConfigTeamMobile : MonoBehaviour
 
     bool UpgradeStage()
     {
-        return TUT.TUT_team_enabled && TUT.TUT_mail && TUT.TUT_team_main && !TUT.TUT_team_upgrade && teamManageShip.gameObject.activeSelf && (TUT.step > 0 || XpPoints >= 2);
+        return TUT.TUT_team_enabled && TUT.TUT_mail && TUT.TUT_team_main && !TUT.TUT_team_upgrade && teamManageShip.gameObject.activeSelf && (XpPoints >= 2 || TUT.step == 4 && TUT.singletone.Coord_Crewman_Upgrade != null);
     }
 
     bool TavernStage()

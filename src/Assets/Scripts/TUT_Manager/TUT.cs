@@ -440,6 +440,8 @@ public class TUT : MonoBehaviour
         Lock_Podzorka_zoom = false;
         NewControlling.singletone.BTTN_ZOOM.GetComponent<Button>().interactable = true;
         Lock_RotationShip = false;
+        H_camera.CurCamera.Rot_By_LMB_or_Finger = true;
+        H_camera.CurCamera.Rot_By_RMB_or_TwoFingers = true;
 
         if (Location_tutor1_inited != null)
         {
@@ -3705,7 +3707,7 @@ public class TUT : MonoBehaviour
             }
             //IF.IN#2
 
-            else if (!TUT_team_upgrade && ConfigTeamMobile.singleton != null && ConfigTeamMobile.singleton.teamManageShip.gameObject.activeSelf && (step > 0 || ConfigTeamMobile.singleton.XpPoints >= 2))
+            else if (!TUT_team_upgrade && ConfigTeamMobile.singleton != null && ConfigTeamMobile.singleton.teamManageShip.gameObject.activeSelf && (ConfigTeamMobile.singleton.XpPoints >= 2 || step == 4 && Coord_Crewman_Upgrade != null))
             {
                 //IF.IN#1
                 if (step == 0)
