@@ -135,8 +135,9 @@ namespace Host
 			["NewGlobalMap.CONT_95"] = () => LandTile("CONT_95"),
 			["Events.NewEventsList"] = () =>
 			{
-				NewEvent town = MapPlace("Town0", 1001, 34, 1, 76, 29);
-				return new[] { town, MapPlace("Fort0", 1002, 321, 2, 59, 35), FirstQuest(), FirstLegend(), Letter(town), Wreck(), PirateEncounter() };
+				// the tutorial's towns: Janetta, where its town lesson sends the ship, and Amelia, where its journal lesson does
+				NewEvent janetta = MapPlace("Janetta", 1003, 34, 1, 54, 31);
+				return new[] { MapPlace("Town0", 1001, 34, 1, 76, 29), MapPlace("Fort0", 1002, 321, 2, 59, 35), FirstQuest(), FirstLegend(), Letter(janetta), Wreck(), PirateEncounter(), janetta, MapPlace("Amelia", 1004, 34, 1, 77, 22) };
 			},
 			["Journal.Task_List"] = () => Repeat(() => ListRow("Task"), 10),
 			["Journal.Legend_List"] = () => Repeat(() => ListRow("Legend"), 10),
@@ -407,10 +408,11 @@ namespace Host
 			placeholders = scene;
 		}
 
-		// What the town's market sells: the everyday goods, two kinds of cannonballs, good sails and two artefacts.
+		// What the towns' markets sell: the everyday goods, two kinds of cannonballs, good sails and two artefacts.
 		static void TownMarket()
 		{
-			((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02", "Artef_Shield", "Artef_Repair" }, Good);
+			foreach (NewEvent town in Array.FindAll(((Events)instances[typeof(Events)]).NewEventsList, e => e.SCR[0].cmd == 34))
+				town.SCR[0].param_tovar = Array.ConvertAll(new[] { "Rum", "Food", "Wood", "Cloth", "Spices", "Medicine", "AmmoB01", "AmmoK01", "Parus02", "Artef_Shield", "Artef_Repair" }, Good);
 		}
 
 		// The encounter's fleet: one pirate of the enemy templates (made once the scene's objects are filled), with its loot.
@@ -429,8 +431,7 @@ namespace Host
 			return Array.Find(((ConfigPanel)instances[typeof(ConfigPanel)]).TowarsList.GetComponentsInChildren<Tovar>(true), t => t._ID == id);
 		}
 
-		// The tutorial's marks over the town it sends the player to, inside the town's point on the map (the scene's one town stands
-		// for Janetta and for Amelia), and what it points at: the town's mail button, the journal's first quest, its description and
+		// The tutorial's marks over the towns it sends the player to, inside Janetta's and Amelia's points on the map, and what it points at: the town's mail button, the journal's first quest, its description and
 		// its switch that shows the quest on the map.
 		static void TownMarks()
 		{
@@ -440,11 +441,11 @@ namespace Host
 			tut.Coord_FirstQuest = journal.Task_List[0].transform;
 			tut.QuestDescription = journal.Task_describe;
 			tut.Coord_ShowOnMapToggle = journal.Task_show_on_map.transform;
-			Transform town = ((Events)instances[typeof(Events)]).NewEventsList[0].SCR[0].visualComponent.transform;
+			NewEvent[] events = ((Events)instances[typeof(Events)]).NewEventsList;
 			tut.Location_tutor_Janetta = Placeholder("Location_tutor_Janetta", false);
-			tut.Location_tutor_Janetta.transform.SetParent(town, false);
+			tut.Location_tutor_Janetta.transform.SetParent(Array.Find(events, e => e.ID == "Janetta").SCR[0].visualComponent.transform, false);
 			tut.Location_tutor_Amelia = Placeholder("Location_tutor_Amelia", false);
-			tut.Location_tutor_Amelia.transform.SetParent(town, false);
+			tut.Location_tutor_Amelia.transform.SetParent(Array.Find(events, e => e.ID == "Amelia").SCR[0].visualComponent.transform, false);
 		}
 
 		static void Build((string name, Type[] components)[] objects)

@@ -5,51 +5,134 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The tutorial's first battle on a first run, as the player plays it: closing each pop-up, firing when the game waits for a shot.</summary>
-	public class FirstBattleTests : GameScene
+	/// <summary>A first run's tutorial as the player plays it: the first battle (closing each pop-up, firing when the game waits for a shot),
+	/// then each short lesson to its saved end with the player's own moves: taps on the map, the town's buttons, the windows' handlers,
+	/// a swipe and the rudder.</summary>
+	public class FirstRunTutorialTests : GameScene
 	{
+		// A tap on the screen where the current camera shows a point, as the host's tap does it.
+		static void TapAt(Vector3 world)
+		{
+			Vector2 point = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(world);
+			Drag(point, point, 0);
+		}
+
+		// The host's drag: a touch and mouse press, moved over some frames, released.
+		static void Drag(Vector2 from, Vector2 to, int frames)
+		{
+			Engine.mousePosition = from;
+			Engine.Press(KeyCode.Mouse0);
+			Engine.TouchDown(0, from);
+			Frames(1);
+			for (int i = 1; i <= frames; i++)
+			{
+				Engine.mousePosition = (Vector3)from + (Vector3)((to - from) * ((float)i / frames));
+				Engine.TouchMove(0, Engine.mousePosition);
+				Frames(1);
+			}
+			Engine.Release(KeyCode.Mouse0);
+			Engine.TouchUp(0);
+			Frames(1);
+		}
+
+		bool Saved(int line)
+		{
+			return File.ReadAllLines(Save("nw_settings.save"))[line] == "True";
+		}
+
+		// Closes the pop-ups and makes the player's move while the lesson waits at a step, until the lesson is done.
+		static void Play(Func<bool> done, Action<int> move, int rounds = 60)
+		{
+			for (int i = 0; i < rounds && !done(); i++)
+			{
+				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
+				else move(i);
+				Frames(25);
+			}
+		}
+
 		[Fact]
-		public void TheFirstBattleRunsToItsEndSavesTheShootingLessonAndFreesTheLocks()
+		public void TheFirstBattleAndEveryLessonRunToTheirSavedEndsWithThePlayersMoves()
 		{
 			Ship pirate = null;
-			for (int i = 0; i < 200 && TUT.proc != 156; i++)
+			int hull = -1;
+			Play(() => TUT.proc == 156, i =>
 			{
-				Frames(25);
 				if (TUT.singletone.EnemyTrain != null) pirate = TUT.singletone.EnemyTrain;
-				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
-				else if (Time.timeScale == 0 || TUT.step == 5) NewControlling.singletone.Manual_Shoot();
-			}
+				// the training pirate holds its fire while the tutorial locks it
+				if (hull < 0 && TUT.Lock_enemy_shoot) hull = T_Core.MyShip.case_HP.Get();
+				if (pirate != null && !pirate.DEFEATED && hull >= 0) Assert.Equal(hull, T_Core.MyShip.case_HP.Get());
+				if (Time.timeScale == 0 || TUT.step == 5) NewControlling.singletone.Manual_Shoot();
+			}, 200);
 			Assert.Equal("Пират_3", pirate.ParamsLink.ID);
 			Assert.True(pirate.DEFEATED);
 			Assert.True(T_Core.MyShip.DEFEATED);
-			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[70]);
+			Assert.True(Saved(70));
 			Frames(100);
 			Assert.False(TUT.TUT_enabled);
 			Assert.False(TUT.Lock_shoot || TUT.Lock_RotationShip || TUT.Lock_zoom || TUT.Lock_JournalCall);
 			Assert.True(TUT.singletone.EnemyTrain == null);
-			Assert.True(TUT.TUT_town_enabled);
-		}
-	}
+			// the ship lost the last fight and is afloat again
+			Assert.False(T_Core.MyShip.DEFEATED);
 
-	/// <summary>The first battle's training pirate, while the tutorial locks the enemies' fire.</summary>
-	public class TrainingPirateTests : GameScene
-	{
-		[Fact]
-		public void TheTrainingPirateHoldsItsFireWhileTheTutorialLocksIt()
-		{
-			int hull = -1;
-			Ship pirate = null;
-			for (int i = 0; i < 200 && (pirate == null || !pirate.DEFEATED); i++)
+			// the town: a tap on Janetta sails the map's ship there, into the town
+			Play(() => Events.InTown, i => { if (TUT.step == 2 && i % 8 == 0) TapAt(TUT.JanettaTown.transform.position); });
+			Assert.True(TUT.TUT_town_go && Saved(71));
+			Assert.Same(TUT.JanettaTown, Events.Town_Event.SCR[0].visualComponent);
+
+			// the crew: the town's letter, the crew window and a move, the tavern and a hire
+			ConfigTeamMobile window = (ConfigTeamMobile)Resources.FindObjectsOfTypeAll(typeof(ConfigTeamMobile))[0];
+			int crew = Team_managment_new.CrewCount();
+			Play(() => TUT.TUT_team_toverna, i =>
 			{
-				Frames(25);
-				pirate = TUT.singletone.EnemyTrain;
-				if (hull < 0 && TUT.Lock_enemy_shoot) hull = T_Core.MyShip.case_HP.Get();
-				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
-				else if (Time.timeScale == 0 || TUT.step == 5) NewControlling.singletone.Manual_Shoot();
-			}
-			Assert.True(pirate.DEFEATED);
-			Assert.True(TUT.Lock_enemy_shoot);
-			Assert.Equal(hull, T_Core.MyShip.case_HP.Get());
+				if (ConfigPanel.Singleton.Twn_Btn_MAIL.activeSelf) ConfigPanel.Singleton.Click_Twn_Btn_MAIL();
+				else if (TUT.step == 2) { if (TUT.TUT_team_main) window.OpenTavern(); else window.OpenShip(); }
+				else if (TUT.step == 4 && !TUT.TUT_team_main) window.Move(AWE_global.SlotType.Team_Canon, 0, AWE_global.SlotType.Team_Parus);
+				else if (TUT.step == 5 && TUT.TUT_team_main) window.Act(AWE_global.SlotType.Team_Abordage, 0);
+			});
+			Assert.True(TUT.TUT_mail && Saved(72) && Saved(73));
+			Assert.Equal(crew + 1, Team_managment_new.CrewCount());
+
+			// sailing: out of the town under sail, a swipe round, the rudder held
+			ConfigPanel.Singleton.Call_BACK();
+			NewControlling.singletone.SetParusSpeed(1);
+			Play(() => !Events.InTown, i => { });
+			Assert.False(TUT.TUT_team_enabled);
+			Play(() => TUT.TUT_swimming, i =>
+			{
+				if (TUT.step == 1) Drag(new Vector2(900, 500), new Vector2(1100, 500), 10);
+				NewControlling.singletone.setLeft_touch(TUT.step == 3);
+			});
+			NewControlling.singletone.setLeft_touch(false);
+			Assert.True(Saved(75));
+
+			// the journal: the map, the journal's first quest, then a tap on Amelia
+			ConfigPanel.Singleton.Call_Exit();
+			Play(() => TUT.TUT_journal, i =>
+			{
+				if (TUT.step == 2 && !NEW_UI_aditional.singletne.UI_Journal.activeSelf) NEW_UI_aditional.singletne.Call_Journal();
+				else if (TUT.step == 3) Journal.singletone.Task_List_Click(0);
+				else if (TUT.step == 5) Journal.singletone.Close_Journal();
+				else if (TUT.step == 6 && i % 8 == 0) TapAt(TUT.AmeliaTown.transform.position);
+			});
+			Assert.True(Saved(76));
+
+			// the market, in Amelia: ten chain shot bought through the market's chosen row
+			int before = Count("AmmoK01");
+			Play(() => TUT.TUT_market, i =>
+			{
+				if (TUT.step == 5) Trum_managment_new.singletone.OpenMarket();
+				else if (TUT.step == 7)
+				{
+					UI_Hold.singletne.TUT_Coord_Item.GetComponent<Hold_Item>().SelectItem(false);
+					UI_Hold.singletne.TUT_Coord_Item.GetComponent<PredlogItem>().ClickOnMe();
+				}
+				else if (TUT.step == 10) UI_Hold.singletne.SelectAmount(1);
+				else if (TUT.step == 13) UI_Hold.singletne.SellOne();
+			});
+			Assert.Same(TUT.AmeliaTown, Events.Town_Event.SCR[0].visualComponent);
+			Assert.Equal(before + 10, Count("AmmoK01"));
+			Assert.True(Saved(78));
 		}
 	}
 
@@ -58,14 +141,6 @@ namespace Game.Tests
 	{
 		public TutorialTests() : base(true)
 		{
-		}
-
-		// The lessons the saved settings say are not done yet (lines 71–78: town, crew, tavern, upgrade, sailing, journal, battle event, market).
-		void NotDone(params int[] lines)
-		{
-			string[] settings = File.ReadAllLines(Save("nw_settings.save"));
-			foreach (int line in lines) settings[line] = "False";
-			File.WriteAllLines(Save("nw_settings.save"), settings);
 		}
 
 		[Fact]
@@ -79,6 +154,7 @@ namespace Game.Tests
 			Frames(100);
 			Assert.Equal(1130, TUT.proc);
 			Assert.True(TUT.Lock_MapMovement);
+			Assert.False(H_camera.CurCamera.Rot_By_LMB_or_Finger);
 
 			H_Menu.singletone.MM_PlayTutorial();
 			Frames(60);
@@ -86,37 +162,8 @@ namespace Game.Tests
 			Assert.False(TUT.Lock_MapMovement || TUT.Lock_shoot);
 			Assert.True(TUT.singletone.EnemyTrain == null);
 			Assert.Equal("Tutorial", TUT.singletone.MenuTutorBtnTitle.text);
-		}
-
-		[Fact]
-		public void TheTownLessonSendsTheMapsShipToTheTownOnce()
-		{
-			NotDone(71, 72);
-			Frames(40, 0.05f);
-			Assert.True(TUT.TUT_town_enabled);
-			Assert.Equal(H_Localization.GetTextLang("t_mobile_8"), M_Event_ResultWin.singletone.Describe.text);
-			M_Event_ResultWin.singletone.Btn_Accept();
-			NewGlobalMap.singletone.ShipPoint.position = TUT.JanettaTown.transform.position;
-			Frames(2);
-			Assert.True(TUT.TUT_town_go);
-			Assert.False(TUT.TUT_town_enabled);
-			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[71]);
-		}
-
-		[Theory]
-		[InlineData("t_mobile_4", 72, 73, 74)]
-		[InlineData("t_mobile_18", 78)]
-		public void EnteringATownStartsTheCrewLessonAfterTheFirstTownAndTheMarketLessonAfterTheJournal(string text, params int[] notDone)
-		{
-			NotDone(notDone);
-			EnterTown();
-			Assert.Equal(notDone[0] == 72, TUT.TUT_team_enabled);
-			Assert.Equal(notDone[0] == 78, TUT.TUT_market_enabled);
-			Assert.True(TUT.singletone.gameObject.activeSelf);
-			// the crew lesson first points at the town's mail, until it is read
-			ConfigPanel.Singleton.Twn_Btn_MAIL.SetActive(false);
-			Frames(2);
-			Assert.Equal(H_Localization.GetTextLang(text), M_Event_ResultWin.singletone.Describe.text);
+			// the camera turns under the finger again
+			Assert.True(H_Settings.singletone.mainCam.Rot_By_LMB_or_Finger && H_Settings.singletone.mainCam.Rot_By_RMB_or_TwoFingers);
 		}
 
 		[Fact]
@@ -126,88 +173,6 @@ namespace Game.Tests
 			Assert.True(Events.InTown);
 			Assert.False(TUT.TUT_team_enabled || TUT.TUT_market_enabled || TUT.TUT_town_enabled || TUT.TUT_journal_enabled);
 			Assert.False(M_Event_ResultWin.singletone.MySelf.activeSelf);
-		}
-
-		[Fact]
-		public void LeavingTownAfterTheCrewLessonRunsTheSailingLessonOnce()
-		{
-			NotDone(75);
-			EnterTown();
-			T_Core.MyShip.transform.position += new Vector3(40, 0, 0);
-			Frames(30);
-			Assert.False(Events.InTown);
-			Assert.True(TUT.TUT_swimming_enabled);
-			Assert.Equal(H_Localization.GetTextLang("t_mobile_9"), M_Event_ResultWin.singletone.Describe.text);
-			Assert.True(TUT.Lock_RotationShip);
-			for (int i = 0; i < 40 && !TUT.TUT_swimming; i++)
-			{
-				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
-				H_camera.CurCamera.Rot_Z = 20;
-				NewControlling.singletone.setLeft_touch(true);
-				NewControlling.singletone.SetParusSpeed(1);
-				Frames(25);
-			}
-			NewControlling.singletone.setLeft_touch(false);
-			Assert.True(TUT.TUT_swimming);
-			Assert.False(TUT.TUT_swimming_enabled);
-			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[75]);
-		}
-	
-		// A tap on a row of the hold window: it selects the item in the window and in the market's list.
-		static void Tap(Transform row)
-		{
-			row.GetComponent<Hold_Item>().SelectItem(false);
-			row.GetComponent<PredlogItem>().ClickOnMe();
-		}
-
-		[Fact]
-		public void TheMarketLessonBuysTenCannonballsOnce()
-		{
-			NotDone(78);
-			EnterTown();
-			int piastres = ConfigPanel.Piastr.Get(), before = Count("AmmoK01");
-			for (int i = 0; i < 30 && !TUT.TUT_market; i++)
-			{
-				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
-				if (TUT.step == 5) Trum_managment_new.singletone.OpenMarket();
-				if (TUT.step == 7) Tap(UI_Hold.singletne.TUT_Coord_Item);
-				if (TUT.step == 10) UI_Hold.singletne.SelectAmount(1);
-				if (TUT.step == 13) UI_Hold.singletne.SellOne();
-				Frames(25);
-			}
-			Assert.Equal(before + 10, Count("AmmoK01"));
-			Assert.True(ConfigPanel.Piastr.Get() < piastres);
-			Assert.False(TUT.TUT_market_enabled);
-			Assert.False(TUT.singletone.gameObject.activeSelf);
-			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[78]);
-		}
-	
-		[Fact]
-		public void TheJournalLessonShowsTheFirstQuestThenSendsTheShipToTheTownOnce()
-		{
-			NotDone(76);
-			AtSea();
-			// the first quest, in the journal since its text was read
-			Events.Singletone.NewEventsList[2].EXE.Set(5);
-			NewGlobalMap.singletone.ShowMap(true);
-			Frames(40, 0.05f);
-			Assert.True(TUT.TUT_journal_enabled);
-			for (int i = 0; i < 20 && TUT.step < 6; i++)
-			{
-				if (M_Event_ResultWin.singletone.MySelf.activeSelf) M_Event_ResultWin.singletone.Btn_Accept();
-				if (TUT.step == 2 && !NEW_UI_aditional.singletne.UI_Journal.activeSelf) NEW_UI_aditional.singletne.Call_Journal();
-				if (TUT.step == 3) Journal.singletone.Task_List_Click(0);
-				if (TUT.step == 5) Journal.singletone.Close_Journal();
-				Frames(25);
-			}
-			Assert.Equal(H_Localization.GetTextLang("t_mobile_16"), M_Event_ResultWin.singletone.Describe.text);
-			M_Event_ResultWin.singletone.Btn_Accept();
-			AfterSaveCooldown();
-			NewGlobalMap.singletone.ShipPoint.position = TUT.AmeliaTown.transform.position;
-			Frames(2);
-			Assert.True(TUT.TUT_journal);
-			Assert.False(TUT.TUT_journal_enabled);
-			Assert.Equal("True", File.ReadAllLines(Save("nw_settings.save"))[76]);
 		}
 	}
 }

@@ -130,6 +130,8 @@ public class M_Event_ResultWin : MonoBehaviour
         {
             PirateAnimation.singletone.gameObject.SetActive(false);
         }
+        // городской текст показан камерой NPC: назад к камере корабля
+        if (H_camera.CurCamera.name == "CameraNPC") H_camera.ChangeCamera("H_Camera_Main");
         NewEvent eve = Shown;
         Shown = null;
         Events.ShowText_Event = null;

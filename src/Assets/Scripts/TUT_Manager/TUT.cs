@@ -440,8 +440,8 @@ public class TUT : MonoBehaviour
         Lock_Podzorka_zoom = false;
         NewControlling.singletone.BTTN_ZOOM.GetComponent<Button>().interactable = true;
         Lock_RotationShip = false;
-        H_camera.CurCamera.Rot_By_LMB_or_Finger = true;
-        H_camera.CurCamera.Rot_By_RMB_or_TwoFingers = true;
+        H_Settings.singletone.mainCam.Rot_By_LMB_or_Finger = true;
+        H_Settings.singletone.mainCam.Rot_By_RMB_or_TwoFingers = true;
 
         if (Location_tutor1_inited != null)
         {

@@ -537,6 +537,7 @@ public class H_Core : MonoBehaviour
 					if(!I.GetComponent<Ship>().IsTower) {
 					Destroy(I);
 				}}}
+				if(T_Core.MyShip.DEFEATED) { T_Core.HEAL_SHIP(false); }
 			}
 			
 			if(Main_Gameplay) {
