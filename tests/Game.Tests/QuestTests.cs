@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -119,13 +120,20 @@ namespace Game.Tests
 			Assert.Contains(NewGlobalMap.Year.Get() + ":\n", Journal.singletone.Legend_Describe.text);
 		}
 
+		// The ship sails into Janetta, the town that the letter is sent to.
+		static void EnterJanetta()
+		{
+			Frames(40, 0.05f);
+			SailAndEnter(Array.Find(Events.Singletone.NewEventsList, e => e.ID == "Janetta").SCR[0].visualComponent, Cell(55, 31));
+		}
+
 		[Fact]
 		public void InTheTownItsLettersWaitAtTheMailAndReadMoveTheLetterQuestToItsReward()
 		{
 			ConfigPanel panel = ConfigPanel.Singleton;
 			NewEvent letter = Events.Singletone.NewEventsList[4];
 			Assert.False(panel.Twn_Btn_MAIL.activeSelf);
-			EnterTown();
+			EnterJanetta();
 			Assert.True(panel.Twn_Btn_MAIL.activeSelf);
 			Assert.False(panel.Twn_Btn_MAIL_TownVisit.activeSelf);
 			panel.Click_Twn_Btn_MAIL();
@@ -148,7 +156,7 @@ namespace Game.Tests
 			Assert.False(Journal.singletone.Goods_Tovars[0].activeSelf);
 			Journal.singletone.Close_Journal();
 
-			EnterTown();
+			EnterJanetta();
 			ConfigPanel.Singleton.Click_Twn_Btn_MAIL();
 			M_Event_ResultWin.singletone.Btn_Accept();
 			Assert.Equal(100, Fractions.Frac2Player[3].Get());

@@ -10,13 +10,6 @@ namespace Game.Tests
 	/// a swipe and the rudder.</summary>
 	public class FirstRunTutorialTests : GameScene
 	{
-		// A tap on the screen where the current camera shows a point, as the host's tap does it.
-		static void TapAt(Vector3 world)
-		{
-			Vector2 point = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(world);
-			Drag(point, point, 0);
-		}
-
 		// The host's drag: a touch and mouse press, moved over some frames, released.
 		static void Drag(Vector2 from, Vector2 to, int frames)
 		{
@@ -76,7 +69,7 @@ namespace Game.Tests
 			Assert.False(T_Core.MyShip.DEFEATED);
 
 			// the town: a tap on Janetta sails the map's ship there, into the town
-			Play(() => Events.InTown, i => { if (TUT.step == 2 && i % 8 == 0) TapAt(TUT.JanettaTown.transform.position); });
+			Play(() => Events.InTown, i => { if (TUT.step == 2 && i % 8 == 0) Tap(OnScreen(TUT.JanettaTown.transform.position)); });
 			Assert.True(TUT.TUT_town_go && Saved(71));
 			Assert.Same(TUT.JanettaTown, Events.Town_Event.SCR[0].visualComponent);
 
@@ -113,7 +106,7 @@ namespace Game.Tests
 				if (TUT.step == 2 && !NEW_UI_aditional.singletne.UI_Journal.activeSelf) NEW_UI_aditional.singletne.Call_Journal();
 				else if (TUT.step == 3) Journal.singletone.Task_List_Click(0);
 				else if (TUT.step == 5) Journal.singletone.Close_Journal();
-				else if (TUT.step == 6 && i % 8 == 0) TapAt(TUT.AmeliaTown.transform.position);
+				else if (TUT.step == 6 && i % 8 == 0) Tap(OnScreen(TUT.AmeliaTown.transform.position));
 			});
 			Assert.True(Saved(76));
 
