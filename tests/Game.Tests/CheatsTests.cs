@@ -65,7 +65,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePanelHidesTheUiSlowsTimeFillsTheMarketGivesAGoodShowsTheFpsAndFixesTheHour()
 		{
-			AtSea();
+			EnterTown();
 			WeatherController cheats = WeatherController.Singletoon;
 			cheats.RunCheat(5);
 			Assert.False(NEW_UI_aditional.singletne.gameObject.activeSelf);
@@ -76,7 +76,6 @@ namespace Game.Tests
 			cheats.RunCheat(6);
 			Assert.Equal(1f, H_Core.UserSlowMo);
 
-			Events.InTown = true;
 			cheats.RunCheat(9);
 			Assert.Equal(ConfigPanel.Singleton.TowarsList.childCount, Events.InTown_sale_list.Length);
 

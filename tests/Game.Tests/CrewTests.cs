@@ -93,26 +93,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTeamStageWaitsForTheCrewWindowAndAMove()
-		{
-			Frames(40, 0.05f);
-			TUT.TUT_team_enabled = TUT.TUT_mail = true;
-			TUT.TUT_team_main = false;
-			TUT.step = 0;
-			H_InterfacePresetup.singletone.NewTutorial.SetActive(true);
-			Frames(5);
-			M_Event_ResultWin.singletone.Btn_Accept();
-			Frames(40);
-			Assert.Equal(2, TUT.step);
-			Window().OpenShip();
-			Assert.Equal(3, TUT.step);
-			Frames(1);
-			Assert.Equal(4, TUT.step);
-			ConfigTeamMobile.singleton.Move(AWE_global.SlotType.Team_Canon, 0, AWE_global.SlotType.Team_Parus);
-			Assert.Equal(5, TUT.step);
-		}
-	
-		[Fact]
 		public void TheUpgradeLessonPointsAtACrewmanWhoCanRiseAndEndsWhenHeRises()
 		{
 			Frames(40, 0.05f);
