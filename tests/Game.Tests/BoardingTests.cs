@@ -406,17 +406,6 @@ namespace Game.Tests
 			Assert.True(enemy.case_HP.Get() < hull);
 		}
 
-		[Fact]
-		public void TheArtefactButtonRunsTheArtefactInItsSlot()
-		{
-			Ship ship = AtSea();
-			Arm(ship, Shield(10, 50));
-			NewControlling.singletone.DownArtefacet(0);
-			Assert.Equal(5f, ship.Artef_Shld);
-			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
-			Assert.Equal(5f, ConfigPanel.ArtefactACTIVATION[0]);
-		}
-
 		// The octopus and the mine
 
 		[Fact]

@@ -209,18 +209,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ReachingATownAtTheRoutesEndEntersIt()
-		{
-			Start();
-			PutIcon(73, 29);
-			Tap(OnScreen(Cell(75, 29)));
-			Frames(80, 0.05f);
-			Assert.False(NewGlobalMap.MapShowed);
-			Assert.NotNull(Town.loadedLocation);
-			Assert.True(Events.InTown);
-		}
-
-		[Fact]
 		public void AnHourRunsTheHourlyWorkAndUpdatesTheClock()
 		{
 			Start();

@@ -43,18 +43,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMenuOpensTheSettingsPausedAndExitQuits()
-		{
-			Frames(40, 0.05f);
-			H_Menu.singletone.MM_CallMenu();
-			Assert.True(H_Core.Pause);
-			H_Menu.singletone.MM_ResumeOrPause(false);
-			Assert.False(H_Core.Pause);
-			H_Menu.singletone.MM_Exit();
-			Assert.True(Engine.quit);
-		}
-
-		[Fact]
 		public void ThePlayersNameNeedsThreeLettersAndTheFirstCloseStartsTheTutorialOnce()
 		{
 			Frames(1);
@@ -184,7 +172,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMenuOpensTheSettingsWindowCreditsOpenOverItAndClosingBothResumes()
+		public void TheMenuOpensTheSettingsWindowCreditsOpenOverItClosingBothResumesAndExitQuits()
 		{
 			Frames(40, 0.05f);
 			GameObject settings = Body(Settings_mobile.singletone), credits = Body(Get(Settings_mobile.singletone, "creditsWindow"));
@@ -208,6 +196,8 @@ namespace Game.Tests
 			H_Core.Pause = true;
 			H_Menu.singletone.CloseCredits();
 			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
+			H_Menu.singletone.MM_Exit();
+			Assert.True(Engine.quit);
 		}
 
 		[Fact]
