@@ -99,8 +99,8 @@ namespace Host
 			return new Vector2(float.Parse(words[at]), float.Parse(words[at + 1]));
 		}
 
-		// A touch and mouse press at one point, moved over some frames to another, released.
-		static void Drag(Vector2 from, Vector2 to, int frames)
+		/// <summary>A touch and mouse press at one point, moved over some frames to another, released.</summary>
+		public static void Drag(Vector2 from, Vector2 to, int frames)
 		{
 			Engine.mousePosition = from;
 			Engine.Press(KeyCode.Mouse0);

@@ -10,24 +10,6 @@ namespace Game.Tests
 	/// a swipe and the rudder.</summary>
 	public class FirstRunTutorialTests : GameScene
 	{
-		// The host's drag: a touch and mouse press, moved over some frames, released.
-		static void Drag(Vector2 from, Vector2 to, int frames)
-		{
-			Engine.mousePosition = from;
-			Engine.Press(KeyCode.Mouse0);
-			Engine.TouchDown(0, from);
-			Frames(1);
-			for (int i = 1; i <= frames; i++)
-			{
-				Engine.mousePosition = (Vector3)from + (Vector3)((to - from) * ((float)i / frames));
-				Engine.TouchMove(0, Engine.mousePosition);
-				Frames(1);
-			}
-			Engine.Release(KeyCode.Mouse0);
-			Engine.TouchUp(0);
-			Frames(1);
-		}
-
 		bool Saved(int line)
 		{
 			return File.ReadAllLines(Save("nw_settings.save"))[line] == "True";
@@ -93,7 +75,7 @@ namespace Game.Tests
 			Assert.False(TUT.TUT_team_enabled);
 			Play(() => TUT.TUT_swimming, i =>
 			{
-				if (TUT.step == 1) Drag(new Vector2(900, 500), new Vector2(1100, 500), 10);
+				if (TUT.step == 1) Host.Program.Drag(new Vector2(900, 500), new Vector2(1100, 500), 10);
 				NewControlling.singletone.setLeft_touch(TUT.step == 3);
 			});
 			NewControlling.singletone.setLeft_touch(false);

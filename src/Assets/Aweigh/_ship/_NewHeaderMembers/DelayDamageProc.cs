@@ -20,8 +20,11 @@ public class DelayDamageProc : MonoBehaviour
         {
             // магнит ловит ядра
             if (TargetShip.Artef_magnetto > 0f) T_Core.MySelf.PutCatchCanonball(TargetShip.transform.position);
-            else if (MiddleHit) T_Core.MySelf.PutMiddleBoom(TargetShip.transform.position);
-            if (TargetShip.Artef_magnetto <= 0f) TargetShip.DamageShip(DAMAGE_case, DAMAGE_parus, DAMAGE_team, Type, !MiddleHit, OwnerShip != null && OwnerShip.is_Me);
+            else
+            {
+                if (MiddleHit) T_Core.MySelf.PutMiddleBoom(TargetShip.transform.position);
+                TargetShip.DamageShip(DAMAGE_case, DAMAGE_parus, DAMAGE_team, Type, !MiddleHit, OwnerShip != null && OwnerShip.is_Me);
+            }
             if (OwnerShip != null) TargetShip.lastHitedBy = OwnerShip;
         }
         Destroy(gameObject);

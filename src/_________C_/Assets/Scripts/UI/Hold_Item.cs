@@ -9,8 +9,9 @@ public class Hold_Item : MonoBehaviour {
 
     // refresh: после продажи или переноса количество берётся заново; предмета в ячейке не осталось - список категории заново.
     public void SelectItem(bool refresh) {
-        if (LiveRow() != this) {
-            LiveRow().SelectItem(refresh);
+        Hold_Item live = LiveRow();
+        if (live != this) {
+            live.SelectItem(refresh);
             return;
         }
         UI_Hold hold = UI_Hold.singletne;

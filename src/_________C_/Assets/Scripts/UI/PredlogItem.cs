@@ -7,9 +7,9 @@ public class PredlogItem : MonoBehaviour {
 
     // MyIndex_Item: ячейка предмета в трюме или на складе, на рынке - _SysIndex товара (MyIndex_Slot - его место в Events.InTown_sale_list).
     public void ClickOnMe() {
-        Hold_Item row = GetComponent<Hold_Item>();
-        if (row != null && row.LiveRow() != row) {
-            row.LiveRow().GetComponent<PredlogItem>().ClickOnMe();
+        Hold_Item row = GetComponent<Hold_Item>(), live = row != null ? row.LiveRow() : null;
+        if (live != row) {
+            live.GetComponent<PredlogItem>().ClickOnMe();
             return;
         }
         ConfigPanel.TowIndex = MyIndex_Item;
