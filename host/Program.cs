@@ -32,7 +32,7 @@ namespace Host
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			Scene.Level0();
 			Frames(1);
-			string line;
+			string line = "";
 			while (!Engine.quit && (line = Console.ReadLine()) != null)
 			{
 				try
@@ -44,6 +44,8 @@ namespace Host
 					Console.WriteLine("! " + (e.InnerException ?? e).Message);
 				}
 			}
+			// the end of the input: the player leaves the game
+			if (line == null) Engine.ApplicationPause(true);
 		}
 
 		/// <summary>Runs one typed command.</summary>
@@ -86,6 +88,7 @@ namespace Host
 						if (text.text.Length > 0) Console.WriteLine(text.name + ": " + text.text);
 					break;
 				case "quit":
+					Engine.ApplicationPause(true);
 					Engine.quit = true;
 					break;
 				default:

@@ -87,7 +87,7 @@ namespace Host
 			["Settings_mobile.WaterQ"] = () => Choices("WaterQ", "low", "mid", "high"),
 			["Settings_mobile.Difficulty"] = () => Choices("Difficulty", "low", "mid", "high"),
 			["Settings_mobile.googlePlayButton"] = () => Part<GPGSButton>("googlePlayButton").gameObject,
-			["NEW_UI_aditional.UI_RateMeDialog"] = () => Window<RateMeDialog>("UI_RateMeDialog"),
+			["NEW_UI_aditional.UI_RateMeDialog"] = () => Rated(Window<RateMeDialog>("UI_RateMeDialog")),
 			["RateMeDialog.starsGroup"] = () => Stars(),
 			["NEW_UI_aditional.PopupInfoViewMobilePrefab"] = () => Whole<PopupInfoViewMobile>(Prefab("PopupInfoView")),
 			["H_Message.MsgPopupPrefab"] = () => Whole<H_UI_popup_text>(Prefab("MsgPopup", typeof(Text))),
@@ -396,9 +396,12 @@ namespace Host
 			ship.ParamsLink = template;
 			ship.CaseIndex = template.CaseIndex;
 			ship.LootLink = template.ShipLoot;
-			ship.Max_HP_case = ship.case_HP = new int_z(template.Base_MaxHP_Case, "");
-			ship.Max_HP_parus = ship.parus_HP = new int_z(template.Base_MaxHP_Paru, "");
-			ship.Max_HP_team = ship.team_HP = new int_z(template.Base_MaxHP_Team, "");
+			ship.Max_HP_case = new int_z(template.Base_MaxHP_Case, "");
+			ship.Max_HP_parus = new int_z(template.Base_MaxHP_Paru, "");
+			ship.Max_HP_team = new int_z(template.Base_MaxHP_Team, "");
+			ship.case_HP = new int_z(template.Base_MaxHP_Case, "");
+			ship.parus_HP = new int_z(template.Base_MaxHP_Paru, "");
+			ship.team_HP = new int_z(template.Base_MaxHP_Team, "");
 			Object.DestroyImmediate(ship.Telegraph_LEFT.gameObject);
 			Object.DestroyImmediate(ship.Telegraph_RIGHT.gameObject);
 			Transform scene = placeholders;
@@ -692,10 +695,10 @@ namespace Host
 				hull = child;
 			}
 			hull.gameObject.AddComponent<MeshRenderer>();
-			// on deck: a pirate whose body and head turn, and the officers, drawn as particles that face the camera
+			// on deck: a pirate whose body and head turn, and the seven officers, drawn as particles that face the camera
 			PirateOnShip pirate = Child(hull.parent, "pirate", typeof(PirateOnShip)).GetComponent<PirateOnShip>();
 			BodyAndHead(pirate.transform, out pirate.Case, out pirate.Head);
-			Child(hull.parent, "officers", typeof(ParticleSystem), typeof(PFX_Officers));
+			Child(hull.parent, "officers", typeof(ParticleSystem), typeof(PFX_Officers)).GetComponent<ParticleSystem>().Emit(7);
 			Transform scene = placeholders;
 			placeholders = ship.transform;
 			Fill(ship.GetComponent<Ship>());
@@ -955,6 +958,14 @@ namespace Host
 			return stars;
 		}
 
+		// Each star tells the dialog it was tapped, as the inspector wires it.
+		static RateMeDialog Rated(RateMeDialog dialog)
+		{
+			CanvasGroup stars = (CanvasGroup)typeof(RateMeDialog).GetField("starsGroup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+			foreach (Toggle star in stars.GetComponentsInChildren<Toggle>(true)) star.onValueChanged.AddListener(on => dialog.OnStarToggleValueChanged(star));
+			return dialog;
+		}
+
 		// A part of the PC's screen: the phone's build removes it.
 		static T PcOnly<T>(T part) where T : Component
 		{
@@ -1089,12 +1100,15 @@ namespace Host
 			return ((UI_Hold)instances[typeof(UI_Hold)]).Trum_Categories[i];
 		}
 
-		// The message window is the window's body, closed until a message shows.
+		// The message window is the window's body, closed until a message shows; its three buttons answer it.
 		static void MessageWindow(H_Message message)
 		{
 			GameObject body = (GameObject)typeof(BaseWindow).GetField("windowBody", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
 			body.SetActive(false);
 			message.MsgWin = body;
+			message.Btns[0].onClick.AddListener(message.Act_Btn_1);
+			message.Btns[1].onClick.AddListener(message.Act_Btn_2);
+			message.Btns[2].onClick.AddListener(message.Act_Btn_3);
 		}
 
 		// A window of the windows' stack, closed: its shield and body hidden until it opens.
@@ -1366,7 +1380,8 @@ namespace Host
 		}
 
 		// The wreck, in the journal from the start: a quest place at sea at cell 66,40 (Locations/Wreck0: its circle, its gates and a pirate that
-		// guards it); once the pirate is sunk and the ship is in the circle, its text pays 300 piastres and the pirates' encounter begins.
+		// guards it); once the pirate is sunk and the ship is in the circle, its text pays 300 piastres and 50 gold (the cheapest special
+		// offer's price), and the pirates' encounter begins.
 		static NewEvent Wreck()
 		{
 			Vector3 onMap = new Vector3(NewGlobalMap.GridToWrldX(66), 0, NewGlobalMap.GridToWrldY(40));
@@ -1378,6 +1393,7 @@ namespace Host
 				new SCR { cmd = 78, WAIT = true, param_int = new[] { 0, 1 }, param_flo = new[] { onMap.x * NewGlobalMap.SCALE_COORD, onMap.z * NewGlobalMap.SCALE_COORD, 0f }, param_str = new[] { "Wreck0" }, visualComponent = point.gameObject },
 				new SCR { cmd = 9, WAIT = true, param_str = new[] { "Quest2_done" } },
 				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -2, 300, 0 } },
+				new SCR { cmd = (int)SCRcmd.Add_Object, DO = true, param_int = new[] { -1, 50, 0 } },
 				new SCR { cmd = 31, DO = true, param_str = new[] { "Encounter0" } });
 			point.MyCMDindex = 2;
 			point.MyEvent = quest;

@@ -188,7 +188,6 @@ public partial class Ship : MonoBehaviour
         AUTO_reload_left += reloading;
         AUTO_reload_right += reloading;
         CountDown(ref Artef_Shld);
-        CountDown(ref Artef_Heal);
         CountDown(ref Artef_Reload);
         CountDown(ref Artef_Octo);
         CountDown(ref Artef_Meteor);
@@ -248,9 +247,30 @@ public partial class Ship : MonoBehaviour
 
     float EffectSecond;
 
-    // раз в секунду: ремонт (половина корпуса и парусов за 5 с), яд ест команду, пожар - корпус; огнемёт поджигает цель
+    // доля корпуса и парусов, которую ремонт артефакта уже вернул
+    float Artef_Healed;
+
+    // ремонт артефакта: пятая часть корпуса и парусов в секунду, за его время (2.5 с при силе 100) - половина
+    void Repair()
+    {
+        float healed = Artef_Healed + Math.Min(Time.deltaTime, Artef_Heal) / 5f;
+        case_HP.Set(Math.Min(case_HP.Get() + Mended(Max_HP_case, healed), Max_HP_case.Get()));
+        parus_HP.Set(Math.Min(parus_HP.Get() + Mended(Max_HP_parus, healed), Max_HP_parus.Get()));
+        CountDown(ref Artef_Heal);
+        Artef_Healed = Artef_Heal > 0f ? healed : 0f;
+        DamageShip(0, 0, 0, 0, false);
+    }
+
+    // сколько прибавляет доля, выросшая до healed
+    int Mended(int_z max, float healed)
+    {
+        return Mathf.RoundToInt(max.Get() * healed) - Mathf.RoundToInt(max.Get() * Artef_Healed);
+    }
+
+    // ремонт; раз в секунду: яд ест команду, пожар - корпус; огнемёт поджигает цель
     void RunEffects()
     {
+        if (Artef_Heal > 0f) Repair();
         if (Artef_Flamethrow > 0f && FlameThisShip != null) FlameThisShip.SetOnFire(5f);
         else if (FlameCache != null)
         {
@@ -267,12 +287,6 @@ public partial class Ship : MonoBehaviour
         EffectSecond += Time.deltaTime;
         if (EffectSecond < 1f) return;
         EffectSecond -= 1f;
-        if (Artef_Heal > 0f)
-        {
-            case_HP.Set(Math.Min(case_HP.Get() + Max_HP_case.Get() / 10, Max_HP_case.Get()));
-            parus_HP.Set(Math.Min(parus_HP.Get() + Max_HP_parus.Get() / 10, Max_HP_parus.Get()));
-            DamageShip(0, 0, 0, 0, false);
-        }
         if (PoisonTimer > 0f) DamageShip(0, 0, Math.Max(1, Max_HP_team.Get() * 3 / 100), 0, false);
         if (IsFireOnShip) DamageShip(Math.Max(1, Max_HP_case.Get() * 2 / 100), 0, 0, 0, false);
     }

@@ -145,20 +145,21 @@ namespace UnityEngine
 			}
 		}
 
-		internal static object Send(Component c, string message)
+		internal static object Send(Component c, string message, params object[] args)
 		{
 			MethodInfo m;
-			string key = c.GetType().FullName + ":" + message;
+			string key = c.GetType().FullName + ":" + message + ":" + args.Length;
 			if (!messages.TryGetValue(key, out m))
 			{
+				Type[] types = args.Select(a => a.GetType()).ToArray();
 				for (Type t = c.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-					m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
 				messages[key] = m;
 			}
 			if (m == null) return null;
 			try
 			{
-				return m.Invoke(c, null);
+				return m.Invoke(c, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -335,6 +336,14 @@ namespace UnityEngine
 			behaviours.RemoveAll(b => b.destroyed);
 			foreach (MonoBehaviour mb in Ordered())
 				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
+		}
+
+		/// <summary>The player leaves the game (true) or comes back to it (false), as a phone tells Unity: OnApplicationPause goes to every active script.</summary>
+		public static void ApplicationPause(bool pause)
+		{
+			behaviours.RemoveAll(b => b.destroyed);
+			foreach (MonoBehaviour mb in Ordered())
+				if (mb.isActiveAndEnabled) Send(mb, "OnApplicationPause", pause);
 		}
 
 		static void RunStarts()

@@ -10,7 +10,9 @@ namespace UnityEngine
 
 		public bool enableEmission = true;
 		public float emissionRate = 10f;
-		readonly List<Particle> particles = new List<Particle>();
+		// the particles it holds: a prefab's come with its copies
+		[SerializeField]
+		List<Particle> particles = new List<Particle>();
 
 		public struct Particle
 		{

@@ -376,12 +376,15 @@ namespace Game.Tests
 			Ship ship = AtSea();
 			Ship enemy = Enemy(ship.transform.position + new Vector3(3, 0, 0), 50);
 			enemy.is_AI = false;
-			ship.case_HP.Set(ship.Max_HP_case.Get() / 2);
-			int hull = ship.case_HP.Get();
+			// the repair mends half the hull and sails over its run
+			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
+			ship.parus_HP.Set(ship.Max_HP_parus.Get() / 4);
+			int hull = ship.case_HP.Get(), sails = ship.parus_HP.Get();
 			Arm(ship, Artefact(2, 0));
 			ship.RunArtefact(0, 1, null, null, null, false, false);
-			Frames(30, 0.05f);
-			Assert.True(ship.case_HP.Get() >= hull + ship.Max_HP_case.Get() / 10, hull + " -> " + ship.case_HP.Get());
+			Frames(60, 0.05f);
+			Assert.Equal(hull + ship.Max_HP_case.Get() / 2, ship.case_HP.Get());
+			Assert.Equal(sails + ship.Max_HP_parus.Get() / 2, ship.parus_HP.Get());
 
 			Arm(ship, Artefact(3, 0));
 			ship.RunArtefact(0, 1, null, null, null, false, false);

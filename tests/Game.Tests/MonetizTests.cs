@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -34,27 +33,6 @@ namespace Game.Tests
 			Assert.Equal("http://offers/web_1.png", Monetiz.ImageFilename[5]);
 			for (int i = 5; i < 15; i++) Assert.False(shop.MonetizBtn[i].gameObject.activeSelf);
 			Assert.True(shop.MonetizBtn[0].gameObject.activeSelf);
-		}
-
-		[Fact]
-		public void BuyingForGoldGivesTheRewardsAndShowsThem()
-		{
-			Frames(1);
-			Tovar rum = Item("Rum");
-			int rums = ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex);
-			int piastres = ConfigPanel.Piastr.Get();
-			ConfigPanel.Gold.Set(60);
-			shop.Act_Monetiz_BTN(0);
-			Assert.Equal(10, ConfigPanel.Gold.Get());
-			Assert.Equal(rums + 10, ConfigPanel.GetTowarCountUNIVERSAL(rum._SysIndex));
-			Assert.Equal(piastres + 500, ConfigPanel.Piastr.Get());
-			Image[] slots = Monetiz_Bought.singletone.TowImage;
-			Assert.True(NEW_UI_aditional.singletne.UI_monetization_bougth.activeSelf);
-			Assert.Equal(Monetiz_Bought.singletone.PiastrIcon, slots[0].transform.GetChild(1).GetComponent<Image>().sprite);
-			Assert.Equal("+500", slots[0].transform.GetChild(0).GetComponent<Text>().text);
-			Assert.Equal(ConfigPanel.GetIconTovar(rum), slots[1].transform.GetChild(1).GetComponent<Image>().sprite);
-			Assert.Equal("+10", slots[1].transform.GetChild(0).GetComponent<Text>().text);
-			Assert.False(slots[2].gameObject.activeSelf);
 		}
 
 		[Fact]

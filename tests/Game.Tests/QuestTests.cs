@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -203,9 +204,22 @@ namespace Game.Tests
 			Assert.True(gates.Opened);
 			Assert.False(MicroEvent.ANY_MICRO_EVENT);
 			Assert.Equal(H_Localization.GetTextLang("Quest2_done"), M_Event_ResultWin.singletone.Describe.text);
-			int piastres = ConfigPanel.Piastr.Get();
+			int piastres = ConfigPanel.Piastr.Get(), gold = ConfigPanel.Gold.Get(), rum = Count("Rum");
 			M_Event_ResultWin.singletone.Btn_Accept();
 			Assert.Equal(piastres + 300, ConfigPanel.Piastr.Get());
+			Assert.Equal(gold + 50, ConfigPanel.Gold.Get());
+			// the gold buys the cheapest special offer: its rewards in the hold, and the window of what was bought shows them
+			UnityEngine.Object.FindObjectOfType<Monetiz>().Act_Monetiz_BTN(0);
+			Assert.Equal(gold, ConfigPanel.Gold.Get());
+			Assert.Equal(rum + 10, Count("Rum"));
+			Assert.Equal(piastres + 800, ConfigPanel.Piastr.Get());
+			Image[] slots = Monetiz_Bought.singletone.TowImage;
+			Assert.True(NEW_UI_aditional.singletne.UI_monetization_bougth.activeSelf);
+			Assert.Equal(Monetiz_Bought.singletone.PiastrIcon, slots[0].transform.GetChild(1).GetComponent<Image>().sprite);
+			Assert.Equal("+500", slots[0].transform.GetChild(0).GetComponent<Text>().text);
+			Assert.Equal(ConfigPanel.GetIconTovar(Item("Rum")), slots[1].transform.GetChild(1).GetComponent<Image>().sprite);
+			Assert.Equal("+10", slots[1].transform.GetChild(0).GetComponent<Text>().text);
+			Assert.False(slots[2].gameObject.activeSelf);
 			Assert.Equal(0, wreck.ENABLE.Get());
 			Assert.Equal(1, encounter.ENABLE.Get());
 

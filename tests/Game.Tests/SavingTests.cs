@@ -66,6 +66,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingTheGameSavesWhatCameSinceTheLastSave()
+		{
+			AtSea();
+			int piastres = ConfigPanel.Piastr.Get();
+			Hold(KeyCode.P, 1);
+			AfterSaveCooldown();
+			Host.Program.Run("quit");
+			ConfigPanel.Piastr.Set(0);
+			H_Core.GLOBAL_LOAD(false, true, false, false);
+			Assert.Equal(piastres + 10000, ConfigPanel.Piastr.Get());
+		}
+
+		[Fact]
 		public void ASaveShowsTheLoaderForASecondAndASaveWithinItWritesNothing()
 		{
 			Frames(1);

@@ -86,8 +86,19 @@ namespace Game.Tests
 			bool yes = false;
 			H_Message.ShowMessage("loser_text", "yes", "no", () => yes = true, null);
 			Assert.Equal(H_Localization.GetTextLang("yes"), H_Message.singletone.Btns[0].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
-			H_Message.singletone.Act_Btn_1();
+			H_Message.singletone.Btns[0].onClick.Invoke();
 			Assert.True(yes);
+			Assert.False(H_Core.Pause);
+		}
+
+		[Fact]
+		public void ATapBesideAOneButtonMessageAnswersItsButton()
+		{
+			Frames(40, 0.05f);
+			NewControlling.singletone.HintMorale();
+			Assert.True(H_Message.singletone.MsgWin.activeSelf);
+			H_Message.singletone.LockerMobileOnClick();
+			Assert.False(H_Message.singletone.MsgWin.activeSelf);
 			Assert.False(H_Core.Pause);
 		}
 
@@ -260,9 +271,8 @@ namespace Game.Tests
 			Assert.Equal(H_Core.MainGameplayTime + 15 * 60, dialog.TimeToShow, 1);
 
 			ConfigPanel.Singleton.CallRateMeDialog();
-			UnityEngine.UI.Toggle star = GameObject.Find("star3").GetComponent<UnityEngine.UI.Toggle>();
-			star.isOn = true;
-			dialog.OnStarToggleValueChanged(star);
+			Host.Program.Set("RateMeDialog.starToggles[3].isOn", "True");
+			Assert.True(GameObject.Find("star0").GetComponent<UnityEngine.UI.Toggle>().isOn);
 			Frames(60, 0.02f);
 			Assert.Contains(Engine.openedURLs, url => url.StartsWith("market://"));
 			Assert.False(dialog.gameObject.activeSelf);
@@ -275,9 +285,7 @@ namespace Game.Tests
 			Frames(40, 0.05f);
 			ConfigPanel.Singleton.CallRateMeDialog();
 			RateMeDialog dialog = NEW_UI_aditional.singletne.UI_RateMeDialog;
-			UnityEngine.UI.Toggle star = GameObject.Find("star1").GetComponent<UnityEngine.UI.Toggle>();
-			star.isOn = true;
-			dialog.OnStarToggleValueChanged(star);
+			GameObject.Find("star1").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
 			Assert.True(dialog.gameObject.activeSelf);
 			dialog.OnWriteFeedbackButtonClick();
 			Assert.Contains(Engine.openedURLs, url => url.StartsWith("mailto:"));

@@ -223,13 +223,11 @@ namespace Game.Tests
 		public void TheOfficersOnDeckLiveByTheirAnglesToTheCamera()
 		{
 			ParticleSystem officers = AtSea().GetComponentInChildren<PFX_Officers>().GetComponent<ParticleSystem>();
-			// as the particle system's own emission would
-			officers.Emit(14);
 			Frames(1, 0.05f);
-			var particles = new ParticleSystem.Particle[14];
-			Assert.Equal(14, officers.GetParticles(particles));
+			var particles = new ParticleSystem.Particle[7];
+			Assert.Equal(7, officers.GetParticles(particles));
 			int camera = (int)(36 - Auto_camera.singletone.MainCamera.transform.rotation.eulerAngles.y / 10);
-			for (int i = 0; i < 14; i++)
+			for (int i = 0; i < 7; i++)
 			{
 				int angle = (camera + 9 + PFX_Officers.angle[i % 7]) % 36;
 				Assert.Equal((angle < 0 ? angle + 36 : angle) + 5, particles[i].lifetime);
