@@ -170,7 +170,7 @@ namespace Host
 			return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>Type.member.member…: a static member, or the scene instance's, followed through fields, properties and indexes.</summary>
+		/// <summary>Type.member.member…: a static member, or the scene instance's, followed through fields, properties and indexes (and a point of the world's .onScreen).</summary>
 		public static object Follow(string path)
 		{
 			return Follow(path, out _, out _);
@@ -192,6 +192,12 @@ namespace Host
 				{
 					index = int.Parse(part.Substring(part.IndexOf('[') + 1).TrimEnd(']'));
 					part = part.Substring(0, part.IndexOf('['));
+				}
+				// a point of the world, where the current camera shows it on the screen (in pixels): where a player sees it and taps
+				if (part == "onScreen" && value is Vector3 point)
+				{
+					value = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(point);
+					continue;
 				}
 				BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
 				FieldInfo field = type.GetField(part, flags);

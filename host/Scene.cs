@@ -285,12 +285,14 @@ namespace Host
 		// The enemy templates fire the catalogue's cannonballs (hull shot and chain shot): goods the scene knows once the catalogue has loaded.
 		static void ArmTemplates()
 		{
-			Tovar hull = Good("AmmoB01"), sails = Good("AmmoK01");
-			foreach (ShipParams template in instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true))
-			{
-				template.Amunition_case = hull;
-				template.Amunition_paru = sails;
-			}
+			foreach (ShipParams template in instances[typeof(ShipListLoader)].GetComponentsInChildren<ShipParams>(true)) Shot(template);
+		}
+
+		// A template's shot, which a boarding of its ship pays.
+		static void Shot(ShipParams template)
+		{
+			template.Amunition_case = Good("AmmoB01");
+			template.Amunition_paru = Good("AmmoK01");
 		}
 
 		// The tutorial's last fight, that the player cannot win: a tower of the location the tutorial shows, of its own template, whose
@@ -301,7 +303,7 @@ namespace Host
 			ShipParams template = pirate.gameObject.AddComponent<ShipParams>();
 			Stats(template, 5, 600, 400, 120, 200, 6, 100, 40, null);
 			template.NameLang = "Пират_5_name";
-			template.Amunition_case = Good("AmmoB01");
+			Shot(template);
 			Armed(pirate, template);
 			pirate.IsTower = true;
 			pirate.FracIndex = 200;
@@ -318,7 +320,7 @@ namespace Host
 			template.ID = "SYS_tower";
 			template.NameLang = "SYS_tower_name";
 			Stats(template, 0, 400, 1, 1, 4, 8, 50, 40, Loot("SYS_tower loot", (-1, 100, 200, 100)));
-			template.Amunition_case = Good("AmmoB01");
+			Shot(template);
 			Armed(tower, template);
 			tower.DestructibleHolder.AddComponent<MeshFilter>();
 			GameObject[] parts = ((Location_Load)instances[typeof(Location_Load)]).Prefabs;
@@ -382,6 +384,7 @@ namespace Host
 			template.ID = "SYS_kraken";
 			template.NameLang = "SYS_kraken_name";
 			Stats(template, 4, 1500, 1, 1, 0, 8, 0, 150, Loot("SYS_kraken loot", (-1, 300, 500, 100)));
+			Shot(template);
 			octopus.Me = Monster("SYS_kraken", template);
 			octopus.Me.transform.SetParent(kraken.transform, false);
 			octopus.DeathSound = kraken.AddComponent<AudioSource>();

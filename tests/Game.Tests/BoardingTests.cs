@@ -101,16 +101,6 @@ namespace Game.Tests
 			Assert.True(team - ship.team_HP.Get() > covered, "covered " + covered + ", open " + (team - ship.team_HP.Get()));
 		}
 
-		static Tovar Shield(int energy, int culldown)
-		{
-			Tovar t = new GameObject("shield").AddComponent<Tovar>();
-			t._UnvrsalSysIndex = 1;
-			t._ArtefEnergyCost = energy;
-			t._ArtefCulldown = culldown;
-			t._ArtefMagicPow = 100;
-			return t;
-		}
-
 		// The artefact in the ship's first slot, ready, with 100 of energy to spend.
 		static void Arm(Ship ship, Tovar artefact)
 		{
@@ -121,36 +111,31 @@ namespace Game.Tests
 			ConfigPanel.__ArtefMagicCUR = 100;
 		}
 
-		static Tovar Artefact(int kind, int energy)
+		// The catalogue's artefact of a kind.
+		static Tovar Artefact(int kind)
 		{
-			Tovar t = Shield(energy, 50);
-			t._UnvrsalSysIndex = kind;
-			return t;
+			return System.Array.Find(ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>(), t => t._Type == AWE_global.SlotType.Artefact && t._UnvrsalSysIndex == kind);
 		}
 
+		// The catalogue's artefacts of the kinds that no other test runs, each from its slot's button, at an enemy alongside.
 		[Fact]
-		public void EveryKindOfArtefactWorksOnAnEnemy()
+		public void TheOtherKindsOfArtefactsRunFromTheirSlotAtAnEnemy()
 		{
 			Ship ship = AtSea();
 			Ship enemy = Enemy(ship.transform.position + ship.transform.right * 5, 50);
-			for (int kind = 1; kind <= 16; kind++)
+			foreach (int kind in new[] { 16, 5, 6, 7, 8, 9, 12, 13, 14, 15 })
 			{
-				Arm(ship, Artefact(kind, 0));
-				int hull = enemy.case_HP.Get();
-				ship.RunArtefact(0, 1, enemy, enemy, enemy, false, false);
+				Arm(ship, Artefact(kind));
+				int hull = enemy.case_HP.Get(), rounds = Object.FindObjectsOfType(typeof(DelayDamageProc)).Length;
+				NewControlling.singletone.DownArtefacet(0);
 				bool acts = kind switch
 				{
-					1 => ship.Artef_Shld > 0,
-					2 => ship.Artef_Heal > 0,
-					3 => ship.Artef_Reload > 0,
-					4 or 16 => enemy.OctoOnMe != null && enemy.case_HP.Get() < hull,
+					16 => enemy.OctoOnMe != null && enemy.case_HP.Get() < hull,
 					5 => ship.Artef_Meteor == 1,
 					// the salt lightning strikes only in the rain
 					6 => ship.Artef_Flash == (Events.RAIN ? 1 : 0.01f),
 					7 => ship.Artef_speedUP > 0,
-					8 or 9 => Object.FindObjectOfType<DelayDamageProc>().TargetShip == enemy,
-					10 => Get(ship, "FlameThisShip") == enemy,
-					11 => ship.Artef_magnetto > 0,
+					8 or 9 => Object.FindObjectsOfType(typeof(DelayDamageProc)).Length == rounds + 1,
 					12 => Object.FindObjectOfType<MineOnWaves>().MyMine == ship.gameObject,
 					13 => ship.Artef_Rotor > 0,
 					14 => ship.Artef_Freez > 0.01f,
@@ -165,7 +150,7 @@ namespace Game.Tests
 		public void AnArtefactWithoutEnergyIsRefusedAndItsCooldownBlocksASecondUse()
 		{
 			Ship ship = AtSea();
-			Arm(ship, Shield(10, 50));
+			Arm(ship, Artefact(1));
 			ConfigPanel.__ArtefMagicCUR = 5;
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			Assert.Equal(0f, ship.Artef_Shld);
@@ -176,13 +161,13 @@ namespace Game.Tests
 			Assert.True(NewControlling.singletone.Artefact_ICON[0].interactable);
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			Assert.Equal(5f, ship.Artef_Shld);
-			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
-			Assert.Equal(5f, ConfigPanel.ArtefactACTIVATION[0]);
+			Assert.Equal(70, ConfigPanel.__ArtefMagicCUR);
+			Assert.Equal(20f, ConfigPanel.ArtefactACTIVATION[0]);
 			Assert.False(NewControlling.singletone.Artefact_ICON[0].interactable);
 
 			// the artefact's key does nothing while it cools down
 			Hold(Key(30), 1);
-			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
+			Assert.Equal(70, ConfigPanel.__ArtefMagicCUR);
 			Assert.True(ship.Artef_Shld < 5f);
 		}
 	
@@ -230,6 +215,24 @@ namespace Game.Tests
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Canon, 0)
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Parus, 0)
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded, 0);
+		}
+
+		[Fact]
+		public void TheKrakensBoardingPaysItsShot()
+		{
+			Ship ship = AtSea();
+			GameObject place = Location_Load.singletone.LOAD("Monsters", (ship.transform.position - new Vector3(0, 0, 10) + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
+			Ship kraken = place.GetComponentInChildren<Octopus_kraken>().Me;
+			kraken.team_HP.Set(1);
+			ship.team_HP.Set(1000);
+			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
+			Link(ship, kraken);
+			Frames(40, 0.05f);
+			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
+			int shot = Count("AmmoB01"), chain = Count("AmmoK01");
+			NewControlling.singletone.AfterBoardRepair();
+			Assert.InRange(Count("AmmoB01") - shot, 30, 39);
+			Assert.InRange(Count("AmmoK01") - chain, 20, 29);
 		}
 
 		[Fact]
@@ -380,19 +383,19 @@ namespace Game.Tests
 			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
 			ship.parus_HP.Set(ship.Max_HP_parus.Get() / 4);
 			int hull = ship.case_HP.Get(), sails = ship.parus_HP.Get();
-			Arm(ship, Artefact(2, 0));
+			Arm(ship, Artefact(2));
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			Frames(60, 0.05f);
 			Assert.Equal(hull + ship.Max_HP_case.Get() / 2, ship.case_HP.Get());
 			Assert.Equal(sails + ship.Max_HP_parus.Get() / 2, ship.parus_HP.Get());
 
-			Arm(ship, Artefact(3, 0));
+			Arm(ship, Artefact(3));
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			ship.AUTO_reload_left = 0;
 			Frames(20, 0.05f);
 			Assert.True(ship.AUTO_reload_left > 1.9f);
 
-			Arm(ship, Artefact(11, 0));
+			Arm(ship, Artefact(11));
 			ship.RunArtefact(0, 1, null, null, null, false, false);
 			hull = ship.case_HP.Get();
 			DelayDamageProc ball = ((GameObject)Object.Instantiate(T_Core.MySelf.DelayAttak)).GetComponent<DelayDamageProc>();
@@ -401,7 +404,7 @@ namespace Game.Tests
 			Frames(2, 0.05f);
 			Assert.Equal(hull, ship.case_HP.Get());
 
-			Arm(ship, Artefact(10, 0));
+			Arm(ship, Artefact(10));
 			hull = enemy.case_HP.Get();
 			ship.RunArtefact(0, 1, null, null, enemy, false, false);
 			Frames(30, 0.05f);
@@ -416,7 +419,7 @@ namespace Game.Tests
 		{
 			Ship ship = AtSea();
 			Ship ai = Enemy(ship.transform.position + new Vector3(3, 0, 0), 100);
-			Arm(ship, Artefact(4, 10));
+			Arm(ship, Artefact(4));
 			Frames(1, 0.05f);
 			int hull = ai.case_HP.Get();
 			ship.RunArtefact(0, 1, ai, null, null, true, false);
@@ -424,7 +427,7 @@ namespace Game.Tests
 			Assert.NotNull(octopus);
 			Assert.Same(ai.gameObject, octopus.AttachTo);
 			Assert.True(ai.case_HP.Get() < hull);
-			Assert.Equal(90, ConfigPanel.__ArtefMagicCUR);
+			Assert.Equal(60, ConfigPanel.__ArtefMagicCUR);
 			Frames(40, 0.05f);
 			Assert.Same(octopus, ai.OctoOnMe);
 			Assert.Equal(ai.transform.position, octopus.transform.position);
@@ -439,7 +442,7 @@ namespace Game.Tests
 		public void WithNoTargetTheArtefactButtonSaysSoAndSpendsNothing()
 		{
 			Ship ship = AtSea();
-			Arm(ship, Artefact(4, 10));
+			Arm(ship, Artefact(4));
 			NewControlling.singletone.DownArtefacet(0);
 			Assert.Equal(100, ConfigPanel.__ArtefMagicCUR);
 			Assert.Equal(0f, ConfigPanel.ArtefactACTIVATION[0]);

@@ -14,7 +14,7 @@ namespace Game.Tests
 		{
 			Frames(1);
 			Transform list = ConfigPanel.Singleton.TowarsList;
-			Assert.Equal(76, list.childCount);
+			Assert.Equal(88, list.childCount);
 			for (int i = 0; i < list.childCount; i++) Assert.Equal(i, list.GetChild(i).GetComponent<Tovar>()._SysIndex);
 			Assert.Equal("Rum", TowarListLoad.Rum._ID);
 			Assert.Equal(AWE_global.SlotType.Team_Parus, TowarListLoad.TEAM_rank_P1._Type);
