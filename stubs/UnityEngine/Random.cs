@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random();
 
-		// Restarts the sequence from a seed, so runs can be repeated.
 		// A float between min and max, both included.
 		public static float Range(float min, float max)
 		{

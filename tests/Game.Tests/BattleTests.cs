@@ -150,14 +150,13 @@ namespace Game.Tests
 			enemy.ParamsLink.XP_and_POP = 0;
 			Frames(2, 0.05f);
 			int kills = Journal.Stat_Kills.Get();
-			int piastres = ConfigPanel.Piastr.Get();
+			int pickUps = Object.FindObjectsOfType(typeof(PickUp)).Length;
 			enemy.DamageShip(1000, 0, 0, 0, true, true);
 			Frames(3, 0.05f);
 			Assert.True(enemy.DEFEATED);
 			Assert.True(enemy.AlreadyLooted);
 			Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
-			int pickUps = Object.FindObjectsOfType(typeof(PickUp)).Length;
-			Assert.True(pickUps >= 1);
+			Assert.True(Object.FindObjectsOfType(typeof(PickUp)).Length > pickUps);
 			enemy.DamageShip(1000, 0, 0, 0, true, true);
 			Frames(20, 0.05f);
 			Assert.Equal(kills + 1, Journal.Stat_Kills.Get());

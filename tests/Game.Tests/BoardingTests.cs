@@ -173,10 +173,11 @@ namespace Game.Tests
 	
 		// Boarding rewards and the player's boarding buttons
 
-		// the player's ship wins a boarding fight over a small crew: the result panel is open
-		static Ship WonBoarding(Ship ship, string id = "Пират_3")
+		// the player's ship wins a boarding fight over a small crew (of a template's new ship, or of the ship given): the result panel is open
+		static Ship WonBoarding(Ship ship, string id = "Пират_3", Ship ai = null)
 		{
-			Ship ai = Enemy(ship.transform.position + new Vector3(30, 0, 0), 1, id);
+			ai = ai ?? Enemy(ship.transform.position + new Vector3(30, 0, 0), 1, id);
+			ai.team_HP.Set(1);
 			ship.team_HP.Set(1000);
 			Link(ship, ai);
 			Frames(40, 0.05f);
@@ -185,13 +186,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRepairRewardMendsTheShipGivesTheExtraRewardAndClosesThePanel()
+		public void TheKrakensRepairRewardMendsTheShipPaysItsShotAndClosesThePanel()
 		{
 			Ship ship = AtSea();
 			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
 			ship.parus_HP.Set(ship.Max_HP_parus.Get() / 4);
 			int hull = ship.case_HP.Get();
-			Ship ai = WonBoarding(ship);
+			// the kraken of the monsters' place near the ship
+			GameObject place = Location_Load.singletone.LOAD("Monsters", (ship.transform.position - new Vector3(0, 0, 10) + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
+			Ship ai = WonBoarding(ship, ai: place.GetComponentInChildren<Octopus_kraken>().Me);
 			Assert.False(NewControlling.singletone.BRcannotRepair.activeSelf);
 			int piastr = ConfigPanel.Piastr.Get();
 			int shot = ConfigPanel.GetTowarCountUNIVERSAL(ai.ParamsLink.Amunition_case._SysIndex, 0);
@@ -215,24 +218,6 @@ namespace Game.Tests
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Canon, 0)
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Parus, 0)
 				+ ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded, 0);
-		}
-
-		[Fact]
-		public void TheKrakensBoardingPaysItsShot()
-		{
-			Ship ship = AtSea();
-			GameObject place = Location_Load.singletone.LOAD("Monsters", (ship.transform.position - new Vector3(0, 0, 10) + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD, 0, false);
-			Ship kraken = place.GetComponentInChildren<Octopus_kraken>().Me;
-			kraken.team_HP.Set(1);
-			ship.team_HP.Set(1000);
-			ship.case_HP.Set(ship.Max_HP_case.Get() / 4);
-			Link(ship, kraken);
-			Frames(40, 0.05f);
-			Assert.True(NewControlling.singletone.BoardingResult.activeSelf);
-			int shot = Count("AmmoB01"), chain = Count("AmmoK01");
-			NewControlling.singletone.AfterBoardRepair();
-			Assert.InRange(Count("AmmoB01") - shot, 30, 39);
-			Assert.InRange(Count("AmmoK01") - chain, 20, 29);
 		}
 
 		[Fact]

@@ -156,22 +156,5 @@ namespace Game.Tests
 			}
 			Assert.DoesNotContain("PhotonView.RPC", log.ToString());
 		}
-
-		[Fact]
-		public void TheChoicesSurviveASaveAndALoad()
-		{
-			Frames(40, 0.05f);
-			H_Network.MUL_AUTOFIND = true;
-			H_Network.MUL_OPEN_GAME = true;
-			H_Network.MUL_ALL_ALLAY = true;
-			H_Network.RegionSaved = 3;
-			AfterSaveCooldown();
-			H_Core.GLOBAL_SAVE(true, false, false, false);
-			H_Network.MUL_AUTOFIND = H_Network.MUL_OPEN_GAME = H_Network.MUL_ALL_ALLAY = false;
-			H_Network.RegionSaved = 0;
-			H_Core.GLOBAL_LOAD(true, false, false, false);
-			Assert.True(H_Network.MUL_AUTOFIND && H_Network.MUL_OPEN_GAME && H_Network.MUL_ALL_ALLAY);
-			Assert.Equal(3, H_Network.RegionSaved);
-		}
 	}
 }

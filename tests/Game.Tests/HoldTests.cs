@@ -128,9 +128,14 @@ namespace Game.Tests
 			Tap("Rum");
 			Assert.True(UI_Hold.singletne.SellTenBTN.activeSelf);
 			UI_Hold.singletne.SelectAmount(1);
+			ConfigPanel.RecalcMass();
+			int mass = ConfigPanel.__Mass;
 			UI_Hold.singletne.SellTen();
 			Assert.Equal(rum - 10, Count("Rum"));
 			Assert.Equal(10, Count("Rum", Events.InTown_SAVEINDEX));
+			// the hold's weight leaves the storage out
+			ConfigPanel.RecalcMass();
+			Assert.True(ConfigPanel.__Mass < mass);
 
 			ConfigPanel.Singleton.Call_BACK();
 			Assert.False(UI_Hold.singletne.gameObject.activeSelf);
@@ -220,21 +225,6 @@ namespace Game.Tests
 			UI_Hold.singletne.SellOne();
 			Assert.Equal(sails, Count("Parus02"));
 			Assert.Equal(Item("Parus02")._Price.Get() - 1, ConfigPanel.Piastr.Get());
-		}
-
-		[Fact]
-		public void AStorageHoldsGoodsApartFromTheHold()
-		{
-			EnterTown();
-			int spices = Count("Spices");
-			ConfigPanel.AddTovarUNIVERSAL(Item("Spices")._SysIndex, 7, Events.InTown_SAVEINDEX);
-			ConfigPanel.RecalcMass();
-			int mass = ConfigPanel.__Mass;
-			Assert.Equal(spices, Count("Spices"));
-			Assert.Equal(7, Count("Spices", Events.InTown_SAVEINDEX));
-			Trum_managment_new.singletone.OpenHold();
-			Assert.DoesNotContain(Rows(), r => { r.SelectItem(false); return r.t_curr._ID == "Spices"; });
-			Assert.Equal(mass, ConfigPanel.__Mass);
 		}
 	}
 }

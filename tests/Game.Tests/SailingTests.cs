@@ -100,17 +100,26 @@ namespace Game.Tests
 			// to starboard: the bow now points to the right of where it did (seen from above, clockwise)
 			Assert.True(Vector3.Cross(bow, Bow(ship)).y > 0);
 
+			// the rudder's key: the wheel turns and blurs while it turns the ship
 			heading = ship.Ship_RotationCurr360;
 			bow = Bow(ship);
-			Hold(Key(2), 40);
+			NewControlling nc = NewControlling.singletone;
+			Quaternion wheel = nc.shturwal.rotation;
+			Engine.Press(Key(2));
+			Frames(40, 0.05f);
+			Assert.NotEqual(wheel, nc.shturwal.rotation);
+			Assert.Equal(nc.whell_blured, nc.shturwal_img.sprite);
+			Engine.Release(Key(2));
+			Frames(1, 0.05f);
 			Assert.True(Mathf.DeltaAngle(heading, ship.Ship_RotationCurr360) < -10);
 			Assert.True(Vector3.Cross(bow, Bow(ship)).y < 0);
 			Frames(30, 0.05f);
 			Assert.Equal(0f, ship.Ship_RotationChange);
+			Assert.Equal(nc.whell_normal, nc.shturwal_img.sprite);
 		}
 
 		[Fact]
-		public void ThePlayerSteersBySailsRudderKeysAndATapOnTheSea()
+		public void ThePlayerSteersBySailsKeysAndATapOnTheSea()
 		{
 			Ship ship = AtSea();
 			NewControlling nc = NewControlling.singletone;
@@ -127,19 +136,8 @@ namespace Game.Tests
 			Hold(Key(0), 1);
 			Assert.Equal(1f, ship.Ship_TargetSpeed);
 
-			// the rudder: the wheel turns and blurs
-			Quaternion wheel = nc.shturwal.rotation;
-			Engine.Press(Key(12));
-			Frames(12, 0.05f);
-			Assert.Equal(-1f, ship.Ship_RotationChange);
-			Assert.NotEqual(wheel, nc.shturwal.rotation);
-			Assert.Equal(nc.whell_blured, nc.shturwal_img.sprite);
-			Engine.Release(Key(12));
-			Frames(20, 0.05f);
-			Assert.Equal(nc.whell_normal, nc.shturwal_img.sprite);
-
 			// the speed, red against the wind
-			Frames(25, 0.05f);
+			Frames(57, 0.05f);
 			Assert.True(float.Parse(nc.Speed_Percent_text.text) > 5);
 			Color against = new Color32(248, 107, 66, 255), with = new Color32(238, 255, 161, 255);
 			Assert.Equal(NewControlling.Player_Wind_Affect_keeper < 1 ? against : with, nc.Speed_Percent_text.color);

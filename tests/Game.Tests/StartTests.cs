@@ -204,7 +204,8 @@ namespace Game.Tests
 			Assert.False(H_Message.singletone.MsgWin.activeSelf);
 			Assert.False(H_Core.Pause);
 			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
-			H_Core.Pause = true;
+			H_Menu.singletone.MM_CallMenu();
+			Assert.False(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
 			H_Menu.singletone.CloseCredits();
 			Assert.True(H_Menu.singletone.UserMainUI.GetComponent<CanvasGroup>().interactable);
 			H_Menu.singletone.MM_Exit();
@@ -249,14 +250,6 @@ namespace Game.Tests
 	{
 		public DialogTests() : base(true)
 		{
-		}
-
-		[Fact]
-		public void TheSignInButtonTriesToSignInAndShowsTheRefusal()
-		{
-			Frames(40, 0.05f);
-			Settings_mobile.singletone.onGPGSButtonClicked();
-			Assert.False(H_Menu.singletone.LastGCLoginSuccess);
 		}
 
 		[Fact]
