@@ -331,19 +331,17 @@ namespace UnityEngine
 			return behaviours.OrderBy(b => executionOrder.TryGetValue(b.GetType(), out int order) ? order : 0).ToArray();
 		}
 
-		static void Call(string message)
+		static void Call(string message, params object[] args)
 		{
 			behaviours.RemoveAll(b => b.destroyed);
 			foreach (MonoBehaviour mb in Ordered())
-				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
+				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message, args);
 		}
 
 		/// <summary>The player leaves the game (true) or comes back to it (false), as a phone tells Unity: OnApplicationPause goes to every active script.</summary>
 		public static void ApplicationPause(bool pause)
 		{
-			behaviours.RemoveAll(b => b.destroyed);
-			foreach (MonoBehaviour mb in Ordered())
-				if (mb.isActiveAndEnabled) Send(mb, "OnApplicationPause", pause);
+			Call("OnApplicationPause", pause);
 		}
 
 		static void RunStarts()
