@@ -1207,13 +1207,14 @@ namespace Host
 			return groups;
 		}
 
-		// A panel of the crew window, closed: a list of members for each post, each member with its action button.
+		// A panel of the crew window, closed: a list of members for each post, each member with its action button (named member0, member1…).
 		static TeamManageMobile CrewPanel(string name, int length)
 		{
 			TeamManageMobile panel = Placeholder(name, false).AddComponent<TeamManageMobile>();
+			int made = 0;
 			Func<TeamMemberMobile> member = () =>
 			{
-				TeamMemberMobile m = new GameObject("member", typeof(RectTransform)).AddComponent<TeamMemberMobile>();
+				TeamMemberMobile m = new GameObject("member" + made++, typeof(RectTransform)).AddComponent<TeamMemberMobile>();
 				m.transform.SetParent(panel.transform, false);
 				m.ActionButton = new GameObject("ActionButton", typeof(RectTransform), typeof(Image), typeof(Button)).transform;
 				m.ActionButton.SetParent(m.transform, false);

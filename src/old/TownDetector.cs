@@ -36,8 +36,8 @@ public class TownDetector : LocationDetector
 
         Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
 
-        // обучение в городе: команда - после первого города, рынок - после журнала
-        TUT.TUT_team_enabled = TUT.TUT_town_go && !TUT.TUT_team_main;
+        // обучение в городе: команда - после первого города, пока не пройдено её улучшение; рынок - после журнала
+        TUT.TUT_team_enabled = TUT.TUT_town_go && !TUT.TUT_team_upgrade;
         TUT.TUT_market_enabled = TUT.TUT_journal && !TUT.TUT_market;
         if (TUT.TUT_team_enabled || TUT.TUT_market_enabled) StartTutorial();
     }

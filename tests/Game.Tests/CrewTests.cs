@@ -92,31 +92,25 @@ namespace Game.Tests
 			Assert.Equal(ConfigPanel.__TeamMAX, Team_managment_new.cnt_summ);
 		}
 
+		// The upgrade lesson's last step, when the rank took every XP point left (a first run leaves the lesson undone).
 		[Fact]
-		public void TheUpgradeLessonPointsAtACrewmanWhoCanRiseAndEndsWhenHeRises()
+		public void TheUpgradeLessonEndsWhenTheRankTakesEveryXpPointLeft()
 		{
 			Frames(40, 0.05f);
-			ConfigPanel.ChangeXpPoints(10, false);
-			TUT.TUT_team_enabled = TUT.TUT_mail = TUT.TUT_team_main = true;
 			TUT.TUT_team_upgrade = false;
-			TUT.step = 0;
-			H_InterfacePresetup.singletone.NewTutorial.SetActive(true);
+			EnterTown();
+			ConfigPanel.ChangeXpPoints(10, false);
 			Window().OpenShip();
 			Frames(2);
-			Assert.Equal(H_Localization.GetTextLang("t_mobile_7"), M_Event_ResultWin.singletone.Describe.text);
 			M_Event_ResultWin.singletone.Btn_Accept();
 			Frames(40);
-			Assert.Equal(3, TUT.step);
 			TeamMemberMobile crewman = TUT.singletone.Coord_Crewman_Upgrade.GetComponentInParent<TeamMemberMobile>();
-			Assert.True(crewman.CanUpgrade);
-			// the rank takes every XP point left: the lesson still ends
 			ConfigPanel.ChangeXpPoints(Team_managment_new.NextRank(crewman.Rank)._TeamXP - ConfigTeamMobile.singleton.XpPoints, false);
 			crewman.Action();
 			Assert.Equal(0, ConfigTeamMobile.singleton.XpPoints);
 			Frames(2);
 			Assert.True(TUT.TUT_team_upgrade);
 			Assert.False(TUT.TUT_team_enabled);
-			Assert.Equal("True", System.IO.File.ReadAllLines(Save("nw_settings.save"))[74]);
 		}
 	}
 }

@@ -108,6 +108,29 @@ namespace Game.Tests
 			Assert.Same(TUT.AmeliaTown, Events.Town_Event.SCR[0].visualComponent);
 			Assert.Equal(before + 10, Count("AmmoK01"));
 			Assert.True(Saved(78));
+
+			// the crew's upgrade: the wreck's guard, sunk, brings XP points; back in Janetta the crew window's lesson points at a crewman to raise
+			ConfigPanel.Singleton.Call_Exit();
+			Frames(40, 0.05f);
+			PointOnMap wreck = Events.Singletone.NewEventsList[5].SCR[2].visualComponent.GetComponent<PointOnMap>();
+			Play(() => MicroEvent.ANY_MICRO_EVENT, i =>
+			{
+				if (!NewGlobalMap.MapShowed) return;
+				if (wreck.ClickHighlight.activeSelf) wreck.GetComponent<H_UI_button>().DelegateAction();
+				else if (i % 8 == 0) Tap(OnScreen(wreck.transform.position));
+			});
+			Play(() => window.XpPoints > 0, i => Hold(KeyCode.K, 10));
+			ConfigPanel.Singleton.Call_Exit();
+			Play(() => Events.InTown, i => { if (i % 8 == 0) Tap(OnScreen(TUT.JanettaTown.transform.position)); });
+			int points = window.XpPoints;
+			Play(() => TUT.TUT_team_upgrade, i =>
+			{
+				if (TUT.step == 0) window.OpenShip();
+				else if (TUT.step == 3) TUT.singletone.Coord_Crewman_Upgrade.GetComponentInParent<TeamMemberMobile>().Action();
+			});
+			Assert.True(window.XpPoints < points);
+			Assert.False(TUT.TUT_team_enabled);
+			Assert.True(Saved(74));
 		}
 	}
 
