@@ -27,6 +27,8 @@ namespace Game.Tests
 			Ship enemy = Beside(ship, 3);
 			// a target that keeps its place (an AI ship would sail up to the player)
 			enemy.is_AI = false;
+			// and that every gun hits: a _PrecissionOnUs this low takes the hit chance over 100, which no roll reaches
+			enemy.ParamsLink._PrecissionOnUs = -1000;
 			Assert.Equal(100, enemy.FracIndex);
 			Assert.Equal(300, enemy.case_HP.Get());
 			Assert.Equal(2, enemy.LootLink.TowarIndex.Length);

@@ -192,8 +192,13 @@ namespace Game.Tests
 
 			WindPalms palm = Location("Islet", ship.transform.position + new Vector3(0, 0, 30)).GetComponentInChildren<WindPalms>();
 			Quaternion upright = palm.transform.rotation;
-			Frames(20, 0.05f);
-			float sway = Quaternion.Angle(upright, palm.transform.rotation);
+			// the swing starts at a rolled phase and passes upright twice a cycle, so the widest sway over the second counts
+			float sway = 0;
+			for (int i = 0; i < 20; i++)
+			{
+				Frames(1, 0.05f);
+				sway = System.Math.Max(sway, Quaternion.Angle(upright, palm.transform.rotation));
+			}
 			Assert.True(sway > 0);
 			Assert.True(sway < 3);
 		}
@@ -209,7 +214,8 @@ namespace Game.Tests
 			PirateOnShip onShip = AtSea().GetComponentInChildren<PirateOnShip>();
 			PirateAnimation inTown = Object.Instantiate(Location_Load.singletone.Prefabs[53]).GetComponent<PirateAnimation>();
 			bool turned = false;
-			for (int i = 0; i < 300 && !turned; i++)
+			// each turn comes on a roll: 300 frames left about one run in 3000 without one, 1000 leave none in practice
+			for (int i = 0; i < 1000 && !turned; i++)
 			{
 				Frames(1, 0.05f);
 				turned = Turned(onShip.Case) && Turned(onShip.Head) && Turned(inTown.Case) && Turned(inTown.Head);
