@@ -223,7 +223,7 @@ public class NewGlobalMap : MonoBehaviour
                     int Y_P = WrldToGridY(NE.SCR[0].visualComponent.transform.position.z);
                     if (X_P >= gridX - 2 && X_P <= gridX + 2 && Y_P >= gridY - 2 && Y_P <= gridY + 2)
                     {
-                        if (Mathf.Abs(Y_P) != 2 || Mathf.Abs(X_P) != 2)
+                        if (Mathf.Abs(Y_P - gridY) != 2 || Mathf.Abs(X_P - gridX) != 2)
                         {
                             return true;
                         }
@@ -252,7 +252,7 @@ public class NewGlobalMap : MonoBehaviour
                     int Y_P = WrldToGridY(NE.SCR[0].visualComponent.transform.position.z);
                     if (X_P >= MyGridX - 4 && X_P <= MyGridX + 4 && Y_P >= MyGridY - 4 && Y_P <= MyGridY + 4)//Show
                     {
-                        if (Mathf.Abs(Y_P) != 4 || Mathf.Abs(X_P) != 4)
+                        if (Mathf.Abs(Y_P - MyGridY) != 4 || Mathf.Abs(X_P - MyGridX) != 4)
                         {
                             // Load town/fort here
                             if (NE.SCR[0].param_strLOC != null)
@@ -355,7 +355,7 @@ public class NewGlobalMap : MonoBehaviour
             for (int j = MyGridY - 3; j <= MyGridY + 3; j++)
             {
                 if (j < 0 || j >= 70) continue;
-                if (Mathf.Abs(i) != 3 || Mathf.Abs(j) != 3)//Show
+                if (Mathf.Abs(i - MyGridX) != 3 || Mathf.Abs(j - MyGridY) != 3)//Show
                 {
                     if (prefIndex[i, j] > 0 && prefGO[i, j] == null)
                     {
@@ -393,7 +393,7 @@ public class NewGlobalMap : MonoBehaviour
                         int Y_P = WrldToGridY(NE.SCR[i].param_flo[1] / NewGlobalMap.SCALE_COORD);
                         if (X_P >= MyGridX - 4 && X_P <= MyGridX + 4 && Y_P >= MyGridY - 4 && Y_P <= MyGridY + 4)//Show
                         {
-                            if (Mathf.Abs(Y_P) != 4 || Mathf.Abs(X_P) != 4)
+                            if (Mathf.Abs(Y_P - MyGridY) != 4 || Mathf.Abs(X_P - MyGridX) != 4)
                             {
                                 if (NE.SCR[i].microLocation == null)
                                 {
@@ -1009,7 +1009,7 @@ public class NewGlobalMap : MonoBehaviour
                                 }
                                 if (needShow == true)
                                 {
-                                    QwestListText.text = (H_Localization.GetTextLang(NE.NAME, string.Empty)) + "\n\n";
+                                    QwestListText.text += (H_Localization.GetTextLang(NE.NAME, string.Empty)) + "\n\n";
                                 }
                             }
                             else if (cmdINDEX == 41)
@@ -1030,7 +1030,7 @@ public class NewGlobalMap : MonoBehaviour
                                         }
                                         if (needShow == true)
                                         {
-                                            QwestListText.text = (H_Localization.GetTextLang(NE.NAME, string.Empty)) + "\n\n";
+                                            QwestListText.text += (H_Localization.GetTextLang(NE.NAME, string.Empty)) + "\n\n";
                                         }
                                     }
                                 }

@@ -4,9 +4,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
-		readonly byte[] bytes = new byte[0];
+		byte[] bytes = new byte[0];
 		readonly string url;
 
 		// Done at once: the file is read here.
@@ -32,6 +32,12 @@ namespace UnityEngine
 		public Texture2D texture
 		{
 			get { return Texture2D.FromImage(Path.GetFileNameWithoutExtension(url), bytes); }
+		}
+
+		// What was read is let go.
+		public void Dispose()
+		{
+			bytes = new byte[0];
 		}
 
 		public static string EscapeURL(string s)

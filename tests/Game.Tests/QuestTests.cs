@@ -87,6 +87,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFleetOfAFactionSettledByItselfCountsItsSunkShipsForAQuestThatWaits()
+		{
+			NewEvent hunt = Quest(new SCR { WAIT = true }, new SCR { cmd = 29, IF = true, param_int = new[] { -1, 9 } });
+			NewEvent encounter = new GameObject("encounter").AddComponent<NewEvent>();
+			encounter.NAME = "Encounter0";
+			encounter.ENABLE.Set(1);
+			encounter.SCR = new[] { new SCR { cmd = 77, WAIT = true, param_int = new[] { 0, 30, 100, 100 } } };
+			Events.Singletone.NewEventsList = new[] { hunt, encounter };
+			Events.Singletone.NEW_DisablingEnablingEventsPoint(encounter);
+			int kills = Journal.Stat_Kills.Get();
+			Events.Singletone.FightBarActAuto(0);
+			Assert.True(Journal.Stat_Kills.Get() > kills);
+			Assert.Equal(Journal.Stat_Kills.Get() - kills, hunt.SCR[1].param_int_save.Get());
+		}
+
+		[Fact]
 		public void TheFirstQuestsTextGivesItsRewardAndTheJournalShowsItsTaskAndTheLegendsDatedEntry()
 		{
 			NewEvent quest = Events.Singletone.NewEventsList[2];
@@ -170,6 +186,16 @@ namespace Game.Tests
 			Journal.singletone.Status_Refresh();
 			Assert.Equal("+100", Journal.singletone.Status_StatePoints[0].text);
 			Assert.Equal(100, Journal.singletone.Status_Progress[0].value);
+
+			// a good sold in both towns visited names both
+			Journal.singletone.Close_Journal();
+			ConfigPanel.Singleton.Call_Exit();
+			Frames(40, 0.05f);
+			SailAndEnter(Events.Singletone.NewEventsList[0].SCR[0].visualComponent, Cell(74, 29));
+			NEW_UI_aditional.singletne.Call_Journal();
+			Journal.singletone.Goods_category(2);
+			Journal.singletone.Goods_Show_Descr(0);
+			Assert.Equal(H_Localization.GetTextLang("YouCanBuyHere") + "\n\nTown0\nJanetta\n", ConfigPanel.Singleton.Describe.text);
 		}
 
 		// The round shot in the hold that an encounter settled without playing spends.
@@ -235,10 +261,16 @@ namespace Game.Tests
 			Assert.True(bar.FightBAR_rect[0].anchoredPosition.y > -145);
 			if (auto)
 			{
+				// a quest that waits, and then counts the sunk ships of any faction
+				NewEvent hunt = new GameObject("hunt").AddComponent<NewEvent>();
+				hunt.ENABLE.Set(1);
+				hunt.SCR = new[] { new SCR { WAIT = true }, new SCR { cmd = 29, IF = true, param_int = new[] { -1, 2 } } };
+				bar.NewEventsList = [.. bar.NewEventsList, hunt];
 				int ammo = RoundShot(), kills = Journal.Stat_Kills.Get(), hull = T_Core.MyShip.case_HP.Get();
 				bar.FightBarActAuto(0);
 				Assert.Equal(ammo - 300 / 7, RoundShot());
 				Assert.Equal(kills + 1, Journal.Stat_Kills.Get());
+				Assert.Equal(1, hunt.SCR[1].param_int_save.Get());
 				Assert.True(T_Core.MyShip.case_HP.Get() < hull);
 				Tap(OnScreen(Cell(66, 29)));
 				Frames(60, 0.05f);

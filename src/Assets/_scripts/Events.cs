@@ -383,7 +383,7 @@ public class Events : MonoBehaviour
 
 								H_Sound_Music.PlayClipAt(T_Core.MySelf.Hit[0], Vector3.zero, Random.Range(0.1f, 0.5f), 20.2f, 20);
 								H_Sound_Music.PlayClipAt(T_Core.MySelf.Hit[1], Vector3.zero, Random.Range(0.1f, 0.5f), 20.2f, 30);
-								H_Sound_Music.PlayClipAt(T_Core.MySelf.Hit[Random.Range(2, 3)], Vector3.zero, Random.Range(0.1f, 0.5f), 20.2f, 40);
+								H_Sound_Music.PlayClipAt(T_Core.MySelf.Hit[Random.Range(2, T_Core.MySelf.Hit.Length)], Vector3.zero, Random.Range(0.1f, 0.5f), 20.2f, 40);
 
 								if (localEVE.SCR[localEx].param_ship_team.Length > 0)
 								{
@@ -499,7 +499,7 @@ public class Events : MonoBehaviour
 														int EX = ev.EXE.Get();
 														for (int t = EX; t < ev.SCR.Length; t++)
 														{
-															if ((t == EX && !ev.SCR[t].WAIT) || localEx != EX)
+															if ((t == EX && !ev.SCR[t].WAIT) || t != EX)
 															{
 																if (ev.SCR[t].DO || ev.SCR[t].WAIT) break;
 
@@ -772,7 +772,7 @@ public class Events : MonoBehaviour
 																int EX = ev.EXE.Get();
 																for (int t = EX; t < ev.SCR.Length; t++)
 																{
-																	if ((t == EX && !ev.SCR[t].WAIT) || localEx != EX)
+																	if ((t == EX && !ev.SCR[t].WAIT) || t != EX)
 																	{
 																		if (ev.SCR[t].DO || ev.SCR[t].WAIT) break;
 
@@ -815,7 +815,7 @@ public class Events : MonoBehaviour
 																	int EX = ev.EXE.Get();
 																	for (int t = EX; t < ev.SCR.Length; t++)
 																	{
-																		if ((t == EX && !ev.SCR[t].WAIT) || localEx != EX)
+																		if ((t == EX && !ev.SCR[t].WAIT) || t != EX)
 																		{
 																			if (ev.SCR[t].DO || ev.SCR[t].WAIT) break;
 																			if (ev.SCR[t].cmd == 27)
@@ -2245,7 +2245,7 @@ public class Events : MonoBehaviour
 							}
 							EVE.SCR[EX].visualComponent.transform.GetChild(2).gameObject.SetActive(EVE.SCR[EX].cmd == 77);
 
-							if (EX + 1 < (EVE.SCR.Length - 1))
+							if (EX + 1 < EVE.SCR.Length)
 							{
 								if (EVE.SCR[EX + 1].cmd == 78)
 								{

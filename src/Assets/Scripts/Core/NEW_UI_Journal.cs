@@ -334,8 +334,8 @@ public class Journal : MonoBehaviour
                     {
                         int year = d / 10000;
                         int mounth = d / 100 - year * 100;
-                        if (mounth == 0) mounth = 1;
                         int day = d - year * 10000 - mounth * 100;
+                        if (mounth == 0) mounth = 1;
                         if (day == 0) day = 30;
 
                         Legend_Text += day.ToString() + " " + H_Localization.GetTextLang("month" + mounth.ToString()) + " " + year.ToString() + ":\n" + H_Localization.GetTextLang(Legend_Event.SCR[i].param_str[0]).Replace('#', '\n') + "\n\n";
@@ -475,7 +475,7 @@ public class Journal : MonoBehaviour
                                 }
                                 if (ID_Tov >= 0)
                                 {
-                                    FullListTownList[ID_Tov] = H_Localization.GetTextLang("YouCanBuyHere") + "\n\n";
+                                    if (FullListTownList[ID_Tov] == "") FullListTownList[ID_Tov] = H_Localization.GetTextLang("YouCanBuyHere") + "\n\n";
                                     FullListTownList[ID_Tov] += H_Localization.GetTextLang(EV.NAME) + "\n";
                                 }
                                 else
@@ -601,7 +601,8 @@ public class Journal : MonoBehaviour
                     if (www.isDone)
                     {
                         ExeSpriteSetuped = true;
-                        Legend_Image_sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                        texArt = www.texture;
+                        Legend_Image_sprite = Sprite.Create(texArt, new Rect(0, 0, texArt.width, texArt.height), new Vector2(0.5f, 0.5f));
                         Legend_Image.sprite = Legend_Image_sprite;
                         Legend_Image.gameObject.SetActive(true);
                     }

@@ -57,7 +57,7 @@ public class TowarListLoad : MonoBehaviour
 					for (int n = 0; n < lines.Length; n++)
 					{
 								//запятые меняем на точки если значение флоат значение;
-								lines[n]=lines[n].Replace(',','.');		
+								if(!lines[n].StartsWith("Описание"))lines[n]=lines[n].Replace(',','.');		
 								
 				
 								string[] line = lines[n].Split('	');
@@ -983,8 +983,11 @@ public class TowarListLoad : MonoBehaviour
 								
 							}else{
 							Tovar_comp.IconLoaded=true;
-							Tovar_comp.spriteIcon =   Sprite.Create(Tovar_comp.www.texture , new Rect(0,0,Tovar_comp.www.texture.width,Tovar_comp.www.texture.height) , new Vector2(0.5f,0.5f));
+							Texture2D texOrigin=Tovar_comp.www.texture;
+							Tovar_comp.spriteIcon =   Sprite.Create(texOrigin , new Rect(0,0,texOrigin.width,texOrigin.height) , new Vector2(0.5f,0.5f));
 							}
+							Tovar_comp.www.Dispose();
+							Tovar_comp.www=null;
 						}
 				}
 				

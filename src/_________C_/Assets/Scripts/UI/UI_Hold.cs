@@ -563,7 +563,7 @@ public class UI_Hold : MonoBehaviour {
         singletne = this;
 
         SellWindow.SetActive(false);
-        CapacityWidth = (ConfigPanel.__Mass * CapacityWidthFull) / ConfigPanel.__TrumExtension / 100f;
+        CapacityWidth = Mathf.Clamp((ConfigPanel.__Mass * CapacityWidthFull) / ConfigPanel.__TrumExtension / 100f, 0f, CapacityWidthFull);
         CapacityBegun.GetComponent<RectTransform>().sizeDelta = new Vector2(CapacityWidth, CapacityBegun.GetComponent<RectTransform>().sizeDelta.y);
         itemListSize = ItemList.GetComponent<RectTransform>().sizeDelta.y;
     }
