@@ -86,6 +86,7 @@ namespace Host
 			["Settings_mobile.Language"] = () => Choices("Language", "English", "Deutsch", "Українська", "Русский"),
 			["Settings_mobile.WaterQ"] = () => Choices("WaterQ", "low", "mid", "high"),
 			["Settings_mobile.Difficulty"] = () => Choices("Difficulty", "low", "mid", "high"),
+			["Settings_mobile.CamCinemat"] = () => Ranged("CamCinemat", 0, 100),
 			["Settings_mobile.googlePlayButton"] = () => Part<GPGSButton>("googlePlayButton").gameObject,
 			["NEW_UI_aditional.UI_RateMeDialog"] = () => Rated(Window<RateMeDialog>("UI_RateMeDialog")),
 			["RateMeDialog.starsGroup"] = () => Stars(),

@@ -158,12 +158,12 @@ public class H_input : MonoBehaviour {
                 Frame_delta[satred]= coord[satred]-prevframe[satred];
                 prevframe[satred]=coord[satred];
                 
-                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                 if(H_camera.Stereo3D){
                     if(H_UI_Resizer.DefaultCamAction){
-                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                     }else{
-                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                     }
                 }
                 float d=0F;
@@ -174,12 +174,12 @@ public class H_input : MonoBehaviour {
                 delta[satred]=start[satred]-coord[satred];
                 Frame_delta[satred]=coord[satred]-prevframe[satred];
                 prevframe[satred]=coord[satred];
-                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                 if(H_camera.Stereo3D){
                     if(H_UI_Resizer.DefaultCamAction){
-                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                     }else{
-                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
                     }
                 }
                 float d=0F;

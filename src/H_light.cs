@@ -5,14 +5,14 @@ public class H_light : MonoBehaviour {
     static float[] LightAge=new float[3];
     public static void PutLight(Vector3 _position,float _Radius,float _Intens,Color _color){
         int indexer=-1;
-        float smallestValue=100F;
+        float biggestAge=0F;
         for(int i=0;i<3;i++){
             if(LightAge[i]==0F){
                 indexer=i;
                 break;
             }else{
-                if(LightAge[i]<smallestValue){
-                    smallestValue=LightAge[i];
+                if(LightAge[i]>biggestAge){
+                    biggestAge=LightAge[i];
                     indexer=i;
                 }
             }

@@ -281,7 +281,12 @@ public partial class Ship : MonoBehaviour
         if (IsFireOnShip)
         {
             UnfireAuto -= Time.deltaTime;
-            if (UnfireAuto <= 0f) ClearPFX_caller();
+            if (UnfireAuto <= 0f)
+            {
+                FireOnShip = IsFireOnShip = false;
+                if (MyFireSound != null) MyFireSound.Stop();
+                RefreshShipDamageView();
+            }
         }
 
         EffectSecond += Time.deltaTime;

@@ -436,7 +436,7 @@ public class NewControlling : MonoBehaviour
         {
             int index = -1;
             Tovar ts = null;
-            for(int i = 30; i < ConfigPanel.Singleton.TowarsList.childCount; i++)
+            for(int i = 30; WasUnderBoarding != null && i < ConfigPanel.Singleton.TowarsList.childCount; i++)
             {
                 Tovar t = ConfigPanel.Singleton.TowarsList.GetChild(i).GetComponent<Tovar>();
                 if (t._Type == AWE_global.SlotType.SHIP && t._UnvrsalSysIndex == WasUnderBoarding.ParamsLink.CaseIndex)
@@ -2118,10 +2118,9 @@ public class NewControlling : MonoBehaviour
 
             if (NewGlobalMap.WriteFromOpenWorld < NewGlobalMap.singletone.WayPoints.Length - 1)
             {
-                NewGlobalMap.WriteFromOpenWorld++;
-
                 if ((T_Core.MyShip.transform.position - NewGlobalMap.OpenWrldLastCrd).sqrMagnitude > 95)
                 {
+                    NewGlobalMap.WriteFromOpenWorld++;
                     Vector3 posit = (new Vector3(
 						(float)(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / (float)NewGlobalMap.SCALE_COORD,
 						0,

@@ -7,6 +7,7 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public float maxDistance = 500f;
+		public float spatialBlend;
 		bool playing;
 
 		public bool isPlaying

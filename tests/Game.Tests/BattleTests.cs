@@ -41,6 +41,9 @@ namespace Game.Tests
 			Assert.True(ship.PrecissionTime_LEFT > 0);
 			Assert.True(enemy.MyMarker.transform.GetChild(4).gameObject.activeSelf);
 
+			// the shot's cinematic on the free camera, whose holder has no parent
+			H_Settings.singletone.CamCinemat.value = 100;
+			Hold(KeyCode.C, 1);
 			int balls = ConfigPanel.GetTowarCountUNIVERSAL(NewControlling.SelectedAmunition._SysIndex);
 			NewControlling.singletone.Manual_Shoot();
 			Assert.Equal(balls - ship.MyShootPoints.childCount, ConfigPanel.GetTowarCountUNIVERSAL(NewControlling.SelectedAmunition._SysIndex));

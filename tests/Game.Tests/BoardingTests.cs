@@ -389,10 +389,16 @@ namespace Game.Tests
 			Frames(2, 0.05f);
 			Assert.Equal(hull, ship.case_HP.Get());
 
+			// the flamethrower burns on when the ship's own fire (a fire shot's ten seconds) runs out
 			Arm(ship, Artefact(10));
 			hull = enemy.case_HP.Get();
+			ship.DamageShip(0, 0, 0, Item("AmmoF01")._damage_TYPE, false, true);
+			Frames(195, 0.05f);
 			ship.RunArtefact(0, 1, null, null, enemy, false, false);
-			Frames(30, 0.05f);
+			Frames(20, 0.05f);
+			Assert.False(ship.IsFireOnShip);
+			Assert.Equal(10, ship.ArtefactGO[0].transform.GetChild(0).GetComponent<ParticleSystem>().emissionRate);
+			Frames(10, 0.05f);
 			Assert.True(enemy.IsFireOnShip);
 			Assert.True(enemy.case_HP.Get() < hull);
 		}

@@ -100,7 +100,7 @@ public class Octopus_kraken : MonoBehaviour
             TimeToHit -= Time.deltaTime;
             if (TimeToHit < 0)
             {
-                TimeToHit = UnityEngine.Random.Range(3, 4);
+                TimeToHit = UnityEngine.Random.Range(3f, 4f);
 
                 LapsTarg[AttackWithLap] = LapsOnWater[AttackWithLap];
 

@@ -313,9 +313,8 @@ public class Zoom_Info : MonoBehaviour {
 						
 
 					
-						break;
 					}
-					else{
+					else if (minDist == 200.0f){
 						
 						InfoText.gameObject.SetActive(false);
 						InfoText_artef.SetActive(false);

@@ -19,6 +19,7 @@ public class H_Sound_Music : MonoBehaviour {
 		source.volume = volume * H_Settings.VolumeSnd;
 		source.pitch = pitch;
 		source.maxDistance = distance;
+		source.spatialBlend = 1f;
 		source.Play();
 		Destroy(sound, clip.length / pitch);
 	}

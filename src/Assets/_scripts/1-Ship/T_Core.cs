@@ -312,6 +312,8 @@ public class T_Core : MonoBehaviour {
 		myShip.SetCaseColor (2);
 		if (Loot_Index == null) {
 			myShip.LootLink = myShip.ParamsLink.ShipLoot;
+		} else {
+			myShip.LootLink = Loot_Index;
 		}
 		myShip.SetFlag (Flag, false);
 		myShip.SetFlag (Frac, true);

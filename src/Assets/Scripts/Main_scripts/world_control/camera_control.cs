@@ -272,7 +272,7 @@ public class H_camera : MonoBehaviour {
                 CurCamera.FirstEyeCamera.GetComponent<Camera>().enabled = false;
                 CurCamera.SecondEyeCamera.GetComponent<Camera>().enabled = false;
             }
-            if (CurCamera.transform.childCount != 0)
+            if (CurCamera.transform.childCount > 1)
                 if (CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                 {
                     CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = false;
@@ -322,7 +322,7 @@ public class H_camera : MonoBehaviour {
 
                     NewCam.GetComponent<Camera>().transparencySortMode = TransparencySortMode.Orthographic;
 					Camera.SetupCurrent(NewCam.GetComponent<Camera>());
-                    if (CurCamera.transform.childCount!=0)
+                    if (CurCamera.transform.childCount>1)
                         if (CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                         {
                             CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = Events.RAIN;
@@ -372,7 +372,7 @@ public class H_camera : MonoBehaviour {
                 CurCamera.GetComponent<Camera>().enabled = false;
                 if (CurCamera.GetComponent<AudioListener>() != null)
                     CurCamera.GetComponent<AudioListener>().enabled = false;
-                if (CurCamera.transform.childCount != 0)
+                if (CurCamera.transform.childCount > 1 && CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                 {
                     CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = false;
                     CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission = false;
@@ -423,7 +423,7 @@ public class H_camera : MonoBehaviour {
                 CameraLink.GetComponent<H_camera>().ResetStereo3D();
 
 
-                if (CurCamera.transform.childCount != 0)
+                if (CurCamera.transform.childCount > 1 && CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                 {
                     CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = Events.RAIN;
                     CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission = Events.WIND;
@@ -913,7 +913,7 @@ public class H_camera : MonoBehaviour {
             Vector3 DirToFallow = Rot_As_Fallow_object.position - transform.parent.position;
             Quaternion QuatToFallow = (Quaternion.LookRotation(DirToFallow));
             Rot_X = QuatToFallow.eulerAngles.x;
-            Rot_Z = QuatToFallow.eulerAngles.y - transform.parent.parent.rotation.eulerAngles.y;
+            Rot_Z = QuatToFallow.eulerAngles.y - (transform.parent.parent == null ? 0 : transform.parent.parent.rotation.eulerAngles.y);
         }
         if (LockCameraControl == false)
         {

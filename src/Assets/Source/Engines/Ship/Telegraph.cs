@@ -335,7 +335,11 @@ public class Telegraph : MonoBehaviour {
 
             if (DmgTimer > DmgEndAfterSec) // и она уже кончилась то
             {
-                if (DmdDestroyAfter) Destroy(this.gameObject);
+                if (DmdDestroyAfter)
+                {
+                    if (!Linear) Destroy(Tel_Cone_RAD);
+                    Destroy(this.gameObject);
+                }
                 else
                 {
                     SetVisible(false);
