@@ -207,7 +207,12 @@ namespace Host
 				member = (MemberInfo)field ?? property;
 				value = field != null ? field.GetValue(field.IsStatic ? null : value) : property.GetValue(property.GetMethod.IsStatic ? null : value);
 				if (index >= 0) value = ((Array)value).GetValue(index);
-				if (value == null) return null;
+				if (value == null)
+				{
+					// a member that holds nothing before the path's end: nothing to set
+					if (i < parts.Length - 1) member = null;
+					return null;
+				}
 				type = value.GetType();
 			}
 			return value;
@@ -216,6 +221,14 @@ namespace Host
 		/// <summary>What a slider, toggle, dropdown or input field holds: sets the field or property at the end of the path to the word, converted to its type.</summary>
 		public static void Set(string path, string word)
 		{
+			// an array's element: set in the array the path before its index holds
+			if (path.EndsWith("]"))
+			{
+				int open = path.LastIndexOf('[');
+				Array items = (Array)Follow(path.Substring(0, open));
+				items.SetValue(Convert(word, items.GetType().GetElementType()), int.Parse(path.Substring(open + 1).TrimEnd(']')));
+				return;
+			}
 			Follow(path, out object owner, out MemberInfo member);
 			if (member is FieldInfo field) field.SetValue(field.IsStatic ? null : owner, Convert(word, field.FieldType));
 			else if (member is PropertyInfo property) property.SetValue(property.SetMethod.IsStatic ? null : owner, Convert(word, property.PropertyType));

@@ -165,6 +165,9 @@ namespace Host
 			["UI_Hold.TUT_Coord_Item"] = () => null,
 			["H_camera.FirstEyeCamera"] = () => null,
 			["H_camera.SecondEyeCamera"] = () => null,
+			// what a camera pans with and turns to: its own place, until the code sets one
+			["H_camera.Pan_As_Align_To_Object"] = () => null,
+			["H_camera.Rot_As_Fallow_object"] = () => null,
 			["NEW_UI_aditional.UI_faction_change_mobile"] = () => Placeholder("UI_faction_change_mobile", false),
 			["NEW_UI_aditional.UI_fight"] = () => Placeholder("UI_fight", false),
 			["H_Settings.SettingsWindow"] = () => Placeholder("SettingsWindow", false),
@@ -464,14 +467,15 @@ namespace Host
 			instances.Clear();
 			placeholders = new GameObject("placeholders").transform;
 			List<GameObject> made = new List<GameObject>();
+			List<Component> all = new List<Component>();
 			foreach ((string name, Type[] components) in objects)
 			{
 				GameObject go = new GameObject(name, typeof(RectTransform));
 				go.SetActive(false);
-				foreach (Type t in components) instances[t] = go.AddComponent(t);
+				foreach (Type t in components) all.Add(instances[t] = go.AddComponent(t));
 				made.Add(go);
 			}
-			foreach (Component c in new List<Component>(instances.Values)) Fill(c);
+			foreach (Component c in all) Fill(c);
 			foreach (GameObject go in made)
 			{
 				Action<GameObject> set;

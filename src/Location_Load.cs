@@ -30,7 +30,8 @@ public class Location_Load : MonoBehaviour {
 				
 			} else {
 				H_Message.ShowMessage ("No Location file with name: " + filename + ".txt", "ok", null);
-				LoadFlow = null;
+				T_Core.LocaLoad = false;
+				return null;
 			}
 		} else {
 			TextAsset t_loca = Resources.Load ("Locations/" + filename) as TextAsset;

@@ -384,6 +384,11 @@ namespace Game.Tests
 			PickUp chest = islet.GetComponentInChildren<PickUp>();
 			Assert.Equal(-1, chest.Type);
 			Assert.InRange(chest.Count, 10, 50);
+
+			// the developers' build reads the files from its own folder: a missing one is said, and nothing is built
+			H_Core.DEV_MODE = true;
+			Assert.Null(Location_Load.singletone.LOAD("Islet", Vector3.zero, 0, false));
+			Assert.False(T_Core.LocaLoad);
 		}
 
 		[Fact]

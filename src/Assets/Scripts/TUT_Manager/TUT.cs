@@ -2256,7 +2256,7 @@ public class TUT : MonoBehaviour
                     {
                         if (ShipListLoader.SingletoneEnemy.transform.GetChild(A).GetComponent<ShipParams>().ID == "Пират_3")
                         {
-                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(A).GetComponent<ShipParams>(), -1, 0, Pos.x, Pos.y, 45, false, true, 0.5f, true, true, null);
+                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(A).GetComponent<ShipParams>(), -1, 0, Pos.x, Pos.z, 45, false, true, 0.5f, true, true, null);
 
                             EnemyTrain = T_Core.LastSpounedShip;
                             break;
@@ -2278,11 +2278,11 @@ public class TUT : MonoBehaviour
                 Vector3 Pos;
                 if (TUT.newTUT)
                 {
-                    Pos = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 6f - T_Core.MyShip.transform.right * 4f;
+                    Pos = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 3f - T_Core.MyShip.transform.right * 2f;
                 }
                 else
                 {
-                    Pos = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 3f - T_Core.MyShip.transform.right * 2f;
+                    Pos = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 6f - T_Core.MyShip.transform.right * 4f;
                 }
 
                 if (TUT.newTUT_visual2)

@@ -602,7 +602,7 @@ public class H_Core : MonoBehaviour
 		
 		if(load_settings)
 		{
-			System.IO.StreamReader FILE_CANCLE = System.IO.File.OpenText (Application.persistentDataPath + "/nw_settings.save");
+			using System.IO.StreamReader FILE_CANCLE = System.IO.File.OpenText (Application.persistentDataPath + "/nw_settings.save");
 			H_profile.singletone.PlayName.text = FILE_CANCLE.ReadLine();
 			H_Localization.LANG = int.Parse(FILE_CANCLE.ReadLine());
 			H_Settings.singletone.Cam.value =  float.Parse(FILE_CANCLE.ReadLine().Replace(rep_it, rep_on));
@@ -664,9 +664,7 @@ public class H_Core : MonoBehaviour
 		
 		if(load_base)
 		{
-			System.IO.StreamReader FILE;
-			if (TUT.TUT_enabled){ FILE = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save01.save"); }
-			else { FILE = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save0.save"); }
+			using System.IO.StreamReader FILE = System.IO.File.OpenText (Application.persistentDataPath + (TUT.TUT_enabled ? "/nw_save01.save" : "/nw_save0.save"));
 			
 			AdvCnfg.Respoun_X=float.Parse(FILE.ReadLine().Replace(rep_it, rep_on));
 			AdvCnfg.Respoun_Y=float.Parse(FILE.ReadLine().Replace(rep_it, rep_on));
@@ -778,9 +776,7 @@ public class H_Core : MonoBehaviour
 			
 			if(LoadOBje.Length>1) {
 				
-				System.IO.StreamReader FILE2;
-				if (TUT.TUT_enabled){ FILE2 = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save20.save"); }
-				else { FILE2 = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save1"+NewGlobalMap.CurrentMapNumber.ToString()+".save"); }
+				using System.IO.StreamReader FILE2 = System.IO.File.OpenText (Application.persistentDataPath + (TUT.TUT_enabled ? "/nw_save20.save" : "/nw_save1"+NewGlobalMap.CurrentMapNumber.ToString()+".save"));
 			
 				ToPosX=float.Parse(FILE2.ReadLine().Replace(rep_it, rep_on));
 				ToPosZ=float.Parse(FILE2.ReadLine().Replace(rep_it, rep_on));
@@ -845,9 +841,7 @@ public class H_Core : MonoBehaviour
 		
 		if(load_quests)
 		{
-			System.IO.StreamReader FILE3;
-			if (TUT.TUT_enabled){ FILE3 = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save21.save"); }
-			else { FILE3 = System.IO.File.OpenText (Application.persistentDataPath + "/nw_save2.save"); }
+			using System.IO.StreamReader FILE3 = System.IO.File.OpenText (Application.persistentDataPath + (TUT.TUT_enabled ? "/nw_save21.save" : "/nw_save2.save"));
 		
 			foreach(NewEvent I in Events.Singletone.NewEventsList)
 			{
@@ -1122,11 +1116,11 @@ public class H_Core : MonoBehaviour
 			ConfigPanel.Singleton.AllSlots_eqindx[a] = new int_z(-1,string.Empty);
 			ConfigPanel.Singleton.AllSlots_New[a].BuyedPerkSlot = true;
 			for(int b=0; b<ConfigPanel.Singleton.AllSlots_eqindx.Length; b++) { 
-				if(ConfigPanel.Singleton.AllSlots_New[b].MyPerkLink_1 == ConfigPanel.Singleton.AllSlots_New[b].Auto_InedxNumber ||
-				   ConfigPanel.Singleton.AllSlots_New[b].MyPerkLink_2 == ConfigPanel.Singleton.AllSlots_New[b].Auto_InedxNumber) {
-						   	if(ConfigPanel.Singleton.AllSlots_New[b].EquipType != AWE_global.SlotType.Officer_Abordage &&
-					 		   ConfigPanel.Singleton.AllSlots_New[b].EquipType != AWE_global.SlotType.Officer_Canon &&
-					 		   ConfigPanel.Singleton.AllSlots_New[b].EquipType != AWE_global.SlotType.Officer_Parus) {
+				if(ConfigPanel.Singleton.AllSlots_New[a].MyPerkLink_1 == ConfigPanel.Singleton.AllSlots_New[a].Auto_InedxNumber ||
+				   ConfigPanel.Singleton.AllSlots_New[a].MyPerkLink_2 == ConfigPanel.Singleton.AllSlots_New[a].Auto_InedxNumber) {
+						   	if(ConfigPanel.Singleton.AllSlots_New[a].EquipType != AWE_global.SlotType.Officer_Abordage &&
+					 		   ConfigPanel.Singleton.AllSlots_New[a].EquipType != AWE_global.SlotType.Officer_Canon &&
+					 		   ConfigPanel.Singleton.AllSlots_New[a].EquipType != AWE_global.SlotType.Officer_Parus) {
 								ConfigPanel.Singleton.AllSlots_New[a].BuyedPerkSlot = false;
 							}
 				}
