@@ -31,19 +31,19 @@ public class MineOnWaves : MonoBehaviour
 	private void Update()
 	{
 		Vector3 position = transform.position;
-		float num = position.y;
-		Vector3 position2 = transform.position;
-		float depth_Smoots = SeaHeightGrid.singletone.GetDepth_Smoots(position2.x, position2.z);
-		H_math.Flow(ref num, depth_Smoots + 0.01f, 4, 5, false);
-		position.y = num;
+		float height = position.y;
+		Vector3 here = transform.position;
+		float surface = SeaHeightGrid.singletone.GetDepth_Smoots(here.x, here.z);
+		H_math.Flow(ref height, surface + 0.01f, 4, 5, false);
+		position.y = height;
 		transform.position = position;
 		Waves += Time.deltaTime * 2.5f;
 		if (Waves > H_math.PI2 * 200f)
 		{
 			Waves -= H_math.PI2 * 200f;
 		}
-		float num2 = H_math.RADsin(Waves * 0.3f);
-		transform.rotation = Quaternion.Euler(270f + num2 * 4f, Rotation + Waves * 3f, num2 * 5f);
+		float sway = H_math.RADsin(Waves * 0.3f);
+		transform.rotation = Quaternion.Euler(270f + sway * 4f, Rotation + Waves * 3f, sway * 5f);
 		if (HitMyselfAfter10seconds > 0f)
 		{
 			HitMyselfAfter10seconds -= Time.deltaTime;
@@ -56,17 +56,17 @@ public class MineOnWaves : MonoBehaviour
 		if (ExploionCheck < 0f)
 		{
 			ExploionCheck = 1.2f;
-			foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Ship"))
+			foreach (GameObject shipObject in GameObject.FindGameObjectsWithTag("Ship"))
 			{
-				if (gameObject != MyMine)
+				if (shipObject != MyMine)
 				{
-					float distance = H_math.FindDistance3D_opt(gameObject.transform.position, position);
+					float distance = H_math.FindDistance3D_opt(shipObject.transform.position, position);
 					if (distance < 0.45f)
 					{
-						Ship component = gameObject.GetComponent<Ship>();
+						Ship ship = shipObject.GetComponent<Ship>();
 						T_Core.MySelf.PutEpicWaterSplash(transform.position, 1.2f);
-						component.DamageShip(Mathf.RoundToInt(150f * ItPower), Mathf.RoundToInt(20f * ItPower), Mathf.RoundToInt(50f * ItPower), 0, true, false);
-						if (component.is_Me)
+						ship.DamageShip(Mathf.RoundToInt(150f * ItPower), Mathf.RoundToInt(20f * ItPower), Mathf.RoundToInt(50f * ItPower), 0, true, false);
+						if (ship.is_Me)
 						{
 							H_camera.ShakeOnce(10f);
 						}
@@ -74,7 +74,7 @@ public class MineOnWaves : MonoBehaviour
 						{
 							H_camera.ShakeOnce(3f);
 						}
-						UnityEngine.Object.DestroyImmediate(base.gameObject);
+						UnityEngine.Object.DestroyImmediate(gameObject);
 						break;
 					}
 				}
