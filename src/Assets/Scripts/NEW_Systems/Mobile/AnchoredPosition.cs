@@ -8,6 +8,6 @@ public class Mobile_anchored_position : RectTransformMonoBehaviour
 	protected override void Awake()
 	{
 		base.Awake();
-		this.RectTransform.anchoredPosition = this.anchoredPosition;
+		RectTransform.anchoredPosition = anchoredPosition;
 	}
 }

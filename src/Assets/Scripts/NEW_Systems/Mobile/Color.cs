@@ -9,6 +9,6 @@ public class Mobile_color : BaseMonoBehaviour
 
 	protected void Awake()
 	{
-		base.GetComponent<Image>().color = this.color;
+		GetComponent<Image>().color = color;
 	}
 }

@@ -6,6 +6,6 @@ public class RectTransformMonoBehaviour : BaseMonoBehaviour
 
 	protected virtual void Awake()
 	{
-		this.RectTransform = base.GetComponent<RectTransform>();
+		RectTransform = GetComponent<RectTransform>();
 	}
 }

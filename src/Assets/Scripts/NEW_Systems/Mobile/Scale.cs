@@ -7,6 +7,6 @@ public class Mobile_scale : BaseMonoBehaviour
 
 	protected void Awake()
 	{
-		base.transform.localScale = this.scaleTo;
+		transform.localScale = scaleTo;
 	}
 }
