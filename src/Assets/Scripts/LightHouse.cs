@@ -12,10 +12,10 @@ public class LightHouse : MonoBehaviour
     bool IAmVisible=true;
     void Update()
     {
-        bool test = Mathf.Abs(LightCoord.x - H_camera.CurCamera.transform.position.x) + Mathf.Abs(LightCoord.z - H_camera.CurCamera.transform.position.z) < 55;
-        if (test != IAmVisible)
+        bool inRange = Mathf.Abs(LightCoord.x - H_camera.CurCamera.transform.position.x) + Mathf.Abs(LightCoord.z - H_camera.CurCamera.transform.position.z) < 55;
+        if (inRange != IAmVisible)
         {
-            IAmVisible = test;
+            IAmVisible = inRange;
             this.transform.GetChild(0).GetComponent<Renderer>().enabled = IAmVisible;
 			this.gameObject.GetComponent<Renderer>().enabled = IAmVisible;
         }
