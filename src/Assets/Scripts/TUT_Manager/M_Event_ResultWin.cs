@@ -89,8 +89,7 @@ public class M_Event_ResultWin : MonoBehaviour
 
     void ShowText(string text)
     {
-        string jcalc = text.Replace('#', '\n').Replace("{", "<color=#c90000>");
-        Describe.text = jcalc.Replace("}", "</color>");
+        Describe.text = text.Replace('#', '\n').Replace("{", "<color=#c90000>").Replace("}", "</color>");
     }
 
     string TrophyName(SCR step)
