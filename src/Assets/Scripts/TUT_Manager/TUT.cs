@@ -3591,7 +3591,7 @@ public class TUT : MonoBehaviour
                 TutorImportant.SetActive(true);
                 if (TempObject == null)
                 {
-                    TempObject = (GameObject)Instantiate(Coord_Mail.gameObject, Coord_Mail.position, Coord_Mail.rotation, TutorImportant.transform);
+                    TempObject = Instantiate(Coord_Mail.gameObject, Coord_Mail.position, Coord_Mail.rotation, TutorImportant.transform);
 
 
                 }
@@ -3643,7 +3643,7 @@ public class TUT : MonoBehaviour
                     ButtonHighlight.transform.parent = TutorImportant.transform;
                     if (TempObject == null)
                     {
-                        TempObject = (GameObject)Instantiate(Coord_TeamBtn.gameObject, Coord_TeamBtn.position, Coord_TeamBtn.rotation, TutorImportant.transform);
+                        TempObject = Instantiate(Coord_TeamBtn.gameObject, Coord_TeamBtn.position, Coord_TeamBtn.rotation, TutorImportant.transform);
                         TempObject.transform.localScale = new Vector3(1.15f, 1.15f, 1.15f);
 
                     }
@@ -3762,7 +3762,7 @@ public class TUT : MonoBehaviour
                         ButtonHighlight.transform.parent = TutorImportant.transform;
                         if (TempObject == null)
                         {
-                            TempObject = (GameObject)Instantiate(Coord_Crewman_Upgrade.gameObject, Coord_Crewman_Upgrade.position, Coord_Crewman_Upgrade.rotation, TutorImportant.transform);
+                            TempObject = Instantiate(Coord_Crewman_Upgrade.gameObject, Coord_Crewman_Upgrade.position, Coord_Crewman_Upgrade.rotation, TutorImportant.transform);
                             TempObject.transform.localScale = new Vector3(1, 1, 1);
                         }
                         step = 2;
@@ -3848,7 +3848,7 @@ public class TUT : MonoBehaviour
                             ButtonHighlight.transform.parent = TutorImportant.transform;
                             if (TempObject == null)
                             {
-                                TempObject = (GameObject)Instantiate(Coord_TavernaBtn.gameObject, Coord_TavernaBtn.position, Coord_TavernaBtn.rotation, TutorImportant.transform);
+                                TempObject = Instantiate(Coord_TavernaBtn.gameObject, Coord_TavernaBtn.position, Coord_TavernaBtn.rotation, TutorImportant.transform);
                                 TempObject.transform.localScale = new Vector3(1, 1, 1);
                             }
                         }
@@ -3896,11 +3896,11 @@ public class TUT : MonoBehaviour
                         ButtonHighlight.transform.parent = TutorImportant.transform;
                         if (TempObject == null)
                         {
-                            TempObject = (GameObject)Instantiate(Coord_Crewman_ActionBTN_0.gameObject, Coord_Crewman_ActionBTN_0.position, Coord_Crewman_ActionBTN_0.rotation, TutorImportant.transform);
+                            TempObject = Instantiate(Coord_Crewman_ActionBTN_0.gameObject, Coord_Crewman_ActionBTN_0.position, Coord_Crewman_ActionBTN_0.rotation, TutorImportant.transform);
                             TempObject.transform.localScale = new Vector3(1, 1, 1);
                             if (Coord_Crewman_ActionBTN_1.parent.gameObject.activeSelf)
                             {
-                                TempObject2 = (GameObject)Instantiate(Coord_Crewman_ActionBTN_1.gameObject, Coord_Crewman_ActionBTN_1.position, Coord_Crewman_ActionBTN_1.rotation, TutorImportant.transform);
+                                TempObject2 = Instantiate(Coord_Crewman_ActionBTN_1.gameObject, Coord_Crewman_ActionBTN_1.position, Coord_Crewman_ActionBTN_1.rotation, TutorImportant.transform);
                                 TempObject2.transform.localScale = new Vector3(1, 1, 1);
                             }
 
@@ -4187,7 +4187,7 @@ public class TUT : MonoBehaviour
                 TutorImportant.SetActive(true);
                 if (TempObject == null)
                 {
-                    TempObject = (GameObject)Instantiate(Coord_FirstQuest.gameObject, Coord_FirstQuest.position, Coord_FirstQuest.rotation, TutorImportant.transform);
+                    TempObject = Instantiate(Coord_FirstQuest.gameObject, Coord_FirstQuest.position, Coord_FirstQuest.rotation, TutorImportant.transform);
                     TempObject.GetComponent<Text>().color = Color.white;                                        
                 }
             }
@@ -4302,7 +4302,7 @@ public class TUT : MonoBehaviour
                 ButtonHighlight.transform.parent = TutorImportant.transform;                
                 if (TempObject == null)
                 {
-                    TempObject = (GameObject)Instantiate(Coord_StoreBtn.gameObject, Coord_StoreBtn.position, Coord_StoreBtn.rotation, TutorImportant.transform);
+                    TempObject = Instantiate(Coord_StoreBtn.gameObject, Coord_StoreBtn.position, Coord_StoreBtn.rotation, TutorImportant.transform);
                     TempObject.transform.localScale = new Vector3(1.15f, 1.15f, 1.15f);
                 }  
             }
@@ -4332,7 +4332,7 @@ public class TUT : MonoBehaviour
                 TutorImportant.SetActive(true);
                 if (TempObject == null)
                 {
-                    TempObject = (GameObject)Instantiate(Coord_MARKET.gameObject, Coord_MARKET.position, Coord_MARKET.rotation, TutorImportant.transform);
+                    TempObject = Instantiate(Coord_MARKET.gameObject, Coord_MARKET.position, Coord_MARKET.rotation, TutorImportant.transform);
                     step = 5;
                 }
             }
