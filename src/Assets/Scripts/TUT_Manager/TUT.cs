@@ -830,17 +830,17 @@ public class TUT : MonoBehaviour
                 }
 
 
-                bool FLAG = true;
+                bool allSpotted = true;
 
                 for (int J = 0; J < Ship.ShipsArray.Length; J++)
                 {
                     if (Ship.ShipsArray[J].GetComponent<Ship>().IsTower && !Ship.ShipsArray[J].GetComponent<Ship>().Spoted_weak_areas)
                     {
-                        FLAG = false;
+                        allSpotted = false;
                         break;
                     }
                 }
-                if (skipping || FLAG)
+                if (skipping || allSpotted)
                 {
                     ButtonHighlight.SetActive(false);
                     proc += 1;
@@ -929,16 +929,16 @@ public class TUT : MonoBehaviour
             //попытка выстрела
             else if (proc == 24)
             {
-                bool FLAG = false;
+                bool towerDefeated = false;
                 for (int J = 0; J < Ship.ShipsArray.Length; J++)
                 {
                     if (Ship.ShipsArray[J].GetComponent<Ship>().IsTower && Ship.ShipsArray[J].GetComponent<Ship>().DEFEATED)
                     {
-                        FLAG = true;
+                        towerDefeated = true;
                         break;
                     }
                 }
-                if (skipping || FLAG)
+                if (skipping || towerDefeated)
                 {
                     ButtonHighlight.SetActive(false);
                     Lock_firstPerson = false;
@@ -966,16 +966,16 @@ public class TUT : MonoBehaviour
             //#############
             else if (proc == 26)//проверка цели в прицеле
             {
-                bool FLAG = false;
+                bool towerStanding = false;
                 for (int J = 0; J < Ship.ShipsArray.Length; J++)
                 {
                     if (Ship.ShipsArray[J].GetComponent<Ship>().IsTower && !Ship.ShipsArray[J].GetComponent<Ship>().DEFEATED)
                     {
-                        FLAG = true;
+                        towerStanding = true;
                         break;
                     }
                 }
-                if (skipping || !FLAG)
+                if (skipping || !towerStanding)
                 {
                     SetNoCurrentTask();
                     SetNoExplanation();
@@ -1006,10 +1006,10 @@ public class TUT : MonoBehaviour
             //############
             else if (proc == 30)//проверка отдалении от первовначального места
             {
-                Vector3 WAY = T_Core.MyShip.transform.position - (new Vector3(31.41f, 6.00f, -85.13f) - NewGlobalMap.OFFSET);
-                float HYPERWAY1 = WAY.magnitude;
+                Vector3 offset = T_Core.MyShip.transform.position - (new Vector3(31.41f, 6.00f, -85.13f) - NewGlobalMap.OFFSET);
+                float sailedDistance = offset.magnitude;
 
-                if (skipping || HYPERWAY1 > 15f)
+                if (skipping || sailedDistance > 15f)
                 {
                     proc += 1;
                     SetNoCurrentTask();
@@ -3967,8 +3967,8 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 2)
                 {
-                    Vector2 VEC1 = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-                    Lock_MapMovement = !VEC1.ToString().Equals("(-0.5, -0.1)");
+                    Vector2 touchPoint = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+                    Lock_MapMovement = !touchPoint.ToString().Equals("(-0.5, -0.1)");
                     float distance1 = H_math.FindDistance2D(new Vector2(NewGlobalMap.singletone.ShipPoint.position.x, NewGlobalMap.singletone.ShipPoint.position.z), JanettaTown.GetComponent<PointOnMap>().mypos);
                     
                     if (distance1 < 0.1f)
@@ -4233,8 +4233,8 @@ public class TUT : MonoBehaviour
             }
             if (step == 6 && !M_Event_ResultWin.singletone.MySelf.activeSelf)
             {
-                Vector2 VEC1 = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-                Lock_MapMovement = !VEC1.ToString().Equals("(0.2, -0.4)") && !VEC1.ToString().Equals("(0.3, -0.4)") && !VEC1.ToString().Equals("(0.3, -0.3)") && !VEC1.ToString().Equals("(0.2, -0.3)");
+                Vector2 touchPoint = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+                Lock_MapMovement = !touchPoint.ToString().Equals("(0.2, -0.4)") && !touchPoint.ToString().Equals("(0.3, -0.4)") && !touchPoint.ToString().Equals("(0.3, -0.3)") && !touchPoint.ToString().Equals("(0.2, -0.3)");
                 float distance1 = H_math.FindDistance2D(new Vector2(NewGlobalMap.singletone.ShipPoint.position.x, NewGlobalMap.singletone.ShipPoint.position.z), AmeliaTown.GetComponent<PointOnMap>().mypos);
 
                 if (distance1 < 0.1f)
