@@ -343,8 +343,7 @@ public class TUT : MonoBehaviour
         }
         else
         {
-            float VALUE = 150;
-            ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, VALUE);
+            ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, 150);
         }
     }
     public void SetNoExplanation()
@@ -3133,8 +3132,7 @@ public class TUT : MonoBehaviour
                 Team_managment_new.singletone.MoveBtns[7].SetActive(true);
 
 
-                int TEMPINT1 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex, 0);
-                if (TEMPINT1 == 2)
+                if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex, 0) == 2)
                 {
                     Team_managment_new.singletone.MoveBtns[7].SetActive(false);
                     ButtonHighlightFallow = Team_managment_new.singletone.MoveBtns[14].transform;
@@ -3157,8 +3155,7 @@ public class TUT : MonoBehaviour
                 Team_managment_new.singletone.MoveBtns[14].SetActive(true);
 
 
-                int TEMPINT1 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex, 0);
-                if (TEMPINT1 == 5)
+                if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex, 0) == 5)
                 {
                     Team_managment_new.singletone.MoveBtns[14].SetActive(false);
                     ButtonHighlight.SetActive(false);
