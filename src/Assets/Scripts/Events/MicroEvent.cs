@@ -66,60 +66,60 @@ public class MicroEvent : MonoBehaviour
 			}
 			if (transform.GetChild(i).GetComponent<Ship>() != null)
 			{
-				int num = ReqToKill.Length;
-				Array.Resize(ref ReqToKill, num + 1);
-				ReqToKill[num] = transform.GetChild(i).GetComponent<Ship>();
+				int index = ReqToKill.Length;
+				Array.Resize(ref ReqToKill, index + 1);
+				ReqToKill[index] = transform.GetChild(i).GetComponent<Ship>();
 				if (passedQwest || !EnabledQuest)
 				{
-					if (ReqToKill[num].MyShootPoints.childCount <= 1)
+					if (ReqToKill[index].MyShootPoints.childCount <= 1)
 					{
 						transform.GetChild(i).gameObject.SetActive(false);
 					}
-					if (ReqToKill[num].IsTower)
+					if (ReqToKill[index].IsTower)
 					{
-						ReqToKill[num].MyMarker.transform.GetChild(7).gameObject.SetActive(false);
+						ReqToKill[index].MyMarker.transform.GetChild(7).gameObject.SetActive(false);
 					}
 				}
 				else
 				{
 					CHECK_KILL = true;
-					ReqToKill[num].IsQwest = true;
-					if (ReqToKill[num].IsTower)
+					ReqToKill[index].IsQwest = true;
+					if (ReqToKill[index].IsTower)
 					{
-						ReqToKill[num].MyMarker.transform.GetChild(7).gameObject.SetActive(true);
+						ReqToKill[index].MyMarker.transform.GetChild(7).gameObject.SetActive(true);
 					}
-					ReqToKill[num].MyMarker.gameObject.SetActive(true);
-					ReqToKill[num].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1], false);
-					ReqToKill[num].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1] + 100, true);
+					ReqToKill[index].MyMarker.gameObject.SetActive(true);
+					ReqToKill[index].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1], false);
+					ReqToKill[index].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1] + 100, true);
 				}
 			}
 			else if (transform.GetChild(i).name == "UNICORN(Clone)")
 			{
-				int num2 = ReqToKill.Length;
-				Array.Resize(ref ReqToKill, num2 + 1);
-				ReqToKill[num2] = transform.GetChild(i).GetChild(3).GetComponent<Ship>();
+				int index = ReqToKill.Length;
+				Array.Resize(ref ReqToKill, index + 1);
+				ReqToKill[index] = transform.GetChild(i).GetChild(3).GetComponent<Ship>();
 				if (passedQwest || !EnabledQuest)
 				{
-					if (ReqToKill[num2].MyShootPoints.childCount <= 1)
+					if (ReqToKill[index].MyShootPoints.childCount <= 1)
 					{
 						transform.GetChild(i).gameObject.SetActive(false);
 					}
-					if (ReqToKill[num2].IsTower)
+					if (ReqToKill[index].IsTower)
 					{
-						ReqToKill[num2].MyMarker.transform.GetChild(7).gameObject.SetActive(false);
+						ReqToKill[index].MyMarker.transform.GetChild(7).gameObject.SetActive(false);
 					}
 				}
 				else
 				{
 					CHECK_KILL = true;
-					ReqToKill[num2].IsQwest = true;
-					if (ReqToKill[num2].IsTower)
+					ReqToKill[index].IsQwest = true;
+					if (ReqToKill[index].IsTower)
 					{
-						ReqToKill[num2].MyMarker.transform.GetChild(7).gameObject.SetActive(true);
+						ReqToKill[index].MyMarker.transform.GetChild(7).gameObject.SetActive(true);
 					}
-					ReqToKill[num2].MyMarker.gameObject.SetActive(true);
-					ReqToKill[num2].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1], false);
-					ReqToKill[num2].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1] + 100, true);
+					ReqToKill[index].MyMarker.gameObject.SetActive(true);
+					ReqToKill[index].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1], false);
+					ReqToKill[index].SetFlag(MyEvent.SCR[MyEvent.EXE.Get()].param_int[1] + 100, true);
 				}
 			}
 		}
@@ -147,7 +147,7 @@ public class MicroEvent : MonoBehaviour
 			return;
 		}
 		UpdateStars += Time.deltaTime;
-		bool flag = false;
+		bool spawned = false;
 		if (UpdateStars >= 1.1f)
 		{
 			passedQwest = (MyCMDindex != MyEvent.EXE.Get());
@@ -202,8 +202,8 @@ public class MicroEvent : MonoBehaviour
 			{
 				for (int j = 0; j < transform.childCount; j++)
 				{
-					ShipSpoun component = transform.GetChild(j).GetComponent<ShipSpoun>();
-					if (component != null && !component.AlreadySpouned)
+					ShipSpoun spawnPoint = transform.GetChild(j).GetComponent<ShipSpoun>();
+					if (spawnPoint != null && !spawnPoint.AlreadySpouned)
 					{
 						float distance = H_math.FindDistance2D_opt(new Vector2(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z), new Vector2(transform.GetChild(j).position.x, transform.GetChild(j).position.z));
 						if (distance < 1500f)
@@ -211,7 +211,7 @@ public class MicroEvent : MonoBehaviour
 							ShipParams shipParams = null;
 							for (int k = 0; k < ShipListLoader.SingletoneEnemy.transform.childCount; k++)
 							{
-								if (ShipListLoader.SingletoneEnemy.transform.GetChild(k).GetComponent<ShipParams>().ID == component.ShipID)
+								if (ShipListLoader.SingletoneEnemy.transform.GetChild(k).GetComponent<ShipParams>().ID == spawnPoint.ShipID)
 								{
 									shipParams = ShipListLoader.SingletoneEnemy.transform.GetChild(k).GetComponent<ShipParams>();
 									break;
@@ -220,24 +220,24 @@ public class MicroEvent : MonoBehaviour
 							if (shipParams != null)
 							{
 								float aggro = 0f;
-								if (!component.Allay)
+								if (!spawnPoint.Allay)
 								{
 									aggro = 0.6f;
 								}
-								T_Core.MySelf.InitShipAsPlayer(shipParams, 0, shipParams.Fraction, transform.GetChild(j).position.x, transform.GetChild(j).position.z, transform.GetChild(j).rotation.eulerAngles.y, false, true, aggro, !component.Allay, !component.Allay, null);
-								if (!component.Allay)
+								T_Core.MySelf.InitShipAsPlayer(shipParams, 0, shipParams.Fraction, transform.GetChild(j).position.x, transform.GetChild(j).position.z, transform.GetChild(j).rotation.eulerAngles.y, false, true, aggro, !spawnPoint.Allay, !spawnPoint.Allay, null);
+								if (!spawnPoint.Allay)
 								{
-									int num = ReqToKill.Length;
-									Array.Resize(ref ReqToKill, num + 1);
-									ReqToKill[num] = T_Core.LastSpounedShip;
+									int index = ReqToKill.Length;
+									Array.Resize(ref ReqToKill, index + 1);
+									ReqToKill[index] = T_Core.LastSpounedShip;
 								}
-								flag = true;
-								component.AlreadySpouned = true;
+								spawned = true;
+								spawnPoint.AlreadySpouned = true;
 							}
 						}
 					}
 				}
-				if (flag)
+				if (spawned)
 				{
 					Ship.RecalcShipList();
 					T_Core.MyShip.FindNearesShip(false, 1800f, false, true);
@@ -248,19 +248,19 @@ public class MicroEvent : MonoBehaviour
 			}
 			wasPassedQwest = passedQwest;
 			UpdateStars = 0f;
-			bool flag2 = (CHECK_KILL || CHECK_VISIT) && ColossusAttack.AttackCount <= 0;
+			bool hadGoals = (CHECK_KILL || CHECK_VISIT) && ColossusAttack.AttackCount <= 0;
 			if (CHECK_KILL)
 			{
 				ANY_MICRO_EVENT = true;
-				bool flag3 = false;
-				for (int l = 0; l < ReqToKill.Length; l++)
+				bool anyAlive = false;
+				for (int i = 0; i < ReqToKill.Length; i++)
 				{
-					if (ReqToKill[l] != null && !ReqToKill[l].DEFEATED)
+					if (ReqToKill[i] != null && !ReqToKill[i].DEFEATED)
 					{
-						flag3 = true;
+						anyAlive = true;
 					}
 				}
-				if (!flag3)
+				if (!anyAlive)
 				{
 					CHECK_KILL = false;
 				}
@@ -268,80 +268,80 @@ public class MicroEvent : MonoBehaviour
 			if (CHECK_VISIT)
 			{
 				ANY_MICRO_EVENT = true;
-				for (int m = 0; m < 16; m++)
+				for (int i = 0; i < 16; i++)
 				{
-					StarsTargetAlpha[m] = 0f;
+					StarsTargetAlpha[i] = 0f;
 				}
 				if (!CHECK_KILL && NewControlling.EnemyInAGR == null && ColossusAttack.AttackCount <= 0)
 				{
-					float distance2 = H_math.FindDistance2D_opt(new Vector2(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z), new Vector2(transform.position.x, transform.position.z));
-					if (distance2 < 2f)
+					float distance = H_math.FindDistance2D_opt(new Vector2(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z), new Vector2(transform.position.x, transform.position.z));
+					if (distance < 2f)
 					{
 						UnityEngine.Object.Destroy(MyCircle);
-						for (int n = 0; n < 16; n++)
+						for (int i = 0; i < 16; i++)
 						{
-							StarsAlpha[n] = (StarsTargetAlpha[n] = 0f);
-							Events.Singletone.StarsTransfor.GetChild(n + 1).gameObject.SetActive(StarsAlpha[n] > 0f);
-							Events.Singletone.StarsTransfor.GetChild(n + 1).gameObject.GetComponent<Renderer>().material.SetColor("_Tint", new Color(0f, 0f, 0f, StarsAlpha[n]));
+							StarsAlpha[i] = (StarsTargetAlpha[i] = 0f);
+							Events.Singletone.StarsTransfor.GetChild(i + 1).gameObject.SetActive(StarsAlpha[i] > 0f);
+							Events.Singletone.StarsTransfor.GetChild(i + 1).gameObject.GetComponent<Renderer>().material.SetColor("_Tint", new Color(0f, 0f, 0f, StarsAlpha[i]));
 						}
 						CHECK_VISIT = false;
-						for (int num2 = 0; num2 < transform.childCount; num2++)
+						for (int i = 0; i < transform.childCount; i++)
 						{
-							if (transform.GetChild(num2).GetComponent<Gates>() != null)
+							if (transform.GetChild(i).GetComponent<Gates>() != null)
 							{
-								transform.GetChild(num2).GetComponent<Gates>().Opened = true;
+								transform.GetChild(i).GetComponent<Gates>().Opened = true;
 							}
-							if (transform.GetChild(num2).GetComponent<ParticleSystem>() != null)
+							if (transform.GetChild(i).GetComponent<ParticleSystem>() != null)
 							{
-								transform.GetChild(num2).GetComponent<ParticleSystem>().enableEmission = true;
+								transform.GetChild(i).GetComponent<ParticleSystem>().enableEmission = true;
 							}
 						}
 					}
 				}
-				float num3 = H_math.GetAngle2D(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z, transform.position.x, transform.position.z) + H_math.PI;
-				num3 /= H_math.PI2;
-				if (num3 < 0f)
+				float angle = H_math.GetAngle2D(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z, transform.position.x, transform.position.z) + H_math.PI;
+				angle /= H_math.PI2;
+				if (angle < 0f)
 				{
-					num3 += 1f;
+					angle += 1f;
 				}
-				if (num3 < 0f)
+				if (angle < 0f)
 				{
-					num3 += 1f;
+					angle += 1f;
 				}
-				int num4 = Mathf.RoundToInt(num3 * 16f);
-				if (num4 >= 16)
+				int star = Mathf.RoundToInt(angle * 16f);
+				if (star >= 16)
 				{
-					num4 = 0;
+					star = 0;
 				}
-				StarsTargetAlpha[num4] = 1.4f;
-				if (num4 - 1 == -1)
+				StarsTargetAlpha[star] = 1.4f;
+				if (star - 1 == -1)
 				{
 					if (StarsTargetAlpha[15] < 1f)
 					{
 						StarsTargetAlpha[15] = 0.22f;
 					}
 				}
-				else if (StarsTargetAlpha[num4 - 1] < 1f)
+				else if (StarsTargetAlpha[star - 1] < 1f)
 				{
-					StarsTargetAlpha[num4 - 1] = 0.22f;
+					StarsTargetAlpha[star - 1] = 0.22f;
 				}
-				if (num4 + 1 == 16)
+				if (star + 1 == 16)
 				{
 					if (StarsTargetAlpha[0] < 1f)
 					{
 						StarsTargetAlpha[0] = 0.22f;
 					}
 				}
-				else if (StarsTargetAlpha[num4 + 1] < 1f)
+				else if (StarsTargetAlpha[star + 1] < 1f)
 				{
-					StarsTargetAlpha[num4 + 1] = 0.22f;
+					StarsTargetAlpha[star + 1] = 0.22f;
 				}
 			}
-			if (!flag2 && flag)
+			if (!hadGoals && spawned)
 			{
 				MyEvent.Answer_FORVARD = true;
 			}
-			if (flag2 && !CHECK_KILL && !CHECK_VISIT)
+			if (hadGoals && !CHECK_KILL && !CHECK_VISIT)
 			{
 				ANY_MICRO_EVENT = false;
 				MyEvent.Answer_FORVARD = true;
@@ -356,11 +356,11 @@ public class MicroEvent : MonoBehaviour
 		}
 		if (CHECK_VISIT)
 		{
-			for (int num5 = 0; num5 < 16; num5++)
+			for (int i = 0; i < 16; i++)
 			{
-				H_math.Fade(ref StarsAlpha[num5], StarsTargetAlpha[num5], 0.5f);
-				Events.Singletone.StarsTransfor.GetChild(num5 + 1).gameObject.SetActive(StarsAlpha[num5] > 0f);
-				Events.Singletone.StarsTransfor.GetChild(num5 + 1).gameObject.GetComponent<Renderer>().material.SetColor("_Tint", new Color(0f, 0f, 0f, StarsAlpha[num5]));
+				H_math.Fade(ref StarsAlpha[i], StarsTargetAlpha[i], 0.5f);
+				Events.Singletone.StarsTransfor.GetChild(i + 1).gameObject.SetActive(StarsAlpha[i] > 0f);
+				Events.Singletone.StarsTransfor.GetChild(i + 1).gameObject.GetComponent<Renderer>().material.SetColor("_Tint", new Color(0f, 0f, 0f, StarsAlpha[i]));
 			}
 		}
 	}
