@@ -285,7 +285,7 @@ public class H_Menu : MonoBehaviour
 
         MM_Play();
 
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     void Update()
