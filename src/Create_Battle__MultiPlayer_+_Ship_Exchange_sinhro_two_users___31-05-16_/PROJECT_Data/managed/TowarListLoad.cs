@@ -67,7 +67,7 @@ public class TowarListLoad : MonoBehaviour
 								case "ID": for (int i = 1; i < line.Length; ++i) 	// id в начале строки чтобы столбцы связать
 								
 											{
-											GameObject clonItem=(GameObject)Instantiate(prefTowar);
+											GameObject clonItem=Instantiate(prefTowar);
 											clonItem.name="Tow"+(i-1);
 											clonItem.transform.parent = transform;
 											
@@ -285,9 +285,9 @@ public class TowarListLoad : MonoBehaviour
 													
 													dataHere= transform.GetChild(i-1).GetComponent<Tovar>();
 													int cnt_bug=dataHere._Price_TOW.Length;
-													System.Array.Resize<Tovar>(ref dataHere._Price_TOW, cnt_bug+1);												
-													System.Array.Resize<int_z>(ref dataHere._Price_TOW_cnt, cnt_bug+1);		
-													System.Array.Resize<string>(ref dataHere._Price_TOW_PostEncode,cnt_bug+1);	
+													System.Array.Resize(ref dataHere._Price_TOW, cnt_bug+1);												
+													System.Array.Resize(ref dataHere._Price_TOW_cnt, cnt_bug+1);		
+													System.Array.Resize(ref dataHere._Price_TOW_PostEncode,cnt_bug+1);	
 													
 													dataHere._Price_TOW[cnt_bug]=null;
 													
