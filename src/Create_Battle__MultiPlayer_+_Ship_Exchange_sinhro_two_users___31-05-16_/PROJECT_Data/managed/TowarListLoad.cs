@@ -284,18 +284,18 @@ public class TowarListLoad : MonoBehaviour
 													
 													
 													dataHere= transform.GetChild(i-1).GetComponent<Tovar>();
-													int cnt_bug=dataHere._Price_TOW.Length;
-													System.Array.Resize(ref dataHere._Price_TOW, cnt_bug+1);												
-													System.Array.Resize(ref dataHere._Price_TOW_cnt, cnt_bug+1);		
-													System.Array.Resize(ref dataHere._Price_TOW_PostEncode,cnt_bug+1);	
+													int priceCount=dataHere._Price_TOW.Length;
+													System.Array.Resize(ref dataHere._Price_TOW, priceCount+1);												
+													System.Array.Resize(ref dataHere._Price_TOW_cnt, priceCount+1);		
+													System.Array.Resize(ref dataHere._Price_TOW_PostEncode,priceCount+1);	
 													
-													dataHere._Price_TOW[cnt_bug]=null;
+													dataHere._Price_TOW[priceCount]=null;
 													
-													string[] __aff=line[i].Split(' ');
+													string[] priceParts=line[i].Split(' ');
 													
-													dataHere._Price_TOW_PostEncode[cnt_bug]=__aff[0];
+													dataHere._Price_TOW_PostEncode[priceCount]=priceParts[0];
 													
-													dataHere._Price_TOW_cnt[cnt_bug]=new int_z(int.Parse(__aff[1]),"") ;
+													dataHere._Price_TOW_cnt[priceCount]=new int_z(int.Parse(priceParts[1]),"") ;
 					
 												}
 											}
