@@ -183,14 +183,14 @@ public class H_Core : MonoBehaviour
 		}
 		
 		
-		int ei=0;
+		int cell=0;
 		for(int by=0; by<16; by++) {
 			for(int bx=0; bx<32; bx++)
 			{
-				Color TMP_COL = NewGlobalMap.FogOfWar[ei].color;
+				Color TMP_COL = NewGlobalMap.FogOfWar[cell].color;
 				TMP_COL.a=1;
-				NewGlobalMap.FogOfWar[ei].color = TMP_COL;
-				ei++;
+				NewGlobalMap.FogOfWar[cell].color = TMP_COL;
+				cell++;
 			}
 		}
 	}
@@ -363,12 +363,12 @@ public class H_Core : MonoBehaviour
 				FILE_BUILD2.WriteLine(NewGlobalMap.singletone.ShipPointVirtual.x);
 				FILE_BUILD2.WriteLine(NewGlobalMap.singletone.ShipPointVirtual.z);
 				
-				int er=0;
+				int cell=0;
 				for(int by=0; by<16; by++) {
 					for(int bx=0; bx<32; bx++)
 					{
-						FILE_BUILD2.WriteLine(NewGlobalMap.FogOfWar[er].color.a);
-						er++;
+						FILE_BUILD2.WriteLine(NewGlobalMap.FogOfWar[cell].color.a);
+						cell++;
 					}
 				}
 				
@@ -416,7 +416,7 @@ public class H_Core : MonoBehaviour
 	
 	public static void STRICT_LOAD(bool LoadTutor, bool LoadReset = false)
 	{
-		H_Core.H_delegate TMP = delegate() {
+		H_Core.H_delegate reload = delegate() {
 			
 			Events.Singletone.FightBAR_icon[0].GetComponent<UnityEngine.UI.Button>().interactable=false;
 			Events.Singletone.FightBAR_auto[0].SetActive(false);
@@ -458,10 +458,10 @@ public class H_Core : MonoBehaviour
 		
 			if(Main_Gameplay) {
 				Pause = false;
-				UnityEngine.Object[] tmp = FindObjectsOfType(typeof(Cloth));
-				for(int i=0; i<tmp.Length; i++) { 
-					Cloth all = (tmp[i] as Cloth);
-					all.enabled = true;
+				UnityEngine.Object[] cloths = FindObjectsOfType(typeof(Cloth));
+				for(int i=0; i<cloths.Length; i++) { 
+					Cloth cloth = (cloths[i] as Cloth);
+					cloth.enabled = true;
 				}
 			}
 			
@@ -589,7 +589,7 @@ public class H_Core : MonoBehaviour
 			}
 		};
 		
-		H_blackScreen.CallBlackScreen( TMP );
+		H_blackScreen.CallBlackScreen( reload );
 	}
 	
 	public static void GLOBAL_LOAD(bool load_settings, bool load_base, bool load_map, bool load_quests)
@@ -770,39 +770,39 @@ public class H_Core : MonoBehaviour
 		
 		if(load_map)
 		{
-			string LoadOBje = string.Empty;
-			if(TUT.TUT_enabled) { LoadOBje = System.IO.File.ReadAllText(Application.persistentDataPath + "/nw_save20.save"); }
-			else { LoadOBje = System.IO.File.ReadAllText(Application.persistentDataPath + "/nw_save1" + NewGlobalMap.CurrentMapNumber.ToString() + ".save"); }
+			string mapText = string.Empty;
+			if(TUT.TUT_enabled) { mapText = System.IO.File.ReadAllText(Application.persistentDataPath + "/nw_save20.save"); }
+			else { mapText = System.IO.File.ReadAllText(Application.persistentDataPath + "/nw_save1" + NewGlobalMap.CurrentMapNumber.ToString() + ".save"); }
 			
-			if(LoadOBje.Length>1) {
+			if(mapText.Length>1) {
 				
 				using System.IO.StreamReader FILE2 = System.IO.File.OpenText (Application.persistentDataPath + (TUT.TUT_enabled ? "/nw_save20.save" : "/nw_save1"+NewGlobalMap.CurrentMapNumber.ToString()+".save"));
 			
 				ToPosX=float.Parse(FILE2.ReadLine().Replace(rep_it, rep_on));
 				ToPosZ=float.Parse(FILE2.ReadLine().Replace(rep_it, rep_on));
 			
-				int er=0;
+				int cell=0;
 				for(int by=0; by<16; by++) {
 					for(int bx=0; bx<32; bx++)
 					{
 						float tempAlpha = 1;
 						tempAlpha = float.Parse(FILE2.ReadLine().Replace(rep_it, rep_on));
 						
-						NewGlobalMap.FogOfWar[er].color = new Color(0.882F,0.862F,0.862F, tempAlpha);
-						NewGlobalMap.FogOfWar[er].gameObject.SetActive( NewGlobalMap.FogOfWar[er].color.a>0 );
-						er++;
+						NewGlobalMap.FogOfWar[cell].color = new Color(0.882F,0.862F,0.862F, tempAlpha);
+						NewGlobalMap.FogOfWar[cell].gameObject.SetActive( NewGlobalMap.FogOfWar[cell].color.a>0 );
+						cell++;
 					}
 				}
 				
-				er=0;
+				cell=0;
 				for(int by=0; by<16; by++) {
 					for(int bx=0; bx<32; bx++)
 					{
-						if(er!=0 && er!=511) {
-							NewGlobalMap.FogOfWar[er].color = NewGlobalMap.FogOfWar[er-1].color*0.5F + NewGlobalMap.FogOfWar[er+1].color*0.5F;
-							NewGlobalMap.FogOfWar[er].gameObject.SetActive( NewGlobalMap.FogOfWar[er].color.a>0 );
+						if(cell!=0 && cell!=511) {
+							NewGlobalMap.FogOfWar[cell].color = NewGlobalMap.FogOfWar[cell-1].color*0.5F + NewGlobalMap.FogOfWar[cell+1].color*0.5F;
+							NewGlobalMap.FogOfWar[cell].gameObject.SetActive( NewGlobalMap.FogOfWar[cell].color.a>0 );
 						}
-						er++;
+						cell++;
 					}
 				}
 				
@@ -825,13 +825,13 @@ public class H_Core : MonoBehaviour
 					ToPosZ=0; break;
 				}
 			
-				int tur=0;
+				int cell=0;
 				for(int by=0; by<16; by++) {
 					for(int bx=0; bx<32; bx++)
 					{
-						NewGlobalMap.FogOfWar[tur].color = new Color(0.882F,0.862F,0.862F, 1.0F);
-						NewGlobalMap.FogOfWar[tur].gameObject.SetActive(true);
-						tur++;
+						NewGlobalMap.FogOfWar[cell].color = new Color(0.882F,0.862F,0.862F, 1.0F);
+						NewGlobalMap.FogOfWar[cell].gameObject.SetActive(true);
+						cell++;
 					}
 				}
 			}
@@ -919,8 +919,8 @@ public class H_Core : MonoBehaviour
 			T_Core.MyShip.case_HP.Set(ARR_case_HP[T_Core.MyShip.CaseIndex].Get());
 			T_Core.MyShip.parus_HP.Set(ARR_parus_HP[T_Core.MyShip.CaseIndex].Get());
 			
-			int tomute = (int)NewGlobalMap.DayProc;
-			NewGlobalMap.singletone.Timer.text = tomute.ToString("0") + ":00";
+			int hour = (int)NewGlobalMap.DayProc;
+			NewGlobalMap.singletone.Timer.text = hour.ToString("0") + ":00";
 		}
 		
 		if(load_map)
