@@ -1173,7 +1173,6 @@ public class H_Core : MonoBehaviour
 		if(TF>0.05f) TF = 0.05f;
 		else if(TF<0.001f) TF = 0.001f;
 		
-		float tempTimeScale = SystemSlowMo;
 		if(Pause || TUT.TutPause) {
 			if(SystemSlowMo!=0.0001F) {
 				H_math.FadeTF(ref SystemSlowMo, 0.0001F, 1.00F);
