@@ -17,29 +17,29 @@ public class PFX_Officers : MonoBehaviour
 
     void LateUpdate()
     {
-        ParticleSystem.Particle[] OutP = new ParticleSystem.Particle[MyPFX.particleCount + 1];
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[MyPFX.particleCount + 1];
 
-        int localEulerAngles = (int)(36 - Auto_camera.singletone.MainCamera.transform.rotation.eulerAngles.y / 10);
+        int cameraAngle = (int)(36 - Auto_camera.singletone.MainCamera.transform.rotation.eulerAngles.y / 10);
 
         for (int i = 0; i < 7; i++)
         {
-            angleOut[i] = ((localEulerAngles + Rotation + angle[i]) % 36);
+            angleOut[i] = ((cameraAngle + Rotation + angle[i]) % 36);
             if (angleOut[i] < 0)
                 angleOut[i] += 36;
             angleOut[i] += 5;
         }
 
         int i2 = 0;
-        int particleCount = MyPFX.GetParticles(OutP);
+        int particleCount = MyPFX.GetParticles(particles);
        
         for (; i2 < particleCount * PercentHP; i2++)
         {
-            OutP[i2].lifetime = angleOut[i2 % 7];
+            particles[i2].lifetime = angleOut[i2 % 7];
         }
         for (; i2 >= particleCount * PercentHP && i2 < particleCount; i2++)
         {
-            OutP[i2].lifetime = 2;
+            particles[i2].lifetime = 2;
         }
-        MyPFX.SetParticles(OutP, particleCount);
+        MyPFX.SetParticles(particles, particleCount);
     }
 }

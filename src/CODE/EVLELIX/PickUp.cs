@@ -17,11 +17,11 @@ public class PickUp : MonoBehaviour
 
     void Update()
     {
-        Vector3 UP = transform.position;
-        Vector3 t1 = UP - transform.forward * 0.15f;
-        Vector3 t2 = UP + transform.forward * 0.15f;
-        Vector3 t3 = UP - transform.right * 0.15f;
-        Vector3 t4 = UP + transform.right * 0.15f;
+        Vector3 pos = transform.position;
+        Vector3 t1 = pos - transform.forward * 0.15f;
+        Vector3 t2 = pos + transform.forward * 0.15f;
+        Vector3 t3 = pos - transform.right * 0.15f;
+        Vector3 t4 = pos + transform.right * 0.15f;
 
         height[0] = SeaHeightGrid.singletone.GetDepth_Point(t1.x, t1.z) + 0.01f;
         height[1] = SeaHeightGrid.singletone.GetDepth_Point(t2.x, t2.z) + 0.01f;
@@ -46,8 +46,8 @@ public class PickUp : MonoBehaviour
         }
 
         // Position..
-        UP.y = (bounce[0].x + bounce[1].x + bounce[2].x + bounce[3].x) * 0.25f;
-        transform.position = UP;
+        pos.y = (bounce[0].x + bounce[1].x + bounce[2].x + bounce[3].x) * 0.25f;
+        transform.position = pos;
 
         float Xangle = H_math.GetAngle2D(0.3f, bounce[1].x * 0.6f, 0, bounce[0].x * 0.6f) * Mathf.Rad2Deg;
         float Zangle = H_math.GetAngle2D(bounce[3].x * 0.6f, 0.3f, bounce[2].x * 0.6f, 0) * Mathf.Rad2Deg;

@@ -41,9 +41,9 @@ public class Octopus_kraken : MonoBehaviour
     void Start()
     {
 
-        UnityEngine.Vector3 t = transform.position;
-        t.y = 0;
-        transform.position = t;
+        UnityEngine.Vector3 pos = transform.position;
+        pos.y = 0;
+        transform.position = pos;
         Me.FracIndex = 500;
 
         Attack.DmgStartAditionalFunc = delegate ()
@@ -127,8 +127,8 @@ public class Octopus_kraken : MonoBehaviour
             }
         }
 
-        UnityEngine.Vector3 xx = Head.localPosition;
-        H_math.Flow(ref xx.y, TargetY, 9, 10);
-        Head.localPosition = xx;
+        UnityEngine.Vector3 headPos = Head.localPosition;
+        H_math.Flow(ref headPos.y, TargetY, 9, 10);
+        Head.localPosition = headPos;
     }
 }
