@@ -418,7 +418,7 @@ public class Events : MonoBehaviour
 													{
 														if (UnityEngine.Random.Range(0, 100) < localEVE.SCR[localEx].param_loot[i].TowarChance[t] * 0.6f)
 														{
-															int cc = (int)Random.Range(localEVE.SCR[localEx].param_loot[i].TowarMin[t], localEVE.SCR[localEx].param_loot[i].TowarMax[t]);
+															int cc = Random.Range(localEVE.SCR[localEx].param_loot[i].TowarMin[t], localEVE.SCR[localEx].param_loot[i].TowarMax[t]);
 															if (localEVE.SCR[localEx].param_loot[i].TowarIndex[t] == -2)
 															{
 																if (H_Core.ENABLED_GOLD)
@@ -691,7 +691,7 @@ public class Events : MonoBehaviour
 															{
 																if (UnityEngine.Random.Range(0, 100) < INITEDp.ShipLoot.TowarChance[t] * 0.6f)
 																{
-																	int cc = (int)Random.Range(INITEDp.ShipLoot.TowarMin[t], INITEDp.ShipLoot.TowarMax[t]);
+																	int cc = Random.Range(INITEDp.ShipLoot.TowarMin[t], INITEDp.ShipLoot.TowarMax[t]);
 																	if (INITEDp.ShipLoot.TowarIndex[t] == -2)
 																	{
 																		if (H_Core.ENABLED_GOLD)
