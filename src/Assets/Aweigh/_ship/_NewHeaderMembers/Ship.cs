@@ -52,7 +52,7 @@ public partial class Ship : MonoBehaviour
                         Artef_Heal += 2.5f * power_FLOAT;
                         H_Sound_Music.PlayClipAt(T_Core.MySelf.Healer, transform.position, 0.6f, 2f, 12f);
 
-                        GameObject tt = (GameObject)Object.Instantiate(T_Core.MySelf.FastRepair_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
+                        GameObject tt = Object.Instantiate(T_Core.MySelf.FastRepair_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
                         MyHealer = tt.GetComponent<FxTexTrans>();
                         MyHealer.attachto = this.gameObject;
                         MyHealer.Alpha = 0.3f;
@@ -61,7 +61,7 @@ public partial class Ship : MonoBehaviour
 
                     case 3: //ускорение перезарядки(10 сек)
                         Artef_Reload = 3 * power_FLOAT;
-                        tt = (GameObject)Object.Instantiate(T_Core.MySelf.FastRELOADER_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
+                        tt = Object.Instantiate(T_Core.MySelf.FastRELOADER_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
                         MyReload = tt.GetComponent<FxTexTrans>();
                         MyReload.attachto = this.gameObject;
                         MyReload.Alpha = 0.3f;
@@ -71,7 +71,7 @@ public partial class Ship : MonoBehaviour
                     case 4: //паралич
                         if (OctoTrg != null)
                         {
-                            GameObject P = (GameObject)Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
+                            GameObject P = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
                             OctoTrg.OctoOnMe = P.GetComponent<Octopus>();
                             OctoTrg.OctoOnMe.AttachTo = OctoTrg.gameObject;
                             T_Core.MySelf.PutSinkinFast(OctoTrg.transform.position);
@@ -113,7 +113,7 @@ public partial class Ship : MonoBehaviour
                             }
                             v.y = 0;
                             //бьем по зоне
-                            GameObject tel = (GameObject)Object.Instantiate(T_Core.MySelf._Telegraph, v, H_math.ZeroAngle);
+                            GameObject tel = Object.Instantiate(T_Core.MySelf._Telegraph, v, H_math.ZeroAngle);
                             tel.GetComponent<Telegraph>().SetParams_Circle(1f);
                             tel.GetComponent<Telegraph>().StartVisiblity = true;
                             tel.GetComponent<Telegraph>().WithDamage = true;
@@ -197,7 +197,7 @@ public partial class Ship : MonoBehaviour
                         if (MeteorFlashMortarMnogostwTrg != null)
                         {
 
-                            GameObject PosLoc = (GameObject)Object.Instantiate(T_Core.MySelf.DelayAttak);
+                            GameObject PosLoc = Object.Instantiate(T_Core.MySelf.DelayAttak);
 
                             DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
                             nn.TargetShip = MeteorFlashMortarMnogostwTrg;
@@ -243,7 +243,7 @@ public partial class Ship : MonoBehaviour
                         if (MeteorFlashMortarMnogostwTrg != null)
                         {
 
-                            GameObject PosLoc = (GameObject)Object.Instantiate(T_Core.MySelf.DelayAttak);
+                            GameObject PosLoc = Object.Instantiate(T_Core.MySelf.DelayAttak);
 
                             DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
                             nn.TargetShip = MeteorFlashMortarMnogostwTrg;
@@ -344,7 +344,7 @@ public partial class Ship : MonoBehaviour
                             }
                             frez.y = 0;
                             //бьем по зоне
-                            GameObject tel = (GameObject)Object.Instantiate(T_Core.MySelf._Telegraph, frez, H_math.ZeroAngle);
+                            GameObject tel = Object.Instantiate(T_Core.MySelf._Telegraph, frez, H_math.ZeroAngle);
                             tel.GetComponent<Telegraph>().SetParams_Circle(1.5f);
                             tel.GetComponent<Telegraph>().StartVisiblity = true;
                             tel.GetComponent<Telegraph>().WithDamage = true;
@@ -414,7 +414,7 @@ public partial class Ship : MonoBehaviour
                     case 16: //кракен
                         if (OctoTrg != null)
                         {
-                            GameObject P = (GameObject)Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
+                            GameObject P = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
                             OctoTrg.OctoOnMe = P.GetComponent<Octopus>();
                             OctoTrg.OctoOnMe.AttachTo = OctoTrg.gameObject;
                             T_Core.MySelf.PutSinkinFast(OctoTrg.transform.position);
@@ -542,7 +542,7 @@ public partial class Ship : MonoBehaviour
                     {
                         if(LootSolver[i])
                         {
-                            int Chance_Loot = (int)Random.Range(LootLink.TowarMin[i], LootLink.TowarMax[i]);
+                            int Chance_Loot = Random.Range(LootLink.TowarMin[i], LootLink.TowarMax[i]);
                             Chance_Loot += Mathf.RoundToInt((Chance_Loot / 100f)  *ConfigPanel.__LootSearching);
                             if (LootLink.TowarIndex[i] == -2) //если вышел золотой слот - то сначала сложим и проверем - а есть ли гз?
                             {
