@@ -54,12 +54,12 @@ public class T_Core : MonoBehaviour {
         }
 		GameObject pck;
 		if (TowarIndex < 0) {
-			pck = Instantiate (Pref_PickUp[0], where, H_math.ZeroAngle) as GameObject;
+			pck = Instantiate (Pref_PickUp[0], where, H_math.ZeroAngle);
 		} else {
 			if (UnityEngine.Random.Range(0, 100) > 50) {
-				pck = Instantiate (Pref_PickUp[1], where, H_math.ZeroAngle) as GameObject;
+				pck = Instantiate (Pref_PickUp[1], where, H_math.ZeroAngle);
 			} else {
-				pck = Instantiate (Pref_PickUp[2], where, H_math.ZeroAngle) as GameObject;
+				pck = Instantiate (Pref_PickUp[2], where, H_math.ZeroAngle);
 			}
         }
         if (ItParent != null) {
@@ -157,7 +157,7 @@ public class T_Core : MonoBehaviour {
 			Surrender = UnityEngine.Random.Range(0.7f, 0.9f);
 		}
 
-		GameObject instantiatedShip = Instantiate(Pref_Ranks[Config.CaseIndex], new Vector3(SpounX, 0, SpounY), Quaternion.Euler(0, Angle, 0)) as GameObject;
+		GameObject instantiatedShip = Instantiate(Pref_Ranks[Config.CaseIndex], new Vector3(SpounX, 0, SpounY), Quaternion.Euler(0, Angle, 0));
 		Ship myShip = instantiatedShip.GetComponent<Ship>();
 		myShip.ParamsLink = Config;
 		myShip.CaseIndex = Config.CaseIndex;
@@ -193,9 +193,9 @@ public class T_Core : MonoBehaviour {
 				DestroyImmediate(myShip.Telegraph_RIGHT.gameObject);
 			}
 
-			GameObject telegraphL = GameObject.Instantiate<GameObject>(_Telegraph);
+			GameObject telegraphL = GameObject.Instantiate(_Telegraph);
 			myShip.Telegraph_LEFT = telegraphL.GetComponent<Telegraph>();
-			GameObject telegraphR = GameObject.Instantiate<GameObject>(_Telegraph);
+			GameObject telegraphR = GameObject.Instantiate(_Telegraph);
 			myShip.Telegraph_RIGHT = telegraphR.GetComponent<Telegraph>();
 		}
 		myShip.is_Me = isMy;
@@ -256,7 +256,7 @@ public class T_Core : MonoBehaviour {
 			MySelf = gameObject.GetComponent<T_Core>();
 		}
 
-		GameObject instantiatedShip = Instantiate(Pref_Ranks[CaseView], new Vector3(SpounX, 0, SpounY), Quaternion.Euler(0, Angle, 0)) as GameObject;
+		GameObject instantiatedShip = Instantiate(Pref_Ranks[CaseView], new Vector3(SpounX, 0, SpounY), Quaternion.Euler(0, Angle, 0));
 		Ship myShip = instantiatedShip.GetComponent<Ship>();
 		myShip.CaseIndex = CaseView;
 		myShip.IsQwest = isqwest;
@@ -291,9 +291,9 @@ public class T_Core : MonoBehaviour {
             DestroyImmediate(myShip.Telegraph_LEFT.gameObject);
             DestroyImmediate(myShip.Telegraph_RIGHT.gameObject);
         }
-        GameObject telegraphL = GameObject.Instantiate<GameObject>(_Telegraph);
+        GameObject telegraphL = GameObject.Instantiate(_Telegraph);
         myShip.Telegraph_LEFT = telegraphL.GetComponent<Telegraph>();
-        GameObject telegraphR = GameObject.Instantiate<GameObject>(_Telegraph);
+        GameObject telegraphR = GameObject.Instantiate(_Telegraph);
         myShip.Telegraph_RIGHT = telegraphR.GetComponent<Telegraph>();
 		}
 		myShip.is_Me = isMy;
@@ -344,7 +344,7 @@ public class T_Core : MonoBehaviour {
 	/// <returns>Ship для вращения при выборе интерфейса.</returns>
 	/// <param name="shipTovar">Corpus Tovar.</param>
 	public Ship InitShipAsPreview (Tovar shipTovar, Vector3 position, Quaternion rotation) {
-		GameObject instantiatedShip = Instantiate(Pref_Ranks[shipTovar._UnvrsalSysIndex], position, rotation) as GameObject;
+		GameObject instantiatedShip = Instantiate(Pref_Ranks[shipTovar._UnvrsalSysIndex], position, rotation);
 		Ship myShip = instantiatedShip.GetComponent<Ship>();
 		myShip.is_Preview = true;
 		myShip.CaseIndex = shipTovar._UnvrsalSysIndex;
@@ -405,7 +405,7 @@ public class T_Core : MonoBehaviour {
     public static bool LocaLoad;
     public void PutMine (Vector3 whereSplash, GameObject owner, float power) {
         whereSplash.y = -0.01f;
-        GameObject Man = Instantiate(MinePrefab, whereSplash, H_math.ZeroAngle) as GameObject;
+        GameObject Man = Instantiate(MinePrefab, whereSplash, H_math.ZeroAngle);
         Man.GetComponent<MineOnWaves>().MyMine = owner;
 		Man.GetComponent<MineOnWaves>().Immortal = false;
 		Man.GetComponent<MineOnWaves>().ItPower = power;
