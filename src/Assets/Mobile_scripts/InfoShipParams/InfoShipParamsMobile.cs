@@ -24,7 +24,7 @@ public class InfoShipParamsMobile : RectTransformMonoBehaviour {
 
 	public void Init() {
 		foreach (ShipParameters shipParameters in Enum.GetValues(typeof(ShipParameters))) {
-			InfoShipParameter createdParameter = Instantiate<InfoShipParameter>(parameterPrefab);
+			InfoShipParameter createdParameter = Instantiate(parameterPrefab);
 			createdParameter.transform.SetParent(parametersPanel, false);
 			createdParameter.ShipParameter = shipParameters;
 			Text DeltaText = createdParameter.DeltaText, ValueText = createdParameter.ValueText, TitleText = createdParameter.TitleText;

@@ -49,7 +49,7 @@ public class Telegraph : MonoBehaviour {
     {
         if (!Linear)
         {
-            Tel_Cone_RAD = (Material)Instantiate(Tel_Cone_RAD);
+            Tel_Cone_RAD = Instantiate(Tel_Cone_RAD);
             if (Cone)
             {
 
