@@ -52,8 +52,8 @@ public partial class Ship : MonoBehaviour
                         Artef_Heal += 2.5f * power_FLOAT;
                         H_Sound_Music.PlayClipAt(T_Core.MySelf.Healer, transform.position, 0.6f, 2f, 12f);
 
-                        GameObject tt = Object.Instantiate(T_Core.MySelf.FastRepair_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
-                        MyHealer = tt.GetComponent<FxTexTrans>();
+                        GameObject fx = Object.Instantiate(T_Core.MySelf.FastRepair_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
+                        MyHealer = fx.GetComponent<FxTexTrans>();
                         MyHealer.attachto = this.gameObject;
                         MyHealer.Alpha = 0.3f;
                         MyHealer.GBcolors = 0f;
@@ -61,8 +61,8 @@ public partial class Ship : MonoBehaviour
 
                     case 3: //ускорение перезарядки(10 сек)
                         Artef_Reload = 3 * power_FLOAT;
-                        tt = Object.Instantiate(T_Core.MySelf.FastRELOADER_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
-                        MyReload = tt.GetComponent<FxTexTrans>();
+                        fx = Object.Instantiate(T_Core.MySelf.FastRELOADER_Pref, new Vector3(0, 0, 0), Quaternion.Euler(270, 0, 0));
+                        MyReload = fx.GetComponent<FxTexTrans>();
                         MyReload.attachto = this.gameObject;
                         MyReload.Alpha = 0.3f;
                         MyReload.GBcolors = 0f;
@@ -71,8 +71,8 @@ public partial class Ship : MonoBehaviour
                     case 4: //паралич
                         if (OctoTrg != null)
                         {
-                            GameObject P = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
-                            OctoTrg.OctoOnMe = P.GetComponent<Octopus>();
+                            GameObject octopus = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
+                            OctoTrg.OctoOnMe = octopus.GetComponent<Octopus>();
                             OctoTrg.OctoOnMe.AttachTo = OctoTrg.gameObject;
                             T_Core.MySelf.PutSinkinFast(OctoTrg.transform.position);
                             OctoTrg.OctoOnMe.GoAway = 4f * power_FLOAT;
@@ -414,8 +414,8 @@ public partial class Ship : MonoBehaviour
                     case 16: //кракен
                         if (OctoTrg != null)
                         {
-                            GameObject P = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
-                            OctoTrg.OctoOnMe = P.GetComponent<Octopus>();
+                            GameObject octopus = Object.Instantiate(T_Core.MySelf.Octopus, OctoTrg.transform.position, H_math.ZeroAngle);
+                            OctoTrg.OctoOnMe = octopus.GetComponent<Octopus>();
                             OctoTrg.OctoOnMe.AttachTo = OctoTrg.gameObject;
                             T_Core.MySelf.PutSinkinFast(OctoTrg.transform.position);
                             OctoTrg.OctoOnMe.GoAway = 4f * power_FLOAT;
