@@ -405,10 +405,10 @@ public class T_Core : MonoBehaviour {
     public static bool LocaLoad;
     public void PutMine (Vector3 whereSplash, GameObject owner, float power) {
         whereSplash.y = -0.01f;
-        GameObject Man = Instantiate(MinePrefab, whereSplash, H_math.ZeroAngle);
-        Man.GetComponent<MineOnWaves>().MyMine = owner;
-		Man.GetComponent<MineOnWaves>().Immortal = false;
-		Man.GetComponent<MineOnWaves>().ItPower = power;
+        GameObject mine = Instantiate(MinePrefab, whereSplash, H_math.ZeroAngle);
+        mine.GetComponent<MineOnWaves>().MyMine = owner;
+		mine.GetComponent<MineOnWaves>().Immortal = false;
+		mine.GetComponent<MineOnWaves>().ItPower = power;
 
 		PutSmallWaterSplash(whereSplash + new Vector3(UnityEngine.Random.Range(-0.05f, 0.05f), 0, UnityEngine.Random.Range(-0.05f, 0.05f)), true);
 		PutSmallWaterSplash(whereSplash + new Vector3(UnityEngine.Random.Range(-0.05f, 0.05f), 0, UnityEngine.Random.Range(-0.05f, 0.05f)), false);
