@@ -401,8 +401,8 @@ public class Events : MonoBehaviour
 													int cc = ConfigPanel.Unvrs_item_Count[am].Get();
 													if (cc > 0)
 													{
-														Tovar T20 = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
-														if (T20._damage_case > 3 && T20._Type == AWE_global.SlotType.Canonballs)
+														Tovar AmmoTovar = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
+														if (AmmoTovar._damage_case > 3 && AmmoTovar._Type == AWE_global.SlotType.Canonballs)
 														{
 															TotalAmmo += cc;
 														}
@@ -451,19 +451,19 @@ public class Events : MonoBehaviour
 														int cc = ConfigPanel.Unvrs_item_Count[am].Get();
 														if (cc > 0)
 														{
-															Tovar T20 = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
-															if (T20._damage_case > 3 && T20._Type == AWE_global.SlotType.Canonballs)
+															Tovar AmmoTovar = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
+															if (AmmoTovar._damage_case > 3 && AmmoTovar._Type == AWE_global.SlotType.Canonballs)
 															{
 																if (cc < AmmoNeed)
 																{
-																	ConfigPanel.DecTowarUNIVERSAL(T20._SysIndex, cc, 0);
-																	H_Notify.AddNotify(ConfigPanel.GetIconTovar(T20), 5, false, "-" + cc.ToString() + " ", false, true, false);
+																	ConfigPanel.DecTowarUNIVERSAL(AmmoTovar._SysIndex, cc, 0);
+																	H_Notify.AddNotify(ConfigPanel.GetIconTovar(AmmoTovar), 5, false, "-" + cc.ToString() + " ", false, true, false);
 																	AmmoNeed -= cc;
 																}
 																else
 																{
-																	ConfigPanel.DecTowarUNIVERSAL(T20._SysIndex, AmmoNeed, 0);
-																	H_Notify.AddNotify(ConfigPanel.GetIconTovar(T20), 5, false, "-" + AmmoNeed.ToString() + " ", false, true, false);
+																	ConfigPanel.DecTowarUNIVERSAL(AmmoTovar._SysIndex, AmmoNeed, 0);
+																	H_Notify.AddNotify(ConfigPanel.GetIconTovar(AmmoTovar), 5, false, "-" + AmmoNeed.ToString() + " ", false, true, false);
 																	AmmoNeed = 0;
 																}
 
@@ -674,8 +674,8 @@ public class Events : MonoBehaviour
 															int cc = ConfigPanel.Unvrs_item_Count[am].Get();
 															if (cc > 0)
 															{
-																Tovar T20 = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
-																if (T20._damage_case > 3 && T20._Type == AWE_global.SlotType.Canonballs)
+																Tovar AmmoTovar = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
+																if (AmmoTovar._damage_case > 3 && AmmoTovar._Type == AWE_global.SlotType.Canonballs)
 																{
 																	TotalAmmo += cc;
 																}
@@ -724,19 +724,19 @@ public class Events : MonoBehaviour
 																int cc = ConfigPanel.Unvrs_item_Count[am].Get();
 																if (cc > 0)
 																{
-																	Tovar T20 = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
-																	if (T20._damage_case > 3 && T20._Type == AWE_global.SlotType.Canonballs)
+																	Tovar AmmoTovar = ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[am].Get()).GetComponent<Tovar>();
+																	if (AmmoTovar._damage_case > 3 && AmmoTovar._Type == AWE_global.SlotType.Canonballs)
 																	{
 																		if (cc < AmmoNeed)
 																		{
-																			ConfigPanel.DecTowarUNIVERSAL(T20._SysIndex, cc, 0);
-																			H_Notify.AddNotify(ConfigPanel.GetIconTovar(T20), 5, false, "-" + cc.ToString() + " ", false, true, false);
+																			ConfigPanel.DecTowarUNIVERSAL(AmmoTovar._SysIndex, cc, 0);
+																			H_Notify.AddNotify(ConfigPanel.GetIconTovar(AmmoTovar), 5, false, "-" + cc.ToString() + " ", false, true, false);
 																			AmmoNeed -= cc;
 																		}
 																		else
 																		{
-																			ConfigPanel.DecTowarUNIVERSAL(T20._SysIndex, AmmoNeed, 0);
-																			H_Notify.AddNotify(ConfigPanel.GetIconTovar(T20), 5, false, "-" + AmmoNeed.ToString() + " ", false, true, false);
+																			ConfigPanel.DecTowarUNIVERSAL(AmmoTovar._SysIndex, AmmoNeed, 0);
+																			H_Notify.AddNotify(ConfigPanel.GetIconTovar(AmmoTovar), 5, false, "-" + AmmoNeed.ToString() + " ", false, true, false);
 																			AmmoNeed = 0;
 																		}
 
@@ -1235,10 +1235,10 @@ public class Events : MonoBehaviour
 														INITEDp = DecreaseShipParams(INITEDp);
 														DestroyRequire = true;
 													}
-													Ship ID = T_Core.MySelf.InitShipAsPlayer(INITEDp, 0, TargetFrac, ShpX + H_math.GRADsin(Rrotat) * (20 + OfsetInit), ShpZ + H_math.GRADcos(Rrotat) * (20 + OfsetInit), Rrotat + 20, false, true, 0.7f, questINN, false, null);
+													Ship InitedShip = T_Core.MySelf.InitShipAsPlayer(INITEDp, 0, TargetFrac, ShpX + H_math.GRADsin(Rrotat) * (20 + OfsetInit), ShpZ + H_math.GRADcos(Rrotat) * (20 + OfsetInit), Rrotat + 20, false, true, 0.7f, questINN, false, null);
 													if (DestroyRequire)
 													{
-														INITEDp.transform.SetParent(ID.transform, false);
+														INITEDp.transform.SetParent(InitedShip.transform, false);
 													}
 													NewControlling.EnemyInAGR = T_Core.LastSpounedShip;
 													NewControlling.EnemyInVISION = T_Core.LastSpounedShip;
@@ -1338,19 +1338,19 @@ public class Events : MonoBehaviour
 												CompareAlay = T_Core.MyShip.FracIndex;
 											}
 										}
-										int PF = CompareEnem;
-										if (PF >= 100)
+										int BaseEnemFrac = CompareEnem;
+										if (BaseEnemFrac >= 100)
 										{
-											PF -= 100;
+											BaseEnemFrac -= 100;
 										}
-										if (PF >= 100)
+										if (BaseEnemFrac >= 100)
 										{
-											PF -= 100;
+											BaseEnemFrac -= 100;
 										}
 
 										if (CompareAlay == -1)
 										{
-											if (PF == T_Core.MyShip.FracIndex && Fractions.Frac2Player[PF].Get() >= -250)
+											if (BaseEnemFrac == T_Core.MyShip.FracIndex && Fractions.Frac2Player[BaseEnemFrac].Get() >= -250)
 											{
 												FightBAR_skip1[FreeSlot].color = skipAllay1;
 												FightBAR_skip2[FreeSlot].color = skipAllay3;
@@ -1627,8 +1627,8 @@ public class Events : MonoBehaviour
 			#region is_FractionIndexOK
 
 			case 23:
-				int Frac25 = Fractions.Frac2Player[eve.SCR[ex].param_int[0]].Get();
-				if (Frac25 < eve.SCR[ex].param_int[1] || Frac25 > eve.SCR[ex].param_int[2])
+				int Frac23 = Fractions.Frac2Player[eve.SCR[ex].param_int[0]].Get();
+				if (Frac23 < eve.SCR[ex].param_int[1] || Frac23 > eve.SCR[ex].param_int[2])
 				{
 					Yep = false;
 				}
@@ -2262,17 +2262,17 @@ public class Events : MonoBehaviour
 							}
 							if (!ls && !qs)
 							{
-								foreach (NewEvent VV in Singletone.NewEventsList)
+								foreach (NewEvent OtherEv in Singletone.NewEventsList)
 								{
-									if (VV.ENABLE.Get() == 1)
+									if (OtherEv.ENABLE.Get() == 1)
 									{
-										int EX2 = VV.EXE.Get();
-										for (int t = EX2; t < VV.SCR.Length; t++)
+										int EX2 = OtherEv.EXE.Get();
+										for (int t = EX2; t < OtherEv.SCR.Length; t++)
 										{
-											int cmd = VV.SCR[t].cmd;
+											int cmd = OtherEv.SCR[t].cmd;
 											if (t > EX2)
 											{
-												if (VV.SCR[t].WAIT || VV.SCR[t].DO)
+												if (OtherEv.SCR[t].WAIT || OtherEv.SCR[t].DO)
 												{
 													break;
 												}
@@ -2280,11 +2280,11 @@ public class Events : MonoBehaviour
 
 											if (cmd == 36)
 											{
-												if (VV.SCR[t].param_event[0] == EVE)
+												if (OtherEv.SCR[t].param_event[0] == EVE)
 												{
-													if (t == EX2 || (t > EX2 && VV.SCR[t - 1].PassThisIF))
+													if (t == EX2 || (t > EX2 && OtherEv.SCR[t - 1].PassThisIF))
 													{
-														if (VV.IS_LEGEND)
+														if (OtherEv.IS_LEGEND)
 														{
 															ls = true;
 														}
@@ -2293,18 +2293,18 @@ public class Events : MonoBehaviour
 															qs = true;
 														}
 													}
-													show_yep = show_yep || VV.ShowOnMap;
+													show_yep = show_yep || OtherEv.ShowOnMap;
 												}
 											}
 											else if (cmd == 37)
 											{
-												if (t == EX2 || (t > EX2 && VV.SCR[t - 1].PassThisIF))
+												if (t == EX2 || (t > EX2 && OtherEv.SCR[t - 1].PassThisIF))
 												{
-													for (int item = 0; item < VV.SCR[t].param_event.Length; item++)
+													for (int item = 0; item < OtherEv.SCR[t].param_event.Length; item++)
 													{
-														if (VV.SCR[t].param_event[item] == EVE && VV.SCR[t].param_bool[item] ==false)
+														if (OtherEv.SCR[t].param_event[item] == EVE && OtherEv.SCR[t].param_bool[item] ==false)
 														{
-															if (VV.IS_LEGEND)
+															if (OtherEv.IS_LEGEND)
 															{
 																ls = true;
 															}
@@ -2312,7 +2312,7 @@ public class Events : MonoBehaviour
 															{
 																qs = true;
 															}
-															show_yep = show_yep || VV.ShowOnMap;
+															show_yep = show_yep || OtherEv.ShowOnMap;
 														}
 													}
 												}
@@ -3105,11 +3105,11 @@ public class Events : MonoBehaviour
 			{
 				if (FightBAR[i].activeSelf)
 				{
-					float skill = FightBAR_skip2[i].fillAmount;
-					H_math.Flow(ref skill, 0.14f + FightBAR_skipValue[i] * 0.7f, 3, 4);
-					FightBAR_skip1[i].fillAmount = skill;
-					FightBAR_skip2[i].fillAmount = skill;
-					FightBAR_skip3[i].fillAmount = skill;
+					float skipFill = FightBAR_skip2[i].fillAmount;
+					H_math.Flow(ref skipFill, 0.14f + FightBAR_skipValue[i] * 0.7f, 3, 4);
+					FightBAR_skip1[i].fillAmount = skipFill;
+					FightBAR_skip2[i].fillAmount = skipFill;
+					FightBAR_skip3[i].fillAmount = skipFill;
 					bool Appearadding = false;
 					if (FightBAR_appearCURR[i] != FightBAR_appearTARG[i])
 					{
@@ -3253,8 +3253,8 @@ public class Events : MonoBehaviour
 								{
 									foreach (GameObject go in Ship.ShipsArray)
 									{
-										Ship sbtc = go.GetComponent<Ship>();
-										if (!sbtc.is_Me && !sbtc.IsTower && sbtc.is_AI && sbtc.FracIndex >= 100 && !sbtc.DEFEATED && !sbtc.ESC_SURREND)
+										Ship shp = go.GetComponent<Ship>();
+										if (!shp.is_Me && !shp.IsTower && shp.is_AI && shp.FracIndex >= 100 && !shp.DEFEATED && !shp.ESC_SURREND)
 										{
 											Journal.Stat_Escape += 1;
 											DidAbort = true;
