@@ -197,16 +197,14 @@ public partial class Ship : MonoBehaviour
                         if (MeteorFlashMortarMnogostwTrg != null)
                         {
 
-                            GameObject PosLoc = Object.Instantiate(T_Core.MySelf.DelayAttak);
-
-                            DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
-                            nn.TargetShip = MeteorFlashMortarMnogostwTrg;
-                            nn.OwnerShip = this;
-                            nn.MiddleHit = true;
-                            nn.DAMAGE_case = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_case * power_FLOAT);
-                            nn.DAMAGE_parus = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_parus * power_FLOAT);
-                            nn.DAMAGE_team = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_team * power_FLOAT);
-                            nn.Timer = Random.Range(2.1f, 2.2f);
+                            DelayDamageProc delay = Object.Instantiate(T_Core.MySelf.DelayAttak).GetComponent<DelayDamageProc>();
+                            delay.TargetShip = MeteorFlashMortarMnogostwTrg;
+                            delay.OwnerShip = this;
+                            delay.MiddleHit = true;
+                            delay.DAMAGE_case = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_case * power_FLOAT);
+                            delay.DAMAGE_parus = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_parus * power_FLOAT);
+                            delay.DAMAGE_team = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_team * power_FLOAT);
+                            delay.Timer = Random.Range(2.1f, 2.2f);
                             Transform shootPoint = ArtefactGO[SlotActivation].transform;
                             float angleX = H_math.GetAngle2D(transform.position.x, transform.position.z, MeteorFlashMortarMnogostwTrg.transform.position.x, MeteorFlashMortarMnogostwTrg.transform.position.z) / H_math.PI * 180;
                             shootPoint.localRotation = Quaternion.Euler(angleX, 90, -90);
@@ -243,16 +241,14 @@ public partial class Ship : MonoBehaviour
                         if (MeteorFlashMortarMnogostwTrg != null)
                         {
 
-                            GameObject PosLoc = Object.Instantiate(T_Core.MySelf.DelayAttak);
-
-                            DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
-                            nn.TargetShip = MeteorFlashMortarMnogostwTrg;
-                            nn.OwnerShip = this;
-                            nn.MiddleHit = false;
-                            nn.DAMAGE_case = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_case * power_FLOAT);
-                            nn.DAMAGE_parus = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_parus * power_FLOAT);
-                            nn.DAMAGE_team = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_team * power_FLOAT);
-                            nn.Timer = Random.Range(0.1f, 0.2f);
+                            DelayDamageProc delay = Object.Instantiate(T_Core.MySelf.DelayAttak).GetComponent<DelayDamageProc>();
+                            delay.TargetShip = MeteorFlashMortarMnogostwTrg;
+                            delay.OwnerShip = this;
+                            delay.MiddleHit = false;
+                            delay.DAMAGE_case = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_case * power_FLOAT);
+                            delay.DAMAGE_parus = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_parus * power_FLOAT);
+                            delay.DAMAGE_team = Mathf.RoundToInt(ArtefactTovar[SlotActivation]._damage_team * power_FLOAT);
+                            delay.Timer = Random.Range(0.1f, 0.2f);
                             Transform shootPoint = ArtefactGO[SlotActivation].transform;
                             H_Sound_Music.PlayClipAt(T_Core.MySelf.CustomShooting[5], shootPoint.position, Random.Range(0.3f, 0.72f), 1, 12);
                             float angleX = H_math.GetAngle2D(transform.position.x, transform.position.z, MeteorFlashMortarMnogostwTrg.transform.position.x, MeteorFlashMortarMnogostwTrg.transform.position.z) / H_math.PI * 180;
