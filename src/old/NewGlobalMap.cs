@@ -167,7 +167,7 @@ public class NewGlobalMap : MonoBehaviour
         {
             for (int j = 0; j < 32; j++)
             {
-                GameObject MapGO = Instantiate(MapHider) as GameObject;
+                GameObject MapGO = Instantiate(MapHider);
                 MapGO.transform.parent = transform;
 
 
@@ -360,12 +360,12 @@ public class NewGlobalMap : MonoBehaviour
                     if (prefIndex[i, j] > 0 && prefGO[i, j] == null)
                     {
                         // MAKE PREP
-                        if (prefIndex[i, j] == 33) prefGO[i, j] = Instantiate(CONT_33, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
-                        else if (prefIndex[i, j] == 44) prefGO[i, j] = Instantiate(CONT_44, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
-                        else if (prefIndex[i, j] == 52) prefGO[i, j] = Instantiate(CONT_52, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
-                        else if (prefIndex[i, j] == 63) prefGO[i, j] = Instantiate(CONT_63, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
-                        else if (prefIndex[i, j] == 73) prefGO[i, j] = Instantiate(CONT_73, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
-                        else if (prefIndex[i, j] == 95) prefGO[i, j] = Instantiate(CONT_95, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0)) as GameObject;
+                        if (prefIndex[i, j] == 33) prefGO[i, j] = Instantiate(CONT_33, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
+                        else if (prefIndex[i, j] == 44) prefGO[i, j] = Instantiate(CONT_44, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
+                        else if (prefIndex[i, j] == 52) prefGO[i, j] = Instantiate(CONT_52, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
+                        else if (prefIndex[i, j] == 63) prefGO[i, j] = Instantiate(CONT_63, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
+                        else if (prefIndex[i, j] == 73) prefGO[i, j] = Instantiate(CONT_73, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
+                        else if (prefIndex[i, j] == 95) prefGO[i, j] = Instantiate(CONT_95, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0, prefRotate[i, j], 0));
                         if (prefQ_RGHT[i, j] == false) Destroy(prefGO[i, j].transform.GetChild(3).gameObject);
                         if (prefQ_DOWN[i, j] == false) Destroy(prefGO[i, j].transform.GetChild(2).gameObject);
                         if (prefQ_LEFT[i, j] == false) Destroy(prefGO[i, j].transform.GetChild(1).gameObject);
@@ -1208,7 +1208,7 @@ public class NewGlobalMap : MonoBehaviour
                     returnMassive[ii - 1] = new Vector2(x, y);
                     if (x == targetX && y == targetY)
                     {
-                        Array.Resize<Vector2>(ref returnMassive, ii);
+                        Array.Resize(ref returnMassive, ii);
                         break;
                     }
                 }
