@@ -1431,7 +1431,7 @@ public class NewGlobalMap : MonoBehaviour
                                                 float NewAngle = H_math.GetAngle2D(Drag_curr.x, Drag_curr.y, Drag_targ.x, Drag_targ.y) + UnityEngine.Random.Range(-0.1f, 0.1f);
                                                 Vector2 vv = new Vector2(H_math.RADsin(NewAngle), H_math.RADcos(NewAngle)) * 0.044f;
                                                 Drag_curr -= vv;
-                                                MyWay[lastPointWrite] = new Vector3(Drag_curr.x, (-NewAngle) * 57.29578f + 90f + UnityEngine.Random.Range(-10, 10), Drag_curr.y);
+                                                MyWay[lastPointWrite] = new Vector3(Drag_curr.x, (-NewAngle) * Mathf.Rad2Deg + 90f + UnityEngine.Random.Range(-10, 10), Drag_curr.y);
                                                 WayPoints[lastPointWrite].transform.position = new Vector3(MyWay[lastPointWrite].x, 0, MyWay[lastPointWrite].z);
                                                 WayPoints[lastPointWrite].transform.localRotation = Quaternion.Euler(0, 0, MyWay[lastPointWrite].y);
                                                 WayPoints[lastPointWrite].gameObject.SetActive(true);
@@ -1487,7 +1487,7 @@ public class NewGlobalMap : MonoBehaviour
                                     Angl.y = 0;
                                     Angl.Normalize();
                                     float old_AngleZ = ShipPoint.localRotation.eulerAngles.z;
-                                    float new_AngleZ = -(H_math.GetAngle2D(0, 0, Angl.x, Angl.z) * 57.29578f) + 90.0f;
+                                    float new_AngleZ = -(H_math.GetAngle2D(0, 0, Angl.x, Angl.z) * Mathf.Rad2Deg) + 90.0f;
                                     H_math.AngularFlow_GRAD(ref old_AngleZ, new_AngleZ, 2, 3);
                                     ShipPoint.localRotation = Quaternion.Euler(0, 0, old_AngleZ);
                                     if (Mathf.Abs(Angl.x) + Mathf.Abs(Angl.z) < 0.2f)
@@ -1564,7 +1564,7 @@ public class NewGlobalMap : MonoBehaviour
                                         WayPoints[SwimTo].sprite = PassedPointWay;
                                         if (SwimTo > 0 && SwimTo < lastPointWrite - 1)
                                         {
-                                            float Ang4long = H_math.GetAngle2D(MyWay[(SwimTo - 1)].x, MyWay[(SwimTo - 1)].z, MyWay[(SwimTo + 1)].x, MyWay[(SwimTo + 1)].z) * 57.29578f;
+                                            float Ang4long = H_math.GetAngle2D(MyWay[(SwimTo - 1)].x, MyWay[(SwimTo - 1)].z, MyWay[(SwimTo + 1)].x, MyWay[(SwimTo + 1)].z) * Mathf.Rad2Deg;
                                             WayPoints[SwimTo].transform.localRotation = Quaternion.Euler(0, 0, -Ang4long + 90);
                                         }
                                         Journal.Stat_Distance_Passed += 1;
