@@ -1066,7 +1066,7 @@ public class NewGlobalMap : MonoBehaviour
     {
         int w = 140; //WIDTH
         int h = 70; //HEIGHT
-        bool flag = true;
+        bool spreading = true;
         PFCell[,] Map = cMap = new PFCell[w, h];
         int f, j;
         int Step = 0;
@@ -1089,9 +1089,9 @@ public class NewGlobalMap : MonoBehaviour
             }
         }
         Map[targetX, targetY].n = 0;
-        while (flag)
+        while (spreading)
         {
-            flag = false;
+            spreading = false;
             int x1 = 0;
             int y1 = 0;
             int t = 1;
@@ -1160,14 +1160,14 @@ public class NewGlobalMap : MonoBehaviour
                 }
             }
             Step++;
-            flag = true;
+            spreading = true;
             if (Step > (w * h))
             {
                 return new Vector2[0];
             }
             if (Map[startX, startY].n >= 0)
             {
-                flag = false;
+                spreading = false;
                 Vector2[] returnMassive = new Vector2[Step];
                 returnMassive[0] = new Vector2(startX, startY);
                 int x = startX;
