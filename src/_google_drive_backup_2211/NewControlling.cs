@@ -185,7 +185,7 @@ public class NewControlling : MonoBehaviour
 		if(Team_managment_new.cnt_summ == 0){
 			Team_managment_new.singletone.Refresh();
 		}
-		int Tim = 1 + (int)(Team_managment_new.cnt_summ/6);
+		int Tim = 1 + Team_managment_new.cnt_summ/6;
 				 
 		if(Tim < 1)
 			Tim = 1;
@@ -226,7 +226,7 @@ public class NewControlling : MonoBehaviour
 			Team_managment_new.singletone.Refresh();
 		}
 		
-		int Tim = 1 + (int)(Team_managment_new.cnt_summ/6);
+		int Tim = 1 + Team_managment_new.cnt_summ/6;
 				 
 		if(Tim < 1)
 			Tim = 1;
@@ -238,11 +238,11 @@ public class NewControlling : MonoBehaviour
 		}
 		
 		if(Morale.value >= 66)
-            TeamPaymentDaily.text = "(+" + ((int)(Team_managment_new.cnt_summ/2)).ToString() + ")";
+            TeamPaymentDaily.text = "(+" + (Team_managment_new.cnt_summ/2).ToString() + ")";
         else if(Morale.value >= 33)
-            TeamPaymentDaily.text = "(+" + ((int)((int)(Team_managment_new.cnt_summ/2) + (int)(Team_managment_new.cnt_summ/2))).ToString() + ")";
+            TeamPaymentDaily.text = "(+" + (Team_managment_new.cnt_summ/2 + Team_managment_new.cnt_summ/2).ToString() + ")";
         else
-            TeamPaymentDaily.text = "(+" + ((int)((int)(Team_managment_new.cnt_summ/2)+(int)(Team_managment_new.cnt_summ/2)+(int)(Team_managment_new.cnt_summ/2))).ToString() + ")";
+            TeamPaymentDaily.text = "(+" + (Team_managment_new.cnt_summ/2+Team_managment_new.cnt_summ/2+Team_managment_new.cnt_summ/2).ToString() + ")";
     }
 
     public Slider Morale
@@ -2122,9 +2122,9 @@ public class NewControlling : MonoBehaviour
                 {
                     NewGlobalMap.WriteFromOpenWorld++;
                     Vector3 posit = (new Vector3(
-						(float)(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / (float)NewGlobalMap.SCALE_COORD,
+						(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD,
 						0,
-						(float)(T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / (float)NewGlobalMap.SCALE_COORD));
+						(T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD));
 					
                     NewGlobalMap.singletone.ShipPoint.position = posit;
 					NewGlobalMap.singletone.ShipPointVirtual = posit;
@@ -2137,8 +2137,8 @@ public class NewControlling : MonoBehaviour
                         = Quaternion.Euler(0, 0, -T_Core.MyShip.Ship_RotationCurr360 + 90);
 
                     NewGlobalMap.singletone.WayPoints[NewGlobalMap.WriteFromOpenWorld].transform.position
-                        = new Vector3((float)(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / (float)NewGlobalMap.SCALE_COORD,
-                        0, (float)(T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / (float)NewGlobalMap.SCALE_COORD);
+                        = new Vector3((T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD,
+                        0, (T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD);
                     Journal.Stat_Distance_Passed += 1;
                     for (int i = 0; i < NewGlobalMap.FogOfWar_mh.Length; i++)
                     {
