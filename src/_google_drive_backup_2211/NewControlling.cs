@@ -693,10 +693,10 @@ public class NewControlling : MonoBehaviour
                             if (!H_input.Down[0] && !H_input.Downed[0] && !H_input.Downed[1] && !TUT.TUT_enabled || TUT.TUT_enabled && TUT.newTUT_visual2 && TUT.step == 6)
                             {
                                 if (T_Core.MyShip.Telegraph_LEFT.MyTargets[0].CameraOffsetGO != null)
-                                    Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(0, 4)], 3.0f, T_Core.MyShip.Telegraph_LEFT.MyTargets[0].CameraOffsetGO.transform);
+                                    Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(0, 4)], CinematicSeconds, T_Core.MyShip.Telegraph_LEFT.MyTargets[0].CameraOffsetGO.transform);
                                 else
-                                    Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(0, 4)], 3.0f, null);
-                                NewControlling.cinematic_culldown = 0;
+                                    Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(0, 4)], CinematicSeconds, null);
+                                NewControlling.cinematic_culldown = cinematic_culldown_set;
                             }
                         }
                     }
@@ -731,10 +731,10 @@ public class NewControlling : MonoBehaviour
                         if (!H_input.Down[0] && !H_input.Downed[0] && !H_input.Downed[1])
                         {
                             if (T_Core.MyShip.Telegraph_RIGHT.MyTargets[0].CameraOffsetGO != null)
-                                Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(4, 8)], 3.0f, T_Core.MyShip.Telegraph_RIGHT.MyTargets[0].CameraOffsetGO.transform);
+                                Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(4, 8)], CinematicSeconds, T_Core.MyShip.Telegraph_RIGHT.MyTargets[0].CameraOffsetGO.transform);
                             else
-                                Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(4, 8)], 3.0f);
-                            NewControlling.cinematic_culldown = 0;
+                                Auto_camera.SetRakurs(T_Core.MyShip.LeftRightDamageCamera[UnityEngine.Random.Range(4, 8)], CinematicSeconds);
+                            NewControlling.cinematic_culldown = cinematic_culldown_set;
                         }
                     }
                     T_Core.MyShip.PrecissionTime_RIGHT = 0;
