@@ -29,7 +29,7 @@ public class H_light : MonoBehaviour {
         PointLight [0].intensity=0F;
         LightAge[0]=0F;
         for(int i=1;i<3;i++){
-            PointLight [i]=Instantiate(PointLight [0])as Light;
+            PointLight [i]=Instantiate(PointLight [0]);
             PointLight [i].enabled=false;
             LightAge[i]=0F;
         }

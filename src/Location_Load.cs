@@ -40,7 +40,7 @@ public class Location_Load : MonoBehaviour {
 		
 		if (LoadFlow.Length > 0) {
 			bool NEEED_2_STEP = false;
-			NewLoc = (GameObject)Instantiate (Loca_Holder, Vector3.zero, H_math.ZeroAngle);
+			NewLoc = Instantiate (Loca_Holder, Vector3.zero, H_math.ZeroAngle);
 					
 			int CurIndex = 0;
 		
@@ -163,10 +163,10 @@ public class Location_Load : MonoBehaviour {
 						if (NeedAddThis) {
 							GameObject NewPref;
 							if (PrefIndex == 53 && (NewGlobalMap.DayProc <= 6 || NewGlobalMap.DayProc > 20)) {
-								NewPref = (GameObject)Instantiate (NPC_night, Coord, Rotation);
+								NewPref = Instantiate (NPC_night, Coord, Rotation);
 								NewPref.transform.localScale = Scale;
 							} else {
-								NewPref = (GameObject)Instantiate (Prefabs [PrefIndex], Coord, Rotation);
+								NewPref = Instantiate (Prefabs [PrefIndex], Coord, Rotation);
 								NewPref.transform.localScale = Scale;
 							}
 

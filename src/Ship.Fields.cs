@@ -426,7 +426,7 @@ public partial class Ship : MonoBehaviour
         if (hits > 0)
         {
             float weak = is_Me && target.Spoted_weak_areas ? 1.2f : 1f;
-            GameObject PosLoc = (GameObject)UnityEngine.Object.Instantiate(T_Core.MySelf.DelayAttak);
+            GameObject PosLoc = UnityEngine.Object.Instantiate(T_Core.MySelf.DelayAttak);
             DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
             nn.TargetShip = target;
             nn.OwnerShip = this;

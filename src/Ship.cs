@@ -133,7 +133,7 @@ public partial class Ship : MonoBehaviour
                                 {
                                     if (LootSolver[i])
                                     {
-                                        int Pack = (int)Mathf.RoundToInt(UnityEngine.Random.Range(LootLink.TowarMin[i], LootLink.TowarMax[i]));
+                                        int Pack = Mathf.RoundToInt(UnityEngine.Random.Range(LootLink.TowarMin[i], LootLink.TowarMax[i]));
                                         if (LootLink.TowarChance[i] >= 100) Pack += Mathf.RoundToInt(Pack / 100.0f * ConfigPanel.__LootSearching);
                                         LootSolverCounter++;
                                         T_Core.MySelf.Put_PickUp(MyTransform.position +

@@ -384,7 +384,7 @@ public class UI_Hold : MonoBehaviour {
                     }
                 }
 
-                GameObject go = (GameObject)Instantiate(ItemList.transform.GetChild(0).gameObject, ItemList.transform.GetChild(0).transform.position, ItemList.transform.GetChild(0).transform.rotation, ItemList.transform);
+                GameObject go = Instantiate(ItemList.transform.GetChild(0).gameObject, ItemList.transform.GetChild(0).transform.position, ItemList.transform.GetChild(0).transform.rotation, ItemList.transform);
                 go.name = "Item" + a;
                 go.transform.GetChild(1).GetComponent<Image>().sprite = ContentList.transform.GetChild(a).GetChild(0).GetComponent<Image>().sprite;
                 if (WindowType == 1) { 
