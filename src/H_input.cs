@@ -108,11 +108,11 @@ public class H_input : MonoBehaviour {
             }
         }
 
-        int loop=Input.touchCount;
-        for(int satred=0;satred<2;satred++){// точка касания
+        int touchCount=Input.touchCount;
+        for(int t=0;t<2;t++){// точка касания
             int touchID=-1;// ID тача
-            if(satred<loop){
-                touchID=Input.touches[satred].fingerId;
+            if(t<touchCount){
+                touchID=Input.touches[t].fingerId;
                 if(touchID>2){
                     touchID=-1;
                 }
@@ -121,88 +121,88 @@ public class H_input : MonoBehaviour {
                     Click[1]=false;
                 }
             }
-            Click[satred]=false;
-            Down[satred]=touchID!=-1 && Input.touches[satred].phase == TouchPhase.Began;
-            Downed[satred]=touchID!=-1 && (Input.touches[satred].phase == TouchPhase.Stationary || Input.touches[satred].phase == TouchPhase.Moved);
-            Up[satred]=touchID!=-1 && (Input.touches[satred].phase == TouchPhase.Ended || Input.touches[satred].phase == TouchPhase.Canceled);
+            Click[t]=false;
+            Down[t]=touchID!=-1 && Input.touches[t].phase == TouchPhase.Began;
+            Downed[t]=touchID!=-1 && (Input.touches[t].phase == TouchPhase.Stationary || Input.touches[t].phase == TouchPhase.Moved);
+            Up[t]=touchID!=-1 && (Input.touches[t].phase == TouchPhase.Ended || Input.touches[t].phase == TouchPhase.Canceled);
             if(touchID!=-1){
-                coord[satred]=new Vector2(Input.touches[satred].position.x,Input.touches[satred].position.y)*DivMultiplayer;
+                coord[t]=new Vector2(Input.touches[t].position.x,Input.touches[t].position.y)*DivMultiplayer;
             }else{
-                coord[satred]=new Vector2(Input.mousePosition.x,Input.mousePosition.y)*DivMultiplayer;
+                coord[t]=new Vector2(Input.mousePosition.x,Input.mousePosition.y)*DivMultiplayer;
             }
             
-            if(Down[satred]==true){ // если ряд событий чтоб определить произошел ли клик и определить start & delta
+            if(Down[t]==true){ // если ряд событий чтоб определить произошел ли клик и определить start & delta
                 OnGui=EventSystemExtensions.IsPointerOverGameObjectCP(UnityEngine.EventSystems.EventSystem.current) || TouchDown_IN_controll_Object==q; // определяем точка касания на гуи или на игре
-                Downed[satred]=false;
-                if(satred==0){// один раз на первый тач проверяем на даблтаб
+                Downed[t]=false;
+                if(t==0){// один раз на первый тач проверяем на даблтаб
                     if(dbltaptimer<=0){
                         dbltaptimer=0.7F;
-                        DblTapFirst=coord[satred];
+                        DblTapFirst=coord[t];
                     }else{
-                        if(Mathf.Abs(DblTapFirst.x-coord[satred].x)<0.05F && Mathf.Abs(DblTapFirst.y-coord[satred].y)<0.05F){
+                        if(Mathf.Abs(DblTapFirst.x-coord[t].x)<0.05F && Mathf.Abs(DblTapFirst.y-coord[t].y)<0.05F){
                             dbltaptimer=0F;
                             DoubleClickTap=true;
                             DoubleClick_catch=true;
                             dbltaptimer_checkOff=0.1F;
                         }else{
-                            DblTapFirst=coord[satred];
+                            DblTapFirst=coord[t];
                             dbltaptimer=0.7F;
                         }
                     }
                 }
-                prevframe[satred]=start[satred]=coord[satred];
-                Frame_delta[satred]=delta[satred]=new Vector2(0,0);
-                Moving[satred]=false;
-                Click[satred]=false;
-                delta[satred]= start[satred]-coord[satred];
-                Frame_delta[satred]= coord[satred]-prevframe[satred];
-                prevframe[satred]=coord[satred];
+                prevframe[t]=start[t]=coord[t];
+                Frame_delta[t]=delta[t]=new Vector2(0,0);
+                Moving[t]=false;
+                Click[t]=false;
+                delta[t]= start[t]-coord[t];
+                Frame_delta[t]= coord[t]-prevframe[t];
+                prevframe[t]=coord[t];
                 
-                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                 if(H_camera.Stereo3D){
                     if(H_UI_Resizer.DefaultCamAction){
-                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                     }else{
-                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                     }
                 }
                 float d=0F;
                 if(intersPlane.Raycast(rayToIntersect,out d)){
-                    PlaneIntersect[satred]=rayToIntersect.GetPoint(d);
+                    PlaneIntersect[t]=rayToIntersect.GetPoint(d);
                 }
-            }else if(Downed[satred]==true){// ряд событий при  movit
-                delta[satred]=start[satred]-coord[satred];
-                Frame_delta[satred]=coord[satred]-prevframe[satred];
-                prevframe[satred]=coord[satred];
-                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+            }else if(Downed[t]==true){// ряд событий при  movit
+                delta[t]=start[t]-coord[t];
+                Frame_delta[t]=coord[t]-prevframe[t];
+                prevframe[t]=coord[t];
+                Ray rayToIntersect=H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                 if(H_camera.Stereo3D){
                     if(H_UI_Resizer.DefaultCamAction){
-                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+                        rayToIntersect=H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                     }else{
-                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[satred]/DivMultiplayer);
+                        rayToIntersect=H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera>().ScreenPointToRay(coord[t]/DivMultiplayer);
                     }
                 }
                 float d=0F;
                 if(intersPlane.Raycast(rayToIntersect,out d)){
-                    PlaneIntersect[satred]=rayToIntersect.GetPoint(d);
+                    PlaneIntersect[t]=rayToIntersect.GetPoint(d);
                 }
                 
-                if(!Moving[satred]){
-                    if(Mathf.Abs(delta[satred].x)>0.02F || Mathf.Abs(delta[satred].y)>0.02F){
-                        Moving[satred]=true;
+                if(!Moving[t]){
+                    if(Mathf.Abs(delta[t].x)>0.02F || Mathf.Abs(delta[t].y)>0.02F){
+                        Moving[t]=true;
                     }
                 }
-            }else if(Up[satred]==true){// событие при up
-                if(Moving[satred]==false){
-                    Click[satred]=true;
-                    final[satred]=coord[satred];
+            }else if(Up[t]==true){// событие при up
+                if(Moving[t]==false){
+                    Click[t]=true;
+                    final[t]=coord[t];
                 }
-                Moving[satred]=false;
-                Downed[satred]=false;
+                Moving[t]=false;
+                Downed[t]=false;
             }
         }
 
-        if(Up[0] && Downed[1] && loop>0){
+        if(Up[0] && Downed[1] && touchCount>0){
             start[0]=start[1];
             delta[0]= start[1]-coord[1];
             Frame_delta[0]= coord[1]-prevframe[1];
@@ -210,7 +210,7 @@ public class H_input : MonoBehaviour {
         }
 
         //max 2 touches
-        if(loop==2 && EventSystemExtensions.IsPointerOverGameObjectCP(UnityEngine.EventSystems.EventSystem.current)==false){
+        if(touchCount==2 && EventSystemExtensions.IsPointerOverGameObjectCP(UnityEngine.EventSystems.EventSystem.current)==false){
             float firstTouchDistance=0F;
 
             if(Down[1]==true){
