@@ -41,11 +41,11 @@ public class Zoom_Info : MonoBehaviour {
 						InfoText.gameObject.SetActive(true);
 						Ship target = g.GetComponent<Ship>();
                         target.ZoomInfoRevelation += 3.2f * Time.deltaTime;
-						string j = string.Empty;
+						string info = string.Empty;
 						if (!target.is_AI && !target.is_Me && target.MultiplayerName.Length>1){
-							j = target.MultiplayerName + "\n";
+							info = target.MultiplayerName + "\n";
 						}else{
-							j = H_Localization.GetTextLang(target.ParamsLink.NameLang) + "\n";
+							info = H_Localization.GetTextLang(target.ParamsLink.NameLang) + "\n";
 						}
 
 						//Время в секундах на открытие каждого информационнной строки
@@ -55,13 +55,13 @@ public class Zoom_Info : MonoBehaviour {
                         {
                             if (target.FlagsArray.Length > 0 && target.FracIndex >= 0 && target.FracIndex < 300)
                             {
-                                if (target.FracIndex < 100) j += H_Localization.GetTextLang("fracName" + target.FracIndex) + "\n\n";
-                                else if (target.FracIndex < 200) j += H_Localization.GetTextLang("fracName" + (target.FracIndex - 100)) + "\n\n";
-                                else if (target.FracIndex < 300) j += H_Localization.GetTextLang("fracName" + (target.FracIndex - 200)) + "\n\n";
+                                if (target.FracIndex < 100) info += H_Localization.GetTextLang("fracName" + target.FracIndex) + "\n\n";
+                                else if (target.FracIndex < 200) info += H_Localization.GetTextLang("fracName" + (target.FracIndex - 100)) + "\n\n";
+                                else if (target.FracIndex < 300) info += H_Localization.GetTextLang("fracName" + (target.FracIndex - 200)) + "\n\n";
                             }
                             else
                             {
-                                j += "\n";
+                                info += "\n";
                             }
 
                             if (target.MyMarker != null)
@@ -144,19 +144,19 @@ public class Zoom_Info : MonoBehaviour {
 						if (target.ZoomInfoRevelation>2f*TimeRevePerBox)
 						{
 							if (ScanBox0.Length>0){
-								j += ScanBox0;
+								info += ScanBox0;
 								ScanBox0 = string.Empty;
 							}
 							else if (ScanBox1.Length>0){
-								j += ScanBox1;
+								info += ScanBox1;
 								ScanBox1 = string.Empty;
 							}
 							else if (ScanBox2.Length>0){
-								j += ScanBox2;
+								info += ScanBox2;
 								ScanBox2 = string.Empty;
 							}
 							else if (ScanBox3.Length>0){
-								j += ScanBox3;
+								info += ScanBox3;
 								ScanBox3 = string.Empty;
 							}
 							
@@ -174,15 +174,15 @@ public class Zoom_Info : MonoBehaviour {
 						if (target.ZoomInfoRevelation>3f*TimeRevePerBox)
 						{
 							if (ScanBox1.Length>0){
-								j += ScanBox1;
+								info += ScanBox1;
 								ScanBox1 = string.Empty;
 							}
 							else if (ScanBox2.Length>0){
-								j += ScanBox2;
+								info += ScanBox2;
 								ScanBox2 = string.Empty;
 							}
 							else if (ScanBox3.Length>0){
-								j += ScanBox3;
+								info += ScanBox3;
 								ScanBox3 = string.Empty;
 							}
 							
@@ -199,11 +199,11 @@ public class Zoom_Info : MonoBehaviour {
 						if (target.ZoomInfoRevelation>4f*TimeRevePerBox)
 						{
 							if (ScanBox2.Length>0){
-								j += ScanBox2;
+								info += ScanBox2;
 								ScanBox2 = string.Empty;
 							}
 							else if (ScanBox3.Length>0){
-								j += ScanBox3;
+								info += ScanBox3;
 								ScanBox3 = string.Empty;
 							}
 							
@@ -230,7 +230,7 @@ public class Zoom_Info : MonoBehaviour {
 						if (target.ZoomInfoRevelation>5f*TimeRevePerBox)
 						{
 							if (ScanBox3.Length>0){
-								j += ScanBox3;
+								info += ScanBox3;
 								ScanBox3 = string.Empty;
 							}
 							
@@ -309,7 +309,7 @@ public class Zoom_Info : MonoBehaviour {
 						}
 						
 						
-						InfoText.text = j;
+						InfoText.text = info;
 						
 
 					
