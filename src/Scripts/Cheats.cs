@@ -177,10 +177,10 @@ public class WeatherController : MonoBehaviour {
             GameObject[] AllShips = GameObject.FindGameObjectsWithTag("Ship");
             foreach (GameObject s in AllShips)
             {
-                Ship Ship = s.GetComponent<Ship>();
-                if (Ship.is_Me == false)
+                Ship ship = s.GetComponent<Ship>();
+                if (ship.is_Me == false)
                 {
-                    Ship.DamageShip(100, 250, 140, 0, true, true);
+                    ship.DamageShip(100, 250, 140, 0, true, true);
                 }
             }
         }
@@ -253,8 +253,8 @@ public class WeatherController : MonoBehaviour {
         else if (cheatID == 10)
         {
             string towarId = chTovarId.text;
-            Tovar[] atovars = ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>();
-            Tovar towar = Array.Find(atovars, (t) => t._ID.Equals(towarId));
+            Tovar[] tovars = ConfigPanel.Singleton.TowarsList.GetComponentsInChildren<Tovar>();
+            Tovar towar = Array.Find(tovars, (t) => t._ID.Equals(towarId));
             int amount;
             if (towar && int.TryParse(chTovarAmount.text, out amount))
             {
@@ -268,9 +268,9 @@ public class WeatherController : MonoBehaviour {
         HUDFPS hudFPS = FindObjectOfType<HUDFPS>();
         if (isOn && !hudFPS)
         {
-            GameObject lgo = new GameObject(typeof(HUDFPS).Name);
-            lgo.AddComponent<HUDFPS>();
-            GameObject.DontDestroyOnLoad(lgo);
+            GameObject fps = new GameObject(typeof(HUDFPS).Name);
+            fps.AddComponent<HUDFPS>();
+            GameObject.DontDestroyOnLoad(fps);
         }
         else if (!isOn && hudFPS)
         {
