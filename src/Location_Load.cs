@@ -25,8 +25,8 @@ public class Location_Load : MonoBehaviour {
 		string [] LoadFlow;
 		if (H_Core.DEV_MODE) {
 			if (System.IO.File.Exists ("BalancingDevMode\\Locations\\" + filename + ".txt")) {
-				string lang = System.IO.File.ReadAllText ("BalancingDevMode\\Locations\\" + filename + ".txt");			
-				LoadFlow = lang.Split (new char[] {' ', '\t', '\n'});
+				string text = System.IO.File.ReadAllText ("BalancingDevMode\\Locations\\" + filename + ".txt");			
+				LoadFlow = text.Split (new char[] {' ', '\t', '\n'});
 				
 			} else {
 				H_Message.ShowMessage ("No Location file with name: " + filename + ".txt", "ok", null);
