@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class H_logos : MonoBehaviour {
-    int Logos=0;
+    int logoIndex=0;
 
     private float show_Logos;
     public float Show_Logo_Time;
@@ -13,7 +13,7 @@ public class H_logos : MonoBehaviour {
     AsyncOperation loadOp=null;
 
     void Awake() {
-        logos[Logos].SetActive(true);
+        logos[logoIndex].SetActive(true);
         H_blackScreen.singletone=antibag;
         antibag.gameObject.SetActive(true);
         ToMainMenu= new H_Core.H_delegate(() => {
@@ -45,10 +45,10 @@ public class H_logos : MonoBehaviour {
             }
             if(show_Logos<0F){
                 H_Core.H_delegate ToSwitch= new H_Core.H_delegate(() => {
-                    logos[Logos].SetActive(false);
-                    Logos++;
-                    if(Logos<logos.Length){
-                        logos[Logos].SetActive(true);
+                    logos[logoIndex].SetActive(false);
+                    logoIndex++;
+                    if(logoIndex<logos.Length){
+                        logos[logoIndex].SetActive(true);
                     }else{
                         ToMainMenu();
                     }
