@@ -426,17 +426,16 @@ public partial class Ship : MonoBehaviour
         if (hits > 0)
         {
             float weak = is_Me && target.Spoted_weak_areas ? 1.2f : 1f;
-            GameObject PosLoc = UnityEngine.Object.Instantiate(T_Core.MySelf.DelayAttak);
-            DelayDamageProc nn = PosLoc.GetComponent<DelayDamageProc>();
-            nn.TargetShip = target;
-            nn.OwnerShip = this;
-            nn.MiddleHit = hits > 2;
-            nn.DAMAGE_case = Mathf.RoundToInt(Amunition._damage_case * hits * weak);
-            nn.DAMAGE_parus = Mathf.RoundToInt(Amunition._damage_parus * hits * weak);
-            nn.DAMAGE_team = Mathf.RoundToInt(Amunition._damage_team * hits * weak);
-            nn.Type = Amunition._damage_TYPE;
+            DelayDamageProc delay = UnityEngine.Object.Instantiate(T_Core.MySelf.DelayAttak).GetComponent<DelayDamageProc>();
+            delay.TargetShip = target;
+            delay.OwnerShip = this;
+            delay.MiddleHit = hits > 2;
+            delay.DAMAGE_case = Mathf.RoundToInt(Amunition._damage_case * hits * weak);
+            delay.DAMAGE_parus = Mathf.RoundToInt(Amunition._damage_parus * hits * weak);
+            delay.DAMAGE_team = Mathf.RoundToInt(Amunition._damage_team * hits * weak);
+            delay.Type = Amunition._damage_TYPE;
             // ядро летит до цели
-            nn.Timer = (target.transform.position - MyTransform.position).magnitude * 0.15f;
+            delay.Timer = (target.transform.position - MyTransform.position).magnitude * 0.15f;
         }
 
         if (Left) TargetLeft = target.gameObject;
