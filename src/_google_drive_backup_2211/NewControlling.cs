@@ -300,14 +300,14 @@ public class NewControlling : MonoBehaviour
             if (timer3D > 3600 && NewGlobalMap.MapShowed)
             {
                 timer3D = 0;
-                H_Core.H_delegate lolfunc = delegate
+                H_Core.H_delegate turnOff3D = delegate
                 {
                     H_Settings.singletone.TV3D_render.isOn = false;
                 };
                 H_Core.H_delegate noDelegate = delegate
                 {
                 };
-                H_Message.ShowMessage("TooLong3D", "close", "off", noDelegate, lolfunc);
+                H_Message.ShowMessage("TooLong3D", "close", "off", noDelegate, turnOff3D);
             }
         }
         else
