@@ -305,7 +305,7 @@ public class H_math : MonoBehaviour {
 
     void Awake(){
         for(int i=0;i<360;i++){
-            sincostable[i]=Mathf.Sin(0.0174532924F*i);
+            sincostable[i]=Mathf.Sin(Mathf.Deg2Rad*i);
         }
     }
 }

@@ -23,7 +23,7 @@ public class WeatherController : MonoBehaviour {
 
 	public static void SetLightPos(float rotZ_PI, float rotX_PI){
 		Light_RotZ = rotZ_PI;
-		BokehDirt.Light_RotZ_For_Bokeh = -Light_RotZ*57.29578f;
+		BokehDirt.Light_RotZ_For_Bokeh = -Light_RotZ*Mathf.Rad2Deg;
 		Light_RotX = rotX_PI;
 
 		float k = Mathf.Cos(rotX_PI);
