@@ -32,8 +32,7 @@ public class MineOnWaves : MonoBehaviour
 	{
 		Vector3 position = transform.position;
 		float height = position.y;
-		Vector3 here = transform.position;
-		float surface = SeaHeightGrid.singletone.GetDepth_Smoots(here.x, here.z);
+		float surface = SeaHeightGrid.singletone.GetDepth_Smoots(position.x, position.z);
 		H_math.Flow(ref height, surface + 0.01f, 4, 5, false);
 		position.y = height;
 		transform.position = position;
