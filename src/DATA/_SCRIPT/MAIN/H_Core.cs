@@ -573,10 +573,9 @@ public class H_Core : MonoBehaviour
 					H_Achieves.AchValue[i].Set(H_Settings.saveAchieves[i].Get()); 
 				}
 				
-				float fl = 0;
-				mainGameplayTimeSessionLastSaved = fl;
-				mainGameplayTimeSession = fl;
-				mainGameplayTimeInSave = fl;
+				mainGameplayTimeSessionLastSaved = 0;
+				mainGameplayTimeSession = 0;
+				mainGameplayTimeInSave = 0;
 				
 				GLOBAL_SAVE(false, true, false, false);
 			}
